@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class DamageDark : DamegeSkill
+{
+
+#region Overrided Methods
+
+	// 初期生成
+	protected override GameObject Create()
+	{
+		// Dark damage particle placed at (0,160,-100) in UI units.
+		GameObject obj = CreateParticle("Damage/SkillDark",new Vector3(0,160,-100));
+		particle = obj.particleSystem;
+		return obj;
+	}
+
+	private void Update()
+	{
+		base.Update();
+	}
+#endregion
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class HealSkillParticle : SkillParticle
+{
+	void Update ()
+	{
+
+	}
+}

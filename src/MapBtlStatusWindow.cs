@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no behaviour; Start and Update are empty.
+/// </summary>
+public class MapBtlStatusWindow : MonoBehaviour {
+
+	void Start () {
+	}
+
+	void Update () {
+	}
+}

@@ -1,0 +1,18 @@
+using System;
+
+using UnityEngine;
+
+using MyGraphics.Parts;
+
+namespace MyGraphics.Anime
+{
+	/// <summary>
+	/// Stored as byte, so a value takes one byte.
+	/// </summary>
+	public enum ValueType : byte
+	{
+		Absolute,
+		Relative,
+		ScreenOut
+	}
+}

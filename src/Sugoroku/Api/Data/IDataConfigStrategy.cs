@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+
+using Sugoroku.Api.Db.Master;
+
+namespace Sugoroku.Api.Data
+{
+	/// <summary>
+	/// Config entries are keyed by string name, though the parameter is named bannerDictionary.
+	/// </summary>
+	public interface IDataConfigStrategy
+	{
+		void Execute(IDictionary<string, ConfigTableEntity> bannerDictionary);
+	}
+}

@@ -1,0 +1,13 @@
+using System.Collections;
+
+namespace Sugoroku.Api.Item
+{
+	/// <summary>
+	/// Raw response dictionary; errors go to Fail.
+	/// </summary>
+	public interface IItemUListStrategy
+	{
+		void Execute(IDictionary param);
+		void Fail(ApiException apiException);
+	}
+}

@@ -1,0 +1,11 @@
+namespace Sugoroku.Api.Mail
+{
+	/// <summary>
+	/// Success reports only a bool; errors go to Fail.
+	/// </summary>
+	public interface IMailReadStrategy
+	{
+		void Execute(bool result);
+		void Fail(ApiException apiException);
+	}
+}

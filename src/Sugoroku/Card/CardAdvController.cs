@@ -1,0 +1,66 @@
+using UnityEngine;
+using Sugoroku.Util;
+using AdvMapData = Sugoroku.MapSystem.AdvMapData;
+
+namespace Sugoroku.Card {
+	/// <summary>
+	/// Plays story panels through the AdvPanel and closes the panel once playback ends.
+	/// </summary>
+	public class CardAdvController : MonoBehaviour {
+
+		MapAdvManager advManager;
+
+		private bool isAdvDisp = false;
+
+		// Use this for initialization
+		void Start () {
+		
+			this.advManager = GameObject.Find("UI Root").transform.Find("AdvPanel").GetComponent<MapAdvManager>();
+		}
+		
+		// Update is called once per frame
+		void Update () {
+
+			// Closes exactly once per OpenAdv, on the first frame the manager stops playing.
+			if (this.isAdvDisp == true && this.advManager.isPlaying() == false )
+			{
+				this.advManager.close();
+				this.isAdvDisp = false;				
+			}
+		}
+		
+		public void OpenAdv(string fileName){
+		
+			string advFileName = fileName;
+			
+			// The second argument is always null here.
+			this.advManager.set(advFileName, null);
+			this.advManager.open();
+			this.isAdvDisp = true;
+		}
+		
+		public void OpenCardGrowingAdv1(){
+		}
+
+		public void OpenCardGrowingAdv2(){
+		}
+
+		public void OpenCardGrowingAdv3(){
+		}
+		
+		public void OpenCardEvolutionAdv(){
+		}
+		
+		public void OpenCardFormationAdv1(){
+		}
+		
+		public void OpenCardFormationAdv2(){
+		}
+		
+		public void OpenCardFormationAdv3(){
+		}
+		
+		public void OpenCardSaleAdv(){
+		}
+	}
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+using Sugoroku.Card;
+using Sugoroku.Card.Growing;
+
+namespace Sugoroku.Card.Improvement.Widget {
+	/**
+	 * 成長後のカードを成長前のカードとして設定し、素材カードリストを初期化します。
+	 */
+	public class MaterialCardListClear : MonoBehaviour {
+		/// <summary>
+		/// Runs in Awake, so the reset happens before this object's own Start.
+		/// </summary>
+		private void Awake() {
+			CardApplicationController cardApplicationController = GameObject.Find("Card Application Controller").GetComponent<CardApplicationController>();
+			CardApplicationContext cardApplicationContext = GameObject.Find("Card Application Context").GetComponent<CardApplicationContext>();
+			CardGrowingContext cardGrowingContext = cardApplicationContext.GetComponent<CardGrowingContext>();
+			CardGrowingService cardGrowingService = new CardGrowingService(cardApplicationContext.MasterCardDictionary);
+			
+			// The grown card becomes the base card, so the next fusion starts from this result.
+			cardGrowingContext.BaseCard = cardGrowingContext.GrowingCard;
+			// The material selection is cleared only after the base card is replaced.
+			cardGrowingContext.InitializeMaterialCardList();
+		}
+	}
+}
