@@ -1,10 +1,4 @@
 using UnityEngine;
-using QuestDefine;
-using DownloadAssetsDefine;
-using P31RestKit;
-using SPParameter;
-using SPSubtitleStatement;
-using SaveDataDefine;
 
 /// <summary>
 /// This singleton has no members.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Sugoroku.Api;
 using Sugoroku.Api.Noah;
-using Sugoroku.Api.Noah.Entity;
 
 /// <summary>
 /// Callback target for a Noah get request; success and every failure are ignored.

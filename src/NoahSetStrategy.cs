@@ -1,7 +1,6 @@
 using UnityEngine;
 using Sugoroku.Api;
 using Sugoroku.Api.Noah;
-using Sugoroku.Api.Noah.Entity;
 
 /// <summary>
 /// Callback target for the Noah ID set request; success and every failure are ignored.

@@ -2,7 +2,6 @@ using System;
 
 using UnityEngine;
 
-using MyGraphics.Parts;
 
 namespace MyGraphics.Anime
 {

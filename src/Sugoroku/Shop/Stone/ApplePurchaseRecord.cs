@@ -1,7 +1,6 @@
 using Sugoroku.Api.Db;
 
 using UnityEngine;
-using StoreKit;
 
 namespace Sugoroku.Shop.Stone {
 public class ApplePurchaseRecord {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Sugoroku.Api;
-using Sugoroku.Api.Client.Cache;
 using Sugoroku.Api.Db.User;
 using Sugoroku.Api.Db.Master;
 

@@ -1,0 +1,59 @@
+// Stand-in for the Unity engine: the attributes the game's files put on their classes and fields.
+using System;
+
+namespace UnityEngine
+{
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class SerializeField : Attribute { }
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class HideInInspector : Attribute { }
+
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class ExecuteInEditMode : Attribute { }
+
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class DisallowMultipleComponent : Attribute { }
+
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class AddComponentMenu : Attribute
+	{
+		public AddComponentMenu(string menuName) { }
+		public AddComponentMenu(string menuName, int order) { }
+	}
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class RangeAttribute : Attribute
+	{
+		public readonly float min, max;
+		public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+	}
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class TooltipAttribute : Attribute
+	{
+		public TooltipAttribute(string tooltip) { }
+	}
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class HeaderAttribute : Attribute
+	{
+		public HeaderAttribute(string header) { }
+	}
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class MultilineAttribute : Attribute
+	{
+		public MultilineAttribute() { }
+		public MultilineAttribute(int lines) { }
+	}
+
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	public sealed class RequireComponent : Attribute
+	{
+		public Type m_Type0, m_Type1, m_Type2;
+		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
+		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
+	}
+}
