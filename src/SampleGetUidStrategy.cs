@@ -76,9 +76,9 @@ public class SampleGetUidStrategy : MonoBehaviour, IAuthGetUidStrategy
 			// A missing or empty "tutorialInst" preference selects the full intro script, and any
 			// stored value selects the short one.
 			if ( isTutorialInst == null || isTutorialInst.Length == 0 ) {
-				InitSystem.Load("inst_full.txt", "main");
+				InstSystem.Load("inst_full.txt", "main");
 			} else {
-				InitSystem.Load("inst.txt", "main");
+				InstSystem.Load("inst.txt", "main");
 			}
 		}
 

@@ -17,8 +17,8 @@ public class SampleRegistrationNewUser : MonoBehaviour, IRegistrationNewUserStra
     
     private IEnumerator DoPlay()
     {
-        // InitSystemでシナリオ読み込み
-        InitSystem.Load("tutorial.txt", "EnterProceed");
+        // InstSystemでシナリオ読み込み
+        InstSystem.Load("tutorial.txt", "EnterProceed");
         yield return null;
     }
     
