@@ -1,5 +1,4 @@
 using UnityEngine;
-using SpicyPixel.Threading;
 using Sugoroku.Api;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using SpicyPixel.Threading;
 using Sugoroku.Card;
 using Sugoroku.Api.Db.Master;
 using Sugoroku.Api.Db.User;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using SpicyPixel.Extra.RestKit;
 using Sugoroku.Api;
 using Sugoroku.Api.Db.Master;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using SpicyPixel.Extra.RestKit;
 using Sugoroku;
 using Sugoroku.Api;
 using Sugoroku.Api.Db.User;

@@ -1,4 +1,3 @@
-using SpicyPixel.Threading;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Extensions;
 using Sugoroku.Api.Db.User;
 using Sugoroku.Api.Db.Event;
 using Sugoroku.Api.QueContainer.Gacha.ResultGet;

@@ -11,8 +11,6 @@ using Sugoroku.Api.Db.Doc;
 using Sugoroku.Api.Db.Usr;
 using Sugoroku.Api.Db.Master;
 using Sugoroku.Api.Db.Com;
-using Development.Common.Requests;
-using Development.Common.Responses;
 
 /// <summary>
 /// Drives the main menu start-up: hides the UI, runs each server request in turn, then shows badges

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using SpicyPixel.Threading;
 
 [Serializable]
 public class MapMenuRouletteHide : MapMenuButton {

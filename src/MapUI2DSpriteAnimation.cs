@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using SpicyPixel.Threading;
 
 ///
 ///	マップ画面上のオブジェクト管理

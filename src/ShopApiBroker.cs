@@ -9,7 +9,6 @@ using Sugoroku.AppCommon.Footer;
 using Sugoroku.AppCommon.HeaderIconInformation;
 using Sugoroku.AppCommon.Content;
 using Sugoroku.Api.Shop;
-using SpicyPixel.Threading;
 
 public class ShopApiBroker : Sugoroku.Api.ApiBroker
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using SpicyPixel.Threading.Coroutines;
 
 /// <summary>
 /// ステージクリアエフェクト(Child)<br />

@@ -2,7 +2,6 @@ using Sugoroku.Api.Client;
 using Sugoroku.Api.Db.Master;
 using Sugoroku.Api.Db.User;
 using Sugoroku.Api.Purchase;
-using SpicyPixel.Threading;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using SpicyPixel.Threading;
 
 using Sugoroku.Modal;
 using Sugoroku.Api.Data;
