@@ -68,18 +68,38 @@ namespace UnityEngine
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) { return new RaycastHit2D(); }
 	}
 
-	/// <summary>The legacy particle emitter: emits nothing, keeps its settings.</summary>
+	/// <summary>A particle of the legacy particle system.</summary>
+	public struct Particle
+	{
+		public Vector3 position { get; set; }
+		public Vector3 velocity { get; set; }
+		public float energy { get; set; }
+		public float size { get; set; }
+		public Color color { get; set; }
+	}
+
+	/// <summary>The legacy particle emitter: keeps the particles emitted and set on it; nothing is drawn or moved.</summary>
 	public sealed class ParticleEmitter : Component
 	{
+		Particle[] list = new Particle[0];
+
 		public bool emit { get; set; } = true;
 		public float minSize { get; set; }
 		public float maxSize { get; set; }
 		public float minEmission { get; set; }
 		public float maxEmission { get; set; }
-		public int particleCount { get { return 0; } }
-		public void ClearParticles() { }
-		public void Emit() { }
-		public void Emit(int count) { }
+		public int particleCount { get { return list.Length; } }
+		public Particle[] particles { get { return (Particle[])list.Clone(); } set { list = (Particle[])value.Clone(); } }
+		public void ClearParticles() { list = new Particle[0]; }
+
+		public void Emit(int count)
+		{
+			var more = new Particle[list.Length + count];
+			list.CopyTo(more, 0);
+			for (int i = list.Length; i < more.Length; i++)
+				more[i] = new Particle { position = transform.position, energy = 1f, size = (minSize + maxSize) / 2f, color = Color.white };
+			list = more;
+		}
 	}
 
 	public sealed class ParticleAnimator : Component
