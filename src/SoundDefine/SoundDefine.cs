@@ -54,6 +54,24 @@ namespace SoundDefine
 		NewGacha,			//	新ガチャ（＋２ガチャ）
 
 		Max,
+
+		// Other names that the game's files use for the cues above.
+		TITLE = Title,
+		RESULT = Result,
+		BATTLE_BOSS = BattleBoss,
+		BATTLE_ZAKO = BattleEnemy,
+
+		// Cues that the files name but the sound data here does not hold: they play nothing.
+		BGM_MYPAGE = Max + 1,
+		BGM_SHOP,
+		FRIEND_MENU,
+		GACHA_MENU,
+		LIST,
+		JP_TITLE,
+		JP_TITLE_S,
+		MapBigBonus,
+		MapJackpotStage,
+		MapTrueBigBonus,
 	};
 
 	/// <summary>
@@ -239,6 +257,79 @@ namespace SoundDefine
 		/// Max is one past the last cue, so it equals the number of sound effects and can size a
 		/// lookup array.
 		/// </summary>
-		Max
+		Max,
+
+		// Other names that the game's files use for the cues above.
+		SYS_SE_DECIDE = ShortDeterm,
+		SE_SYS_DECIDE = ShortDeterm,
+		DECIDE_SOUND = ShortDeterm,
+		Decide = ShortDeterm,
+		TOUCH_DECIDE = ShortDeterm,
+		SE_MENU_KETTEI = ShortDeterm,
+		SE_SYS_KETTEI_DECIDE = ShortDeterm,
+		SE_DICISION3 = ShortDeterm,
+		SE_Decision_Item = ShortDeterm,
+		OK = ShortDeterm,
+		BUTTON = ShortDeterm,
+		SE_BUTTON = ShortDeterm,
+		ButtonPush = ShortDeterm,
+		TAP_SYSTEM_SE = ShortDeterm,
+		TOUCH = ShortDeterm,
+		SE_08_Button = ShortDeterm,
+		BUTTON_NEXT_SE = ShortDeterm,
+		CANCEL = Cancel,
+		CANCEL_SOUND = Cancel,
+		SE_09_Button_cancel = Cancel,
+		SE_CURSOR = Select,
+		SE_GAME_SELECT = Select,
+		SE_Menu = Select,
+		WALK = Walking,
+
+		// Cues that the files name but the sound data here does not hold: they play nothing.
+		AbsorbSkill07 = Max + 1,
+		Actor_Damage,
+		Actor_Miss,
+		AtkUpEffect07,
+		BATTLE_GOAL,
+		BONUS_GATE_SHUTTER_CLOSE,
+		BONUS_GATE_SHUTTER_OPEN,
+		BTL_Rush_01,
+		BattleEncount,
+		CRITICAL_0,
+		CRITICAL_BOSS,
+		CRITICAL_EX12,
+		CUTIN,
+		EVENT_EVASION,
+		Effect_Ubattari_02,
+		GACHA_EXECUTE,
+		GOAL_CHARA_FANFARE,
+		MAP_SE_209,
+		MAP_SE_211,
+		MAP_SLOT_CUTIN,
+		MapBossAppear,
+		MapGetStockSoul,
+		MapGetStockSoulEx,
+		SE6001,
+		SE6011,
+		SE_028,
+		SE_050,
+		SE_060,
+		SE_1094_REELTIME_S,
+		SE_278,
+		SE_6059_CSP,
+		SE_6060_CSP,
+		SE_6069_CSP,
+		SE_6073_CSP,
+		SE_6074_CSP,
+		SE_6075_CSP,
+		SE_6081_CSP,
+		SE_6082_CSP,
+		SE_63_MapBombShine,
+		SE_CMN_MENU_CLOSE,
+		SE_CMN_MENU_ON,
+		SE_COMMON_START,
+		SE_JEITYO_G,
+		SE_JEITYO_MIKATA,
+		SE_JEITYO_TEKI,
 	};
 }
