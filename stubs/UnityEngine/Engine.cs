@@ -18,7 +18,6 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
 		static readonly Dictionary<string, MethodInfo[]> methodCache = new Dictionary<string, MethodInfo[]>();
 		static string pendingLevel;
-		static bool endOfFramePhase;
 
 		class InvokeEntry
 		{
@@ -91,9 +90,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in behaviours.ToArray())
 				if (Running(mb)) Call(mb, "LateUpdate", null, false);
 
-			endOfFramePhase = true;
-			try { StepCoroutines(true); }
-			finally { endOfFramePhase = false; }
+			StepCoroutines(true);
 
 			foreach (var entry in destroyQueue.ToArray())
 			{
@@ -391,6 +388,9 @@ namespace UnityEngine
 			{
 				co.done = true;
 				coroutines.Remove(co);
+				// a coroutine waiting on this one goes on in the same frame
+				foreach (Coroutine parent in coroutines.ToArray())
+					if (parent.waitFor == co && !parent.done) Step(parent);
 				return;
 			}
 			object current = co.routine.Current;

@@ -82,7 +82,7 @@ namespace UnityEngine
 			a %= 360f;
 			if (a < 0f) a += 360f;
 			if (a >= 359.9999f) a = 0f;
-			return a;
+			return a + 0f;
 		}
 
 		public static Quaternion Inverse(Quaternion q)
