@@ -1,8 +1,6 @@
 using UnityEngine;
 using Sugoroku.Api;
 using Sugoroku.Api.Auth;
-using Sugoroku.Card.Session;
-using Sugoroku.Card.Skill;
 using Sugoroku.Api.Db.Master;
 using Sugoroku.Api.Skill;
 using Sugoroku.Api.Db.User;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using Sugoroku.Card;
-using Sugoroku.Move;
 using Sugoroku.Api.Db.User;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using Sugoroku.Api.Event;
 
 namespace Sugoroku.Api.Db.Master
 {

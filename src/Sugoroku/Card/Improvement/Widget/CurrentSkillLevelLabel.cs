@@ -1,8 +1,4 @@
 using UnityEngine;
-using Sugoroku.Api.Db.GenericDb;
-using Sugoroku.Logic.Util;
-using Sugoroku.Logic.Card;
-using Sugoroku.Logic.User;
 using Sugoroku.Card.Growing;
 
 namespace Sugoroku.Card.Improvement.Widget
