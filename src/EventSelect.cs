@@ -80,7 +80,7 @@ public class EventSelect : MonoBehaviour{
 			// Fewer than 4 items use the medium frame, capped at 120 per item, e.g. 2 items give
 			// at most 240; 4 or more fix the list at 480 and let it scroll.
 			if(addList.Count < 4){
-				menuFrame.setFrameSize(PopupMenuFrame.SizeType.medium);
+				menuFrame.setFrameSize(PopupMenuFrame.SizeType.Middle);
 				listH = menuFrame.getFrameSize().y;
 				if(listH > 120f*addList.Count){
 					listH = 120f*addList.Count;

@@ -111,7 +111,7 @@ public class GacResult : MonoBehaviour {
 			popupOkMenu.name = "PopupOkMenu";
 			popupOkMenu.transform.parent = GameObject.Find("UI Root").transform;
 			popupOkMenu.transform.localScale = new Vector3(1f, 1f, 1f);
-			popupOkMenu.setFrameSize(PopupMenuFrame.SizeType.SMALL);
+			popupOkMenu.setFrameSize(PopupMenuFrame.SizeType.Small);
 			// This priority is set high so the popup draws above the result window and the detail
 			// panel.
 			popupOkMenu.SetPriority(40000);

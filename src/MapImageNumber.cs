@@ -54,7 +54,7 @@ public class MapImageNumber : MapImageNumberBase {
 					);
 					if (image != null) {
 						image.setDepth(depth);
-						image.setLocalPosition(localPos, GraphicsDefine.Anchor.MaxValue);
+						image.setLocalPosition(localPos, GraphicsDefine.Anchor.None);
 
 						// スプリット登録
 						numberText.attachSprite(image);

@@ -106,7 +106,7 @@ public class MapJpSlotAnimeGetItem : MonoBehaviour
 			{
 				// The "x" is placed left of the number, half the number width plus 80% of its own
 				// width from the centre, and moves with the number's sprite.
-				this.spriteX.setLocalPosition(-((this.evNumber.getWidth() + this.spriteX.getWidth() * 0.8f) * 0.5f), 0f, GraphicsDefine.Anchor.NONE);
+				this.spriteX.setLocalPosition(-((this.evNumber.getWidth() + this.spriteX.getWidth() * 0.8f) * 0.5f), 0f, GraphicsDefine.Anchor.None);
 				MyUtils.setRelationShip(this.evNumber.textSprite.gObjTrans, this.spriteX.gameObject.transform, true);
 			}
 

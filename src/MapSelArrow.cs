@@ -119,7 +119,7 @@ public class MapSelArrow : TouchObject , TouchEventInterface
 			// lifts the arrow by half its height so it stands above the point.
 			pos				*= 100.0f;
 			pos.y			+= (sArrow.getHeight() * 0.5f);
-			sArrow.setLocalPosition( pos , GraphicsDefine.Anchor.Default );
+			sArrow.setLocalPosition( pos , GraphicsDefine.Anchor.None );
 		}
 	}
 

@@ -212,8 +212,8 @@ public abstract class MyImageBase : MonoBehaviour
 	}
 	public void addLocalPosition(float x, float y){
 		Vector3 position = getLocalPosition();
-		// Anchor.All is passed so the move adds to the position as it stands.
-		setLocalPosition(position.x + x, position.y + y, GraphicsDefine.Anchor.All);
+		// Anchor.None is passed so the move adds to the position as it stands.
+		setLocalPosition(position.x + x, position.y + y, GraphicsDefine.Anchor.None);
 	}
 	public void setOrigin(float x, float y)
 	{

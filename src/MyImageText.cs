@@ -138,7 +138,7 @@ public class MyImageText
 				setPosX = stringImages[index - 1].getLocalPosition().x + (stringImages[index - 1].getWidth() + viewOffX) * 0.5f;
 				setPosX += width * 0.5f;
 			}
-			image.setLocalPosition(new Vector3(setPosX, 0, 0), GraphicsDefine.Anchor.CenterMiddle);
+			image.setLocalPosition(new Vector3(setPosX, 0, 0), GraphicsDefine.Anchor.Center);
 			image.setDepth(viewDepth + index);
 			image.name = index.ToString();
 
@@ -269,7 +269,7 @@ public class MyImageText
 			int height = image.getHeight();
 
 			posAdjusted += width * 0.5f;
-			image.setLocalPosition(new Vector3(posAdjusted, 0, 0), GraphicsDefine.Anchor.CenterMiddle);
+			image.setLocalPosition(new Vector3(posAdjusted, 0, 0), GraphicsDefine.Anchor.Center);
 			image.name = i.ToString();
 			posAdjusted += width * 0.5f;
 

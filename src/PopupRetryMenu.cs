@@ -225,7 +225,7 @@ public class PopupRetryMenu : MonoBehaviour
             // The close callback is sent by method name to this GameObject, so OnReturnTitle must
             // keep that exact name.
             obj.callBackClose.set(gameObject, "OnReturnTitle");
-            obj.setFrameSize(PopupMenuFrame.SizeType.SMALL);
+            obj.setFrameSize(PopupMenuFrame.SizeType.Small);
         }
 
         setPopupMenu(obj);
@@ -252,7 +252,7 @@ public class PopupRetryMenu : MonoBehaviour
             // Closing this dialog calls OnRetry by name, which resends every queued request, not
             // only rData.
             obj.callBackClose.set(gameObject, "OnRetry");
-            obj.setFrameSize(PopupMenuFrame.SizeType.SMALL);
+            obj.setFrameSize(PopupMenuFrame.SizeType.Small);
         }
 
         setPopupMenu(obj);

@@ -260,7 +260,6 @@ namespace SoundDefine
 		Max,
 
 		// Other names that the game's files use for the cues above.
-		SYS_SE_DECIDE = ShortDeterm,
 		SE_SYS_DECIDE = ShortDeterm,
 		DECIDE_SOUND = ShortDeterm,
 		Decide = ShortDeterm,
@@ -286,7 +285,8 @@ namespace SoundDefine
 		WALK = Walking,
 
 		// Cues that the files name but the sound data here does not hold: they play nothing.
-		AbsorbSkill07 = Max + 1,
+		SYS_SE_DECIDE = Max + 1,
+		AbsorbSkill07,
 		Actor_Damage,
 		Actor_Miss,
 		AtkUpEffect07,

@@ -270,7 +270,7 @@ namespace Sugoroku.Contact
 			popup.gameObject.name = "CompleteDialog";
 			popup.gameObject.transform.parent = GameObject.Find("UI Root").transform;
 			popup.gameObject.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
-			popup.setFrameSize(PopupMenuFrame.SizeType.M);
+			popup.setFrameSize(PopupMenuFrame.SizeType.Middle);
 			popup.setBodyText(bodyText);
 			popup.setButtonText("OK");
 			popup.setCallBack("popupConfirmMemoDialog", this.gameObject);

@@ -210,7 +210,7 @@ namespace Sugoroku.Shop.Stone
 			popup.gameObject.name = "PopupOkMenu";
 			popup.gameObject.transform.parent = GameObject.Find ("UI Root").transform;
 			popup.gameObject.transform.localScale = new Vector3 (1f, 1f, 1f);
-			popup.setFrameSize (PopupMenuFrame.SizeType.Large);
+			popup.setFrameSize (PopupMenuFrame.SizeType.Big);
 			popup.setBodyText ("「その他」の「お問い合わせ」から、\n運営までお問い合わせください。\n" + errorMessage);
 			popup.setButtonText ("OK", 0);
 			popup.setCallBack ("clearPopupMenu", base.gameObject);
