@@ -40,7 +40,7 @@ public class ResultCharaOne : MonoBehaviour
 	/// <param name="Now">現在のレベル</param>
 	/// <param name="Max">次のレベルに上がる為の最大値</param>
 	/// <param name="Get">使用して獲得できるパラメータ</param>
-	public void SetParameter(int Now, int Max, int Get)
+	public void SetParameter(int Now, int Max, int Get = 0)
 	{
 		// Clamped so the bar never starts past full.
 		if (Now > Max) {

@@ -73,7 +73,7 @@ namespace GameServer
 			R("user/rank", q =>
 			{
 				var o = new JsonObject();
-				for (long r = 1; r <= 99; r++) o[r.ToString()] = J.O("rank", r, "exp", State.RankExp(r), "next_exp", State.RankExp(r + 1));
+				for (long r = 1; r <= 99; r++) o[r.ToString()] = J.O("rank", r, "exp", State.RankExp(r), "next_exp", State.RankExp(r + 1), "stamina_max", 1, "deck_cost", 2, "friend_num", 0);
 				return o;
 			});
 			R("enemy/mlist", q => J.C(state.Root["enemy"]));
