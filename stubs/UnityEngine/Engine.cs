@@ -124,6 +124,12 @@ namespace UnityEngine
 
 		internal static void RequestLevel(string name) { pendingLevel = name; }
 
+		/// <summary>The scene's root objects, active or not.</summary>
+		public static GameObject[] RootObjects()
+		{
+			return LiveObjects().Where(go => go.transform.parent == null).ToArray();
+		}
+
 		static void LoadLevelNow(string name)
 		{
 			foreach (GameObject go in objects.ToArray())

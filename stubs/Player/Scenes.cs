@@ -1,0 +1,123 @@
+// The scene-set-up hook of the start (scenes are not written): for each scene name the game loads,
+// only the object holding that scene's own start component(s), plus the few named objects that
+// its start path looks up by name. A scene that needs more stops where the engine would.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+namespace Player
+{
+	public static class Scenes
+	{
+		public const string Title = "title_sample";
+
+		/// <summary>The scenes in build order (the first is the title, loaded by LoadLevel(0)).</summary>
+		public static readonly string[] Names =
+		{
+			Title, "entry_sample", "AppInit", "inst", "adv", "main", "main_nml_stage", "main_nml_member",
+			"main_nml_deck", "EnterProceed", "Map", "btl", "ExitProceed", "result", "gacha", "GacAnim",
+			"card_list", "card_growing", "card_formation", "card_improvement", "card_absorption",
+			"friend_menu", "friend_list", "friend_detail", "friend_invite", "friend_acceptation",
+			"invite_code_input", "mail_send", "mail_receive", "PresentBox", "etc_menu", "shop_menu",
+			"shop_stone", "event_menu", "event_ranking", "adv_debug",
+		};
+
+		/// <summary>Each scene's start object: its name and its start components (by class name).</summary>
+		static readonly Dictionary<string, string[]> starts = new Dictionary<string, string[]>
+		{
+			{ Title, new[] { "TitleManager", "TitleManager", "AudioSource" } },
+			{ "entry_sample", new[] { "SampleRegistrationNewUser", "SampleRegistrationNewUser" } },
+			{ "AppInit", new[] { "DataLoad", "DataLoad" } },
+			{ "inst", new[] { "InstManager", "InstManager", "InstTile" } },
+			{ "adv", new[] { "AdvTestManager", "AdvTestManager" } },
+			{ "main", new[] { "MainManager", "MainManager" } },
+			{ "main_nml_stage", new[] { "MainQuestMenu", "MainQuestMenu" } },
+			{ "main_nml_member", new[] { "MemberManager", "MemberManager" } },
+			{ "main_nml_deck", new[] { "MainDeckManager", "MainDeckManager" } },
+			{ "EnterProceed", new[] { "EnterProceedManager", "EnterProceedManager" } },
+			{ "Map", new[] { "MapManager", "MapManager" } },
+			{ "btl", new[] { "BtlManager", "BtlManager", "BtlInit" } },
+			{ "ExitProceed", new[] { "ExitProceedManager", "ExitProceedManager" } },
+			{ "result", new[] { "ResultManager", "ResultManager" } },
+			{ "gacha", new[] { "GacMenuManager", "GacMenuManager" } },
+			{ "GacAnim", new[] { "GacResultManager", "GacResultManager" } },
+			{ "card_list", new[] { "CardListController", "CardListController" } },
+			{ "card_growing", new[] { "GrowingManager", "GrowingManager" } },
+			{ "card_formation", new[] { "CardFormationController", "CardFormationController" } },
+			{ "card_improvement", new[] { "CardImprovementManager", "CardImprovementManager" } },
+			{ "friend_menu", new[] { "FriendMenuManager", "FriendMenuManager" } },
+			{ "mail_receive", new[] { "MailListManager", "MailListManager" } },
+			{ "PresentBox", new[] { "PresentBoxManager", "PresentBoxManager" } },
+			{ "shop_menu", new[] { "ShopMainMenu", "ShopMainMenu" } },
+			{ "shop_stone", new[] { "ShopStoneController", "ShopStoneController" } },
+			{ "event_menu", new[] { "EventMenuManager", "EventMenuManager" } },
+			{ "event_ranking", new[] { "EventRankingManager", "EventRankingManager" } },
+			{ "adv_debug", new[] { "AdvDebug", "AdvDebug" } },
+		};
+
+		public static void SetUp(string scene)
+		{
+			if (scene == Title) Persistent();
+
+			string[] start;
+			if (!starts.TryGetValue(scene, out start))
+			{
+				Console.WriteLine("[player] scene " + scene + " has no start object here");
+				return;
+			}
+			var go = new GameObject(start[0]);
+			foreach (string component in Components(start))
+			{
+				Component c = Add(go, component);
+				if (c != null && scene == Title && component == "TitleManager") Link(c, "userIdLabel", TitleUserIdLabel());
+			}
+			if (scene == Title) TitleObjects(go);
+		}
+
+		static IEnumerable<string> Components(string[] start)
+		{
+			for (int i = 1; i < start.Length; i++) yield return start[i];
+		}
+
+		static Component Add(GameObject go, string className)
+		{
+			Component c = go.AddComponent(className);
+			if (c == null) Console.WriteLine("[player] " + className + " is not in the build: " + go.name + " goes without it");
+			return c;
+		}
+
+		/// <summary>The objects the game keeps across scenes, made once at the first title.</summary>
+		static void Persistent()
+		{
+			if (GameObject.Find("FadeManager") != null) return;
+			Add(new GameObject("FadeManager"), "FadeManager");
+		}
+
+		/// <summary>The title's named objects: the logo the player taps, and the start label.</summary>
+		static void TitleObjects(GameObject titleManager)
+		{
+			var logo = new GameObject("Logo 2D Sprite");
+			logo.AddComponent<BoxCollider>();
+			var message = logo.AddComponent<UIButtonMessage>();
+			message.target = titleManager;
+			message.functionName = "OnTouchScreen";
+			new GameObject("StartLabel").AddComponent<UILabel>();
+		}
+
+		static UILabel TitleUserIdLabel()
+		{
+			var row = new GameObject("UserId");
+			var label = new GameObject("UserIdLabel");
+			label.transform.parent = row.transform;
+			return label.AddComponent<UILabel>();
+		}
+
+		/// <summary>Sets a serialized field, as the scene file would.</summary>
+		static void Link(Component c, string field, object value)
+		{
+			FieldInfo f = c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (f != null) f.SetValue(c, value);
+		}
+	}
+}
