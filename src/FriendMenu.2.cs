@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Sugoroku.Friend;
-using Sugoroku.Friend.Broker;
 using Sugoroku.Api;
 
 /// <summary>

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using Sugoroku.Friend;
 using Sugoroku.Card;
 using Sugoroku.Api.Card;
-using Sugoroku.Api.Common;
-using Sugoroku.Api.Defines;
 using Sugoroku.Api.Db.User;
 
 /// <summary>

@@ -4,7 +4,6 @@ using Sugoroku.Api.Db.Master;
 using Sugoroku.Api.Db.User;
 using Sugoroku.Card;
 using Sugoroku.Card.List;
-using Sugoroku.Util;
 
 /**
  *	カードのお気に入り（ロック/アンロック）ボタンの表示と、ロック状態の切り替えを管理する。

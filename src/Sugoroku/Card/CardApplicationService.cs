@@ -485,7 +485,7 @@ namespace Sugoroku.Card
 		/// <summary>
 		/// Slots with UniqueCardId 0 are empty and add no cost.
 		/// </summary>
-		public int CalculateCostInDeck (IList<UserCardTableEntity> userCardList, bool onSkillCollection, EventBaseEntity eventData)
+		public int CalculateCostInDeck (IList<UserCardTableEntity> userCardList, bool onSkillCollection = false, EventBaseEntity eventData = null)
 		{
 			int totalCost = 0;
 			foreach (var userCard in userCardList) {
@@ -501,7 +501,7 @@ namespace Sugoroku.Card
 		/// The position skill array is indexed in parallel with userCardList, so both must keep the
 		/// same order and length. A total cost above maxCost halves the result, rounding down.
 		/// </summary>
-		public long CalculateHpInDeck (IList<UserCardTableEntity> userCardList, int maxCost, bool onSkillCollection, EventBaseEntity eventData)
+		public long CalculateHpInDeck (IList<UserCardTableEntity> userCardList, int maxCost, bool onSkillCollection = false, EventBaseEntity eventData = null)
 		{
 			Int64 totalHp = 0;
 
@@ -538,7 +538,7 @@ namespace Sugoroku.Card
 		/// <summary>
 		/// Mirrors CalculateHpInDeck, using combo position skills, and types 1 or 3 raise attack.
 		/// </summary>
-		public long CalculateAttackInDeck (IList<UserCardTableEntity> userCardList, int maxCost, bool onSkillCollection, EventBaseEntity eventData)
+		public long CalculateAttackInDeck (IList<UserCardTableEntity> userCardList, int maxCost, bool onSkillCollection = false, EventBaseEntity eventData = null)
 		{
 			Int64 totalAtk = 0;
 			pskl.SetSkill (userCardList);

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Sugoroku.Api.Card.Strategy;
 using Sugoroku.Api.Db.Master;
 
 namespace Sugoroku.Api.Card

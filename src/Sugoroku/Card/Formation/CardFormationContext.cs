@@ -60,6 +60,19 @@ public class CardFormationContext : SingletonMonoBehaviour<CardFormationContext>
 
 		}
 		
+		// 編成用にデッキを複製し、メインデッキを控える
+		public void CloneDeck (IDictionary<int, DeckTableEntity> deckDictionary, sbyte mainDeckId)
+		{
+				this.DeckDictionary = new Dictionary<int, DeckTableEntity> ();
+				if (deckDictionary != null) {
+						foreach (KeyValuePair<int, DeckTableEntity> deck in deckDictionary) {
+								this.DeckDictionary [deck.Key] = CardFormationService.CloneDeck (deck.Value);
+						}
+				}
+				this.MainDeckId = mainDeckId;
+				this.BackUpDeckTable = this.DeckDictionary.ContainsKey (mainDeckId) ? CardFormationService.CloneDeck (this.DeckDictionary [mainDeckId]) : null;
+		}
+
 		// メインのデッキを取得する
 		public DeckTableEntity GetMainDeck ()
 		{

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Sugoroku.Api.Db.Master;
 using Sugoroku.Api.Db.User;
-using Sugoroku.Api.Environment;
 using Sugoroku.Card.Growing;
 using Sugoroku.Card.List.Comparison;
 using Sugoroku.Card.List.Widget;
@@ -422,9 +421,9 @@ namespace Sugoroku.Card.List
             ShopMainMenu.ShopType = "CountUp";
             // The broker is added on first use and reused afterwards, so repeated requests never
             // stack components.
-            ShopApiBroker shop_broker = gameObject.GetComponent<Sugoroku.Api.Environment.ShopApiBroker>();
+            ShopApiBroker shop_broker = gameObject.GetComponent<ShopApiBroker>();
             if (shop_broker==null) {
-                shop_broker = gameObject.AddComponent<Sugoroku.Api.Environment.ShopApiBroker>();
+                shop_broker = gameObject.AddComponent<ShopApiBroker>();
             }
             shop_broker.RequestCardSlotGet ();
             Destroy(GameObject.Find("StoneDialog"));

@@ -24,7 +24,7 @@ namespace Sugoroku.Card.Detail.Widget {
             // The button stays visible only in the evolution service when the evolution status is
             // COMMITMENT. In every other case it hides itself.
             var controller  = (CardApplicationController) GameObject.Find("Card Application Controller").GetComponent<CardApplicationController>();
-            if      (controller.CurrentCardService == CardServices.DETAIL) {
+            if      (controller.CurrentCardService == CardServices.OUT) {
                 this.gameObject.SetActive(false);
             }
         	else {

@@ -52,7 +52,7 @@ namespace Sugoroku.Card.Detail.Widget
 			CardApplicationController controller =
 				GameObject.Find ("Card Application Controller").GetComponent<CardApplicationController> ();
 				
-			if( controller.CurrentCardService == CardServices.GROW_UP || controller.CurrentCardService == CardServices.ALBUM ) {
+			if( controller.CurrentCardService == CardServices.GROWING || controller.CurrentCardService == CardServices.CHARA ) {
 				DestroyCardDetailPanel( );
 			}
 			else if( controller.CurrentCardService == CardServices.EVOLUTION ) {

@@ -10,7 +10,7 @@ namespace Sugoroku.Card.Detail.Widget
 			UILabel label = this.gameObject.GetComponent <UILabel> ();
 			CardApplicationController controller =
 				GameObject.Find ("Card Application Controller").GetComponent <CardApplicationController> ();
-			if (controller.CurrentCardService == CardServices.GROW_UP || controller.CurrentCardService == CardServices.ALBUM) {
+			if (controller.CurrentCardService == CardServices.GROWING || controller.CurrentCardService == CardServices.CHARA) {
 				label.text = "OK";
 			} else {
 				if (controller.CurrentCardService == CardServices.EVOLUTION) {
