@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Sugoroku.Card;
-using Sugoroku.Api.Defines;
 using Sugoroku.Api;
 using Sugoroku.Api.Db.User;
 using System.IO;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Sugoroku.Api.PresentBox;
 using Sugoroku.Api.Db.User;
-using Sugoroku.Status;
 using Sugoroku.Card;
 
 /// <summary>

@@ -6,8 +6,6 @@ using Sugoroku.AppCommon;
 using Sugoroku.Api.Db.User;
 
 using Sugoroku.AppCommon.Footer;
-using Sugoroku.AppCommon.HeaderIconInformation;
-using Sugoroku.AppCommon.Content;
 using Sugoroku.Api.Shop;
 
 public class ShopApiBroker : Sugoroku.Api.ApiBroker

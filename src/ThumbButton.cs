@@ -1,7 +1,6 @@
 using UnityEngine;
 using Sugoroku.Card;
 using Sugoroku.Api;
-using Sugoroku.Api.Defines;
 
 public class ThumbButton : MonoBehaviour
 {

@@ -1,7 +1,5 @@
 using UnityEngine;
 using Sugoroku;
-using Sugoroku.Api.Ticket;
-using Sugoroku.Api.Db.Ticket;
 
 
 namespace Sugoroku.Item

@@ -3,10 +3,8 @@ using MiniJSON;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Sugoroku.Api.Data.Strategy;
 using Sugoroku.Api.Db.Master;
 
-using Sugoroku.Decoration.Banner.Widget;
 
 namespace Sugoroku.Api.Data
 {

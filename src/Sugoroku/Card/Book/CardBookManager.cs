@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using Sugoroku;
-using Sugoroku.Api.Core;
 using Sugoroku.Api.Card;
 using Sugoroku.Card.Book.Widget;
 

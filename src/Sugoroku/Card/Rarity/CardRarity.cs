@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Sugoroku.Card;
 using Sugoroku.Api.Db.Master;
-using Sugoroku.Card.Session;
 
 namespace Sugoroku.Card.Rarity
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Sugoroku.Api.Db.Master;
-using Sugoroku.Api.Event;
 
 namespace Sugoroku.Event.Menu
 {

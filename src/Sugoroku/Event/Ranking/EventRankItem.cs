@@ -2,7 +2,6 @@ namespace Sugoroku.Event.Ranking {
     using System.Collections.Generic;
     using UnityEngine;
     using Sugoroku.Api.Db.Master;
-    using Sugoroku.App.Setting;
     
     // ランキング1行分
     public class EventRankItem : MonoBehaviour {

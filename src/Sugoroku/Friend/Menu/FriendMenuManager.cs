@@ -1,4 +1,3 @@
-using Sugoroku.Button;
 using UnityEngine;
 
 namespace Sugoroku.Friend.Menu {

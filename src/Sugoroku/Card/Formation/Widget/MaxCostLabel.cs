@@ -1,5 +1,4 @@
 using UnityEngine;
-using Sugoroku.Api.Adapter.User;
 
 namespace Sugoroku.Card.Formation.Widget
 {

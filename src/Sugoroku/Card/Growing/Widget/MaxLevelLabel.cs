@@ -1,10 +1,6 @@
 using UnityEngine;
 using Sugoroku.Api.Data;
 using Sugoroku.Api.Db;
-using Sugoroku.Api.Db.GenericDb;
-using Sugoroku.Logic.Util;
-using Sugoroku.Logic.Card;
-using Sugoroku.Logic.User;
 
 namespace Sugoroku.Card.Growing.Widget
 {

@@ -1,8 +1,6 @@
 using UnityEngine;
 using Sugoroku.Api.Data;
 using Sugoroku.Api.Db.User;
-using Sugoroku.Api.Db.GenericDb;
-using Sugoroku.Logic.Card;
 using Sugoroku.Card.Widget;
 
 namespace Sugoroku.Card.Growing.Widget

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Sugoroku.Logic.Card;
 using Sugoroku.Api.Db.User;
 using Sugoroku.Card.Growing;
 

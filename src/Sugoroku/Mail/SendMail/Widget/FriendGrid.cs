@@ -3,7 +3,6 @@ using System.Collections;
 using Sugoroku.Api.Friend;
 using Sugoroku.Friend.List;
 using Sugoroku.Friend;
-using Sugoroku.Friend.Flow;
 using System.Collections.Generic;
 
 namespace Sugoroku.Mail.SendMail.Widget

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 
-using Sugoroku.Modal;
 using Sugoroku.Api.Data;
 
 namespace Sugoroku.Card.Growing.Widget.Confirmation{
