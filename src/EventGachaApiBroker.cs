@@ -313,7 +313,7 @@ public class EventGachaApiBroker : ApiBroker
 	void Start()
 	{
 		// 現在アクティブのイベントで設定する
-		for (int i = 0; i < (int)AppEventDefine.Category.Length; i++)
+		for (int i = 0; i < (int)AppEventDefine.Category.Max; i++)
 		{
 			if (EventBaseEntity.isActive((AppEventDefine.Category)i)) {
 				SetEventCategory((AppEventDefine.Category)i);

@@ -68,7 +68,7 @@ public class GacKel : MonoBehaviour
 			iTween.ScaleTo( goChara, iTween.Hash( "x",1,"y",1,"z",1, "time",CHARA_IN_TIME ) );
 			// Tweening a value on this object drives the character alpha through OnUpdateTween.
 			iTween.ValueTo( gameObject, iTween.Hash( "from",0.0f,"to",1.0f,"time",CHARA_IN_TIME,"onupdate","OnUpdateTween" ) );
-			SoundPlayer.playSoundSE( SoundDefine.SE_CHARA_IN, true, false, false);
+			SoundPlayer.playSoundSE( SoundDefine.SE.SE_CHARA_IN, true, false, false);
 			waitTime = 0;
 			phase = PHASE_CHARA_IN;
 		}

@@ -3,8 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Sugoroku.Api.Db.User;
-using Sugoroku.Api.Db.Event;
-using Sugoroku.Api.QueContainer.Gacha.ResultGet;
 
 public class GacMenuWindow : MonoBehaviour {
 	/// <summary>

@@ -62,7 +62,7 @@ public class GacMirrorBlur : MonoBehaviour {
 
 		OnUpdate1( 0.0f );
 
-		SoundPlayer.playSoundSE( SoundDefine.SE_GAC_BLUR_1 ,true ,false ,false);
+		SoundPlayer.playSoundSE( SoundDefine.SE.SE_GAC_BLUR_1 ,true ,false ,false);
 
 	}
 
@@ -150,7 +150,7 @@ public class GacMirrorBlur : MonoBehaviour {
 		}
 
 
-		SoundPlayer.playSoundSE( SoundDefine.SE_GAC_BLUR_1 ,true ,false ,false);
+		SoundPlayer.playSoundSE( SoundDefine.SE.SE_GAC_BLUR_1 ,true ,false ,false);
 
 		// 親
 		iTween.ScaleTo( gameObject, iTween.Hash(

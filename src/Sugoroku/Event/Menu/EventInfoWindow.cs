@@ -196,8 +196,8 @@ namespace Sugoroku.Event.Menu
         {
             setButtonActive (false); // 重複動作を防止する
 
-            // Opens the rule page of the first active event category from Silver up to Num.
-            for (int i = (int)AppEventDefine.Category.Silver; i < (int)AppEventDefine.Category.Num; i++)
+            // Opens the rule page of the first active event category from Point up to Max.
+            for (int i = (int)AppEventDefine.Category.Point; i < (int)AppEventDefine.Category.Max; i++)
             {
                 if (EventBaseEntity.isActive((AppEventDefine.Category)i, false))
                 {

@@ -1,4 +1,3 @@
-using Sugoroku.Api.Client;
 using Sugoroku.Api.Db.Master;
 using Sugoroku.Api.Db.User;
 using Sugoroku.Api.Purchase;

@@ -29,8 +29,8 @@ namespace Sugoroku.Api.Db.Master
 		{
 			clear(cat);
 			if (dic == null) return;
-			// Array is sized by Category.Length, so cat must lie within it.
-			if (actives == null) actives = new EventPointMagnificationEntity[(int)AppEventDefine.Category.Length];
+			// Array is sized by Category.Max, so cat must lie within it.
+			if (actives == null) actives = new EventPointMagnificationEntity[(int)AppEventDefine.Category.Max];
 			actives[(int)cat] = new EventPointMagnificationEntity(dic, dateFormat);
 		}
 		public static void clear()
@@ -39,7 +39,7 @@ namespace Sugoroku.Api.Db.Master
 		}
 		public static void clear(AppEventDefine.Category cat)
 		{
-			if ((int)cat < 0 || cat >= AppEventDefine.Category.Length) return;
+			if ((int)cat < 0 || cat >= AppEventDefine.Category.Max) return;
 			if (actives != null) actives[(int)cat] = null;
 		}
 
