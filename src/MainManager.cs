@@ -6,11 +6,7 @@ using Sugoroku.Api.Login;
 using Sugoroku.Api.Friend;
 using Sugoroku.Api.Mail;
 using Sugoroku.Api.Data;
-using Sugoroku.Api.User;
-using Sugoroku.Api.Db.Doc;
-using Sugoroku.Api.Db.Usr;
 using Sugoroku.Api.Db.Master;
-using Sugoroku.Api.Db.Com;
 
 /// <summary>
 /// Drives the main menu start-up: hides the UI, runs each server request in turn, then shows badges
