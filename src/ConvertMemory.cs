@@ -14,4 +14,11 @@ public static class ConvertMemory
 
 	public static sbyte encode(sbyte value) { return (sbyte)(value ^ unchecked((sbyte)KEY_BYTE)); }
 	public static sbyte decode(sbyte value) { return (sbyte)(value ^ unchecked((sbyte)KEY_BYTE)); }
+
+	public static short encode(short value) { return (short)(value ^ unchecked((short)KEY_INT)); }
+	public static short decode(short value) { return (short)(value ^ unchecked((short)KEY_INT)); }
+
+	// float はビット列を int として変換する
+	public static float encode(float value) { return System.BitConverter.Int32BitsToSingle(System.BitConverter.SingleToInt32Bits(value) ^ KEY_INT); }
+	public static float decode(float value) { return encode(value); }
 }
