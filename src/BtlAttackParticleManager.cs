@@ -110,7 +110,7 @@ public class BtlAttackParticleManager : MonoBehaviour
 			
 			Obj.Add(particle_);
 			
-			SoundPlayer.playSoundSE((SoundDefine.SE)SoundDefine.SE_MAP_ROULE_ATK, true, false, false);
+			SoundPlayer.playSoundSE(SoundDefine.SE.SE_MAP_ROULE_ATK, true, false, false);
 
 			// Spawns one particle every 0.2 seconds.
 			yield return new WaitForSeconds(0.2f);

@@ -49,7 +49,7 @@ public class BtlRoundManager : MonoBehaviour {
 			break;
 		case 1:
 			//次の敵に変更
-			SpecialEffectSkillManager.Instance.setSpecialEffectCutinStatus( Sugoroku.Api.Db.Master.SkillTableEntity.CATEGORY.SP_EFF, 14, true );
+			SpecialEffectSkillManager.Instance.setSpecialEffectCutinStatus( Sugoroku.Api.Db.Master.SkillTableEntity.CATEGORY.SPECIAL_BATTLE, 14, true );
 
 			SingletonMonoBehaviour<SaveManager>.Instance.btldata.data.SpEffSkillInfo.AttackMissNo=-1;
 			// The index moves before the lookups below, so it must stay below the EnemyParam

@@ -35,7 +35,7 @@ public class BtlTurnSkl : MonoBehaviour {
 		switch(playerstep)
 		{
 		case 0: // 状態異常チェック:
-			if(cond.IsCond(UnitCondition.TYPE.POISON))
+			if(cond.IsCond((short)BtlDefine.STATUS.POISON))
 			{	// 毒なら毒ダメージエフェクトを表示
 				// The damage number is computed and handed over before the effect plays; HP is
 				// only changed in the next step.
@@ -59,7 +59,7 @@ public class BtlTurnSkl : MonoBehaviour {
 			}
 			break;
 		case 2: // 状態異常チェック:
-			if(cond.IsCond(UnitCondition.TYPE.HEAL))
+			if(cond.IsCond((short)BtlDefine.STATUS.HEAL))
 			{	// 回復なら回復エフェクトを表示
 				EffectEnter("Heal/HealSkill_s");
 				GameObject.Find ("Player").GetComponent<BtlPlayer>().GetAttackValueRet = BtlCalc.ConditionHealCalc(cond,SingletonMonoBehaviour<SaveManager>.Instance.btldata.data.TotalMaxHp);
@@ -91,7 +91,7 @@ public class BtlTurnSkl : MonoBehaviour {
 		switch(enemystep)
 		{
 		case 0: // 状態異常チェック:
-			if(cond.IsCond(UnitCondition.TYPE.POISON))
+			if(cond.IsCond((short)BtlDefine.STATUS.POISON))
 			{	// 毒なら毒ダメージエフェクトを表示
 				EffectEnter("DamageSkillTurn");
 				GameObject.Find ("Player").GetComponent<BtlPlayer>().GetAttackValueRet = BtlCalc.ConditionPoisonCalc(cond,param.MaxHitPoint);
@@ -113,7 +113,7 @@ public class BtlTurnSkl : MonoBehaviour {
 			}
 			break;
 		case 2: // 状態異常チェック:
-			if(cond.IsCond(UnitCondition.TYPE.HEAL))
+			if(cond.IsCond((short)BtlDefine.STATUS.HEAL))
 			{	// 回復なら回復エフェクトを表示
 				EffectEnter("Enemy/Skill/Heal/HealSkill_s");
 				GameObject.Find ("Enemy").GetComponent<BtlEnemy>().GetAttackValueRet = BtlCalc.ConditionHealCalc(cond,param.MaxHitPoint);

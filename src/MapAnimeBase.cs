@@ -146,7 +146,7 @@ public abstract class MapAnimeBase
     /// <summary>
     /// 再生を開始します.
     /// </summary>
-    public virtual void play(short loop, uint delayTime = 0)
+    public virtual void play(short loop = 1, uint delayTime = 0)
     {
         if (this.fClear == true)
         {

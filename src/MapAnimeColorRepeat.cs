@@ -28,7 +28,7 @@ public class MapAnimeColorRepeat : MapAnimeColor
         this.fWithChildren = withChildren;
     }
 
-    public override void play(short loop, uint delayTime = 0)
+    public override void play(short loop = 1, uint delayTime = 0)
     {
         if (fPlay == false)
         {

@@ -143,7 +143,7 @@ public class MapAnimeManager : SingletonMonoBehaviour<MapAnimeManager> {
 	}
 	
 	// アニメーションオブジェクト生成.
-	public static Type createMapAnimeObject<Type> (GameObject obj, bool fAuto) where Type : MapAnimeBase
+	public static Type createMapAnimeObject<Type> (GameObject obj, bool fAuto = true) where Type : MapAnimeBase
 	{
 		if( mAnimes == null ) {
 			return null;

@@ -34,7 +34,7 @@ public class MapAnimeMoveAppear : MapAnimeMove
         }
     }
 
-    public override void play(short loop, uint delayTime = 0)
+    public override void play(short loop = 1, uint delayTime = 0)
     {
         base.play(loop, delayTime);
 

@@ -35,7 +35,7 @@ public class MapAnimeMoveDelete : MapAnimeMove
         }
     }
 
-    public override void play(short loop, uint delayTime = 0)
+    public override void play(short loop = 1, uint delayTime = 0)
     {
         base.play(loop, delayTime);
 

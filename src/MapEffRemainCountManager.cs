@@ -53,7 +53,7 @@ public class MapEffRemainCountManager : SingletonMonoBehaviour<MapEffRemainCount
 			Log.i(" +++ Walk Recover = " + num + "(" + this.comOnPlayer.walkCount + " - " + this.recoverCount + ")");
 			MapSkillManager.Instance.effectRecoverWalking(this.playerStatusData, num);
 			this.recoverCount = this.comOnPlayer.walkCount;
-			if (MapMenuDistanceCount.getViewMode() == MapMenuDistanceCount.VIEW_MODE.BOSS)
+			if (MapMenuDistanceCount.getViewMode() == MapMenuDistanceCount.ViewMode.Distance)
 			{
 				// walkCount minus 1 goes to the boss-distance lookup; at walkCount 0 the display
 				// is left unchanged.

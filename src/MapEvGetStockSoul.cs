@@ -176,7 +176,7 @@ public class MapEvGetStockSoul : MonoBehaviour
 		if (bomb != null) {
 			return;
 		}
-		bomb = global::MapEvGetBomb.createInstance(gameObject.transform.position, bombTarget, global::MapEvGetBomb.BombShineColor.PURPLE);
+		bomb = global::MapEvGetBomb.createInstance(gameObject.transform.position, bombTarget, global::MapEvGetBomb.BombShineColor.Purple);
 		bomb.playEffectAnimation(false);
 	}
 	

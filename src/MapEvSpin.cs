@@ -171,7 +171,7 @@ public class MapEvSpin : MapEvAnime {
 				if(animeColPath != null) {
 					Color col = Color.gray;
 					col.a = 0.01f;
-					totalFrame = FADE_IN_FRAME * FRAME_RATE;
+					totalFrame = FADE_IN_FRAME * TIME_LINE_BASE;
 					// Example: the alpha reaches 0.4 at 60% of the fade and 1 at the end.
 					uint halfTime = (uint)(totalFrame * 0.6f);
 					animeColPath.setStartColor(col);
@@ -216,7 +216,7 @@ public class MapEvSpin : MapEvAnime {
 				sprFire.gameObject.SetActive(false);
 			}
 
-			totalFrame = SMOKE_BLACKOUT_FRAME * FRAME_RATE;
+			totalFrame = SMOKE_BLACKOUT_FRAME * TIME_LINE_BASE;
 			if(iconOrg != null) {
 
 				animeColPath = MapAnimeManager.createMapAnimeObject<MapAnimeColorPath>(iconOrg.gameObject, false);
@@ -242,7 +242,7 @@ public class MapEvSpin : MapEvAnime {
 			break;
 		case MapEvSpin.AnimeStep.FadeOut:
 			float scale = 0;
-			totalFrame = FADEOUT_FRAME*FRAME_RATE;
+			totalFrame = FADEOUT_FRAME*TIME_LINE_BASE;
 			if(spinSmoke != null) {
 				spinSmoke.play(effectAtlas.getSprite("smoke"), 0, 40);
 			}
@@ -312,7 +312,7 @@ public class MapEvSpin : MapEvAnime {
 			animeWaitType = MapAnimeManager.createMapAnimeObject<MapAnimeWait>(this.gameObject, false);
 			if(animeWaitType != null) {
 				// 20 frames longer than the fade so that the result stays on screen for a moment.
-				animeWaitType.setAnimeInfo(totalFrame + 20*FRAME_RATE);	// 演出後少し待つ
+				animeWaitType.setAnimeInfo(totalFrame + 20*TIME_LINE_BASE);	// 演出後少し待つ
 				animeWaitType.play();
 				animeList.Add(animeWaitType);
 			}

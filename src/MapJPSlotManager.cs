@@ -22,6 +22,7 @@ public class MapJPSlotManager : SingletonMonoBehaviour<MapJPSlotManager> {
 		GJP,			// ジャックポットスロット
 		EXJP,			// 未実装
 		ULTRA,			// ウルトラスロット
+		Max,
 	}
 	private static JPSlotType	slotType	= JPSlotType.NONE;
 	// 外部設定用ステータス設定

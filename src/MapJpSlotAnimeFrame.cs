@@ -14,7 +14,7 @@ public class MapJpSlotAnimeFrame : MapSlotAnimeFrame
 	public override void changeImage(int slotType)
 	{
 		if (slotType < 0 ||
-		    slotType >= (int)MapReelManager.SLOT_TYPE.Max)
+		    slotType >= (int)MapJPSlotManager.JPSlotType.Max)
 		{
 			return;
 		}

@@ -222,7 +222,7 @@ public class MapMassStatus : MonoBehaviour
 		}
 		// Event types are ordered so that every value from Interrupt upward counts as an
 		// interrupt.
-		return ( ev.eventType >= MapEventDefine.MapEventType.Interrupt );
+		return ( ev.eventType >= MapEventDefine.MapEventType.InterruptEvent );
 	}
 
 	//	マスの壁判定

@@ -45,6 +45,7 @@ public struct MapReelData {
 		TresureBoxRainbow=23,	// 宝箱(虹)
 		JPSlotMax		= 24,
 		Rotation		= 24,	// その他高速回転
+		Max				= 25,	// アイコンの数 (Rotation の次)
 		JPRate10000		= 98,
 		ErrorItem		= 22,	// エラー用アイテム
 	};

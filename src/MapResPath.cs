@@ -19,6 +19,8 @@ public class MapResPath
         Slot,
         Chara,
         Enemy,
+        AnimatorAsset,
+        CharaActor01,
         Max,
     }
 
@@ -36,6 +38,8 @@ public class MapResPath
         UI,
         Effect,
         EffectBonus,
+        Particle,
+        ParticleEnv,
         Max,
     }
 
@@ -76,6 +80,8 @@ public class MapResPath
             "Image/Map/Slot/",
             "Image/Map/Chara/",
             "Image/Map/MapEnemy/",
+            "Image/Map/Animator/",
+            "Image/Map/Chara/Actor01/",
         };
 
         strPathForPrefab = new string[(int)PrefabKind.Max]{
@@ -84,6 +90,8 @@ public class MapResPath
             "Map/UI/",
             "Map/EventEffect/",
             "Map/EventEffect/Bonus/",
+            "Map/Particle/",
+            "Map/Particle/Env/",
         };
     }
 

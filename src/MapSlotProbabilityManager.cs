@@ -132,7 +132,7 @@ public class MapSlotProbabilityManager
 				itemBaseCountId = 1;
 			}
 			valueProbabilityId = -1;
-			return (int)MapReelData.IconType.CommonMap;
+			return (int)MapReelData.IconType.CommonMax;
 		}
 		Sugoroku.Api.Db.Master.SlotProbabilityTableEntity.fNoBlank = fNoBlank;
 		Sugoroku.Api.Db.Master.SlotProbabilityTableEntity.fNoLithgraph = (SaveManager.Instance.sugorokudata.data.Item.Lithograph >= 5);
@@ -146,7 +146,7 @@ public class MapSlotProbabilityManager
 				itemBaseCountId = 1;
 			}
 			valueProbabilityId = -1;
-			return (int)MapReelData.IconType.CommonMap;
+			return (int)MapReelData.IconType.CommonMax;
 		}
 
 		// A base count preset by setSlotType is kept; only an unset count (-1) takes the table's

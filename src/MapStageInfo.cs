@@ -14,6 +14,8 @@ public class MapStageInfo {
 		Weekly				= 4,
 		Legend				= 5,
 		PickUp				= 6,
+		// MapPlayInfo: types up to this keep their position in CurrentMass, the others in PrevMass
+		PrevMass			= UltraJackPot,
 	}
 
 	public enum GetRateType : ushort {

@@ -145,7 +145,7 @@ public class MapUIManager
 		closeSlotMenu();
 		MapJPSlotManager.setSlotType (_type, itemId, baseId);
 		GameObject prefab = null;
-		if (_type == MapJPSlotManager.JPSlotType.Normal) {
+		if (_type == MapJPSlotManager.JPSlotType.GJP) {
 			prefab = MapResPath.instance.loadPrefab ("MapJPSlot", MapResPath.PrefabKind.UI);
 		} else {
 			prefab = MapResPath.instance.loadPrefab ("MapExJPSlot", MapResPath.PrefabKind.UI);

@@ -88,10 +88,10 @@ private	const	byte	TRACK_SE_MAX = 6;	// SE最大同時再生数
 		SaveManager.Attach<AppSave>();	// このメソッドを叩くタイミングでセーブデータをアタッチしてるのはこの処理のみ
 
 		// BGMフェード機能廃止につきマスターファイルの値を直接に適用
-		VolumeBGM = SaveManager.Instance.appsave.Option.BgmVolume;
+		VolumeBGM = SingletonMonoBehaviour<AppSave>.Instance.appsave.Option.BgmVolume;
 
 		VolumeSE = 0.0f;	// セッターが切替時のみしか音量設定しないのでダミーで一回変えてから
-		VolumeSE = SaveManager.Instance.appsave.Option.SeVolume;
+		VolumeSE = SingletonMonoBehaviour<AppSave>.Instance.appsave.Option.SeVolume;
 
 		clipList = new System.Collections.Generic.Dictionary<int, AudioClip>();
 

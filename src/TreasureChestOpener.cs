@@ -288,7 +288,7 @@ public class TreasureChestOpener : MonoBehaviour
 		else
 		{
 			// 伸ばす、光る音
-			SoundPlayer.playSoundSE((SoundDefine.SE)SoundDefine.SE_COM_BOX_SHINE, true, false, false);
+			SoundPlayer.playSoundSE(SoundDefine.SE.SE_COM_BOX_SHINE, true, false, false);
 
 			tweenScale = TweenScale.Begin(silhouette2DSprite.gameObject, 0.1f, new Vector3(
 				silhouette2DSprite.transform.localScale.x,

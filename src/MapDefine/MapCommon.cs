@@ -164,6 +164,7 @@ namespace MapDefine
 		MapEffect = 6001,
 		MapBattleBg = 6002,
 		MapBattleEffect = 6003,
+		MAX,
 	}
 	
 	//マップ上のイベント宝箱のアイコン 4文字列に簡略化するために使用

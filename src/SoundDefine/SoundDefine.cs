@@ -314,6 +314,8 @@ namespace SoundDefine
 		SE_028,
 		SE_050,
 		SE_060,
+		SE_COM_BOX_SHINE,
+		SE_MAP_ROULE_ATK,
 		SE_1094_REELTIME_S,
 		SE_278,
 		SE_6059_CSP,

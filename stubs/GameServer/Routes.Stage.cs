@@ -166,6 +166,7 @@ namespace GameServer
 		{
 			JsonObject u = q.User;
 			long exp = tally ? J.L(q.Body, "exp") : 0, firstClear = 1, slateComplete = 0, worldOpen = 0, rewardType = 0, reward1 = 0, reward2 = 0;
+			JsonObject evResult = null;
 			if (tally)
 			{
 				state.AddExp(u, exp);
@@ -176,7 +177,15 @@ namespace GameServer
 				for (int d = 0; d < drops.Length; d++)
 					for (long n = J.L(q.Body, drops[d]); n > 0; n--) DropCard(u, d < 2 ? "card_category" : "rare", d < 2 ? d + 3 : d - 1);
 				JsonObject ev = state.ActiveEvent(0);
-				if (ev != null && J.L(q.Body, "event_point") > 0) state.AddEventPoint(u, ev, J.L(q.Body, "event_point"));
+				if (ev != null && J.L(q.Body, "event_point") > 0)
+				{
+					// StageResultApiBroker reads the points added, the magnification and the record before them.
+					JsonObject before = state.EventRecord(u, ev);
+					double m;
+					evResult = J.O("add_point_result", J.L(q.Body, "event_point"), "magnification", double.TryParse(J.S(ev, "magnification"), NumberStyles.Float, CultureInfo.InvariantCulture, out m) ? m : 1.0,
+						"user_info_before", J.O("point", J.L(before, "point"), "total_point", J.L(before, "total_point")));
+					state.AddEventPoint(u, ev, J.L(q.Body, "event_point"));
+				}
 				JsonObject rec = Progress(u, J.L(world, "world_id"), J.L(st, "stage_id"));
 				firstClear = J.L(rec, "status") == 4 ? 0 : 1;
 				bool hadAll = rec["slates"].AsArray().All(n => J.V(n) == 1);
@@ -204,11 +213,10 @@ namespace GameServer
 				deck.Add(state.Card(u, c));
 			}
 			JsonObject helper = state.User(J.L(inst, "helper_id"));
-			JsonObject evNow = state.ActiveEvent(0);
 			return J.O("user_status", state.Status(u), "user_deck", deck, "first_clear", firstClear, "slate_complete", slateComplete, "world_open", worldOpen,
 				"reward_type", rewardType, "reward_value_1", reward1, "reward_value_2", reward2,
 				"helper_is_friend", helper != null && IsFriend(q.Id, J.L(helper, "user_id")) ? 1 : 0, "helper_status", helper == null ? null : state.Profile(helper, "card_info"),
-				"event_result", evNow != null && J.L(q.Body, "event_point") > 0 ? EventWire(u, evNow) : null);
+				"event_result", evResult);
 		}
 
 		void DropCard(JsonObject u, string key, long value)

@@ -65,6 +65,13 @@ namespace UnityEngine
 			if (before != after) Engine.PropagateActive(this, after);
 		}
 
+		// The old engine call: sets the object and every child below it.
+		public void SetActiveRecursively(bool value)
+		{
+			SetActive(value);
+			foreach (Transform child in transform) child.gameObject.SetActiveRecursively(value);
+		}
+
 		public bool CompareTag(string t) { return tag == t; }
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
