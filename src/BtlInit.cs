@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Sugoroku.Api.Db.Master;
-using Sugoroku.Scene.Battle;
 using Sugoroku.Card;
 
 /// <summary>

@@ -2,13 +2,11 @@ using System;
 using System.Text;
 using UnityEngine;
 using Sugoroku.Card;
-using Sugoroku.Restkit;
 using System.Security.Cryptography;
 using System.Collections;
 using System.Collections.Generic;
 using Sugoroku.Api.Db.Master;
 using Sugoroku.Api;
-using Sugoroku.Time;
 
 public class BtlManager : MonoBehaviour
 {

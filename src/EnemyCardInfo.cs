@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Sugoroku.Card;
 using Sugoroku.Api.Db.Master;
 using Sugoroku.Api.Db.User;
-using Sugoroku.Move;
 
 /// <summary>
 /// Enemy-party slot of the battle simulator; only IDs present in the broker's enemy list are

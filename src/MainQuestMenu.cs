@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Sugoroku;
-using Sugoroku.Quest;
-using Sugoroku.Api.Defines;
 
 public class MainQuestMenu : MonoBehaviour {
 

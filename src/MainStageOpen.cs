@@ -1,10 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Sugoroku.Api.Mst;
-using Sugoroku.Api.Usr;
 using Sugoroku.Api.Db.Master;
-using Sugoroku.Api.Db.Usr;
 
 /// <summary>
 /// Builds one icon per world and turns on drag scrolling when more than four worlds are active.

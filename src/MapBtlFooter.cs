@@ -2,12 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Sugoroku.Resource;
-using Sugoroku.Overlay;
-using Sugoroku.Extension;
-using Sugoroku.Defines;
-using Sugoroku.Constants;
-using Sugoroku.UI;
 using Sugoroku.Card;
 
 // マップ戦闘　フッター制御クラス

@@ -1,9 +1,6 @@
 using System;
 using UnityEngine;
 using Sugoroku.Api;
-using Sugoroku.Networking;
-using Sugoroku.Networking.Response;
-using Sugoroku.Static;
 
 [Serializable]
 public class MapBtlPopupMainMenu : PopupMenu

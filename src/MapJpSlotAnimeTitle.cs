@@ -1,5 +1,4 @@
 using UnityEngine;
-using	SpicyPixel.Threading;
 
 /// <summary>
 /// 金リールで使用するタイトルアニメ.

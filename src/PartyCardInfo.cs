@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Sugoroku.Card;
-using Sugoroku.Move;
 using Sugoroku.Api.Db.User;
 
 /// <summary>

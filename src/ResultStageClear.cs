@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Sugoroku.Mix;
 
 /// <summary>
 /// リザルト画面の「ステージクリア」演出を行うクラスです。

@@ -85,7 +85,7 @@ private	const	byte	TRACK_SE_MAX = 6;	// SE最大同時再生数
 		// behind.
 		release();
 
-		SaveManager.Attach<AppSave>();	// このメソッドを叩くタイミングでセーブデータをアタッチしてるのはこの処理のみ
+		SaveManagerBase<AppSave>.Attach<AppSave>("AppSave");	// このメソッドを叩くタイミングでセーブデータをアタッチしてるのはこの処理のみ
 
 		// BGMフェード機能廃止につきマスターファイルの値を直接に適用
 		VolumeBGM = SingletonMonoBehaviour<AppSave>.Instance.appsave.Option.BgmVolume;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Sugoroku.View;
 using Sugoroku.Api.Db.Master;
 using Sugoroku.Api.Db.User;
 using Sugoroku.Card;

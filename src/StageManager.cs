@@ -1,9 +1,6 @@
 using UnityEngine;
-using Sugoroku.Quest;
 using Sugoroku.Card;
 using Sugoroku.Friend;
-using Sugoroku.Api.Common;
-using Sugoroku.Api.Defines;
 
 /**
  * ステージ選択画面のメニュー.
