@@ -18,7 +18,7 @@ public static class ConvertMemory
 	public static short encode(short value) { return (short)(value ^ unchecked((short)KEY_INT)); }
 	public static short decode(short value) { return (short)(value ^ unchecked((short)KEY_INT)); }
 
-	// float はビット列を int として変換する
+	// float はビット列のまま int と同じ鍵で変換する
 	public static float encode(float value) { return System.BitConverter.Int32BitsToSingle(System.BitConverter.SingleToInt32Bits(value) ^ KEY_INT); }
-	public static float decode(float value) { return encode(value); }
+	public static float decode(float value) { return System.BitConverter.Int32BitsToSingle(System.BitConverter.SingleToInt32Bits(value) ^ KEY_INT); }
 }
