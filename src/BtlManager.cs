@@ -80,7 +80,7 @@ public class BtlManager : MonoBehaviour
     private TutorialType TutorialTipsActive;
 
     private BattleStateEnum    SpEffSkillNextState = BattleStateEnum.INIT;    // 特殊効果スキルでの次の状態
-    private BtlDefine.TYPE     SpEffSkillType = BtlDefine.TYPE.NONE;          // 特殊効果スキルタイプ
+    private BtlDefine.TYPE     SpEffSkillType = BtlDefine.TYPE.DUMMY;          // 特殊効果スキルタイプ
     private short              SpEffSkillStep = 0;                            // 特殊効果スキルの遷移ステップ
     private int                SpEffSkillCharaIndex = 0;                      // 特殊効果スキルの対象キャラ
 

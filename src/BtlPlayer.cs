@@ -187,7 +187,7 @@ public class BtlPlayer : MonoBehaviour {
 		// Exactly zero HP is left as it is. Below zero is clamped to 1 during tutorial tips, so
 		// the enemy cannot be defeated there, and to 0 otherwise.
 		if( SingletonMonoBehaviour<SaveManager>.Instance.btldata.data.EnemyParam[(int)SingletonMonoBehaviour<SaveManager>.Instance.btldata.data.EnemyIndex].HitPoint < 0 ){
-			int hp  = GameObject.Find("BtlManager").GetComponent<BtlManager>().GetTutorialTipsActive() == BtlManager.TUTORIALTYPE.TUTORIAL_TIPS ? 1 : 0;
+			int hp  = GameObject.Find("BtlManager").GetComponent<BtlManager>().GetTutorialTipsActive() == BtlManager.TutorialType.BOSS_BTL ? 1 : 0;
 			SingletonMonoBehaviour<SaveManager>.Instance.btldata.data.EnemyParam[(int)SingletonMonoBehaviour<SaveManager>.Instance.btldata.data.EnemyIndex].HitPoint = hp;
 		}
 
@@ -256,7 +256,7 @@ public class BtlPlayer : MonoBehaviour {
 
 		// Outside tutorial tips, skills are unlocked for this roulette turn. Once the roulette
 		// starts rotating, RouletteRun locks them again.
-		if (GameObject.Find ("BtlManager").GetComponent<BtlManager> ().GetTutorialTipsActive () != BtlManager.TUTORIALTYPE.TUTORIAL_TIPS) {
+		if (GameObject.Find ("BtlManager").GetComponent<BtlManager> ().GetTutorialTipsActive () != BtlManager.TutorialType.BOSS_BTL) {
 			MapBtlFooter.Instance.IsForcedLockUsedSkill = false;
 		}
 

@@ -438,7 +438,7 @@ public class MapBtlFooterSkillTurn : MonoBehaviour
 	{
 		// The saved progress counter goes up even when the display does not move, so a restored
 		// session lines up with the turns that were played.
-		SingletonMonoBehaviour<SaveManager>.Instance.sugorokudata.data.SkillProgressTurn[this.charaIndex] = SingletonMonoBehaviour<SaveManager>.Instance.sugorokudata.data.SkillProgressTurn[this.charaIndex] + 1;
+		SingletonMonoBehaviour<SaveManager>.Instance.sugorokudata.data.SkillProgressTurn[this.charaIndex] += 1;
 		if (this.IsEnableSkill)
 		{
 			return;

@@ -41,7 +41,7 @@ public class PopupWebView : PopupMenu {
 	}
 
 	// インスタンス生成
-	public static PopupWebView createInstance( Transform parent, string caption, int prio = -1 ) {
+	public static PopupWebView createInstance( Transform parent = null, string caption = null, int prio = -1 ) {
 		// The prefab is loaded only when no instance exists; later calls only update the caption.
 		if ( instance == null ) {
 			GameObject gameObject = MyUtils.loadResourcePrefab( "PopupWebView", "Prefab/Map/UI" );	// 汎用

@@ -1,4 +1,3 @@
-using Sugoroku.AppCommon.Content;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;

@@ -73,7 +73,7 @@ public class SklLock : MonoBehaviour {
 				ret = true;
 				PlayFlg = false;
 				state = LockState.FADE_IN_IDLE;
-				if(GameObject.Find("BtlManager").GetComponent<BtlManager>().GetTutorialTipsActive() == BtlManager.TutorialType.NONE){
+				if(GameObject.Find("BtlManager").GetComponent<BtlManager>().GetTutorialTipsActive() == BtlManager.TutorialType.NON_TUTORIAL){
 				}
 				
 			}
@@ -128,7 +128,7 @@ public class SklLock : MonoBehaviour {
 				ret = true;
 				PlayFlg = false;
 				state = LockState.FADE_OUT_IDLE;
-				if(GameObject.Find("BtlManager").GetComponent<BtlManager>().GetTutorialTipsActive() == BtlManager.TutorialType.NONE)
+				if(GameObject.Find("BtlManager").GetComponent<BtlManager>().GetTutorialTipsActive() == BtlManager.TutorialType.NON_TUTORIAL)
 				{
 				}
 				
