@@ -15,7 +15,7 @@ public class DictionaryConverter
 		initialize(dictionary);
 	}
 
-	public void initialize(IDictionary dictionary)
+	public void initialize(IDictionary dictionary = null)
 	{
 		this.dictionary = dictionary;
 	}

@@ -583,7 +583,7 @@ public class EnterProceedManager : MonoBehaviour
             {
                 var skill = cardApplicationContext.SkillDictionary[cardSkill.SkillId];
 
-                if (skill.Category == (int)Sugoroku.Api.Db.Master.SkillTableEntity.SkillCategories.Normal)
+                if (skill.Category == (int)Sugoroku.Api.Db.Master.SkillTableEntity.CATEGORY.BATTLE)
                 {
                     SingletonMonoBehaviour<SaveManager>.Instance.sugorokudata.data.Skill[battle_idx].Category = skill.Category;
                     SingletonMonoBehaviour<SaveManager>.Instance.sugorokudata.data.Skill[battle_idx].Cost = cardSkill.SkillTurn;
@@ -613,7 +613,7 @@ public class EnterProceedManager : MonoBehaviour
 					// party must fit in the 28 slots.
 					battle_idx++;
 				}
-                else if (skill.Category == (int)Sugoroku.Api.Db.Master.SkillTableEntity.SkillCategories.Leader)
+                else if (skill.Category == (int)Sugoroku.Api.Db.Master.SkillTableEntity.CATEGORY.LEADER)
                 {
                     // ヘルパーの場合は フレンドに登録されているか
                     if (j == 5 || (fHelperCard && FriendMenu.FriendData.isFriend))
@@ -625,7 +625,7 @@ public class EnterProceedManager : MonoBehaviour
                         SingletonMonoBehaviour<SaveManager>.Instance.sugorokudata.data.setLeaderSkill(leaderindex, skill, cardSkill);
                     }
 				}
-                else if (skill.Category == (int)Sugoroku.Api.Db.Master.SkillTableEntity.SkillCategories.Item)
+                else if (skill.Category == (int)Sugoroku.Api.Db.Master.SkillTableEntity.CATEGORY.SUGOROKU)
                 {
                     //ヘルパーはフレンドは反映しない
                     if (!fHelperCard || FriendMenu.FriendData.isFriend)

@@ -228,7 +228,7 @@ public class MapBtlFooter : MonoBehaviour
 	/// <param name="cbTarget">コールバック対象の指定</param>
 	/// <param name="cbNormalMethod">非SPスキルを発動したときのコールバック</param>
 	/// <param name="cbSpMethod">SPスキルを発動したときのコールバック</param>
-    public void setViewMode(ViewMode mode, GameObject cbTarget, string cbNormalMethod, string cbSpMethod, int depth = 3)
+    public void setViewMode(ViewMode mode, GameObject cbTarget, string cbNormalMethod, string cbSpMethod = null, int depth = 3)
     {
 		// Setting the same mode again is ignored, so callbacks and depth stay as they were.
 		if (viewMode.Equals(mode)) { return; }
@@ -392,7 +392,7 @@ public class MapBtlFooter : MonoBehaviour
     /// <summary>
     /// 発動したスキルが終了したときに呼び出す。
     /// </summary>
-    public void endUsedSkill(int charaIndex, bool fUsed)
+    public void endUsedSkill(int charaIndex, bool fUsed = false)
     {
 		if (charactors == null) {
 			return;
@@ -422,7 +422,7 @@ public class MapBtlFooter : MonoBehaviour
 	/// <summary>
 	/// フッターの指定のキャラを点滅させる
 	/// </summary>
-	public void setBlinkChara(int index, Color col, float time) {
+	public void setBlinkChara(int index, Color col, float time = 0.5f) {
 		MapBtlFooterChara chara = getCharactor(index);
 		if(chara == null) {
 			return;

@@ -342,7 +342,7 @@ public class MapCamera : MapAutoMove {
 		resetRotate();
 	}
 	
-	public void setTarget(GameObject obj, float distance){
+	public void setTarget(GameObject obj, float distance = 0f){
 		if(obj == null){
 			targetTrans = null;
 			changeStatus(new FunctionExecuteMain(executeNeutral));

@@ -185,7 +185,7 @@ public class MapManager {
 		createMap(nowPlayMapInfo.mapType, worldId, stageId);
 		loadTrapStatus();
 	}
-	public void createMapBg(bool fBonusStage) {
+	public void createMapBg(bool fBonusStage = false) {
 		if (mapBg != null) {
 			if (fBonusStage) {
 				mapBg.setMapBg("w00s00bonus");

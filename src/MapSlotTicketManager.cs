@@ -19,7 +19,7 @@ public class MapSlotTicketManager : SingletonMonoBehaviour<MapSlotTicketManager>
 	/// <summary>
 	/// 通信を行うアイテム使用通信
 	/// </summary>
-	public static MapSlotTicketList.TicketType connectUseTicket(GameObject target, string success, string fail)
+	public static MapSlotTicketList.TicketType connectUseTicket(GameObject target, string success, string fail = null)
 	{
 		// 現在選択中のチケットを使用済みチケットにセット
 		var selectTicket = usedTicketId;

@@ -118,7 +118,7 @@ public class MapUIManager
 	{
 	}
 
-	public bool createTresureSlotMenu(int slotId, int itemId, int baseId)
+	public bool createTresureSlotMenu(int slotId, int itemId, int baseId = -1)
 	{
 		// Any open slot is closed first, so only one slot kind is open at a time.
 		closeSlotMenu ();
@@ -140,7 +140,7 @@ public class MapUIManager
 		return true;
 	}
 
-	public bool createJPSlotMenu(MapJPSlotManager.JPSlotType _type, int itemId, int baseId)
+	public bool createJPSlotMenu(MapJPSlotManager.JPSlotType _type, int itemId, int baseId = -1)
 	{
 		closeSlotMenu();
 		MapJPSlotManager.setSlotType (_type, itemId, baseId);

@@ -389,7 +389,7 @@ private	const	byte	TRACK_SE_MAX = 6;	// SE最大同時再生数
 	}
 
 	// SE、BGM停止
-	public static	void	stopSound(bool fSeOnly)
+	public static	void	stopSound(bool fSeOnly = false)
 	{
 		stopSE();
 

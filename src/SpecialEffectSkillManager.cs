@@ -126,10 +126,10 @@ public class SpecialEffectSkillManager
 		}
 		IList<CardSkillTableEntity> masterSkillList = cardMasterSkillList.SkillList;
 		foreach (CardSkillTableEntity masterSkillData in masterSkillList) {
-			if (!cardContext.SkillDictionary.ContainsKey((int)masterSkillData.SkillId)) {
+			if (!cardContext.SkillDictionary.ContainsKey(masterSkillData.SkillId)) {
 				continue;
 			}
-			SkillTableEntity skillData = cardContext.SkillDictionary[(int)masterSkillData.SkillId];
+			SkillTableEntity skillData = cardContext.SkillDictionary[masterSkillData.SkillId];
 			if (eventData != null){
 				if (skillData.IsEnableSpecialEffectSkill(eventData)){
 					return skillData;

@@ -1,6 +1,4 @@
 using Sugoroku.Api.Db.Master;
-using Sugoroku.AppCommon.Content;
-using Sugoroku.AppCommon.Xref;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -108,7 +108,7 @@ namespace Sugoroku.Card
 			ushort addLevelPoint = ushort.Parse (DataApiBroker.GetDataConfig("boost_same_sync_lv_by_point").ConfigValue);
 
 			var maxLevel = this.GetMaxLevel (masterCard) + (userCard.BoostSameSync * addLevelPoint);
-			return maxLevel;
+			return (uint)maxLevel;
 		}
 
 		/// <summary>
