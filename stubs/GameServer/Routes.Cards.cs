@@ -229,7 +229,8 @@ namespace GameServer
 				if (m == null) throw new ApiError(ErrBaseCard, "合成の条件を満たしていません。");
 				used.Add(m);
 			}
-			long medal = ConfigL("evolution_medal", 1000);
+			// As the client's CardEvolutionService: the sale price of each material used.
+			long medal = used.Sum(c => J.L(state.Master(J.L(c, "card_id")), "sell_medal"));
 			state.Pay(u, "medal", medal);
 			Remove(u, used);
 			long evolved = J.L(row, "evolution_card_id");

@@ -29,6 +29,12 @@ namespace Sugoroku.Card
 
 		private readonly Stack<string> sceneStack = new Stack<string> ();
 
+		// 一度見たカード画面のチュートリアル(TipsViewFlg のビットにも保存される)
+		public static bool isPlayedCardGrowingAdv2;
+		public static bool isPlayedCardFormationAdv1;
+		public static bool isPlayedCardFormationAdv2;
+		public static bool isPlayedCardFormationAdv3;
+
 		void Awake ()
 		{
 			if (this != CardApplicationController.Instance) {
@@ -36,6 +42,15 @@ namespace Sugoroku.Card
 				return;
 			}
 			DontDestroyOnLoad (this.gameObject);
+			// The flags start from the bits the tip widgets saved.
+			AppSave appSave = SingletonMonoBehaviour<AppSave>.Instance;
+			if (appSave != null) {
+				uint[] tips = appSave.appsave.TipsViewFlg;
+				isPlayedCardGrowingAdv2 = BitFlag.Get (tips, 65);
+				isPlayedCardFormationAdv1 = BitFlag.Get (tips, 67);
+				isPlayedCardFormationAdv2 = BitFlag.Get (tips, 68);
+				isPlayedCardFormationAdv3 = BitFlag.Get (tips, 69);
+			}
 		}
 
 		public void InitializeCardGrowing ()

@@ -19,6 +19,12 @@ namespace Sugoroku.Api.Db.Master
 			ATKHP_UP = 3,
 		}
 
+		// 特殊効果リーダースキル(SPECIAL_LEADER)の種類: 13 はバトルの手数を減らす
+		public enum TYPE : byte
+		{
+			TYPE_BATTLE_INITIAL_TURN_COUNT = 13,
+		}
+
         // スキルの種類
         public enum CATEGORY : byte
         {

@@ -91,7 +91,7 @@ namespace Sugoroku.Card.Detail.Widget
 
 		public void SetBattleSkillCandy(UserCardTableEntity userCard)
 		{
-			NormalValue = GetSkillCandy(userCard, SkillTableEntity.CATEGORY.BATTLE_SKILL);
+			NormalValue = GetSkillCandy(userCard, SkillTableEntity.CATEGORY.BATTLE);
 			// The turn value must be set before the labels are fetched so that GetViewText sees
 			// the final mode.
 			SetSpecialEffectSkillReduceTurnValue(userCard.CardId, NormalValue );
@@ -108,7 +108,7 @@ namespace Sugoroku.Card.Detail.Widget
 		
 		public void SetBattleSkillCandy(MasterCardTableEntity masterCard)
 		{
-			NormalValue = GetSkillCandy(masterCard, SkillTableEntity.CATEGORY.BATTLE_SKILL);
+			NormalValue = GetSkillCandy(masterCard, SkillTableEntity.CATEGORY.BATTLE);
 			SetSpecialEffectSkillReduceTurnValue(masterCard.CardId, NormalValue );
 
 			ViewLabel = gameObject.GetComponent<UILabel>();

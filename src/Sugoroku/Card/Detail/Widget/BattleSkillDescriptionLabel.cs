@@ -18,7 +18,7 @@ namespace Sugoroku.Card.Detail.Widget
 		/// </summary>
 		public void SetBattleSkillDescription(UserCardTableEntity userCard)
 		{
-			string description = GetSkillDescription(userCard, SkillTableEntity.CATEGORY.BATTLE_SKILL);
+			string description = GetSkillDescription(userCard, SkillTableEntity.CATEGORY.BATTLE);
 			UILabel uiLabel = gameObject.GetComponent<UILabel>();
 			uiLabel.text = description;
 			
@@ -28,7 +28,7 @@ namespace Sugoroku.Card.Detail.Widget
 		
 		public void SetBattleSkillDescription(MasterCardTableEntity masterCard)
 		{
-			string description = GetSkillDescription(masterCard, SkillTableEntity.CATEGORY.BATTLE_SKILL);
+			string description = GetSkillDescription(masterCard, SkillTableEntity.CATEGORY.BATTLE);
 			UILabel uiLabel = gameObject.GetComponent<UILabel>();
 			uiLabel.text = description;
 			

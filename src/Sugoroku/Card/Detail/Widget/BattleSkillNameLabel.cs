@@ -18,7 +18,7 @@ namespace Sugoroku.Card.Detail.Widget
 		/// </summary>
 		public void SetBattleSkillName(UserCardTableEntity userCard)
 		{
-			string name = GetSkillName(userCard, SkillTableEntity.CATEGORY.BATTLE_SKILL);
+			string name = GetSkillName(userCard, SkillTableEntity.CATEGORY.BATTLE);
 			UILabel uiLabel = gameObject.GetComponent<UILabel>();
 			uiLabel.text = name;
 			
@@ -28,7 +28,7 @@ namespace Sugoroku.Card.Detail.Widget
 		
 		public void SetBattleSkillName(MasterCardTableEntity masterCard)
 		{
-			string name = GetSkillName(masterCard, SkillTableEntity.CATEGORY.BATTLE_SKILL);
+			string name = GetSkillName(masterCard, SkillTableEntity.CATEGORY.BATTLE);
 			UILabel uiLabel = gameObject.GetComponent<UILabel>();
 			uiLabel.text = name;
 			

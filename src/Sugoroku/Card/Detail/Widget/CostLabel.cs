@@ -72,7 +72,7 @@ namespace Sugoroku.Card.Detail.Widget
                     // --------------------------------------------------
                     // -> コストを強制的に得る特殊スキル.
                     // --------------------------------------------------
-                    if  (skillTableEntity.Category == (byte) SkillTableEntity.CATEGORY.TYPE_FORCE_COST) {
+                    if  (skillTableEntity.Category == (byte) SkillTableEntity.CATEGORY.SPECIAL_COST) {
                         // EffectValue1 is narrowed to sbyte. A value above 127 wraps to a negative
                         // number.
                         this.SpecialValue = (sbyte) skillTableEntity.EffectValue1;

@@ -17,10 +17,10 @@ namespace Sugoroku.Card.Detail.Widget
         /// Only these two categories count as HP-affecting. Any other category returns false.
         /// </summary>
         protected override bool IsEnableSpecialSkillType(byte skillType) {
-            if (skillType == (byte) SkillTableEntity.CATEGORY.TYPE_INCREASE_HP) {
+            if (skillType == (byte) SkillTableEntity.STATUS_TYPE.HP_UP) {
                 return (true);
             }
-            if  (skillType == (byte) SkillTableEntity.CATEGORY.TYPE_DOWN_HP) {
+            if  (skillType == (byte) SkillTableEntity.STATUS_TYPE.ATKHP_UP) {
                 return (true);
             }
             return (false);

@@ -77,7 +77,7 @@ namespace Sugoroku.Card.Detail.Widget
 				// --------------------------------------------------
 				// -> バトルの手数を１つ減らす.
 				// --------------------------------------------------
-				if  (skillTableEntity.Category == (byte) SkillTableEntity.CATEGORY.TYPE_BATTLE_INITIAL_TURN_COUNT) {
+				if  (skillTableEntity.Category == (byte) SkillTableEntity.CATEGORY.SPECIAL_LEADER) {
 					if  (skillTableEntity.Type == (byte) SkillTableEntity.TYPE.TYPE_BATTLE_INITIAL_TURN_COUNT) {
 						// Byte arithmetic: a source of 5 with an effect of 1 gives 4. An effect
 						// larger than the source wraps around to a large byte value.
@@ -92,7 +92,7 @@ namespace Sugoroku.Card.Detail.Widget
 		public void SetLeaderSkillCandy(UserCardTableEntity userCard)
 		{
 			if (userCard != null){
-				this.NormalValue = this.GetSkillCandy( userCard, SkillTableEntity.CATEGORY.TYPE_LEADER );
+				this.NormalValue = this.GetSkillCandy( userCard, SkillTableEntity.CATEGORY.LEADER );
 				this.SetSpecialEffectSkillReduceTurnValue( userCard.CardId, this.NormalValue);
 
 				this.ViewLabel = ((GameObject)this.gameObject).GetComponent<UILabel>();
@@ -106,7 +106,7 @@ namespace Sugoroku.Card.Detail.Widget
 		public void SetLeaderSkillCandy(MasterCardTableEntity masterCard)
 		{
             if (masterCard != null){
-                this.NormalValue = this.GetSkillCandy( masterCard, SkillTableEntity.CATEGORY.TYPE_LEADER );
+                this.NormalValue = this.GetSkillCandy( masterCard, SkillTableEntity.CATEGORY.LEADER );
                 this.SetSpecialEffectSkillReduceTurnValue( masterCard.CardId, this.NormalValue);
 
                 this.ViewLabel = ((GameObject)this.gameObject).GetComponent<UILabel>();

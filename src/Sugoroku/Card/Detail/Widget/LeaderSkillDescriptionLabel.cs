@@ -10,7 +10,7 @@ namespace Sugoroku.Card.Detail.Widget
 		/// </summary>
 		public void SetLeaderSkillDescription(UserCardTableEntity userCard)
 		{
-			var skillDescription = this.GetSkillDescription(userCard, SkillTableEntity.CATEGORY.TYPE_LEADER);
+			var skillDescription = this.GetSkillDescription(userCard, SkillTableEntity.CATEGORY.LEADER);
 			UILabel label = ((GameObject)this.gameObject).GetComponent<UILabel>();
 			label.text = skillDescription;
 
@@ -21,7 +21,7 @@ namespace Sugoroku.Card.Detail.Widget
 		/// </summary>
 		public void SetLeaderSkillDescription(MasterCardTableEntity masterCard)
 		{
-			var skillDescription = this.GetSkillDescription(masterCard, SkillTableEntity.CATEGORY.TYPE_LEADER);
+			var skillDescription = this.GetSkillDescription(masterCard, SkillTableEntity.CATEGORY.LEADER);
 			UILabel label = ((GameObject)this.gameObject).GetComponent<UILabel>();
 			label.text = skillDescription;
 

@@ -10,7 +10,7 @@ namespace Sugoroku.Card.Detail.Widget
 		/// </summary>
 		public void SetLeaderSkillName(UserCardTableEntity userCard)
 		{
-			var skillName = this.GetSkillName(userCard, SkillTableEntity.CATEGORY.TYPE_LEADER);
+			var skillName = this.GetSkillName(userCard, SkillTableEntity.CATEGORY.LEADER);
 			UILabel label = ((GameObject)this.gameObject).GetComponent<UILabel>();
 			label.text = skillName;
 
@@ -21,7 +21,7 @@ namespace Sugoroku.Card.Detail.Widget
 		/// </summary>
 		public void SetLeaderSkillName(MasterCardTableEntity masterCard)
 		{
-			var skillName = this.GetSkillName(masterCard, SkillTableEntity.CATEGORY.TYPE_LEADER);
+			var skillName = this.GetSkillName(masterCard, SkillTableEntity.CATEGORY.LEADER);
 			UILabel label = ((GameObject)this.gameObject).GetComponent<UILabel>();
 			label.text = skillName;
 

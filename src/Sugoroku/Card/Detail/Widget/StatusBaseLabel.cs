@@ -82,7 +82,7 @@ namespace Sugoroku.Card.Detail.Widget
 				// 移動時はスキル経由のステータを取得
 				var skillMaster = SpecialEffectSkillManager.Instance.getSpecialEffectSkillData( Context, (uint)cardId, null );
 				if( SpecialEffectSkillManager.Instance.isEnableSpecialEffectSkillInActiveEvent( skillMaster, false ) &&
-					skillMaster.Category == (byte)SkillTableEntity.CATEGORY.SPECIAL_EFFECT_APPLY_EVENT ) {
+					skillMaster.Category == (byte)SkillTableEntity.CATEGORY.SPECIAL_STATUS ) {
 					// 特殊効果を利用する特殊効果は ATTACK,DEFENCE,DRDAWの場合のみ有効
 					if( IsEnableSpecialSkillType( skillMaster.Type ) ) {
 						//特殊効果スキルの情報を取得

@@ -12,7 +12,7 @@ namespace Sugoroku.Card.Detail.Widget
 		/// </summary>
 		public void SetSugorokuSkillCandy (UserCardTableEntity userCard)
 		{
-			byte turn = GetSkillCandy (userCard, SkillTableEntity.CATEGORY.SUGOROKU_AFFECT);
+			byte turn = GetSkillCandy (userCard, SkillTableEntity.CATEGORY.SUGOROKU);
 
 			var label = this.gameObject.GetComponent <UILabel> ();
 			label.text = turn.ToString ();
@@ -22,7 +22,7 @@ namespace Sugoroku.Card.Detail.Widget
 		
 		public void SetSugorokuSkillCandy (MasterCardTableEntity masterCard)
 		{
-			byte turn = GetSkillCandy (masterCard, SkillTableEntity.CATEGORY.SUGOROKU_AFFECT);
+			byte turn = GetSkillCandy (masterCard, SkillTableEntity.CATEGORY.SUGOROKU);
 
 			var label = this.gameObject.GetComponent <UILabel> ();
 			label.text = turn.ToString ();

@@ -11,7 +11,7 @@ namespace Sugoroku.Card.Detail.Widget
 		/// </summary>
 		public void SetSugorokuSkillDescription (UserCardTableEntity userCard)
 		{
-			string value = GetSkillDescription (userCard, SkillTableEntity.CATEGORY.SUGOROKU_AFFECT);
+			string value = GetSkillDescription (userCard, SkillTableEntity.CATEGORY.SUGOROKU);
 
 			var label = this.gameObject.GetComponent <UILabel> ();
 			label.text = value;
@@ -21,7 +21,7 @@ namespace Sugoroku.Card.Detail.Widget
 		
 		public void SetSugorokuSkillDescription (MasterCardTableEntity masterCard)
 		{
-			string value = GetSkillDescription (masterCard, SkillTableEntity.CATEGORY.SUGOROKU_AFFECT);
+			string value = GetSkillDescription (masterCard, SkillTableEntity.CATEGORY.SUGOROKU);
 
 			var label = this.gameObject.GetComponent <UILabel> ();
 			label.text = value;

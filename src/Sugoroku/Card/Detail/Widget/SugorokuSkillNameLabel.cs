@@ -11,7 +11,7 @@ namespace Sugoroku.Card.Detail.Widget
 		/// </summary>
 		public void SetSugorokuSkillName (UserCardTableEntity userCard)
 		{
-			string value = GetSkillName (userCard, SkillTableEntity.CATEGORY.SUGOROKU_AFFECT);
+			string value = GetSkillName (userCard, SkillTableEntity.CATEGORY.SUGOROKU);
 
 			var label = this.gameObject.GetComponent <UILabel> ();
 			label.text = value;
@@ -21,7 +21,7 @@ namespace Sugoroku.Card.Detail.Widget
 		
 		public void SetSugorokuSkillName (MasterCardTableEntity masterCard)
 		{
-			string value = GetSkillName (masterCard, SkillTableEntity.CATEGORY.SUGOROKU_AFFECT);
+			string value = GetSkillName (masterCard, SkillTableEntity.CATEGORY.SUGOROKU);
 
 			var label = this.gameObject.GetComponent <UILabel> ();
 			label.text = value;
