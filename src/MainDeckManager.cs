@@ -7,8 +7,6 @@ using Sugoroku.Api.Db.Master;
 using Sugoroku.Card;
 using Sugoroku.Card.Formation;
 using Sugoroku.Card.Formation.Widget;
-using Sugoroku.Util;
-using StatusUtility = Sugoroku.Card.Skill.StatusUtility;
 
 public class MainDeckManager : MonoBehaviour {
 	//ゲームオブジェクト

@@ -2,9 +2,7 @@ using UnityEngine;
 using Sugoroku.Api.Db.User;
 using Sugoroku.Api.Db.Master;
 using Sugoroku.Card;
-using Sugoroku.Util;
 using Sugoroku.Card.Formation;
-using StatusUtility = Sugoroku.Card.Skill.StatusUtility;
 
 namespace Sugoroku.Card.Formation.Widget {
 public class AttackInfoWindow_Deck : AttackInfoWindow {
