@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using Sugoroku;
 using Sugoroku.Api;
 using Sugoroku.Api.Db.User;
-using CommonErrorDefine = Sugoroku.Api.Db.Master.CommonErrorDefine;
-using MasterCacheUtil = Sugoroku.Api.Client.Cache.MasterCacheUtil;
 using Sugoroku.Api.Db.Master;
 using Sugoroku.Card;
 
@@ -24,7 +22,7 @@ public class EventGachaExecEntity : GacExecEntity
 		this.OrderId = 0;
 		this.LimitNum = 0;
 		this.Probablity = 0;
-		this.Type = PresentTableEntity.PresentType.Gold;
+		this.Type = PresentTableEntity.PresentType.Medal;
 		this.Value1 = 0;
 		this.Value2 = 0;
 		this.CurrentNum = 0;

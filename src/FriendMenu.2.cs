@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Sugoroku.Friend;
 using Sugoroku.Api;
+using Sugoroku.Friend.Broker;
 
 /// <summary>
 /// A friend picker; the chosen friend is kept in statics so it lasts into the deck scene.

@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Sugoroku.Api;
 using Sugoroku.Api.Db.User;
+using Sugoroku.Api.Card;
 
 /// <summary>
 /// ステージ結果の送信。結果 (BtlManager / MapBtlGameOverManager が暗号化して渡す) を送り、返り値を ResultTable に持つ。

@@ -1,5 +1,6 @@
 using Sugoroku.Api.Data;
 using Sugoroku.Api.Db.Master;
+using Sugoroku.Decoration.Banner.Widget;
 
 using System;
 using System.Collections.Generic;
