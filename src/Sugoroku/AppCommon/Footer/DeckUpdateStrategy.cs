@@ -1,16 +1,9 @@
-using Sugoroku.AppCommon.Content;
-using Sugoroku.AppCommon.Title;
 using Sugoroku.Api;
 using Sugoroku.Api.Deck;
 using Sugoroku.Card;
 using Sugoroku.Card.Formation;
-using Sugoroku.Card.Formation.Presenter;
 using Sugoroku.Card.Formation.Widget;
-using Sugoroku.Card.Formation.Widget.Confirmation;
-using Sugoroku.Card.List.Presenter;
 using Sugoroku.Card.List.Widget;
-using Sugoroku.Card.Presenter;
-using Sugoroku.Common.Game;
 using UnityEngine;
 
 namespace Sugoroku.AppCommon.Footer
