@@ -94,7 +94,7 @@ namespace Player
 			Add(new GameObject("FadeManager"), "FadeManager");
 		}
 
-		/// <summary>The title's named objects: the logo the player taps, and the start label.</summary>
+		/// <summary>The title's named objects: the logo the player taps, the start label, the tutorial broker.</summary>
 		static void TitleObjects(GameObject titleManager)
 		{
 			var logo = new GameObject("Logo 2D Sprite");
@@ -103,6 +103,8 @@ namespace Player
 			message.target = titleManager;
 			message.functionName = "OnTouchScreen";
 			new GameObject("StartLabel").AddComponent<UILabel>();
+			// looked up by name when the tap starts the sign-in (SampleGetUidStrategy)
+			Add(new GameObject("TutoApiBroker"), "TutoApiBroker");
 		}
 
 		static UILabel TitleUserIdLabel()
