@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using Sugoroku.Api.Db.User;
 using Sugoroku.Api.Db.Master;
 using Sugoroku.Card;
-using Sugoroku.Util;
 using Sugoroku.Card.Formation;
-using Sugoroku.Card.Skill;
 
 /// <summary>
 /// メイン画面で表示しているカードに関するクラス

@@ -118,7 +118,7 @@ public class SpecialEffectSkillManager
 	/// the first match in master-list order and skips skill ids missing from SkillDictionary.
 	/// Without an event, any special-effect skill matches.
 	/// </summary>
-	public SkillTableEntity getSpecialEffectSkillData(CardApplicationContext cardContext, uint cardId, EventBaseEntity eventData){
+	public SkillTableEntity getSpecialEffectSkillData(CardApplicationContext cardContext, uint cardId, EventBaseEntity eventData = null){
 		
 		CardMasterListJSONEntity cardMasterSkillList = cardContext.GetMasterCardWithSkillIdList((int)cardId);
 		if (cardMasterSkillList == null){

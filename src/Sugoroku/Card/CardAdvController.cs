@@ -1,6 +1,4 @@
 using UnityEngine;
-using Sugoroku.Util;
-using AdvMapData = Sugoroku.MapSystem.AdvMapData;
 
 namespace Sugoroku.Card {
 	/// <summary>

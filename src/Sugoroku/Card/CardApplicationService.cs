@@ -246,7 +246,7 @@ namespace Sugoroku.Card
 		/// When the skill collection applies, a category 16 special effect skill replaces the
 		/// master cost with EffectValue1.
 		/// </summary>
-		public int GetCost (UserCardTableEntity userCard, bool onSkillCollection, EventBaseEntity eventData)
+		public int GetCost (UserCardTableEntity userCard, bool onSkillCollection, EventBaseEntity eventData = null)
 		{
 			if (onSkillCollection) {
 				var cardCtx = ObjectAccess.getCardContext ();

@@ -3,6 +3,7 @@ using Sugoroku.Api.Deck;
 using Sugoroku.Card;
 using Sugoroku.Card.Formation;
 using Sugoroku.Card.Formation.Widget;
+using Sugoroku.Card.Formation.Widget.Confirmation;
 using Sugoroku.Card.List.Widget;
 using UnityEngine;
 
