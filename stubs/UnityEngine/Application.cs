@@ -140,7 +140,7 @@ namespace UnityEngine
 
 	public sealed class SystemInfo
 	{
-		public static string operatingSystem { get { return "Android OS"; } }
+		public static string operatingSystem { get { return "Android OS 4.4.2 / API-19"; } }
 		public static string deviceModel { get { return "Headless"; } }
 		public static string deviceName { get { return Environment.MachineName; } }
 		public static int systemMemorySize { get { return 2048; } }

@@ -1,0 +1,45 @@
+using Sugoroku.Api;
+using Sugoroku.Api.Auth;
+using UnityEngine;
+using Xunit;
+
+namespace Sugoroku.Tests
+{
+	/// <summary>Job 1 (title and sign-in) and the broker envelope it rests on: AuthApiBroker against
+	/// the server stand-in in-process.</summary>
+	public class TitleAuthTests
+	{
+		static AuthApiBroker Broker()
+		{
+			return new GameObject("Auth").AddComponent<AuthApiBroker>();
+		}
+
+		[Fact]
+		public void AuthGetsTheUserIdOfThisDevice()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				world.Server.State.User(1001)["device"] = ApiBroker.GetDeviceIdentifier();
+				CheckAuth.Instance.SimpleRequest(Broker());
+				Assert.True(world.Pump(() => CheckAuth.Instance.IsFinish));
+				Assert.Equal(1001, CheckAuth.Instance.UserId);
+			}
+		}
+
+		[Fact]
+		public void AnUnknownDeviceStartsTheFirstTutorialBeforeRegistration()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				new GameObject("FadeManager").AddComponent<FadeManager>();
+				var strategy = new GameObject("Title").AddComponent<SampleGetUidStrategy>();
+				Broker().RequestAuthGetUid(strategy, new long[] { ApiException.ERROR_CODE_NO_USER_ID });
+				Assert.True(world.Pump(() => Application.loadedLevelName == "inst"));
+				InstSystem carrier = Object.FindObjectOfType<InstSystem>();
+				Assert.Equal("tutorial_first.txt", carrier.DownLoadFiles);
+				Assert.Equal("entry_sample", carrier.nextscene);
+				Assert.True(GlobalTutorial.IsTutorial);
+			}
+		}
+	}
+}
