@@ -73,6 +73,15 @@ namespace Player
 				if (c != null && scene == Title && component == "TitleManager") Link(c, "userIdLabel", TitleUserIdLabel());
 			}
 			if (scene == Title) TitleObjects(go);
+			if (scene == "inst") InstObjects();
+		}
+
+		/// <summary>The loading tile's named parts that InstTile looks up.</summary>
+		static void InstObjects()
+		{
+			new GameObject("InstTile").AddComponent<UISprite>();
+			new GameObject("InstWorld").AddComponent<UILabel>();
+			new GameObject("InstStage").AddComponent<UILabel>();
 		}
 
 		static IEnumerable<string> Components(string[] start)
@@ -92,6 +101,7 @@ namespace Player
 		{
 			if (GameObject.Find("FadeManager") != null) return;
 			Add(new GameObject("FadeManager"), "FadeManager");
+			Add(new GameObject("Util"), "Util");
 		}
 
 		/// <summary>The title's named objects: the logo the player taps, the start label, the tutorial broker.</summary>

@@ -64,6 +64,7 @@ namespace UnityEngine
 			destroyQueue.Clear();
 			pendingLevel = null;
 			FrameCount = 0;
+			Time.frameCount = 0;
 			Time.time = 0f;
 			Application.loadedLevelName = "";
 		}

@@ -15,6 +15,30 @@ namespace Sugoroku.Tests
 		}
 
 		[Fact]
+		public void TheTitleShowsTheSignedInUserIdThenLetsTheLogoBeTapped()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				world.Server.State.User(1001)["device"] = ApiBroker.GetDeviceIdentifier();
+				// the title scene's objects: its start component, the logo, the labels
+				var title = new GameObject("TitleManager", typeof(AudioSource));
+				var row = new GameObject("UserId");
+				UILabel userIdLabel = new GameObject("UserIdLabel").AddComponent<UILabel>();
+				userIdLabel.transform.parent = row.transform;
+				BoxCollider logo = new GameObject("Logo 2D Sprite").AddComponent<BoxCollider>();
+				new GameObject("StartLabel").AddComponent<UILabel>();
+				TitleManager manager = title.AddComponent<TitleManager>();
+				typeof(TitleManager).GetField("userIdLabel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(manager, userIdLabel);
+
+				world.Pump(() => Time.frameCount > 1);
+				Assert.False(logo.enabled);
+				Assert.True(world.Pump(() => userIdLabel.text == "1001"));
+				Assert.True(row.activeSelf);
+				Assert.True(logo.enabled);
+			}
+		}
+
+		[Fact]
 		public void AuthGetsTheUserIdOfThisDevice()
 		{
 			using (var world = new EngineWorld(true))
