@@ -30,7 +30,8 @@ namespace Sugoroku.Tests
 				TitleManager manager = title.AddComponent<TitleManager>();
 				typeof(TitleManager).GetField("userIdLabel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(manager, userIdLabel);
 
-				world.Pump(() => Time.frameCount > 1);
+				// after the first frame Start has sent the request and shut the logo until the answer
+				Engine.RunFrame();
 				Assert.False(logo.enabled);
 				Assert.True(world.Pump(() => userIdLabel.text == "1001"));
 				Assert.True(row.activeSelf);
