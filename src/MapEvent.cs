@@ -6,6 +6,7 @@ public class MapEvent
 	public enum ExecEndType : byte
 	{
 		None,
+		Process = None,	// the event is still running
 		DefEnd,
 		DeadEnd,
 		SpinEnd,

@@ -74,6 +74,7 @@ public class MapTutorialManager
         /// </summary>
         TutorialOnly= 41,   //         この値以上はﾁｭｰﾄﾘｱﾙのみ使用
         TutorialStage1 = 41,   // チュートリアル用メッセージ
+        FirstEventTips0 = 41,   // チュートリアルのステージ別Tips（+ステージ番号）
         TutorialStage2 = 42,   // チュートリアル用メッセージ
         TipsEventReserve_43 = 43,   // 割り当てなし
         TipsEventReserve_44 = 44,   // 割り当てなし

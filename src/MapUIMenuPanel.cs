@@ -26,6 +26,7 @@ public class MapUIMenuPanel : SingletonMonoBehaviour<MapUIMenuPanel>
 		FlickOn,
 		MainMenu = FlickOn,
 		Adv,
+		EventAdv = Adv,
 		
 		BlackNot,
 	}
