@@ -68,7 +68,7 @@ namespace Player
 					Frames(30);
 					break;
 				case "input":
-					Input(parts);
+					Input(line.Substring(5).Trim());
 					Frames(1);
 					break;
 				case "dump":
@@ -102,17 +102,21 @@ namespace Player
 			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		}
 
-		static void Input(string[] parts)
+		/// <summary>Types TEXT into the input field at PATH; PATH may hold spaces, so the longest
+		/// leading part of the line that names an input field is the path.</summary>
+		static void Input(string rest)
 		{
-			GameObject go = parts.Length > 1 ? GameObject.Find(parts[1]) : null;
-			UIInput input = go != null ? go.GetComponent<UIInput>() : null;
-			if (input == null)
+			for (int i = rest.Length; i > 0; i--)
 			{
-				Console.WriteLine("[player] no input field at " + (parts.Length > 1 ? parts[1] : ""));
+				if (i < rest.Length && rest[i] != ' ') continue;
+				GameObject go = GameObject.Find(rest.Substring(0, i));
+				UIInput input = go != null ? go.GetComponent<UIInput>() : null;
+				if (input == null) continue;
+				input.value = rest.Substring(i).Trim();
+				input.Submit();
 				return;
 			}
-			input.value = parts.Length > 2 ? parts[2] : "";
-			input.Submit();
+			Console.WriteLine("[player] no input field at " + rest);
 		}
 
 		/// <summary>The live hierarchy: names, active state, label texts and sprite names.</summary>

@@ -27,7 +27,7 @@ namespace Player
 		static readonly Dictionary<string, string[]> starts = new Dictionary<string, string[]>
 		{
 			{ Title, new[] { "TitleManager", "TitleManager", "AudioSource" } },
-			{ "entry_sample", new[] { "SampleRegistrationNewUser", "SampleRegistrationNewUser" } },
+			{ "entry_sample", new[] { "EntryButton", "EntryButton", "BoxCollider" } },
 			{ "AppInit", new[] { "DataLoad", "DataLoad" } },
 			{ "inst", new[] { "InstManager", "InstManager", "InstTile" } },
 			{ "adv", new[] { "AdvTestManager", "AdvTestManager" } },
@@ -74,6 +74,7 @@ namespace Player
 			}
 			if (scene == Title) TitleObjects(go);
 			if (scene == "inst") InstObjects();
+			if (scene == "entry_sample") EntryObjects();
 		}
 
 		/// <summary>The loading tile's named parts that InstTile looks up.</summary>
@@ -82,6 +83,17 @@ namespace Player
 			new GameObject("InstTile").AddComponent<UISprite>();
 			new GameObject("InstWorld").AddComponent<UILabel>();
 			new GameObject("InstStage").AddComponent<UILabel>();
+		}
+
+		/// <summary>The registration's name field and the invite code label that EntryButton reads.</summary>
+		static void EntryObjects()
+		{
+			var name = new GameObject("Name Label");
+			name.AddComponent<UILabel>();
+			name.AddComponent<UIInput>();
+			var code = new GameObject("Code Input");
+			code.transform.parent = new GameObject("Notice Panel").transform;
+			new GameObject("Code Label").AddComponent<UILabel>().transform.parent = code.transform;
 		}
 
 		static IEnumerable<string> Components(string[] start)

@@ -164,7 +164,13 @@ public class UIInput : MonoBehaviour
 	public string value
 	{
 		get { return mValue; }
-		set { mValue = value ?? ""; }
+		set
+		{
+			mValue = value ?? "";
+			// the typed text shows on the input's label (here: the label on the same object)
+			UILabel label = GetComponent<UILabel>();
+			if (label != null) label.text = mValue;
+		}
 	}
 
 	public string text
