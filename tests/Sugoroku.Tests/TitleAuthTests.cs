@@ -66,5 +66,24 @@ namespace Sugoroku.Tests
 				Assert.True(GlobalTutorial.IsTutorial);
 			}
 		}
+
+		[Fact]
+		public void RegistrationGivesTheNewDeviceItsAccountAndStartsTheTutorial()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				new GameObject("FadeManager").AddComponent<FadeManager>();
+				new GameObject("Name Label").AddComponent<UILabel>().text = "ユウ\n";
+				var code = new GameObject("Code Input");
+				code.transform.parent = new GameObject("Notice Panel").transform;
+				new GameObject("Code Label").AddComponent<UILabel>().transform.parent = code.transform;
+				new GameObject("EntryButton").AddComponent<EntryButton>().SendMessage("OnClick");
+
+				Assert.True(world.Pump(() => Application.loadedLevelName == "inst"));
+				Assert.Equal("tutorial.txt", Object.FindObjectOfType<InstSystem>().DownLoadFiles);
+				Assert.Equal("ユウ", (string)world.Server.State.User(1001)["name"]);
+				Assert.Equal(ApiBroker.GetDeviceIdentifier(), (string)world.Server.State.User(1001)["device"]);
+			}
+		}
 	}
 }
