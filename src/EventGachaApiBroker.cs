@@ -265,7 +265,7 @@ public class EventGachaApiBroker : ApiBroker
 					MasterCardTableEntity masterCard = null;
 					if (context != null)
 					{
-						context.GetMasterCard(obj.CardId);
+						masterCard = context.GetMasterCard(obj.CardId);
 					}
 					if (masterCard != null)
 					{

@@ -30,7 +30,7 @@ namespace GameServer
 				{
 					u = J.C(state.Root["new_user"]).AsObject();
 					u["user_id"] = state.NextId("user");
-					u["friend_code"] = "U" + J.S(u, "user_id");
+					u["friend_code"] = J.L(u, "user_id").ToString("D10");
 					u["date_insert"] = J.Now;
 					state.List("users").Add(u);
 					foreach (JsonNode cardId in u["start_cards"].AsArray().ToArray()) state.AddCard(u, J.V(cardId));

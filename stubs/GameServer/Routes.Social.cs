@@ -99,10 +99,10 @@ namespace GameServer
 			});
 
 			// MailApiBroker (inferred): MailListStrategy reads "user" (statuses with card_info) and
-			// "mail" (UserMailTableEntity members); unread=1 lists unread mail only.
+			// "mail" (UserMailTableEntity members; status 1 = unread, as MailGrid shows it); unread=1 lists unread mail only.
 			R("mail/list", q =>
 			{
-				List<JsonObject> mails = J.Objects(state.Root["mail"]).Where(m => J.L(m, "receiver_id") == q.Id && (q.Opt("unread") != "1" || J.L(m, "status") == 0)).ToList();
+				List<JsonObject> mails = J.Objects(state.Root["mail"]).Where(m => J.L(m, "receiver_id") == q.Id && (q.Opt("unread") != "1" || J.L(m, "status") == 1)).ToList();
 				IEnumerable<JsonObject> senders = mails.Select(m => J.L(m, "sender_id")).Distinct().Select(state.User).Where(u => u != null);
 				return J.O("user", new JsonArray(senders.Select(u => (JsonNode)state.Profile(u, "card_info")).ToArray()), "mail", new JsonArray(mails.Select(J.C).ToArray()));
 			});
@@ -112,12 +112,12 @@ namespace GameServer
 				string message = q.Str("message");
 				if (other == null || !IsFriend(q.Id, J.L(other, "user_id"))) throw Bad("友達にだけ送れます。");
 				if (message.Length > 200) throw Bad("メッセージが長すぎます。");
-				state.List("mail").Add(J.O("mail_id", state.NextId("mail"), "receiver_id", J.L(other, "user_id"), "sender_id", q.Id, "status", 0, "message", message, "date_insert", J.Now, "date_update", J.Now));
+				state.List("mail").Add(J.O("mail_id", state.NextId("mail"), "receiver_id", J.L(other, "user_id"), "sender_id", q.Id, "status", 1, "message", message, "date_insert", J.Now, "date_update", J.Now));
 				return JsonValue.Create(true);
 			});
 			R("mail/read", q =>
 			{
-				Mail(q)["status"] = 1;
+				Mail(q)["status"] = 0;
 				return JsonValue.Create(true);
 			});
 			R("mail/delete", q =>

@@ -46,6 +46,23 @@ namespace Sugoroku.Shop.Stone
 
 		public IDictionary<int, PurchaseProductTableEntity> PurchaseProductDictionary { get; set; }
 
+		// The store's answer to PurchaseProduct: a failed (unpaid) purchase shows the cancel notice.
+		void OnEnable ()
+		{
+			GoogleIABManager.purchaseFailedEvent += OnPurchaseFailed;
+		}
+
+		void OnDisable ()
+		{
+			GoogleIABManager.purchaseFailedEvent -= OnPurchaseFailed;
+		}
+
+		void OnPurchaseFailed (string error)
+		{
+			Debug.Log ("Purchase failed: " + error);
+			ShowCancel ();
+		}
+
 		public void OnApplicationQuit()
 		{
 			GoogleIAB.unbindService ();

@@ -16,6 +16,7 @@ namespace Sugoroku.Shop.Stone.Widget
 
 
 			GoogleIAB.init("YOUR_GOOGLE_PLAY_LICENSE_KEY");
+			shopStoneController.RequestPurchaseList();
         
         }
         

@@ -1,0 +1,262 @@
+using System.Linq;
+using System.Reflection;
+using System.Text.Json.Nodes;
+using Sugoroku.Api;
+using Sugoroku.Api.Friend;
+using Sugoroku.Api.Mail;
+using Sugoroku.Api.PresentBox;
+using Sugoroku.Api.Purchase;
+using Sugoroku.Card;
+using Sugoroku.Event.Menu;
+using Sugoroku.Event.Ranking;
+using Sugoroku.Friend;
+using Sugoroku.Friend.List.Widget;
+using Sugoroku.Shop.Stone;
+using Sugoroku.Shop.Stone.Widget;
+using UnityEngine;
+using Xunit;
+
+namespace Sugoroku.Tests
+{
+	/// <summary>Jobs 11 (gacha), 20 (shop), 21 (friends), 22 (mail), 23 (present box) and 25 (events)
+	/// through the game's screens and brokers against the server stand-in, then the rules they rest on.</summary>
+	public class SocialJobsTests
+	{
+		/// <summary>Player 1001 on this device, and the objects every screen finds by name: the user
+		/// and stone brokers (loaded by the header, as on the home screen), the card context, the UI root.</summary>
+		static JsonObject SignIn(EngineWorld world)
+		{
+			JsonObject user = world.Server.State.User(1001);
+			user["device"] = ApiBroker.GetDeviceIdentifier();
+			new GameObject("User Api Broker").AddComponent<UserApiBroker>();
+			new GameObject("User Api Stone").AddComponent<UserStoneApiBroker>();
+			new GameObject("Card Application Context").AddComponent<CardApplicationContext>();
+			Header(new GameObject("UI Root"));
+			Assert.True(world.Pump(() => ObjectAccess.getStoneBroker().userStoneTableEntity != null));
+			return user;
+		}
+
+		/// <summary>The home header with the parts SetParameter writes (the header reloads the
+		/// balances and every answer's stamina reaches it).</summary>
+		static void Header(GameObject root)
+		{
+			root.AddComponent<UIRootUndestroy>();
+			GameObject header = Child(root, "UnDestroyObjects/MainHeader");
+			foreach (string label in new[] { "Level", "Medal", "Soul", "Stone", "UserName", "StaminaBar/Val", "ExpBar/Val" })
+				Child(header, "Base/" + label).AddComponent<UILabel>();
+			foreach (string sprite in new[] { "Orb/0", "Orb/1", "Orb/2", "StaminaBar/Center", "ExpBar/Center" })
+				Child(header, "Base/" + sprite).AddComponent<UISprite>();
+			Child(header, "Base/Orb").AddComponent<HeaderOrb>();
+			Child(header, "Base/StaminaBar").AddComponent<HeaderStamina>();
+			Child(header, "Base/ExpBar").AddComponent<HeaderExp>();
+			header.AddComponent<HeaderConfig>();
+			Child(root, "UnDestroyObjects/CommonBG");
+			foreach (string badge in new[] { "Friend", "Option" })
+				Child(root, "UnDestroyObjects/MainFooter/Base/" + badge + "/Badge/Value").AddComponent<UILabel>();
+			foreach (string badge in new[] { "Friend", "Option" })
+				Child(root, "UnDestroyObjects/MainFooter/Base/" + badge + "/Badge").AddComponent<UI2DSprite>();
+		}
+
+		static long L(JsonNode n)
+		{
+			return long.Parse(n.ToString());
+		}
+
+		static GameObject Child(GameObject parent, string path)
+		{
+			GameObject go = parent;
+			foreach (string name in path.Split('/'))
+			{
+				Transform t = go.transform.Find(name);
+				if (t == null)
+				{
+					var c = new GameObject(name);
+					c.transform.parent = go.transform;
+					t = c.transform;
+				}
+				go = t.gameObject;
+			}
+			return go;
+		}
+
+		static void Set(object target, string field, object value)
+		{
+			target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+		}
+
+		// ---- job 11: gacha ----
+
+		/// <summary>The gacha menu window as the scene holds it under the UI root.</summary>
+		static GacMenuWindow GachaMenu()
+		{
+			new GameObject("GachaData").AddComponent<GachaData>();
+			var window = Child(GameObject.Find("UI Root"), "GacMenuWindow2");
+			GameObject tabList = Child(window, "TabList");
+			Child(tabList, "PlayerInfo/PointInfo/Icon").AddComponent<UISprite>();
+			Child(tabList, "PlayerInfo/PointInfo/Value").AddComponent<UILabel>();
+			Child(tabList, "PlayerInfo/PointInfo/Unit").AddComponent<UILabel>();
+			Child(tabList, "PlayerInfo/CardInfo/Value").AddComponent<UILabel>();
+			tabList.AddComponent<GacMenuManager>();
+			return window.AddComponent<GacMenuWindow>();
+		}
+
+		[Fact]
+		public void AFriendGachaDrawPaysPointsAddsTheCardAndGoesToTheAnimation()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				JsonObject user = SignIn(world);
+				GacMenuWindow menu = GachaMenu();
+				Assert.True(world.Pump(() => GachaData.Instance.RespondFinish && GachaData.Instance.EventAPI.IsGachaListFinish));
+				Assert.Equal(1, GachaData.Instance.GachaListFriend.Single().GachaId);
+
+				// the banner's single-draw button stops at the confirm window's prefab; its Yes is sent as the button would
+				Assert.Throws<System.ArgumentException>(() => menu.OnUnitButtonClicked(0, 0));
+				menu.SendMessage("FreeConfirmOk_1");
+				Assert.True(world.Pump(() => Application.loadedLevelName == "GacAnim"));
+				GacExecEntity card = GachaData.Instance.ResultRet.Single();
+				Assert.Equal(200, L(user["gacha_point"]));
+				Assert.NotNull(CardApplicationContext.Instance.GetUserCard(card.UniqueCardId));
+				Assert.Contains((long)card.CardId, new long[] { 101, 102, 201, 301, 302 });
+			}
+		}
+			// ---- job 20: shop ----
+
+		[Fact]
+		public void BuyingStonesAsksTheStoreWhichAnswersUnpaidSoNoStonesAreGranted()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				JsonObject user = SignIn(world);
+				ObjectAccess.getStoneBroker().userStoneTableEntity.AgeVerification = ShopStoneService.AGE_VERIFICATION_OVER_20;
+				var controller = new GameObject("Shop Stone Controller").AddComponent<ShopStoneController>();
+				new GameObject("Purchase Api Broker").AddComponent<PurchaseApiBroker>();
+				new GameObject("Stone Grid", typeof(UIGrid), typeof(BoxCollider)).AddComponent<StoneGrid>();
+				// the grid asks for the products; it stops at the buy button's prefab, so a button is made here
+				Assert.True(world.Pump(() => controller.PurchaseProductDictionary != null));
+				var button = new GameObject("Buy Button7").AddComponent<BuyButton>();
+				button.ProductIdGoogle = "stone_6";
+				button.Amount = 7;
+				button.Price = 600;
+				GoogleIABManager.Calls.Clear();
+				button.SendMessage("OnClick");
+				Assert.True(world.Pump(() => GoogleIABManager.Calls.Contains("purchaseProduct stone_6")));
+				for (int i = 0; i < 10; i++) Engine.RunFrame();
+				Assert.Equal(5, L(user["stone_paid"]));
+				Assert.Equal(35, ObjectAccess.getStoneBroker().userStoneTableEntity.StoneNum);
+			}
+		}
+
+		// ---- job 21: friends ----
+
+		[Fact]
+		public void AnInviteCodeMakesAFriendWhoThenShowsInTheFriendList()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				SignIn(world);
+				var contexts = new GameObject("Friend Application Context");
+				contexts.AddComponent<FriendApplicationContext>();
+				// my own code, on the invite screen
+				var invite = new GameObject("InviteWindow");
+				UILabel myCode = Child(invite, "Code/Caption").AddComponent<UILabel>();
+				Child(invite, "Banner").AddComponent<UITexture>();
+				invite.AddComponent<InviteWindow>();
+				Assert.True(world.Pump(() => myCode.text == "0000001001"));
+				// another player's code, typed on the input screen
+				var input = new GameObject("InviteCodeInputWindow");
+				Child(input, "Code/Caption").AddComponent<UILabel>().text = "0000001005";
+				input.AddComponent<InviteCodeInputWindow>();
+				Engine.RunFrame();
+				input.SendMessage("OnSendButtonClicked");
+				Assert.True(world.Pump(() => world.Server.State.List("friends").Count() == 8));
+				new GameObject("Friend Grid", typeof(UIGrid), typeof(BoxCollider), typeof(UIAnchor)).AddComponent<FriendGrid>();
+				var context = contexts.GetComponent<FriendApplicationContext>();
+				Assert.True(world.Pump(() => context.FriendDictionary != null));
+				Assert.Equal(new uint[] { 1002, 1003, 1005 }, context.FriendDictionary.Keys.OrderBy(k => k).ToArray());
+				Assert.Equal("ミナ", context.FriendDictionary[1005].UserStatus.Name);
+			}
+		}
+
+		// ---- job 22: mail ----
+
+		[Fact]
+		public void TheMailBoxCountsUnreadMailAndMailIsSentReadAndDeleted()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				SignIn(world);
+				GameObject badge = Child(GameObject.Find("UI Root"), "ReceiveListButton/Badge");
+				badge.AddComponent<UI2DSprite>();
+				UILabel unread = Child(badge, "ValueLabel").AddComponent<UILabel>();
+				var screen = new GameObject("MailListManager").AddComponent<MailListManager>();
+				Assert.True(world.Pump(() => unread.text == "1"));
+				Assert.Equal(2, screen.GetComponent<MailListStrategy>().mailList.Count);
+				// as a mail row and the send window call the broker
+				var broker = screen.GetComponent<MailApiBroker>();
+				broker.RequestMailRead(1, screen.gameObject.AddComponent<MailReadStrategy>());
+				Assert.True(world.Pump(() => !ApiBroker.IsAnyConnecting));
+				broker.RequestMailDelete(2, screen.gameObject.AddComponent<MailDeleteStrategy>());
+				Assert.True(world.Pump(() => !ApiBroker.IsAnyConnecting));
+				broker.RequestMailSend(1002, "また遊ぼう", screen.gameObject.AddComponent<MailSendStrategy>());
+				Assert.True(world.Pump(() => !ApiBroker.IsAnyConnecting));
+				JsonObject[] mail = world.Server.State.List("mail").Select(m => m.AsObject()).ToArray();
+				Assert.Equal(new long[] { 1, 3 }, mail.Select(m => L(m["mail_id"])).ToArray());
+				Assert.Equal(0, L(mail[0]["status"]));
+				Assert.Equal(1002, L(mail[1]["receiver_id"]));
+			}
+		}
+
+		// ---- job 23: present box ----
+
+		[Fact]
+		public void ThePresentBoxListsPresentsReceivesOneAndThenTheRest()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				JsonObject user = SignIn(world);
+				var broker = new GameObject("PresentBoxApiBroker").AddComponent<PresentBoxApiBroker>();
+				var list = new GameObject("PresentListStrategy").AddComponent<PresentListStrategy>();
+				// as PresentBoxManager: the list, then one present, then all that are left
+				list.Initialize();
+				broker.RequestPresentList(list, false);
+				Assert.True(world.Pump(() => !list.isConnection()));
+				Assert.Equal(new uint[] { 1, 2, 3 }, list.getDataList().Select(p => p.presentId).ToArray());
+				PresentOneReceive.getInstance().Connection(broker, 1);
+				Assert.True(world.Pump(() => !PresentOneReceive.getInstance().isConnection()));
+				Assert.True(PresentOneReceive.getInstance().isSuccess());
+				Assert.Equal(21000, ObjectAccess.getUserBroker().userStatusTableEntity.Medal);
+				PresentOneReceive.deleteInstance();
+				PresentAllReceive.getInstance().Connection(broker, false);
+				Assert.True(world.Pump(() => !PresentAllReceive.getInstance().isConnection()));
+				Assert.Equal(new uint[] { 2, 3 }, PresentAllReceive.getInstance().getDataList().Select(p => p.presentId).OrderBy(i => i).ToArray());
+				PresentAllReceive.deleteInstance();
+				Assert.Equal(21000, L(user["medal"]));
+				Assert.Equal(8, world.Server.State.Cards(user).Count());
+			}
+		}
+
+		// ---- job 25: events ----
+
+		[Fact]
+		public void TheEventScreensShowMyRankPointsTheRankingAndTheNextReward()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				SignIn(world);
+				new GameObject("EventRankingManager").AddComponent<EventRankingManager>();
+				EventRankingApiBroker ranking = EventApiBroker.Instance.RankingBroker;
+				Assert.True(world.Pump(() => ranking.IsListFinish && ranking.IsMyRankFinish && ranking.IsMyStatusFinish));
+				Assert.Equal(2, ranking.MyRank);
+				Assert.Equal(1200u, ranking.MyStatus.TotalPoint);
+				Assert.Equal(new[] { "アリス", "ユウ", "ボルド" }, ranking.RankingList.Select(r => r.UserStatus.Name).ToArray());
+				// the event menu: the next reward past my total and the whole reward list
+				new GameObject("EventMenuManager").AddComponent<EventMenuManager>();
+				EventRewardApiBroker reward = EventApiBroker.Instance.RewardBroker;
+				Assert.True(world.Pump(() => reward.IsRewardListFinish && reward.NextReward != null));
+				Assert.Equal(2000, reward.NextReward.Point);
+				Assert.Equal(3, reward.PointRewardList.Count);
+			}
+		}
+	}
+}
