@@ -11,6 +11,9 @@ using Sugoroku.Event.Menu;
 using Sugoroku.Event.Ranking;
 using Sugoroku.Friend;
 using Sugoroku.Friend.List.Widget;
+using Sugoroku.Friend.List;
+using Sugoroku.Shop.Soul;
+using Sugoroku.Shop.Soul.Widget;
 using Sugoroku.Shop.Stone;
 using Sugoroku.Shop.Stone.Widget;
 using UnityEngine;
@@ -256,6 +259,99 @@ namespace Sugoroku.Tests
 				Assert.True(world.Pump(() => reward.IsRewardListFinish && reward.NextReward != null));
 				Assert.Equal(2000, reward.NextReward.Point);
 				Assert.Equal(3, reward.PointRewardList.Count);
+			}
+		}
+			// ---- rules and error paths ----
+
+		[Fact]
+		public void ADrawTheServerRefusesStaysOnTheMenuAndAddsNoCard()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				JsonObject user = SignIn(world);
+				GacMenuWindow menu = GachaMenu();
+				Assert.True(world.Pump(() => GachaData.Instance.RespondFinish && GachaData.Instance.EventAPI.IsGachaListFinish));
+				// the points were spent elsewhere: the menu's cached 400 still lets the tap through
+				user["gacha_point"] = 100;
+				Assert.Throws<System.ArgumentException>(() => menu.OnUnitButtonClicked(0, 0));
+				menu.SendMessage("FreeConfirmOk_1");
+				// the refusal's notice is a prefab, so the answer is given time rather than awaited
+				world.Pump(() => false, 0.5);
+				Assert.NotEqual("GacAnim", Application.loadedLevelName);
+				Assert.Null(GachaData.Instance.ResultRet);
+				Assert.Equal(100, L(user["gacha_point"]));
+				Assert.Equal(7, world.Server.State.Cards(user).Count());
+			}
+		}
+
+		[Fact]
+		public void WithTheCardBoxFullACardPresentStaysInTheBoxAndTheOthersAreReceived()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				JsonObject user = SignIn(world);
+				user["max_card"] = 7;
+				var broker = new GameObject("PresentBoxApiBroker").AddComponent<PresentBoxApiBroker>();
+				// one card: refused, the screen's "over the limit" branch
+				PresentOneReceive.getInstance().Connection(broker, 2);
+				Assert.True(world.Pump(() => !PresentOneReceive.getInstance().isConnection()));
+				Assert.False(PresentOneReceive.getInstance().isSuccess());
+				PresentOneReceive.deleteInstance();
+				// all: the medal and the tickets come, the card stays
+				PresentAllReceive.getInstance().Connection(broker, false);
+				Assert.True(world.Pump(() => !PresentAllReceive.getInstance().isConnection()));
+				Assert.Equal(new uint[] { 1, 3 }, PresentAllReceive.getInstance().getDataList().Select(p => p.presentId).OrderBy(i => i).ToArray());
+				PresentAllReceive.deleteInstance();
+				Assert.Equal(0, L(world.Server.State.List("presents")[1]["receive"]));
+				Assert.Equal(7, world.Server.State.Cards(user).Count());
+			}
+		}
+
+		[Fact]
+		public void ASoulExchangePaysSoulsAndSendsTheGoodsToThePresentBox()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				JsonObject user = SignIn(world);
+				var shop = new GameObject("SoulShopEvents").AddComponent<SoulShopEvents>();
+				var grid = new GameObject("Item Grid", typeof(BoxCollider), typeof(UIAnchor)).AddComponent<Sugoroku.Shop.Soul.Widget.ItemGrid>();
+				Assert.True(world.Pump(() => grid.GetComponent<ShopSoulListStrategy>() != null && grid.GetComponent<ShopSoulListStrategy>().itemList != null));
+				ShopSoulListStrategy.ITEM_INFO coins = grid.GetComponent<ShopSoulListStrategy>().itemList.Single(i => i.shopId == 12);
+				// the row the grid would make from its prefab; its tap stops at the confirm popup's prefab
+				var button = new GameObject("12").AddComponent<SoulShopButton>();
+				button.shopId = coins.shopId;
+				button.type = coins.type;
+				button.value1 = coins.value1;
+				button.price = coins.price;
+				Assert.Throws<System.NullReferenceException>(() => shop.OnSoulButtonClicked(button.gameObject));
+				shop.SendMessage("OnBuyConfirmYesSelected");
+				Assert.True(world.Pump(() => ObjectAccess.getUserBroker().userStatusTableEntity.Ring == 700));
+				Assert.Equal(700, L(user["ring"]));
+				JsonNode present = world.Server.State.List("presents").Last();
+				Assert.Equal(new long[] { 2, 5000, 0 }, new[] { L(present["type"]), L(present["value_1"]), L(present["receive"]) });
+			}
+		}
+
+		[Fact]
+		public void LeavingTheFriendScreensByTheFooterSendsTheFavouriteChanges()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				SignIn(world);
+				new GameObject("FadeManager").AddComponent<FadeManager>();
+				new GameObject("Card Application Controller").AddComponent<CardApplicationController>();
+				var contexts = new GameObject("Friend Application Context");
+				contexts.AddComponent<FriendApplicationContext>();
+				contexts.AddComponent<FriendListContext>().FavoriteDictionary = new System.Collections.Generic.Dictionary<uint, bool> { { 1003, true }, { 1002, false } };
+				GameObject footer = GameObject.Find("MainFooter");
+				var config = footer.AddComponent<FooterConfig>();
+				var friendButton = GameObject.Find("MainFooter/Base/Friend").AddComponent<UIButton>();
+				friendButton.onClick.Add(new EventDelegate(config, "FooterClick"));
+				Engine.RunFrame();
+				friendButton.SendMessage("OnClick");
+				Assert.True(world.Pump(() => Application.loadedLevelName == "friend_menu" && !ApiBroker.IsAnyConnecting));
+				JsonObject[] rows = world.Server.State.List("friends").Select(r => r.AsObject()).Where(r => L(r["user_id"]) == 1001 && L(r["friend_id"]) < 1004).ToArray();
+				Assert.Equal(new long[] { 0, 1 }, rows.OrderBy(r => L(r["friend_id"])).Select(r => L(r["favorite"])).ToArray());
 			}
 		}
 	}
