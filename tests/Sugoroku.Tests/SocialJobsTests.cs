@@ -2,6 +2,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text.Json.Nodes;
 using Sugoroku.Api;
+using Sugoroku.Api.Card;
 using Sugoroku.Api.Friend;
 using Sugoroku.Api.Mail;
 using Sugoroku.Api.PresentBox;
@@ -12,6 +13,7 @@ using Sugoroku.Event.Ranking;
 using Sugoroku.Friend;
 using Sugoroku.Friend.List.Widget;
 using Sugoroku.Friend.List;
+using Sugoroku.Friend.Menu.Widget;
 using Sugoroku.Shop.Soul;
 using Sugoroku.Shop.Soul.Widget;
 using Sugoroku.Shop.Stone;
@@ -352,6 +354,46 @@ namespace Sugoroku.Tests
 				Assert.True(world.Pump(() => Application.loadedLevelName == "friend_menu" && !ApiBroker.IsAnyConnecting));
 				JsonObject[] rows = world.Server.State.List("friends").Select(r => r.AsObject()).Where(r => L(r["user_id"]) == 1001 && L(r["friend_id"]) < 1004).ToArray();
 				Assert.Equal(new long[] { 0, 1 }, rows.OrderBy(r => L(r["friend_id"])).Select(r => L(r["favorite"])).ToArray());
+			}
+		}
+			[Fact]
+		public void AnEventDrawPaysEventPointsAndShowsTheCardWithItsRarity()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				JsonObject user = SignIn(world);
+				// only the rare card is left in the event's lot
+				JsonArray lot = world.Server.State.Root["event_lots"]["1"].AsArray();
+				lot.RemoveAt(0);
+				lot.RemoveAt(0);
+				new GameObject("Card Api Broker").AddComponent<CardApiBroker>().RequestCardMasterList(new CardMasterListStrategy());
+				GacMenuWindow menu = GachaMenu();
+				EventRankingApiBroker ranking = EventApiBroker.Instance.RankingBroker;
+				Assert.True(world.Pump(() => GachaData.Instance.EventAPI.IsGachaListFinish && ranking.MyStatus != null && CardApplicationContext.Instance.MasterCardDictionary != null));
+				Assert.Throws<System.ArgumentException>(() => menu.OnUnitButtonClicked(2, 0));
+				menu.SendMessage("EventConfirmOk_1");
+				Assert.True(world.Pump(() => Application.loadedLevelName == "GacAnim"));
+				GacExecEntity card = GachaData.Instance.ResultRet.Single();
+				Assert.Equal(105, card.CardId);
+				Assert.Equal(4, card.Rarity);
+				Assert.Equal(400, L(user["events"]["1"]["point"]));
+			}
+		}
+
+		[Fact]
+		public void TheFriendMenuBadgeCountsTheRequestsAwaitingAnAnswer()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				SignIn(world);
+				world.Server.State.List("friends").Add(new JsonObject { ["user_id"] = 1001, ["friend_id"] = 1005, ["status"] = 2 });
+				GameObject badge = Child(GameObject.Find("UI Root"), "Acceptation Button/Badge");
+				badge.AddComponent<UI2DSprite>();
+				UILabel count = Child(badge, "Value").AddComponent<UILabel>();
+				Child(GameObject.Find("UI Root"), "Acceptation Button").AddComponent<AcceptationButton>();
+				Assert.True(world.Pump(() => count.text == "2"));
+				Assert.True(badge.activeSelf);
+				Assert.Equal("2", GameObject.Find("MainFooter/Base/Friend/Badge/Value").GetComponent<UILabel>().text);
 			}
 		}
 	}
