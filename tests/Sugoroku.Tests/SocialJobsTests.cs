@@ -396,5 +396,24 @@ namespace Sugoroku.Tests
 				Assert.Equal("2", GameObject.Find("MainFooter/Base/Friend/Badge/Value").GetComponent<UILabel>().text);
 			}
 		}
+			[Fact]
+		public void RecoveringStaminaInTheShopPaysOneStoneOnlyWhileStaminaIsShort()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				JsonObject user = SignIn(world);
+				// the shop menu's manager object: the recovery window's Yes sends RequestRecoverGet to it
+				var manager = new GameObject("ShopMenuManager").AddComponent<ShopApiBroker>();
+				manager.SendMessage("RequestRecoverGet");
+				Assert.True(world.Pump(() => ObjectAccess.getStoneBroker().userStoneTableEntity.StoneNum == 34));
+				Assert.Equal(30, ObjectAccess.getUserBroker().userStatusTableEntity.Stamina);
+				Assert.Equal(29, L(user["stone_free"]));
+				// full now: the server refuses (the "stamina is MAX" notice) and nothing is paid
+				manager.SendMessage("RequestRecoverGet");
+				world.Pump(() => false, 0.5);
+				Assert.Equal(29, L(user["stone_free"]));
+				Assert.Equal(34, ObjectAccess.getStoneBroker().userStoneTableEntity.StoneNum);
+			}
+		}
 	}
 }
