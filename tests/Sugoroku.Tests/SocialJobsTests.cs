@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using System.Text.Json.Nodes;
 using Sugoroku.Api;
 using Sugoroku.Api.Card;
@@ -11,8 +10,8 @@ using Sugoroku.Card;
 using Sugoroku.Event.Menu;
 using Sugoroku.Event.Ranking;
 using Sugoroku.Friend;
-using Sugoroku.Friend.List.Widget;
 using Sugoroku.Friend.List;
+using Sugoroku.Friend.List.Widget;
 using Sugoroku.Friend.Menu.Widget;
 using Sugoroku.Shop.Soul;
 using Sugoroku.Shop.Soul.Widget;
@@ -57,9 +56,10 @@ namespace Sugoroku.Tests
 			header.AddComponent<HeaderConfig>();
 			Child(root, "UnDestroyObjects/CommonBG");
 			foreach (string badge in new[] { "Friend", "Option" })
+			{
 				Child(root, "UnDestroyObjects/MainFooter/Base/" + badge + "/Badge/Value").AddComponent<UILabel>();
-			foreach (string badge in new[] { "Friend", "Option" })
 				Child(root, "UnDestroyObjects/MainFooter/Base/" + badge + "/Badge").AddComponent<UI2DSprite>();
+			}
 		}
 
 		static long L(JsonNode n)
@@ -82,11 +82,6 @@ namespace Sugoroku.Tests
 				go = t.gameObject;
 			}
 			return go;
-		}
-
-		static void Set(object target, string field, object value)
-		{
-			target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
 		}
 
 		// ---- job 11: gacha ----
@@ -125,7 +120,8 @@ namespace Sugoroku.Tests
 				Assert.Contains((long)card.CardId, new long[] { 101, 102, 201, 301, 302 });
 			}
 		}
-			// ---- job 20: shop ----
+
+		// ---- job 20: shop ----
 
 		[Fact]
 		public void BuyingStonesAsksTheStoreWhichAnswersUnpaidSoNoStonesAreGranted()
