@@ -147,6 +147,8 @@ namespace GameServer
 					u.Remove("instance");
 					return Result(q, world, st, true, inst);
 				case 2:
+					// MapBtlGameOverManager offers the stone shop on 20204.
+					if (J.L(u, "stone_free") + J.L(u, "stone_paid") < ConfigL("continue_stone", 1)) throw new ApiError(20204, "異空石が足りません。");
 					state.Pay(u, "stone", ConfigL("continue_stone", 1));
 					return J.O("user_status", state.Status(u), "stone", state.Stone(u));
 				case 3:
@@ -172,7 +174,7 @@ namespace GameServer
 				state.AddExp(u, exp);
 				foreach (string k in new[] { "medal", "ring" }) u[k] = J.L(u, k) + J.L(q.Body, k);
 				u["stone_free"] = J.L(u, "stone_free") + J.L(q.Body, "stone");
-				foreach (JsonObject item in J.Objects(q.Body["stage_items"])) state.Give(u, 5, J.L(item, "item_id"), J.L(item, "num"));
+				foreach (JsonObject item in J.Objects(q.Body["stage_items"])) if (J.L(item, "num") > 0) state.Give(u, 5, J.L(item, "item_id"), J.L(item, "num"));
 				string[] drops = { "book_hp", "book_atk", "card_bronze_num", "card_silver_num", "card_gold_num", "card_platinum_num", "card_rainbow_num" };
 				for (int d = 0; d < drops.Length; d++)
 					for (long n = J.L(q.Body, drops[d]); n > 0; n--) DropCard(u, d < 2 ? "card_category" : "rare", d < 2 ? d + 3 : d - 1);

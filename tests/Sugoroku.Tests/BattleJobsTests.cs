@@ -1,0 +1,266 @@
+using System.Linq;
+using System.Text.Json.Nodes;
+using Sugoroku.Api.Skill;
+using Sugoroku.Card;
+using UnityEngine;
+using Xunit;
+
+namespace Sugoroku.Tests
+{
+	/// <summary>Jobs 8 (battle), 9 (leaving a quest and result) and 28 (debug tools), and the battle's
+	/// damage, skill and result rules they rest on.</summary>
+	public class BattleJobsTests
+	{
+		static GameObject Named<T>(string name) where T : Component
+		{
+			var go = new GameObject(name);
+			go.AddComponent<T>();
+			return go;
+		}
+
+		/// <summary>The objects of the btl scene that BtlManager, BtlInit and BtlPlayer look up by name,
+		/// then the manager itself.</summary>
+		static BtlManager BattleScene(bool warming)
+		{
+			SaveManager.Attach<SaveManager>("SaveManager");
+			Named<BtlEnemy>("Enemy");
+			Named<Util>("Util");
+			GameObject roulette = Named<RouletteRatio>("BtlRoulette");
+			roulette.AddComponent<UIAnchor>();
+			var rotate = new GameObject("RotateParent");
+			rotate.transform.parent = roulette.transform;
+			Named<BoxCollider>("RouletteButton").transform.parent = rotate.transform;
+			roulette.AddComponent<BtlRoulette>();
+			Named<MapBtlFooter>("MapBtlFooter");
+			Named<SpriteRenderer>("EnemyImg");
+			Named<BtlBar>("PlayerBar");
+			Named<BtlBar>("EnemyBar");
+			foreach (string label in new[] { "EnemyHp", "HPNum", "EnemyRound", "EnemyName" }) Named<UILabel>(label);
+			Named<UISprite>("BarElement");
+			Named<UITexture>("BlackMask");
+			foreach (string counter in new[] { "Box", "Card" }) Named<UILabel>("Value").transform.parent = new GameObject(counter).transform;
+			var header = new GameObject("BtlHeader");
+			for (int i = 1; i <= 6; i++) Named<BtlHeaderAttack>(i.ToString()).transform.parent = header.transform;
+			header.AddComponent<BtlHeader>();
+			var manager = new GameObject("BtlManager");
+			manager.AddComponent<BtlInit>();
+			manager.AddComponent<BtlSklManager>();
+			Named<BtlPlayer>("Player");
+			BtlManager btl = manager.AddComponent<BtlManager>();
+			btl.IsWarming = warming;
+			return btl;
+		}
+
+		// ---- job 8: battle ----
+
+		[Fact]
+		public void TheBattleSetsUpItsEnemiesFromTheServersMaster()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				world.Server.State.User(1001)["device"] = Sugoroku.Api.ApiBroker.GetDeviceIdentifier();
+				GlobalTutorial.IsTutorial = false;
+				// the start-up data the battle reads: the skill master in the card context, the enemy master
+				new GameObject("Card Application Context").AddComponent<CardApplicationContext>();
+				Named<SkillApiBroker>("Skill Api Broker").GetComponent<SkillApiBroker>().RequestSkillList(new SkillListStrategy());
+				EnemyApiBroker enemies = Named<EnemyApiBroker>("EnemyApiBroker").GetComponent<EnemyApiBroker>();
+				Assert.True(world.Pump(() => enemies.IsFinishEnemyList && CardApplicationContext.Instance.SkillDictionary != null));
+
+				// the board hands on a slime and the boss; the battle's first frame sets them up
+				BtlInit.SetEnemyID(new[] { 1, 3 });
+				BattleScene(true);
+				UILabel round = GameObject.Find("EnemyRound").GetComponent<UILabel>();
+				Assert.True(world.Pump(() => round.text != null && round.text.StartsWith("Round")));
+				Assert.Equal("Round 1/2", round.text);
+				SaveManager.BtlData.DataTbl data = SaveManager.Instance.btldata.data;
+				Assert.Equal(120, data.EnemyNowHp);
+				Assert.Equal("草原の主", data.EnemyParam[1].Name);
+				Assert.Equal(2u, data.EnemyParam[1].skill.SkillId);
+				// the slime's attack pattern (attack, attack, strong attack, ...) on its attack 30
+				Assert.Equal(new[] { 30, 30, 45, 30, 45, 30 }, new[] { 0, 1, 2, 3, 4, 5 }.Select(BtlHeader.Instance.GetParam).ToArray());
+			}
+		}
+
+		/// <summary>A play of stage 1-1 open on the server, its code in the save data, and the
+		/// result broker (kept across scenes, as the game keeps it) with the rank master beside it.</summary>
+		static StageResultApiBroker OpenPlay(EngineWorld world)
+		{
+			JsonObject user = world.Server.State.User(1001);
+			user["device"] = Sugoroku.Api.ApiBroker.GetDeviceIdentifier();
+			user["instance"] = new JsonObject { ["code"] = "play1", ["world_id"] = 1, ["stage_id"] = 1, ["deck_id"] = 1, ["helper_id"] = 0 };
+			SaveManager.Attach<SaveManager>("SaveManager");
+			SaveManager.Instance.sugorokudata.data.InstanceCode = "play1";
+			GameObject results = Named<StageResultApiBroker>("StageResultApiBroker");
+			results.AddComponent<UserRankApiBroker>();
+			Object.DontDestroyOnLoad(results);
+			return results.GetComponent<StageResultApiBroker>();
+		}
+
+		[Fact]
+		public void AContinuePaysAStoneAndRestoresThePartysHp()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				StageResultApiBroker results = OpenPlay(world);
+				world.Server.State.User(1001)["stone_free"] = 3;
+				BtlManager btl = BattleScene(false);
+				Engine.RunFrame();
+				SaveManager.Instance.btldata.data.TotalMaxHp = 900;
+				SaveManager.Instance.btldata.data.TotalHp = 0;
+				btl.StartCoroutine(btl.ResultRequest(StageResultApiBroker.RESULT_STATE.CONTINUE));
+				Assert.True(world.Pump(() => SaveManager.Instance.btldata.data.TotalHp == 900));
+				Assert.Equal(2L, (long)world.Server.State.User(1001)["stone_free"]);
+				Assert.True(SaveManager.Instance.sugorokudata.data.IsBtl);
+			}
+		}
+
+		// ---- the battle's rules ----
+
+		[Fact]
+		public void ASkillsDamageFollowsTheElementsThenTheEnemysDefence()
+		{
+			using (var world = new EngineWorld())
+			{
+				BattleScene(false);
+				Engine.RunFrame();
+				SaveManager.BtlData.DataTbl btl = SaveManager.Instance.btldata.data;
+				btl.PlayerParam[0] = new SaveManager.BtlData.PlayerUnitParameter { Attack = 1000, skillLevel = 1 };
+				var enemy = new SaveManager.BtlData.EnemyUnitParameter { Defence = 100, MaxHitPoint = 5000, HitPoint = 5000 };
+				btl.EnemyParam[0] = enemy;
+				// a fire attack skill of 100% with a 10% drain (type 12), used by the first member
+				SaveManager.Instance.sugorokudata.data.Skill[0] = new SaveManager.SugorokuData.SkillInfo { Type = 12, EffectValue1 = 100, EffectValue2 = 1, EffectValue3 = 10, GraphicId = 1, CharaIdx = 0 };
+				BtlPlayer player = GameObject.Find("Player").GetComponent<BtlPlayer>();
+				System.Func<byte, int> use = kind =>
+				{
+					enemy.Kind = kind;
+					player.UseSkl = 0;
+					player.State.SetState(BtlPlayer.StateEnum.SKILL);
+					return player.GetAttackValueRet;
+				};
+				Assert.Equal(1400, use(3));	// fire on earth: 150%, less 100 defence
+				Assert.Equal(140, DamegeSkill.AbsorbDamage);
+				Assert.Equal(900, use(5));	// on dark: 100%
+				Assert.Equal(400, use(2));	// on water: 50%
+				enemy.Defence = 600;
+				Assert.Equal(1, use(2));	// never below 1
+			}
+		}
+
+		[Fact]
+		public void AContinueWithoutStonesTakesTheErrorBranch()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				StageResultApiBroker results = OpenPlay(world);
+				world.Server.State.User(1001)["stone_free"] = 0;
+				world.Server.State.User(1001)["stone_paid"] = 0;
+				BtlManager btl = BattleScene(false);
+				Engine.RunFrame();
+				SaveManager.Instance.btldata.data.TotalMaxHp = 900;
+				btl.StartCoroutine(btl.ResultRequest(StageResultApiBroker.RESULT_STATE.CONTINUE));
+				Assert.True(world.Pump(() => results.isFinish));
+				// MapBtlGameOverManager offers the stone shop on this code; the battle goes back to the title
+				Assert.Equal(20204L, results.getException().GetErrorCode());
+				Assert.True(world.Pump(() => GameObject.Find("PopupRetryMenu") != null));
+				Assert.NotEqual(900, SaveManager.Instance.btldata.data.TotalHp);
+			}
+		}
+
+		// ---- job 9: leaving a quest and result ----
+
+		[Fact]
+		public void AClearIsBookedAndTheResultsRankBarRanksUpOnTheBoundary()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				StageResultApiBroker results = OpenPlay(world);
+				world.Server.State.User(1001)["exp"] = 7700;	// rank 12; rank 13 from 7800
+				Named<FadeManager>("FadeManager");
+				Object.DontDestroyOnLoad(Named<UIRootUndestroy>("UI Root"));
+				UserApiBroker user = Named<UserApiBroker>("User Api Broker").GetComponent<UserApiBroker>();
+				Object.DontDestroyOnLoad(user.gameObject);
+				user.RequestGet();
+				Assert.True(world.Pump(() => user.IsUserStatusFinish));
+
+				BtlManager btl = BattleScene(false);
+				Engine.RunFrame();
+				SaveManager.Instance.sugorokudata.data.Bonus.Exp = 100;
+				btl.StartCoroutine(btl.ResultRequest(StageResultApiBroker.RESULT_STATE.CLEAR));
+				Assert.True(world.Pump(() => Application.loadedLevelName == "result"));
+				Assert.Equal(13, results.ResultTable.UserStatus.Rank);
+
+				// the result screen's rank bar counts the gain from the status before the clear
+				var bar = new GameObject("ExpBar");
+				UILabel rank = Named<UILabel>("Rank").GetComponent<UILabel>();
+				rank.transform.parent = bar.transform;
+				ResultExpBar expBar = bar.AddComponent<ResultExpBar>();
+				expBar.SetParam(user.userStatusTableEntity.Rank, SaveManager.Instance.sugorokudata.data.Bonus.Exp);
+				Assert.Equal("12", rank.text);
+				expBar.PlayCount();
+				Assert.True(world.Pump(() => expBar.GetPhase() == ResultExpBar.PHASE_END));
+				Assert.Equal("13", rank.text);
+			}
+		}
+
+		[Fact]
+		public void LeavingARetiredQuestClearsThePlayAndGoesHome()
+		{
+			using (var world = new EngineWorld())
+			{
+				MainQuestMenu.CategoryId = 0;
+				Named<FadeManager>("FadeManager");
+				Object.DontDestroyOnLoad(Named<UIRootUndestroy>("UI Root"));
+				SaveManager.Attach<SaveManager>("SaveManager");
+				SaveManager.Instance.sugorokudata.data.RetireFlg = true;
+				SaveManager.Instance.Write(SaveManager.saveFileName);
+				Assert.True(SaveManager.IsExistData());
+				Named<ExitProceedManager>("ExitProceedManager");
+				Assert.True(world.Pump(() => Application.loadedLevelName == "main"));
+				Assert.False(SaveManager.IsExistData());
+				Assert.Null(GameObject.Find("SaveManager"));
+				Assert.True(MainStageApiBroker.fForcedMasterUpdate);
+			}
+		}
+
+		// ---- job 28: debug tools ----
+
+		[Fact]
+		public void TheDebugScreenPlaysATypedStoryScript()
+		{
+			using (var world = new EngineWorld())
+			{
+				System.IO.Directory.CreateDirectory(Application.persistentDataPath + "/AdvScript");
+				System.IO.File.WriteAllText(Application.persistentDataPath + "/AdvScript/C01_W01_S01_00.txt", "");
+				Named<FadeManager>("FadeManager");
+				// the adv scene holds the object AdvSystem hands the script to
+				AdvTestManager player = null;
+				Engine.SceneSetUp = name => { if (name == "adv") player = Named<AdvTestManager>("AdvObject").GetComponent<AdvTestManager>(); };
+				try
+				{
+					foreach (string[] field in new[] { new[] { "Adv", "Input", "C01_W01_S01_00.txt" }, new[] { "Adv", "InputLabel", "START" } })
+					{
+						GameObject row = GameObject.Find(field[0]) ?? new GameObject(field[0]);
+						var input = new GameObject(field[1]);
+						input.transform.parent = row.transform;
+						UILabel label = Named<UILabel>("Label").GetComponent<UILabel>();
+						label.transform.parent = input.transform;
+						label.text = field[2];
+					}
+					AdvDebug debug = Named<AdvDebug>("AdvDebug").GetComponent<AdvDebug>();
+					UIButton button = Named<UIButton>("AdvButton").GetComponent<UIButton>();
+					button.onClick.Add(new EventDelegate(debug, "AdvButtonClick"));
+					button.SendMessage("OnClick");
+					Assert.False(button.isEnabled);
+					Assert.True(world.Pump(() => player != null && player.text != string.Empty));
+					Assert.Equal("C01_W01_S01_00.txt", player.text);
+					Assert.Equal("adv_wait", player.next);
+					Assert.Equal("START", player.jump);
+				}
+				finally
+				{
+					Engine.SceneSetUp = null;
+				}
+			}
+		}
+	}
+}
