@@ -109,7 +109,9 @@ public class BattleSimulator : MonoBehaviour
         // 初期化していない場合はシーン開始時と同じ物を作成しておく
         if (fInitialize == false)
         {
-            if (GameObject.Find(cardImportantObjectName) == null)
+            // 既にある場合は敵通信ブローカーの親にする
+            tempObject = GameObject.Find(cardImportantObjectName);
+            if (tempObject == null)
             {
                 tempObject = MyUtils.loadResourcePrefab(cardImportantObjectName, "Prefab/Card");
                 if (tempObject != null)

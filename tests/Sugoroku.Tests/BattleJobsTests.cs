@@ -114,7 +114,76 @@ namespace Sugoroku.Tests
 			}
 		}
 
+		[Fact]
+		public void TheBattleSimulatorLoadsTheMastersAndOffersTheFirstEnemy()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				world.Server.State.User(1001)["device"] = Sugoroku.Api.ApiBroker.GetDeviceIdentifier();
+				// the card objects kept from the title on, and the simulator's party and enemy slots
+				var important = new GameObject("Card Important Object");
+				Named<CardApplicationContext>("Card Application Context").transform.parent = important.transform;
+				Named<Sugoroku.Api.Card.CardApiBroker>("Card Api Broker").transform.parent = important.transform;
+				var simulator = new GameObject("BattleSimulator");
+				foreach (string party in new[] { "PlayerParty", "EnemyParty" })
+				{
+					var window = new GameObject("SelectWindow");
+					window.transform.parent = new GameObject(party).transform;
+					window.transform.parent.parent = simulator.transform;
+					for (int i = 0; i < (party == "PlayerParty" ? 6 : 2); i++)
+					{
+						var slot = new GameObject(i.ToString());
+						slot.transform.parent = window.transform;
+						Named<UIInput>("lblID").transform.parent = slot.transform;
+						if (party == "PlayerParty") slot.AddComponent<PartyCardInfo>(); else slot.AddComponent<EnemyCardInfo>();
+					}
+				}
+				simulator.AddComponent<BattleSimulator>();
+				Assert.True(world.Pump(() => EnemyCardInfo.getEnemyIds() != null && EnemyCardInfo.getEnemyIds().Length == 2));
+				Assert.Equal(new[] { 1, 1 }, EnemyCardInfo.getEnemyIds());
+				Assert.NotNull(GameObject.Find("Card Important Object/EnemyApiBroker"));
+				Assert.Equal(6, PartyCardInfo.getPartyCardList().Count);
+			}
+		}
+
 		// ---- the battle's rules ----
+
+		[Fact]
+		public void PlayerDamageDependsOnTheSlotsRelation()
+		{
+			// facing slot: x5; any other relation: x0.2, truncated toward zero
+			Assert.Equal(500, BtlCalc.PlayerDamage2Enemy(100, 2, 2));
+			Assert.Equal(20, BtlCalc.PlayerDamage2Enemy(100, 0, 3));
+			Assert.Equal(1, BtlCalc.PlayerDamage2Enemy(7, 0, 1));
+			// slots past the table count as facing
+			Assert.Equal(500, BtlCalc.PlayerDamage2Enemy(100, 6, 0));
+			Assert.Equal(0, BtlCalc.GetPositionBonus(4));
+		}
+
+		[Fact]
+		public void PoisonAndHealTakeAPercentOfMaxHpAndClamp()
+		{
+			var poisoned = new UnitConditionManager();
+			poisoned.Add((int)BtlDefine.STATUS.POISON, 2, 0, 10f);
+			int hp = 100;
+			BtlCalc.ConditionPoisonRun(poisoned, ref hp, 250);
+			Assert.Equal(75, hp);
+			hp = 20;
+			BtlCalc.ConditionPoisonRun(poisoned, ref hp, 250);
+			Assert.Equal(0, hp);
+
+			var healing = new UnitConditionManager();
+			healing.Add((int)BtlDefine.STATUS.HEAL, 1, 0, 30f);
+			hp = 90;
+			BtlCalc.ConditionHealRun(healing, ref hp, 100);
+			Assert.Equal(100, hp);
+			Assert.Equal(0, BtlCalc.ConditionPoisonCalc(healing, 100));
+
+			// a condition ends when its turns run out
+			healing.Next();
+			Assert.False(healing.IsCond((int)BtlDefine.STATUS.HEAL));
+			Assert.Equal(0, BtlCalc.ConditionHealCalc(healing, 100));
+		}
 
 		[Fact]
 		public void ASkillsDamageFollowsTheElementsThenTheEnemysDefence()
