@@ -101,7 +101,7 @@ namespace Sugoroku.Tests
 		{
 			using (var world = new EngineWorld(true))
 			{
-				StageResultApiBroker results = OpenPlay(world);
+				OpenPlay(world);
 				world.Server.State.User(1001)["stone_free"] = 3;
 				BtlManager btl = BattleScene(false);
 				Engine.RunFrame();
@@ -303,6 +303,7 @@ namespace Sugoroku.Tests
 				Named<FadeManager>("FadeManager");
 				// the adv scene holds the object AdvSystem hands the script to
 				AdvTestManager player = null;
+				System.Action<string> previous = Engine.SceneSetUp;
 				Engine.SceneSetUp = name => { if (name == "adv") player = Named<AdvTestManager>("AdvObject").GetComponent<AdvTestManager>(); };
 				try
 				{
@@ -327,7 +328,7 @@ namespace Sugoroku.Tests
 				}
 				finally
 				{
-					Engine.SceneSetUp = null;
+					Engine.SceneSetUp = previous;
 				}
 			}
 		}
