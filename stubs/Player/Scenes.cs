@@ -23,7 +23,8 @@ namespace Player
 			"shop_stone", "event_menu", "event_ranking", "adv_debug",
 		};
 
-		/// <summary>Each scene's start object: its name and its start components (by class name).</summary>
+		/// <summary>Each scene's start object: its name (the one the game looks it up by) and its start
+		/// components (by class name).</summary>
 		static readonly Dictionary<string, string[]> starts = new Dictionary<string, string[]>
 		{
 			{ Title, new[] { "TitleManager", "TitleManager", "AudioSource" } },
@@ -40,17 +41,17 @@ namespace Player
 			{ "btl", new[] { "BtlManager", "BtlManager", "BtlInit" } },
 			{ "ExitProceed", new[] { "ExitProceedManager", "ExitProceedManager" } },
 			{ "result", new[] { "ResultManager", "ResultManager" } },
-			{ "gacha", new[] { "GacMenuManager", "GacMenuManager" } },
+			{ "gacha", new[] { "TabList", "GacMenuManager" } },
 			{ "GacAnim", new[] { "GacResultManager", "GacResultManager" } },
-			{ "card_list", new[] { "CardListController", "CardListController" } },
+			{ "card_list", new[] { "Card List Controller", "CardListController" } },
 			{ "card_growing", new[] { "GrowingManager", "GrowingManager" } },
-			{ "card_formation", new[] { "CardFormationController", "CardFormationController" } },
+			{ "card_formation", new[] { "Card Application Controller", "CardFormationController" } },
 			{ "card_improvement", new[] { "CardImprovementManager", "CardImprovementManager" } },
 			{ "friend_menu", new[] { "FriendMenuManager", "FriendMenuManager" } },
 			{ "mail_receive", new[] { "MailListManager", "MailListManager" } },
 			{ "PresentBox", new[] { "PresentBoxManager", "PresentBoxManager" } },
-			{ "shop_menu", new[] { "ShopMainMenu", "ShopMainMenu" } },
-			{ "shop_stone", new[] { "ShopStoneController", "ShopStoneController" } },
+			{ "shop_menu", new[] { "Menu", "ShopMainMenu" } },
+			{ "shop_stone", new[] { "Shop Stone Controller", "ShopStoneController" } },
 			{ "event_menu", new[] { "EventMenuManager", "EventMenuManager" } },
 			{ "event_ranking", new[] { "EventRankingManager", "EventRankingManager" } },
 			{ "adv_debug", new[] { "AdvDebug", "AdvDebug" } },
