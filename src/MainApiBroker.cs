@@ -18,6 +18,12 @@ public class MainApiBroker : Sugoroku.Api.ApiBroker
 	public bool IsExistWorldList { get; private set; }
 	public bool IsExistPickupList { get; private set; }
 
+	// 置かれたシーンの開始時にワールドマスタを取得する (MainStageOpen などが待つ)
+	void Start()
+	{
+		RequestRecoverGet();
+	}
+
 	// ワールドマスタの取得
 	public void RequestRecoverGet()
 	{

@@ -1,0 +1,245 @@
+using System.Text.Json.Nodes;
+using Sugoroku.Api;
+using Sugoroku.Api.Data;
+using UnityEngine;
+using Xunit;
+
+namespace Sugoroku.Tests
+{
+	/// <summary>Jobs 2 (start-up data), 4 (home), 24 (etc menu), 26 (missions) and 27 (ads and push),
+	/// with the rules they rest on, against the server stand-in in-process.</summary>
+	public class HomeJobsTests
+	{
+		/// <summary>Makes (or finds) the object at path under root, as the scene would hold it.</summary>
+		static GameObject At(GameObject root, string path)
+		{
+			Transform t = root.transform;
+			foreach (string name in path.Split('/'))
+			{
+				Transform c = t.Find(name);
+				if (c == null)
+				{
+					c = new GameObject(name).transform;
+					c.parent = t;
+				}
+				t = c;
+			}
+			return t.gameObject;
+		}
+
+		static T Add<T>(GameObject root, string path) where T : Component
+		{
+			return At(root, path).AddComponent<T>();
+		}
+
+		static EngineWorld Player()
+		{
+			var world = new EngineWorld(true);
+			world.Server.State.User(1001)["device"] = ApiBroker.GetDeviceIdentifier();
+			GlobalTutorial.IsTutorial = false;
+			return world;
+		}
+
+		[Fact]
+		public void TheHomeShowsTheMailAndFriendBadgesAndTheLoginBonusPresents()
+		{
+			using (var world = Player())
+			{
+				// no world master: the stage icons are prefabs, which are not shipped
+				world.Server.State.Root["worlds"] = new JsonArray();
+				new GameObject("FadeManager").AddComponent<FadeManager>();
+				var root = new GameObject("UI Root");
+				UILabel presents = Add<UILabel>(root, "PresentButton/Badge/Value");
+				Add<UI2DSprite>(root, "UnDestroyObjects/MainFooter/Base/Friend/Badge");
+				UILabel friends = Add<UILabel>(root, "UnDestroyObjects/MainFooter/Base/Friend/Badge/Value");
+				Add<UI2DSprite>(root, "UnDestroyObjects/MainFooter/Base/Option/Badge");
+				UILabel mails = Add<UILabel>(root, "UnDestroyObjects/MainFooter/Base/Option/Badge/Value");
+				Add<UIButton>(root, "EventButton");
+				var mask = new GameObject("Mask");
+				new GameObject("MainApiBroker").AddComponent<MainApiBroker>();
+				new GameObject("StageApiBroker").AddComponent<MainStageApiBroker>();
+				new GameObject("Stages").AddComponent<MainIconManager>();
+				new GameObject("Data Api Broker").AddComponent<DataApiBroker>();
+				var home = new GameObject("MainManager");
+				home.AddComponent<MainStageOpen>();
+				home.AddComponent<MainManager>();
+
+				Assert.True(world.Pump(() => !mask.activeSelf, 20));
+				Assert.Equal("1", mails.text);
+				Assert.Equal("1", friends.text);
+				Assert.True(presents.transform.parent.parent.gameObject.activeSelf);
+				Assert.Equal("4", presents.text);
+			}
+		}
+
+		[Fact]
+		public void TheStartUpMasterDataIsHeldForTheOtherScenes()
+		{
+			using (var world = Player())
+			{
+				new GameObject("FadeManager").AddComponent<FadeManager>();
+				MainStageApiBroker.fForcedMasterUpdate = true;
+				var mainApi = new GameObject("MainApiBroker").AddComponent<MainApiBroker>();
+				var stageApi = new GameObject("StageApiBroker").AddComponent<MainStageApiBroker>();
+				DataApiBroker.Instance.RequestDataConfig(null);
+				var marquee = new DataMarqueeStrategy();
+				DataApiBroker.Instance.RequestDataMarquee(marquee);
+
+				Assert.True(world.Pump(() => mainApi.IsExistPickupList && DataApiBroker.IsDataConfigFinish
+					&& marquee.getMessage(DataMarqueeStrategy.SceneId.CardGrowBase, 1) != ""));
+				Assert.Equal("風の丘", MainStageApiBroker.stageMasterDictionary[1][1].Name);
+				Assert.Equal(4, stageApi.GetStageTravelInfo(1, 1).Status);
+				Assert.Equal("霧の森", mainApi.GetWorldMasterTable(2).Name);
+				Assert.Equal("200", DataApiBroker.GetDataConfig("limit_max_card_slot").ConfigValue);
+				Assert.Equal("草原の収穫祭 開催中！", marquee.getMessage(DataMarqueeStrategy.SceneId.CardGrowBase, 1));
+			}
+		}
+
+		static HeaderConfig Header(out GameObject header)
+		{
+			new GameObject("User Api Broker").AddComponent<UserApiBroker>();
+			new GameObject("User Api Stone").AddComponent<UserStoneApiBroker>();
+			header = new GameObject("MainHeader");
+			foreach (string label in new[] { "Level", "Medal", "Soul", "Stone", "UserName", "StaminaBar/Val", "StaminaBar/RecoverText/RecoverTime", "ExpBar/Val" })
+				Add<UILabel>(header, "Base/" + label);
+			for (int i = 0; i < 3; i++) Add<UISprite>(header, "Base/Orb/" + i);
+			Add<HeaderOrb>(header, "Base/Orb");
+			Add<UISprite>(header, "Base/StaminaBar/Center");
+			Add<UISprite>(header, "Base/ExpBar/Center");
+			Add<HeaderStamina>(header, "Base/StaminaBar");
+			Add<HeaderExp>(header, "Base/ExpBar");
+			return header.AddComponent<HeaderConfig>();
+		}
+
+		static string Text(GameObject root, string path)
+		{
+			return root.transform.Find(path).GetComponent<UILabel>().text;
+		}
+
+		[Fact]
+		public void TheHeaderShowsTheStatusAndRecoversStaminaOnTheServersClock()
+		{
+			using (var world = Player())
+			{
+				// the last recovery four minutes ago: the next point is due in a minute
+				world.Server.State.User(1001)["date_recovery"] = GameServer.J.Date(System.DateTime.Now.AddMinutes(-4));
+				GameObject header;
+				Header(out header);
+				Assert.True(world.Pump(() => Text(header, "Base/Level") == "12"));
+				Assert.Equal("20,000", Text(header, "Base/Medal"));
+				Assert.Equal("ユウ", Text(header, "Base/UserName"));
+				Assert.Equal(1f, header.transform.Find("Base/Orb/2").GetComponent<UISprite>().alpha);
+				Assert.Equal("25/30", Text(header, "Base/StaminaBar/Val"));
+				Engine.RunFrame();
+				Assert.StartsWith("00:5", Text(header, "Base/StaminaBar/RecoverText/RecoverTime"));
+
+				for (int i = 0; i < 61 * 30; i++) Engine.RunFrame();
+				Assert.Equal("26/30", Text(header, "Base/StaminaBar/Val"));
+				Assert.Equal(26, ObjectAccess.getUserBroker().userStatusTableEntity.Stamina);
+			}
+		}
+
+		[Fact]
+		public void OptionVolumesAreSavedAndShownAgain()
+		{
+			using (var world = Player())
+			{
+				SaveManagerBase<AppSave>.Attach<AppSave>("AppSave");
+				var user = new GameObject("User Api Broker").AddComponent<UserApiBroker>();
+				user.userStatusTableEntity = new Sugoroku.Api.Db.User.UserStatusTableEntity();
+				user.userStatusTableEntity.Name = "ユウ";
+				var options = new GameObject("Option");
+				for (int i = 0; i < 4; i++)
+				{
+					Add<UIToggle>(options, "BGM/Toggle" + i).group = 1;
+					Add<UIToggle>(options, "SE/Toggle" + i).group = 2;
+				}
+				Add<UILabel>(options, "ChangeName/Input/Label");
+				var option = options.AddComponent<Sugoroku.Option.OptionEvent>();
+				Engine.RunFrame();
+				Assert.Equal("ユウ", Text(options, "ChangeName/Input/Label"));
+
+				// the player taps the second BGM toggle; its onChange calls the screen
+				options.transform.Find("BGM/Toggle1").gameObject.SendMessage("OnClick");
+				option.OnBGMToggleSelected();
+				world.Restart();
+				SaveManagerBase<AppSave>.Attach<AppSave>("AppSave");
+				AppSave.Instance.Read();
+				Assert.Equal(0.33f, AppSave.Instance.appsave.Option.BgmVolume);
+			}
+		}
+
+		[Fact]
+		public void ASerialCodeSendsItsRewardToThePresentBoxOnce()
+		{
+			using (var world = Player())
+			{
+				new GameObject("UI Root");
+				var input = new GameObject("SerialInput").AddComponent<Sugoroku.Serial.SerialInput>();
+				input.campaignId = 1;
+				UILabel code = Add<UILabel>(input.gameObject, "CodeInput/Label");
+				code.text = "WELCOME2024SUGO1";
+				JsonArray presents = world.Server.State.List("presents");
+				int before = presents.Count;
+				input.OnOkButtonClicked();
+				Assert.True(world.Pump(() => presents.Count == before + 1));
+				// used already: the server refuses it (the screen's error popup is a prefab)
+				input.OnOkButtonClicked();
+				world.Pump(() => false, 0.5);
+				Assert.Equal(before + 1, presents.Count);
+			}
+		}
+
+		[Fact]
+		public void TheMissionBoardBlinksItsCompleteButtonAndTheRewardWindowNamesTheReward()
+		{
+			using (var world = Player())
+			{
+				var board = new GameObject("MissionRoulette");
+				GameObject green = At(board, "CompButtonG");
+				UI2DSprite light = Add<UI2DSprite>(board, "CompButtonR/Light");
+				board.AddComponent<MissionRoulette>();
+				Engine.RunFrame();
+				Assert.False(green.activeSelf);
+				Assert.True(light.transform.parent.gameObject.activeSelf);
+				for (int i = 0; i < 7; i++) Engine.RunFrame();
+				Assert.InRange(light.alpha, 0.2f, 0.6f);
+
+				// the window is a prefab: built here as it holds its parts
+				var window = new GameObject("MissionRewardWindow");
+				UILabel caption = Add<UILabel>(window, "Caption");
+				UILabel notice = Add<UILabel>(window, "Notice");
+				Add<UI2DSprite>(window, "RewardIcon");
+				Add<ItemIcon>(window, "RewardIcon");
+				MissionRewardWindow reward = window.AddComponent<MissionRewardWindow>();
+				reward.SetRewardInfo(2, 500, 1, 0, true);
+				Assert.Equal("コンプリートボーナス", caption.text);
+				Assert.Equal("報酬アイテム「コイン500枚」を\nプレゼントボックスに送りました。", notice.text);
+			}
+		}
+
+		[Fact]
+		public void TheAdSdkGetsTheSignedInUserAndTheNoahIdReachesTheServer()
+		{
+			using (var world = Player())
+			{
+				NoahUnity.Noah.Instance.Calls.Clear();
+				CheckAuth.Instance.SimpleRequest(new GameObject("Auth").AddComponent<Sugoroku.Api.Auth.AuthApiBroker>());
+				Assert.True(world.Pump(() => CheckAuth.Instance.IsFinish));
+				NoahHandler noah = new GameObject("Noah").AddComponent<NoahHandler>();
+				Assert.True(world.Pump(() => NoahUnity.Noah.Instance.Calls.Exists(c => c.StartsWith("Connect"))));
+				// the ad service isn't reachable: no banner or offer wall
+				Assert.False(noah.IsSuccess());
+				noah.ShowBanner();
+				Assert.DoesNotContain(NoahUnity.Noah.Instance.Calls, c => c.StartsWith("ShowBannerView"));
+
+				// once the SDK reports a connection, the handler registers the signed-in user
+				noah.OnConnect("{\"result\":1}");
+				Assert.Contains("SetGUID 1001", NoahUnity.Noah.Instance.Calls);
+				var broker = noah.GetComponent<Sugoroku.Api.Noah.NoahApiBroker>();
+				broker.RequestNoahSet("NOAH-42", noah.gameObject.AddComponent<NoahSetStrategy>());
+				Assert.True(world.Pump(() => GameServer.J.S(world.Server.State.User(1001), "noah_id") == "NOAH-42"));
+			}
+		}
+	}
+}
