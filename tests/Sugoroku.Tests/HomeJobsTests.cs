@@ -84,9 +84,13 @@ namespace Sugoroku.Tests
 				DataApiBroker.Instance.RequestDataConfig(null);
 				var marquee = new DataMarqueeStrategy();
 				DataApiBroker.Instance.RequestDataMarquee(marquee);
+				var context = new GameObject("Card Application Context").AddComponent<Sugoroku.Card.CardApplicationContext>();
+				new GameObject("Card Api Broker").AddComponent<Sugoroku.Api.Card.CardApiBroker>();
 
-				Assert.True(world.Pump(() => mainApi.IsExistPickupList && DataApiBroker.IsDataConfigFinish
-					&& marquee.getMessage(DataMarqueeStrategy.SceneId.CardGrowBase, 1) != ""));
+				Assert.True(world.Pump(() => mainApi.IsExistPickupList && DataApiBroker.IsDataConfigFinish && context.SkillDictionary != null
+					&& marquee.getMessage(DataMarqueeStrategy.SceneId.CardGrowBase, 1) != "" && !ApiBroker.IsAnyConnecting));
+				Assert.Equal("スラッシュ", context.GetMasterCard(101).SkillList[0].GetMasterData().Name);
+				Assert.Equal(0.4f, Sugoroku.Api.Db.Master.SkillLevelUpTableEntity.GetUpProbabilityValue(1, 1, 3), 3);
 				Assert.Equal("風の丘", MainStageApiBroker.stageMasterDictionary[1][1].Name);
 				Assert.Equal(4, stageApi.GetStageTravelInfo(1, 1).Status);
 				Assert.Equal("霧の森", mainApi.GetWorldMasterTable(2).Name);
@@ -239,6 +243,50 @@ namespace Sugoroku.Tests
 				var broker = noah.GetComponent<Sugoroku.Api.Noah.NoahApiBroker>();
 				broker.RequestNoahSet("NOAH-42", noah.gameObject.AddComponent<NoahSetStrategy>());
 				Assert.True(world.Pump(() => GameServer.J.S(world.Server.State.User(1001), "noah_id") == "NOAH-42"));
+			}
+		}
+
+		[Fact]
+		public void StartingAQuestFromTheMainDeckPaysItsStaminaAndEntersTheQuest()
+		{
+			using (var world = Player())
+			{
+				new GameObject("FadeManager").AddComponent<FadeManager>();
+				var root = new GameObject("UI Root");
+				At(root, "layout/Decks");
+				for (int i = 0; i < 6; i++) Add<UISprite>(root, "indexOf/" + i);
+				Add<MainDeckIndexBtn>(root, "indexOf");
+				new GameObject("Card Application Context").AddComponent<Sugoroku.Card.CardApplicationContext>();
+				var cards = new GameObject("Card Api Broker").AddComponent<Sugoroku.Api.Card.CardApiBroker>();
+				GameObject header;
+				Header(out header);
+				var helpers = new GameObject("MainFriendApiBroker").AddComponent<Sugoroku.Friend.Broker.MainFriendApiBroker>();
+				helpers.RequestRecoverGet();
+				Assert.True(world.Pump(() => cards.IsCardMasterListFinish && Sugoroku.Card.CardApplicationContext.Instance.SkillDictionary != null
+					&& helpers.FriendList != null && Text(header, "Base/Level") == "12"));
+				// the helper picked on the member screen (FriendMenu.Click), the stage on the quest screen
+				FriendMenu.FriendData = helpers.FriendList[0];
+				MainQuestMenu.WorldId = 1;
+				MainQuestMenu.StageIndex = 1;
+
+				new GameObject("StartApiBroker").AddComponent<StartApiBroker>();
+				var deck = new GameObject("MainDeckManager").AddComponent<MainDeckManager>();
+				var start = new GameObject("StartButton").AddComponent<UIButton>();
+				start.onClick.Add(new EventDelegate(deck, "QuestStart"));
+				new GameObject("YazirushiL").AddComponent<UIButton>();
+				new GameObject("YazirushiR").AddComponent<UIButton>();
+				// the main deck's dot is lit (the deck windows are prefabs: Start stops there)
+				world.Pump(() => false, 0.1);
+				Assert.Equal("c_00", root.transform.Find("indexOf/0").GetComponent<UISprite>().spriteName);
+				Assert.Equal("c_01", root.transform.Find("indexOf/1").GetComponent<UISprite>().spriteName);
+				start.gameObject.SendMessage("OnClick");
+
+				Assert.True(world.Pump(() => Application.loadedLevelName == "EnterProceed"));
+				JsonObject user = world.Server.State.User(1001);
+				Assert.Equal(21, GameServer.J.L(user, "stamina"));
+				Assert.Equal("21/30", Text(header, "Base/StaminaBar/Val"));
+				Assert.Equal(1, GameServer.J.L(user["instance"], "deck_id"));
+				Assert.Equal(helpers.FriendList[0].UserId, GameServer.J.L(user["instance"], "helper_id"));
 			}
 		}
 	}

@@ -39,6 +39,10 @@ namespace Sugoroku.Api.Card
 			RequestCardEvolutionList (new CardEvolutionListStrategy ());
 			RequestCardUserList (new CardUserListStrategy ());
 			RequestDeckList (new DeckListStrategy ());
+			// スキルマスタ (context.SkillDictionary) とスキルレベルの上昇率も共有する
+			Sugoroku.Api.Skill.SkillApiBroker skillApi = gameObject.AddComponent<Sugoroku.Api.Skill.SkillApiBroker> ();
+			skillApi.RequestSkillList (new SkillListStrategy ());
+			skillApi.RequestSkillLevelUpValue ();
 		}
 
 		// Fills the entity's properties from the answer's snake_case keys (card_id -> CardId).
