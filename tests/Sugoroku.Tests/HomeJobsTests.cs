@@ -40,35 +40,120 @@ namespace Sugoroku.Tests
 			return world;
 		}
 
+		/// <summary>The home scene's objects that MainManager and MainStageOpen look up by name. The
+		/// world master is emptied: the stage icons are prefabs, which are not shipped.</summary>
+		static GameObject Home(EngineWorld world, out GameObject mask)
+		{
+			world.Server.State.Root["worlds"] = new JsonArray();
+			new GameObject("FadeManager").AddComponent<FadeManager>();
+			var root = new GameObject("UI Root");
+			Add<UILabel>(root, "PresentButton/Badge/Value");
+			foreach (string badge in new[] { "Friend", "Option" })
+			{
+				Add<UI2DSprite>(root, "UnDestroyObjects/MainFooter/Base/" + badge + "/Badge");
+				Add<UILabel>(root, "UnDestroyObjects/MainFooter/Base/" + badge + "/Badge/Value");
+			}
+			Add<UIButton>(root, "EventButton");
+			Add<UIButton>(root, "Chara");
+			Add<Sugoroku.Decoration.Banner.Widget.BannerGrid>(root, "Banner Grid");
+			mask = new GameObject("Mask");
+			new GameObject("TutoApiBroker").AddComponent<TutoApiBroker>();
+			new GameObject("MainApiBroker").AddComponent<MainApiBroker>();
+			new GameObject("StageApiBroker").AddComponent<MainStageApiBroker>();
+			new GameObject("Stages").AddComponent<MainIconManager>();
+			new GameObject("Data Api Broker").AddComponent<DataApiBroker>();
+			var home = new GameObject("MainManager");
+			home.AddComponent<MainStageOpen>();
+			home.AddComponent<MainManager>();
+			return root;
+		}
+
 		[Fact]
-		public void TheHomeShowsTheMailAndFriendBadgesAndTheLoginBonusPresents()
+		public void TheHomeShowsTheBadgesTheLoginBonusPresentsAndTheNewsBanners()
 		{
 			using (var world = Player())
 			{
-				// no world master: the stage icons are prefabs, which are not shipped
-				world.Server.State.Root["worlds"] = new JsonArray();
-				new GameObject("FadeManager").AddComponent<FadeManager>();
-				var root = new GameObject("UI Root");
-				UILabel presents = Add<UILabel>(root, "PresentButton/Badge/Value");
-				Add<UI2DSprite>(root, "UnDestroyObjects/MainFooter/Base/Friend/Badge");
-				UILabel friends = Add<UILabel>(root, "UnDestroyObjects/MainFooter/Base/Friend/Badge/Value");
-				Add<UI2DSprite>(root, "UnDestroyObjects/MainFooter/Base/Option/Badge");
-				UILabel mails = Add<UILabel>(root, "UnDestroyObjects/MainFooter/Base/Option/Badge/Value");
-				Add<UIButton>(root, "EventButton");
-				var mask = new GameObject("Mask");
-				new GameObject("MainApiBroker").AddComponent<MainApiBroker>();
-				new GameObject("StageApiBroker").AddComponent<MainStageApiBroker>();
-				new GameObject("Stages").AddComponent<MainIconManager>();
-				new GameObject("Data Api Broker").AddComponent<DataApiBroker>();
-				var home = new GameObject("MainManager");
-				home.AddComponent<MainStageOpen>();
-				home.AddComponent<MainManager>();
+				GameObject mask;
+				GameObject root = Home(world, out mask);
+				Assert.True(world.Pump(() => !mask.activeSelf && root.transform.Find("Banner Grid").childCount > 0));
+				Assert.Equal("1", Text(root, "UnDestroyObjects/MainFooter/Base/Option/Badge/Value"));
+				Assert.Equal("1", Text(root, "UnDestroyObjects/MainFooter/Base/Friend/Badge/Value"));
+				// three waiting presents and today's login bonus
+				Assert.True(root.transform.Find("PresentButton").gameObject.activeSelf);
+				Assert.Equal("4", Text(root, "PresentButton/Badge/Value"));
+				// the news list leaves out the invite-code banner
+				world.Pump(() => false, 0.2);
+				Assert.Equal(1, root.transform.Find("Banner Grid").childCount);
+			}
+		}
 
-				Assert.True(world.Pump(() => !mask.activeSelf, 20));
-				Assert.Equal("1", mails.text);
-				Assert.Equal("1", friends.text);
-				Assert.True(presents.transform.parent.parent.gameObject.activeSelf);
-				Assert.Equal("4", presents.text);
+		[Fact]
+		public void TheFooterLocksItsButtonsWhileItTakesThePlayerToTheChosenScene()
+		{
+			using (var world = Player())
+			{
+				new GameObject("FadeManager").AddComponent<FadeManager>();
+				new GameObject("Card Application Controller").AddComponent<Sugoroku.Card.CardApplicationController>();
+				var root = new GameObject("UI Root");
+				root.AddComponent<UnDestroyObject>();
+				At(root, "UnDestroyObjects/MainFooter/Base");
+				FooterConfig footer = Add<FooterConfig>(root, "UnDestroyObjects/MainFooter");
+				foreach (string name in new[] { "Quest", "Gacha", "Option" })
+					Add<UIButton>(root, "UnDestroyObjects/MainFooter/Base/" + name).onClick.Add(new EventDelegate(footer, "FooterClick"));
+				UIButton option = root.transform.Find("UnDestroyObjects/MainFooter/Base/Option").GetComponent<UIButton>();
+				Engine.RunFrame();
+
+				option.gameObject.SendMessage("OnClick");
+				Engine.RunFrame();
+				Assert.False(option.isEnabled);
+				Assert.True(world.Pump(() => Application.loadedLevelName == "etc_menu" && option.isEnabled));
+				Assert.Equal("etc_menu", footer.GetTransitSceneName());
+			}
+		}
+
+		[Fact]
+		public void ASecondLoginTheSameDayGivesNoBonus()
+		{
+			using (var world = Player())
+			{
+				world.Server.State.User(1001)["date_login"] = GameServer.J.Now;
+				int presents = world.Server.State.List("presents").Count;
+				GameObject mask;
+				GameObject root = Home(world, out mask);
+				Assert.True(world.Pump(() => !mask.activeSelf));
+				Assert.Equal("3", Text(root, "PresentButton/Badge/Value"));
+				Assert.Equal(presents, world.Server.State.List("presents").Count);
+			}
+		}
+
+		[Fact]
+		public void AServerErrorOnTheLoginBonusCheckDoesNotHoldUpTheHome()
+		{
+			using (var world = Player())
+			{
+				// a login date the server can't read: login/check answers an error code
+				world.Server.State.User(1001)["date_login"] = "broken";
+				GameObject mask;
+				GameObject root = Home(world, out mask);
+				Assert.True(world.Pump(() => !mask.activeSelf));
+				Assert.Equal("3", Text(root, "PresentButton/Badge/Value"));
+				Assert.Null(GameObject.Find("MainManager").GetComponent<LoginBonusListStrategy>());
+			}
+		}
+
+		[Fact]
+		public void AtTheTutorialsDeckStepTheHomeLeavesOnlyTheCharaButtonUsable()
+		{
+			using (var world = Player())
+			{
+				world.Server.State.User(1001)["tutorial"] = 40;
+				GlobalTutorial.IsTutorial = true;
+				GameObject mask;
+				GameObject root = Home(world, out mask);
+				Assert.True(world.Pump(() => !mask.activeSelf));
+				Assert.Equal(40, GlobalTutorial.Progress);
+				Assert.True(root.transform.Find("Chara").GetComponent<UIButton>().isEnabled);
+				Assert.False(root.transform.Find("EventButton").GetComponent<UIButton>().isEnabled);
 			}
 		}
 

@@ -16,6 +16,11 @@ namespace Sugoroku.Decoration.Banner.Widget
 
 		private List<BannerTableEntity> banners = new List<BannerTableEntity>();
 
+		void Start()
+		{
+			Sugoroku.Api.Data.DataApiBroker.Instance.RequestDataBanner(new DataBannerStrategy());
+		}
+
 		public void SetBanners(IDictionary<uint, BannerTableEntity> bannerDictionary)
 		{
 			banners.Clear();
