@@ -259,6 +259,40 @@ namespace Sugoroku.Tests
 		}
 
 		[Fact]
+		public void AnInquiryReachesSupportWithItsMailDomainAndCategory()
+		{
+			using (var world = Player())
+			{
+				var root = new GameObject("UI Root");
+				foreach (string value in new[] { "Mail/Value", "Category/Value", "Contents/Scroll/Value" }) Add<UILabel>(root, "Confirm/" + value);
+				var form = new GameObject("Contact");
+				foreach (string mail in new[] { "Mail", "MailConfirm" })
+				{
+					Add<UIPopupList>(form, mail + "/DomainList");
+					Add<UIInput>(form, mail + "/Input").value = "yu";
+					Add<UILabel>(form, mail + "/Input/Label");
+				}
+				UIPopupList category = Add<UIPopupList>(form, "Category/CategoryList");
+				UILabel contents = Add<UILabel>(form, "Contents/Scroll/Input/Label");
+				var contact = form.AddComponent<Sugoroku.Contact.ContactView>();
+				Assert.True(world.Pump(() => category.items.Count == 4));
+
+				foreach (UIPopupList domain in form.GetComponentsInChildren<UIPopupList>()) if (domain != category) domain.value = Sugoroku.Contact.ContactView.DOMAIN_TYPE_2;
+				category.value = "不具合報告";
+				contents.text = "ログインできません";
+				contact.OnSendButtonClicked();
+				Assert.True(root.transform.Find("Confirm").gameObject.activeSelf);
+				Assert.Equal("yu@docomo.ne.jp", Text(root, "Confirm/Mail/Value"));
+				contact.OnConfirmYesButton();
+				JsonArray tickets = world.Server.State.List("support");
+				Assert.True(world.Pump(() => tickets.Count == 1));
+				Assert.Equal("yu@docomo.ne.jp", GameServer.J.S(tickets[0], "mail_address"));
+				Assert.Equal(1, GameServer.J.L(tickets[0], "category"));
+				Assert.Equal("ログインできません", GameServer.J.S(tickets[0], "body"));
+			}
+		}
+
+		[Fact]
 		public void ASerialCodeSendsItsRewardToThePresentBoxOnce()
 		{
 			using (var world = Player())
