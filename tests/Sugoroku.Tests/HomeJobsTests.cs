@@ -112,6 +112,44 @@ namespace Sugoroku.Tests
 		}
 
 		[Fact]
+		public void TheLoginBonusWindowStampsEveryDayUpToTodays()
+		{
+			using (var world = Player())
+			{
+				GameObject mask;
+				GameObject root = Home(world, out mask);
+				Assert.True(world.Pump(() => !mask.activeSelf));
+				GameObject home = GameObject.Find("MainManager");
+				var check = home.GetComponent<LoginBonusCheckStrategy>();
+				var list = home.GetComponent<LoginBonusListStrategy>();
+				Assert.Equal(0, check.firstDay);
+				Assert.Equal(4, check.normalDay);
+
+				// the window is a prefab: built here with its parts, then set up as MainManager.OpenNormalLoginBonus does
+				var window = At(root, "LoginBonus");
+				foreach (string part in new[] { "RewardNext", "GetEffect", "RewardFrame", "BlackMask" }) At(window, part);
+				Add<UILabel>(window, "Caption");
+				Add<UI2DSprite>(window, "EventBanner");
+				for (int day = 1; day <= 7; day++)
+				{
+					Add<UI2DSprite>(window, "day" + day);
+					Add<ItemIcon>(window, "day" + day);
+					At(window, "day" + day + "/Stamp");
+					Add<UILabel>(window, "day" + day + "/Count");
+				}
+				LoginBonus bonus = window.AddComponent<LoginBonus>();
+				bonus.SetCallbackObject(home);
+				bonus.SetBonusType(LoginBonus.BONUS_TYPE.NORMAL);
+				bonus.SetRewardItem(list.normalRewards, check.normalDay);
+				bonus.Open();
+				Assert.Equal("ログインボーナス", Text(window, "Caption"));
+				Assert.Equal("x500", Text(window, "day1/Count"));
+				Assert.True(window.transform.Find("day4/Stamp").gameObject.activeSelf);
+				Assert.False(window.transform.Find("day5/Stamp").gameObject.activeSelf);
+			}
+		}
+
+		[Fact]
 		public void ASecondLoginTheSameDayGivesNoBonus()
 		{
 			using (var world = Player())
