@@ -40,6 +40,11 @@ namespace Sugoroku.Tests
 			return world;
 		}
 
+		static string Text(GameObject root, string path)
+		{
+			return root.transform.Find(path).GetComponent<UILabel>().text;
+		}
+
 		/// <summary>The home scene's objects that MainManager and MainStageOpen look up by name. The
 		/// world master is emptied: the stage icons are prefabs, which are not shipped.</summary>
 		static GameObject Home(EngineWorld world, out GameObject mask)
@@ -54,7 +59,7 @@ namespace Sugoroku.Tests
 				Add<UILabel>(root, "UnDestroyObjects/MainFooter/Base/" + badge + "/Badge/Value");
 			}
 			Add<UIButton>(root, "EventButton");
-			Add<UIButton>(root, "Chara");
+			Add<UIButton>(root, "UnDestroyObjects/MainFooter/Base/Chara");
 			Add<Sugoroku.Decoration.Banner.Widget.BannerGrid>(root, "Banner Grid");
 			mask = new GameObject("Mask");
 			new GameObject("TutoApiBroker").AddComponent<TutoApiBroker>();
@@ -68,6 +73,53 @@ namespace Sugoroku.Tests
 			return root;
 		}
 
+		/// <summary>The header with the parts HeaderConfig fills, and the brokers it reads.</summary>
+		static GameObject Header()
+		{
+			new GameObject("User Api Broker").AddComponent<UserApiBroker>();
+			new GameObject("User Api Stone").AddComponent<UserStoneApiBroker>();
+			var header = new GameObject("MainHeader");
+			foreach (string label in new[] { "Level", "Medal", "Soul", "Stone", "UserName", "StaminaBar/Val", "StaminaBar/RecoverText/RecoverTime", "ExpBar/Val" })
+				Add<UILabel>(header, "Base/" + label);
+			for (int i = 0; i < 3; i++) Add<UISprite>(header, "Base/Orb/" + i);
+			Add<HeaderOrb>(header, "Base/Orb");
+			Add<UISprite>(header, "Base/StaminaBar/Center");
+			Add<UISprite>(header, "Base/ExpBar/Center");
+			Add<HeaderStamina>(header, "Base/StaminaBar");
+			Add<HeaderExp>(header, "Base/ExpBar");
+			header.AddComponent<HeaderConfig>();
+			return header;
+		}
+
+		// Job 2: start-up data
+		[Fact]
+		public void TheStartUpMasterDataIsHeldForTheOtherScenes()
+		{
+			using (var world = Player())
+			{
+				new GameObject("FadeManager").AddComponent<FadeManager>();
+				MainStageApiBroker.fForcedMasterUpdate = true;
+				var mainApi = new GameObject("MainApiBroker").AddComponent<MainApiBroker>();
+				var stageApi = new GameObject("StageApiBroker").AddComponent<MainStageApiBroker>();
+				DataApiBroker.Instance.RequestDataConfig(null);
+				var marquee = new DataMarqueeStrategy();
+				DataApiBroker.Instance.RequestDataMarquee(marquee);
+				var context = new GameObject("Card Application Context").AddComponent<Sugoroku.Card.CardApplicationContext>();
+				new GameObject("Card Api Broker").AddComponent<Sugoroku.Api.Card.CardApiBroker>();
+
+				Assert.True(world.Pump(() => mainApi.IsExistPickupList && DataApiBroker.IsDataConfigFinish && context.SkillDictionary != null
+					&& marquee.getMessage(DataMarqueeStrategy.SceneId.CardGrowBase, 1) != "" && !ApiBroker.IsAnyConnecting));
+				Assert.Equal("スラッシュ", context.GetMasterCard(101).SkillList[0].GetMasterData().Name);
+				Assert.Equal(0.4f, Sugoroku.Api.Db.Master.SkillLevelUpTableEntity.GetUpProbabilityValue(1, 1, 3), 3);
+				Assert.Equal("風の丘", MainStageApiBroker.stageMasterDictionary[1][1].Name);
+				Assert.Equal(4, stageApi.GetStageTravelInfo(1, 1).Status);
+				Assert.Equal("霧の森", mainApi.GetWorldMasterTable(2).Name);
+				Assert.Equal("200", DataApiBroker.GetDataConfig("limit_max_card_slot").ConfigValue);
+				Assert.Equal("草原の収穫祭 開催中！", marquee.getMessage(DataMarqueeStrategy.SceneId.CardGrowBase, 1));
+			}
+		}
+
+		// Job 4: home, header, footer, login bonus, tutorial, main deck
 		[Fact]
 		public void TheHomeShowsTheBadgesTheLoginBonusPresentsAndTheNewsBanners()
 		{
@@ -88,26 +140,67 @@ namespace Sugoroku.Tests
 		}
 
 		[Fact]
-		public void TheFooterLocksItsButtonsWhileItTakesThePlayerToTheChosenScene()
+		public void StartingAQuestFromTheMainDeckPaysItsStaminaAndEntersTheQuest()
 		{
 			using (var world = Player())
 			{
 				new GameObject("FadeManager").AddComponent<FadeManager>();
-				new GameObject("Card Application Controller").AddComponent<Sugoroku.Card.CardApplicationController>();
 				var root = new GameObject("UI Root");
-				root.AddComponent<UnDestroyObject>();
-				At(root, "UnDestroyObjects/MainFooter/Base");
-				FooterConfig footer = Add<FooterConfig>(root, "UnDestroyObjects/MainFooter");
-				foreach (string name in new[] { "Quest", "Gacha", "Option" })
-					Add<UIButton>(root, "UnDestroyObjects/MainFooter/Base/" + name).onClick.Add(new EventDelegate(footer, "FooterClick"));
-				UIButton option = root.transform.Find("UnDestroyObjects/MainFooter/Base/Option").GetComponent<UIButton>();
-				Engine.RunFrame();
+				At(root, "layout/Decks");
+				for (int i = 0; i < 6; i++) Add<UISprite>(root, "indexOf/" + i);
+				Add<MainDeckIndexBtn>(root, "indexOf");
+				new GameObject("Card Application Context").AddComponent<Sugoroku.Card.CardApplicationContext>();
+				var cards = new GameObject("Card Api Broker").AddComponent<Sugoroku.Api.Card.CardApiBroker>();
+				GameObject header = Header();
+				var helpers = new GameObject("MainFriendApiBroker").AddComponent<Sugoroku.Friend.Broker.MainFriendApiBroker>();
+				helpers.RequestRecoverGet();
+				Assert.True(world.Pump(() => cards.IsCardMasterListFinish && Sugoroku.Card.CardApplicationContext.Instance.SkillDictionary != null
+					&& helpers.FriendList != null && Text(header, "Base/Level") == "12"));
+				// the helper picked on the member screen (FriendMenu.Click), the stage on the quest screen
+				FriendMenu.FriendData = helpers.FriendList[0];
+				MainQuestMenu.WorldId = 1;
+				MainQuestMenu.StageIndex = 1;
 
-				option.gameObject.SendMessage("OnClick");
+				new GameObject("StartApiBroker").AddComponent<StartApiBroker>();
+				var deck = new GameObject("MainDeckManager").AddComponent<MainDeckManager>();
+				var start = new GameObject("StartButton").AddComponent<UIButton>();
+				start.onClick.Add(new EventDelegate(deck, "QuestStart"));
+				new GameObject("YazirushiL").AddComponent<UIButton>();
+				new GameObject("YazirushiR").AddComponent<UIButton>();
+				// the main deck's dot is lit (the deck windows are prefabs: Start stops there)
+				world.Pump(() => false, 0.1);
+				Assert.Equal("c_00", root.transform.Find("indexOf/0").GetComponent<UISprite>().spriteName);
+				Assert.Equal("c_01", root.transform.Find("indexOf/1").GetComponent<UISprite>().spriteName);
+				start.gameObject.SendMessage("OnClick");
+
+				Assert.True(world.Pump(() => Application.loadedLevelName == "EnterProceed"));
+				JsonObject user = world.Server.State.User(1001);
+				Assert.Equal(21, GameServer.J.L(user, "stamina"));
+				Assert.Equal("21/30", Text(header, "Base/StaminaBar/Val"));
+				Assert.Equal(1, GameServer.J.L(user["instance"], "deck_id"));
+				Assert.Equal(helpers.FriendList[0].UserId, GameServer.J.L(user["instance"], "helper_id"));
+			}
+		}
+
+		[Fact]
+		public void TheHeaderShowsTheStatusAndRecoversStaminaOnTheServersClock()
+		{
+			using (var world = Player())
+			{
+				// the last recovery four minutes ago: the next point is due in a minute
+				world.Server.State.User(1001)["date_recovery"] = GameServer.J.Date(System.DateTime.Now.AddMinutes(-4));
+				GameObject header = Header();
+				Assert.True(world.Pump(() => Text(header, "Base/Level") == "12"));
+				Assert.Equal("20,000", Text(header, "Base/Medal"));
+				Assert.Equal("ユウ", Text(header, "Base/UserName"));
+				Assert.Equal(1f, header.transform.Find("Base/Orb/2").GetComponent<UISprite>().alpha);
+				Assert.Equal("25/30", Text(header, "Base/StaminaBar/Val"));
 				Engine.RunFrame();
-				Assert.False(option.isEnabled);
-				Assert.True(world.Pump(() => Application.loadedLevelName == "etc_menu" && option.isEnabled));
-				Assert.Equal("etc_menu", footer.GetTransitSceneName());
+				Assert.StartsWith("00:5", Text(header, "Base/StaminaBar/RecoverText/RecoverTime"));
+
+				for (int i = 0; i < 61 * 30; i++) Engine.RunFrame();
+				Assert.Equal("26/30", Text(header, "Base/StaminaBar/Val"));
+				Assert.Equal(26, ObjectAccess.getUserBroker().userStatusTableEntity.Stamina);
 			}
 		}
 
@@ -190,82 +283,36 @@ namespace Sugoroku.Tests
 				GameObject root = Home(world, out mask);
 				Assert.True(world.Pump(() => !mask.activeSelf));
 				Assert.Equal(40, GlobalTutorial.Progress);
-				Assert.True(root.transform.Find("Chara").GetComponent<UIButton>().isEnabled);
+				Assert.True(root.transform.Find("UnDestroyObjects/MainFooter/Base/Chara").GetComponent<UIButton>().isEnabled);
 				Assert.False(root.transform.Find("EventButton").GetComponent<UIButton>().isEnabled);
 			}
 		}
 
 		[Fact]
-		public void TheStartUpMasterDataIsHeldForTheOtherScenes()
+		public void TheFooterLocksItsButtonsWhileItTakesThePlayerToTheChosenScene()
 		{
 			using (var world = Player())
 			{
 				new GameObject("FadeManager").AddComponent<FadeManager>();
-				MainStageApiBroker.fForcedMasterUpdate = true;
-				var mainApi = new GameObject("MainApiBroker").AddComponent<MainApiBroker>();
-				var stageApi = new GameObject("StageApiBroker").AddComponent<MainStageApiBroker>();
-				DataApiBroker.Instance.RequestDataConfig(null);
-				var marquee = new DataMarqueeStrategy();
-				DataApiBroker.Instance.RequestDataMarquee(marquee);
-				var context = new GameObject("Card Application Context").AddComponent<Sugoroku.Card.CardApplicationContext>();
-				new GameObject("Card Api Broker").AddComponent<Sugoroku.Api.Card.CardApiBroker>();
-
-				Assert.True(world.Pump(() => mainApi.IsExistPickupList && DataApiBroker.IsDataConfigFinish && context.SkillDictionary != null
-					&& marquee.getMessage(DataMarqueeStrategy.SceneId.CardGrowBase, 1) != "" && !ApiBroker.IsAnyConnecting));
-				Assert.Equal("スラッシュ", context.GetMasterCard(101).SkillList[0].GetMasterData().Name);
-				Assert.Equal(0.4f, Sugoroku.Api.Db.Master.SkillLevelUpTableEntity.GetUpProbabilityValue(1, 1, 3), 3);
-				Assert.Equal("風の丘", MainStageApiBroker.stageMasterDictionary[1][1].Name);
-				Assert.Equal(4, stageApi.GetStageTravelInfo(1, 1).Status);
-				Assert.Equal("霧の森", mainApi.GetWorldMasterTable(2).Name);
-				Assert.Equal("200", DataApiBroker.GetDataConfig("limit_max_card_slot").ConfigValue);
-				Assert.Equal("草原の収穫祭 開催中！", marquee.getMessage(DataMarqueeStrategy.SceneId.CardGrowBase, 1));
-			}
-		}
-
-		static HeaderConfig Header(out GameObject header)
-		{
-			new GameObject("User Api Broker").AddComponent<UserApiBroker>();
-			new GameObject("User Api Stone").AddComponent<UserStoneApiBroker>();
-			header = new GameObject("MainHeader");
-			foreach (string label in new[] { "Level", "Medal", "Soul", "Stone", "UserName", "StaminaBar/Val", "StaminaBar/RecoverText/RecoverTime", "ExpBar/Val" })
-				Add<UILabel>(header, "Base/" + label);
-			for (int i = 0; i < 3; i++) Add<UISprite>(header, "Base/Orb/" + i);
-			Add<HeaderOrb>(header, "Base/Orb");
-			Add<UISprite>(header, "Base/StaminaBar/Center");
-			Add<UISprite>(header, "Base/ExpBar/Center");
-			Add<HeaderStamina>(header, "Base/StaminaBar");
-			Add<HeaderExp>(header, "Base/ExpBar");
-			return header.AddComponent<HeaderConfig>();
-		}
-
-		static string Text(GameObject root, string path)
-		{
-			return root.transform.Find(path).GetComponent<UILabel>().text;
-		}
-
-		[Fact]
-		public void TheHeaderShowsTheStatusAndRecoversStaminaOnTheServersClock()
-		{
-			using (var world = Player())
-			{
-				// the last recovery four minutes ago: the next point is due in a minute
-				world.Server.State.User(1001)["date_recovery"] = GameServer.J.Date(System.DateTime.Now.AddMinutes(-4));
-				GameObject header;
-				Header(out header);
-				Assert.True(world.Pump(() => Text(header, "Base/Level") == "12"));
-				Assert.Equal("20,000", Text(header, "Base/Medal"));
-				Assert.Equal("ユウ", Text(header, "Base/UserName"));
-				Assert.Equal(1f, header.transform.Find("Base/Orb/2").GetComponent<UISprite>().alpha);
-				Assert.Equal("25/30", Text(header, "Base/StaminaBar/Val"));
+				new GameObject("Card Application Controller").AddComponent<Sugoroku.Card.CardApplicationController>();
+				var root = new GameObject("UI Root");
+				root.AddComponent<UnDestroyObject>();
+				At(root, "UnDestroyObjects/MainFooter/Base");
+				FooterConfig footer = Add<FooterConfig>(root, "UnDestroyObjects/MainFooter");
+				foreach (string name in new[] { "Quest", "Gacha", "Option" })
+					Add<UIButton>(root, "UnDestroyObjects/MainFooter/Base/" + name).onClick.Add(new EventDelegate(footer, "FooterClick"));
+				UIButton option = root.transform.Find("UnDestroyObjects/MainFooter/Base/Option").GetComponent<UIButton>();
 				Engine.RunFrame();
-				Assert.StartsWith("00:5", Text(header, "Base/StaminaBar/RecoverText/RecoverTime"));
 
-				for (int i = 0; i < 61 * 30; i++) Engine.RunFrame();
-				Assert.Equal("26/30", Text(header, "Base/StaminaBar/Val"));
-				Assert.Equal(26, ObjectAccess.getUserBroker().userStatusTableEntity.Stamina);
+				option.gameObject.SendMessage("OnClick");
+				Engine.RunFrame();
+				Assert.False(option.isEnabled);
+				Assert.True(world.Pump(() => Application.loadedLevelName == "etc_menu" && option.isEnabled));
+				Assert.Equal("etc_menu", footer.GetTransitSceneName());
 			}
 		}
 
+		// Job 24: etc menu
 		[Fact]
 		public void OptionVolumesAreSavedAndShownAgain()
 		{
@@ -351,6 +398,7 @@ namespace Sugoroku.Tests
 			}
 		}
 
+		// Job 26: missions
 		[Fact]
 		public void TheMissionBoardBlinksItsCompleteButtonAndTheRewardWindowNamesTheReward()
 		{
@@ -379,6 +427,7 @@ namespace Sugoroku.Tests
 			}
 		}
 
+		// Job 27: ad offers and push
 		[Fact]
 		public void TheAdSdkGetsTheSignedInUserAndTheNoahIdReachesTheServer()
 		{
@@ -400,50 +449,6 @@ namespace Sugoroku.Tests
 				var broker = noah.GetComponent<Sugoroku.Api.Noah.NoahApiBroker>();
 				broker.RequestNoahSet("NOAH-42", noah.gameObject.AddComponent<NoahSetStrategy>());
 				Assert.True(world.Pump(() => GameServer.J.S(world.Server.State.User(1001), "noah_id") == "NOAH-42"));
-			}
-		}
-
-		[Fact]
-		public void StartingAQuestFromTheMainDeckPaysItsStaminaAndEntersTheQuest()
-		{
-			using (var world = Player())
-			{
-				new GameObject("FadeManager").AddComponent<FadeManager>();
-				var root = new GameObject("UI Root");
-				At(root, "layout/Decks");
-				for (int i = 0; i < 6; i++) Add<UISprite>(root, "indexOf/" + i);
-				Add<MainDeckIndexBtn>(root, "indexOf");
-				new GameObject("Card Application Context").AddComponent<Sugoroku.Card.CardApplicationContext>();
-				var cards = new GameObject("Card Api Broker").AddComponent<Sugoroku.Api.Card.CardApiBroker>();
-				GameObject header;
-				Header(out header);
-				var helpers = new GameObject("MainFriendApiBroker").AddComponent<Sugoroku.Friend.Broker.MainFriendApiBroker>();
-				helpers.RequestRecoverGet();
-				Assert.True(world.Pump(() => cards.IsCardMasterListFinish && Sugoroku.Card.CardApplicationContext.Instance.SkillDictionary != null
-					&& helpers.FriendList != null && Text(header, "Base/Level") == "12"));
-				// the helper picked on the member screen (FriendMenu.Click), the stage on the quest screen
-				FriendMenu.FriendData = helpers.FriendList[0];
-				MainQuestMenu.WorldId = 1;
-				MainQuestMenu.StageIndex = 1;
-
-				new GameObject("StartApiBroker").AddComponent<StartApiBroker>();
-				var deck = new GameObject("MainDeckManager").AddComponent<MainDeckManager>();
-				var start = new GameObject("StartButton").AddComponent<UIButton>();
-				start.onClick.Add(new EventDelegate(deck, "QuestStart"));
-				new GameObject("YazirushiL").AddComponent<UIButton>();
-				new GameObject("YazirushiR").AddComponent<UIButton>();
-				// the main deck's dot is lit (the deck windows are prefabs: Start stops there)
-				world.Pump(() => false, 0.1);
-				Assert.Equal("c_00", root.transform.Find("indexOf/0").GetComponent<UISprite>().spriteName);
-				Assert.Equal("c_01", root.transform.Find("indexOf/1").GetComponent<UISprite>().spriteName);
-				start.gameObject.SendMessage("OnClick");
-
-				Assert.True(world.Pump(() => Application.loadedLevelName == "EnterProceed"));
-				JsonObject user = world.Server.State.User(1001);
-				Assert.Equal(21, GameServer.J.L(user, "stamina"));
-				Assert.Equal("21/30", Text(header, "Base/StaminaBar/Val"));
-				Assert.Equal(1, GameServer.J.L(user["instance"], "deck_id"));
-				Assert.Equal(helpers.FriendList[0].UserId, GameServer.J.L(user["instance"], "helper_id"));
 			}
 		}
 	}
