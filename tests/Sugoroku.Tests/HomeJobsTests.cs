@@ -314,6 +314,35 @@ namespace Sugoroku.Tests
 
 		// Job 24: etc menu
 		[Fact]
+		public void TheEtcMenuShowsTheUnreadMailOnItsButtonAndTheFooterAndOpensTheChosenScreen()
+		{
+			using (var world = Player())
+			{
+				new GameObject("FadeManager").AddComponent<FadeManager>();
+				var root = new GameObject("UI Root");
+				Add<UI2DSprite>(root, "UnDestroyObjects/MainFooter/Base/Option/Badge");
+				UILabel footerBadge = Add<UILabel>(root, "UnDestroyObjects/MainFooter/Base/Option/Badge/Value");
+				foreach (string button in new[] { "CardBookButton", "ReviewButton", "OptionButton", "ContactButton", "AgreementButton", "DeviceChangeButton" })
+					At(root, "Scroll View/EtcMenu/" + button);
+				Add<UI2DSprite>(root, "Scroll View/EtcMenu/MailButton/Badge");
+				UILabel mailBadge = Add<UILabel>(root, "Scroll View/EtcMenu/MailButton/Badge/Value");
+				Add<Sugoroku.Etc.Widget.EtcMenuButton>(root, "Scroll View/EtcMenu/MailButton").scene_name = "mail_menu";
+				Add<Sugoroku.Etc.Widget.EtcMenuButton>(root, "Scroll View/EtcMenu/SerialCodeButton").scene_name = "serial_menu";
+				var help = Add<Sugoroku.Etc.Widget.EtcMenuButton>(root, "Scroll View/EtcMenu/HelpButton");
+				help.scene_name = "help";
+
+				Assert.True(world.Pump(() => mailBadge.text == "1"));
+				Assert.Equal("1", footerBadge.text);
+				Assert.True(root.transform.Find("Scroll View/EtcMenu/SerialCodeButton").gameObject.activeSelf);
+				Assert.Equal(new Vector3(0f, -60f, 0f), root.transform.Find("Scroll View").localPosition);
+				// help is told to come back to this menu
+				help.gameObject.SendMessage("OnClick");
+				Assert.True(world.Pump(() => Application.loadedLevelName == "help"));
+				Assert.Equal("etc_menu", SceneTransit.GetNextTransit());
+			}
+		}
+
+		[Fact]
 		public void OptionVolumesAreSavedAndShownAgain()
 		{
 			using (var world = Player())
