@@ -342,33 +342,69 @@ namespace Sugoroku.Tests
 			}
 		}
 
+		/// <summary>The options screen's parts, opened once the header has the user (OptionEvent shows its name).</summary>
+		static Sugoroku.Option.OptionEvent Options(EngineWorld world, out GameObject header)
+		{
+			header = Header();
+			GameObject loaded = header;
+			Assert.True(world.Pump(() => Text(loaded, "Base/Level") == "12"));
+			var options = new GameObject("Option");
+			for (int i = 0; i < 4; i++)
+			{
+				Add<UIToggle>(options, "BGM/Toggle" + i).group = 1;
+				Add<UIToggle>(options, "SE/Toggle" + i).group = 2;
+			}
+			Add<UILabel>(options, "ChangeName/Input/Label");
+			Add<UIButton>(options, "ChangeName/Button");
+			var option = options.AddComponent<Sugoroku.Option.OptionEvent>();
+			Engine.RunFrame();
+			return option;
+		}
+
 		[Fact]
 		public void OptionVolumesAreSavedAndShownAgain()
 		{
 			using (var world = Player())
 			{
+				GameObject header;
 				SaveManagerBase<AppSave>.Attach<AppSave>("AppSave");
-				var user = new GameObject("User Api Broker").AddComponent<UserApiBroker>();
-				user.userStatusTableEntity = new Sugoroku.Api.Db.User.UserStatusTableEntity();
-				user.userStatusTableEntity.Name = "ユウ";
-				var options = new GameObject("Option");
-				for (int i = 0; i < 4; i++)
-				{
-					Add<UIToggle>(options, "BGM/Toggle" + i).group = 1;
-					Add<UIToggle>(options, "SE/Toggle" + i).group = 2;
-				}
-				Add<UILabel>(options, "ChangeName/Input/Label");
-				var option = options.AddComponent<Sugoroku.Option.OptionEvent>();
-				Engine.RunFrame();
+				GameObject options = Options(world, out header).gameObject;
 				Assert.Equal("ユウ", Text(options, "ChangeName/Input/Label"));
-
 				// the player taps the second BGM toggle; its onChange calls the screen
 				options.transform.Find("BGM/Toggle1").gameObject.SendMessage("OnClick");
-				option.OnBGMToggleSelected();
+				options.GetComponent<Sugoroku.Option.OptionEvent>().OnBGMToggleSelected();
+
 				world.Restart();
 				SaveManagerBase<AppSave>.Attach<AppSave>("AppSave");
 				AppSave.Instance.Read();
 				Assert.Equal(0.33f, AppSave.Instance.appsave.Option.BgmVolume);
+				options = Options(world, out header).gameObject;
+				Assert.True(options.transform.Find("BGM/Toggle1").GetComponent<UIToggle>().isChecked);
+				Assert.False(options.transform.Find("BGM/Toggle3").GetComponent<UIToggle>().isChecked);
+			}
+		}
+
+		[Fact]
+		public void ANicknameTheServerAcceptsReachesTheHeaderAndOneItRefusesChangesNothing()
+		{
+			using (var world = Player())
+			{
+				GameObject header;
+				Sugoroku.Option.OptionEvent option = Options(world, out header);
+				UILabel name = option.transform.Find("ChangeName/Input/Label").GetComponent<UILabel>();
+				UIButton button = option.transform.Find("ChangeName/Button").GetComponent<UIButton>();
+				name.text = "ユウキ";
+				option.OnNicknameChangeClicked();
+				Assert.False(button.isEnabled);
+				Assert.True(world.Pump(() => Text(header, "Base/UserName") == "ユウキ" && button.isEnabled));
+				Assert.Equal("ユウキ", GameServer.J.S(world.Server.State.User(1001), "name"));
+
+				// eleven characters: the server answers 50101, the screen re-enables the button
+				name.text = "ながいながいなまえです";
+				option.OnNicknameChangeClicked();
+				Assert.True(world.Pump(() => button.isEnabled));
+				Assert.Equal("ユウキ", GameServer.J.S(world.Server.State.User(1001), "name"));
+				Assert.Equal("ユウキ", Text(header, "Base/UserName"));
 			}
 		}
 
