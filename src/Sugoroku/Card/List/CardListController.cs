@@ -43,6 +43,16 @@ namespace Sugoroku.Card.List
         public bool IsClickedExecute { get; set; }
 
 
+        void Awake()
+        {
+            // Each entry into the list screen gives the kept instance a fresh sorted list, an empty
+            // selection and the current service's settings, before the grid's Start reads them.
+            CardListController controller = CardListController.Instance;
+            controller.SortCardList = GameObject.Find("Card Application Context").GetComponent<CardApplicationContext>().CreateSortCardList();
+            controller.InitializeSelectionCardList();
+            controller.InitializeSetting();
+        }
+
         void Start()
         {
             // A duplicate made by reloading the scene destroys itself, so the first instance, kept

@@ -1,0 +1,163 @@
+using System.Linq;
+using System.Text.Json.Nodes;
+using Sugoroku.Api;
+using Sugoroku.Api.Card;
+using Sugoroku.Api.Data;
+using Sugoroku.Card;
+using Sugoroku.Card.Growing;
+using Sugoroku.Card.List;
+using Sugoroku.Card.List.Widget;
+using UnityEngine;
+using Xunit;
+
+namespace Sugoroku.Tests
+{
+	/// <summary>Jobs 12 to 19 (the card screens) and the card rules they rest on: the game's card
+	/// classes on the engine stand-in, the brokers against the server stand-in in-process. The
+	/// seeded player 1001 holds 5001 (Gareth, Lv20, deck 1), 5002 (Allen Lv10, deck 1), 5003 (Mio,
+	/// deck 1), 5004 (Allen Lv1), 5005 (evolution crystal), 5006 (HP tome), 5007 (Rina, locked, deck 2).</summary>
+	public class CardJobsTests
+	{
+		/// <summary>The card screens' kept objects, filled the way the game fills them: CardApiBroker's
+		/// Start loads the card master, parameters, evolutions, the user's cards and decks.</summary>
+		static CardApplicationContext Cards(EngineWorld world)
+		{
+			world.Server.State.User(1001)["device"] = ApiBroker.GetDeviceIdentifier();
+			new GameObject("FadeManager").AddComponent<FadeManager>();
+			new GameObject("Card Application Controller").AddComponent<CardApplicationController>();
+			var context = new GameObject("Card Application Context").AddComponent<CardApplicationContext>();
+			new GameObject("Card Api Broker").AddComponent<CardApiBroker>();
+			new GameObject("DataApiBroker").AddComponent<DataApiBroker>().RequestDataConfig(null);
+			Assert.True(world.Pump(() => DataApiBroker.GetDataConfig("boost_same_sync_max") != null && context.DeckDictionary != null && context.UserCardDictionary.Count > 0
+				&& context.MasterCardDictionary != null && context.CardParameters != null && context.EvolutionCardDictionary != null));
+			return context;
+		}
+
+		/// <summary>The header the card strategies redraw, loaded from the server as the game does.</summary>
+		static UILabel Header(EngineWorld world)
+		{
+			new GameObject("User Api Broker").AddComponent<UserApiBroker>();
+			new GameObject("User Api Stone").AddComponent<UserStoneApiBroker>();
+			var header = new GameObject("MainHeader");
+			var bas = Child(header, "Base");
+			foreach (string label in new[] { "Level", "Medal", "Soul", "Stone", "UserName" }) Child(bas, label).AddComponent<UILabel>();
+			var orb = Child(bas, "Orb");
+			for (int i = 0; i < 3; i++) Child(orb, i.ToString()).AddComponent<UISprite>();
+			orb.AddComponent<HeaderOrb>();
+			foreach (string bar in new[] { "StaminaBar", "ExpBar" })
+			{
+				var b = Child(bas, bar);
+				Child(b, "Center").AddComponent<UISprite>();
+				Child(b, "Val").AddComponent<UILabel>();
+				if (bar == "ExpBar") b.AddComponent<HeaderExp>(); else b.AddComponent<HeaderStamina>();
+			}
+			header.AddComponent<HeaderConfig>();
+			UILabel medal = bas.transform.Find("Medal").GetComponent<UILabel>();
+			Assert.True(world.Pump(() => medal.text == "20,000"));
+			return medal;
+		}
+
+		static GameObject Child(GameObject parent, string name)
+		{
+			var go = new GameObject(name);
+			go.transform.parent = parent.transform;
+			return go;
+		}
+
+		static JsonObject ServerCard(EngineWorld world, long uniqueId)
+		{
+			return world.Server.State.OwnCard(world.Server.State.User(1001), uniqueId);
+		}
+
+		[Fact]
+		public void Job12TheCardListShowsTheCardsByLevelAndTheDetailLocksOne()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				Cards(world);
+				CardApplicationController.Instance.InitializeCardGrowing();
+				var root = new GameObject("UI Root");
+				var grid = Child(Child(root, "Card Scroll View"), "Card Grid").AddComponent<CardGrid>();
+				var positive = Child(Child(Child(root, "Card Detail Panel"), "Button Panel"), "Positive Button").AddComponent<UIButton>();
+				new GameObject("Card List Controller").AddComponent<CardListController>();
+				Assert.True(world.Pump(() => grid.transform.childCount == 7));
+				Assert.Equal(5001u, CardListController.Instance.SortCardList[0].UniqueCardId);
+
+				// the detail's favourite button on the first card of the list
+				var lockObject = new GameObject("Lock Button", typeof(UIButton));
+				UILabel caption = Child(lockObject, "Caption Label").AddComponent<UILabel>();
+				Child(lockObject, "Background Sprite").AddComponent<UISprite>();
+				LockButton lockButton = lockObject.AddComponent<LockButton>();
+				lockButton.SetButton(0);
+				Assert.Equal("お気に入り登録", caption.text);
+				lockButton.SetLock();
+				Assert.True(world.Pump(() => caption.text == "お気に入り解除"));
+				Assert.Equal(1, (int)ServerCard(world, 5001)["lock"]);
+				Assert.Equal(255f, grid.transform.Find("Card Button1/Lock 2D Sprite").GetComponent<UI2DSprite>().alpha);
+				Assert.True(positive.isEnabled);
+			}
+		}
+		/// <summary>Growing as the growing screen's confirmation sends it: the base card and its
+		/// materials; the answer is kept for the absorption scene, which is loaded.</summary>
+		static CardGrowingContext Grow(EngineWorld world, CardApplicationContext context, uint baseCard, params uint[] materials)
+		{
+			CardApplicationController.Instance.InitializeCardGrowing();
+			new GameObject("Card List Controller").AddComponent<CardListController>();
+			Engine.RunFrame(); // the menu's frame: the growing context starts
+			CardGrowingController growing = CardApplicationController.Instance.GetComponent<CardGrowingController>();
+			growing.SelectBaseCard(context.UserCardDictionary[baseCard]);
+			CardGrowingContext growingContext = context.GetComponent<CardGrowingContext>();
+			foreach (uint m in materials) growingContext.MaterialCardList.Add(context.UserCardDictionary[m]);
+			growing.GrowCard();
+			return growingContext;
+		}
+
+		[Fact]
+		public void Job13GrowingAnAllenWithAnotherAllenRaisesItsLevelAndOpensTheAbsorption()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				CardApplicationContext context = Cards(world);
+				UILabel medal = Header(world);
+				CardGrowingContext growing = Grow(world, context, 5002, 5004);
+				Assert.True(world.Pump(() => Application.loadedLevelName == "card_absorption"));
+				// exp 900 + Allen's 100, level 1 + 1000 / 100 (bronze)
+				Assert.Equal(100, growing.ExpAdd);
+				Assert.Equal(11u, growing.GrowingCard.Level);
+				Assert.Equal(11u, context.UserCardDictionary[5002].Level);
+				Assert.False(context.UserCardDictionary.ContainsKey(5004));
+				Assert.Equal("19,900", medal.text);
+				Assert.Equal("card_growing", CardApplicationController.Instance.PopCardScene());
+			}
+		}
+
+		[Fact]
+		public void Job18TheAbsorptionGrowsTheSliderAndATapOpensTheImprovementOnTheGrownCard()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				CardApplicationContext context = Cards(world);
+				Header(world);
+				CardGrowingContext growing = Grow(world, context, 5002, 5004);
+				Assert.True(world.Pump(() => Application.loadedLevelName == "card_absorption"));
+				// the absorption scene: the slider with its gauges, the result banner, the character
+				var slider = new GameObject("Available Exp Slider", typeof(UISlider)).AddComponent<Sugoroku.Card.Absorption.Widget.AvailableExpSlider>();
+				foreach (string name in new[] { "Background 2D Sprite", "Foreground 2D Sprite" }) new GameObject(name).AddComponent<UI2DSprite>();
+				new GameObject("Result 2D Sprite", typeof(UI2DSprite)).AddComponent<Sugoroku.Card.Absorption.Widget.Result2DSprite>();
+				UILabel available = new GameObject("Available Label").AddComponent<UILabel>();
+				var character = new GameObject("Character 2D Sprite").AddComponent<Sugoroku.Card.Absorption.Widget.Character2DSprite>();
+				new GameObject("Card Absorption Animation").AddComponent<Sugoroku.Card.Absorption.CardAbsorptionAnimation>();
+				// level 10 -> 11 at 1000 exp: one full sweep, then the bar ends empty within level 11
+				UISlider bar = slider.GetComponent<UISlider>();
+				Assert.True(world.Pump(() => available.text == "+100"));
+				Assert.True(world.Pump(() => bar.value >= 1f));
+				Assert.True(world.Pump(() => bar.value == 0f));
+				character.SendMessage("OnClick");
+				Assert.True(world.Pump(() => Application.loadedLevelName == "card_improvement"));
+				new GameObject("Material Card List Clear").AddComponent<Sugoroku.Card.Improvement.Widget.MaterialCardListClear>();
+				Assert.Same(growing.GrowingCard, growing.BaseCard);
+				Assert.Empty(growing.MaterialCardList);
+			}
+		}
+	}
+}
