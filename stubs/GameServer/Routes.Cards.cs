@@ -63,7 +63,8 @@ namespace GameServer
 				long deckId = q.Int("deck_id");
 				var ids = new long[6];
 				for (int i = 0; i < 6; i++) ids[i] = q.Opt("position_" + (i + 1)) == null ? 0 : q.Int("position_" + (i + 1));
-				if (deckId < 1 || deckId > 10 || ids[0] == 0) throw Bad("デッキの指定が正しくありません。");
+				// position_1 is the helper's slot: the game keeps it empty (CardFormationContext.IsExistOutputPosition)
+				if (deckId < 1 || deckId > 10) throw Bad("デッキの指定が正しくありません。");
 				if (ids.Where(x => x != 0).Distinct().Count() != ids.Count(x => x != 0)) throw Bad("同じカードが二度入っています。");
 				long cost = ids.Where(x => x != 0).Sum(x => J.L(state.Master(J.L(state.OwnCard(q.User, x), "card_id")), "cost"));
 				if (cost > J.L(q.User, "cost_max")) throw new ApiError(ErrCostOver, "コストがオーバーしています。");

@@ -26,7 +26,8 @@ namespace Sugoroku.Tests
 			new GameObject("FadeManager").AddComponent<FadeManager>();
 			new GameObject("Card Application Controller").AddComponent<CardApplicationController>();
 			var context = new GameObject("Card Application Context").AddComponent<CardApplicationContext>();
-			new GameObject("Card Api Broker").AddComponent<CardApiBroker>();
+			// kept across scenes as the game keeps its brokers
+			Object.DontDestroyOnLoad(new GameObject("Card Api Broker").AddComponent<CardApiBroker>().gameObject);
 			new GameObject("DataApiBroker").AddComponent<DataApiBroker>().RequestDataConfig(null);
 			Assert.True(world.Pump(() => DataApiBroker.GetDataConfig("boost_same_sync_max") != null && context.DeckDictionary != null && context.UserCardDictionary.Count > 0
 				&& context.MasterCardDictionary != null && context.CardParameters != null && context.EvolutionCardDictionary != null));
@@ -157,6 +158,109 @@ namespace Sugoroku.Tests
 				new GameObject("Material Card List Clear").AddComponent<Sugoroku.Card.Improvement.Widget.MaterialCardListClear>();
 				Assert.Same(growing.GrowingCard, growing.BaseCard);
 				Assert.Empty(growing.MaterialCardList);
+			}
+		}
+		/// <summary>The card screens' confirmation panel and back button.</summary>
+		static UILabel Confirmation()
+		{
+			var panel = new GameObject("Confirmation Panel");
+			Child(panel, "Caption Label").AddComponent<UILabel>();
+			foreach (string button in new[] { "Positive Button", "Negative Button" })
+			{
+				var b = Child(panel, button);
+				b.AddComponent<UIButton>();
+				Child(b, "Caption Label").AddComponent<UILabel>();
+				Child(b, "Background Sprite").AddComponent<UISprite>();
+			}
+			new GameObject("Notice Panel").AddComponent<UIPanel>();
+			new GameObject("Card Confirmation View Helper").AddComponent<CardConfirmationViewHelper>();
+			new GameObject("Back Button").AddComponent<Sugoroku.Card.Widget.BackButton>();
+			return new GameObject("Notice Label").AddComponent<UILabel>();
+		}
+
+		[Fact]
+		public void Job15SellingTwoCardsPaysTheirSalePricesAndDropsThemFromTheList()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				CardApplicationContext context = Cards(world);
+				UILabel medal = Header(world);
+				CardApplicationController.Instance.InitializeCardChara();
+				new GameObject("Card List Controller").AddComponent<CardListController>();
+				UILabel notice = Confirmation();
+				foreach (string panel in new[] { "Having Panel", "Selection Panel", "Sum1 Panel", "Sum2 Panel" }) Child(new GameObject(panel), panel.StartsWith("Sum") ? "Value Label" : "Current Label").AddComponent<UILabel>();
+				GameObject.Find("Having Panel/Current Label").AddComponent<CurrentHavingLabel>();
+				GameObject.Find("Selection Panel/Current Label").AddComponent<CurrentSelectionLabel>();
+				GameObject.Find("Sum1 Panel/Value Label").AddComponent<Sum1ValueLabel>();
+				GameObject.Find("Sum2 Panel/Value Label").AddComponent<Sum2ValueLabel>();
+				new GameObject("Execute Button", typeof(UIButton)).AddComponent<ExecuteButton>();
+				new GameObject("Card Grid").AddComponent<CardGrid>();
+				Engine.RunFrame();
+				// the picks (Allen Lv1 and the HP tome) and the sale confirmation's second tap
+				CardListController.Instance.SetSelectionCardList(new System.Collections.Generic.List<Sugoroku.Api.Db.User.UserCardTableEntity> { context.UserCardDictionary[5004], context.UserCardDictionary[5006] });
+				CardApplicationController.Instance.GetComponent<Sugoroku.Card.Sale.CardSaleController>().CurrentCardSaleStatuses = Sugoroku.Card.Sale.CardSaleStatuses.CONFIRMATION_SALE;
+				GameObject.Find("Confirmation Panel/Positive Button").AddComponent<Sugoroku.Card.Sale.Widget.Confirmation.PositiveButton>().SendMessage("OnClick");
+				Assert.True(world.Pump(() => notice.text == "カードの売却が完了しました。"));
+				Assert.Equal("20,110", medal.text);
+				Assert.Equal(20110, (long)world.Server.State.User(1001)["medal"]);
+				Assert.False(context.UserCardDictionary.ContainsKey(5004) || context.UserCardDictionary.ContainsKey(5006));
+				Assert.True(world.Pump(() => GameObject.Find("Card Grid").transform.childCount == 5));
+			}
+		}
+		/// <summary>The footer's Quest button, as the kept footer holds it.</summary>
+		static UIButton Footer()
+		{
+			var footer = new GameObject("MainFooter");
+			Object.DontDestroyOnLoad(footer); // kept under the UI Root's UnDestroyObjects
+			var quest = Child(Child(footer, "Base"), "Quest").AddComponent<UIButton>();
+			FooterConfig config = footer.AddComponent<FooterConfig>();
+			quest.onClick.Add(new EventDelegate(config, "FooterClick"));
+			return quest;
+		}
+
+		[Fact]
+		public void Job16ASwappedInCardIsSavedWhenTheFooterLeavesTheFormation()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				CardApplicationContext context = Cards(world);
+				CardApplicationController.Instance.InitializeCardFormation();
+				UIButton quest = Footer();
+				// the list's pick (Allen Lv1) for the formation's fourth slot, then "入れ替える"
+				new GameObject("Card List Controller").AddComponent<CardListController>();
+				Confirmation();
+				CardListController list = CardListController.Instance;
+				list.SelectionCardPosition = list.SortCardList.FindIndex(c => c.UniqueCardId == 5004) + 1;
+				Sugoroku.Card.Formation.CardFormationContext.Instance.Position = 4;
+				new GameObject("Change Button").AddComponent<Sugoroku.Card.Formation.Widget.Confirmation.ChangeButton>().SendMessage("OnClick");
+				Assert.True(world.Pump(() => Application.loadedLevelName == "card_menu"));
+				quest.SendMessage("OnClick");
+				Assert.True(world.Pump(() => Application.loadedLevelName == "main"));
+				Assert.Equal(new long[] { 5001, 5002, 5003, 5004, 0, 0 }, world.Server.State.User(1001)["decks"]["1"].AsArray().Select(x => (long)x).ToArray());
+				Assert.Equal(5004u, context.DeckDictionary[1].Position4);
+				Assert.Equal(CardServices.OUT, CardApplicationController.Instance.CurrentCardService);
+			}
+		}
+
+		[Fact]
+		public void Job17TheCardBookReceivesTheAlbumAndFillsTheSortLists()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				Cards(world);
+				new GameObject("CardBookApiBroker").AddComponent<CardBookApiBroker>();
+				var root = new GameObject("UI Root");
+				var sort = Child(root, "Sort");
+				UIPopupList type = Child(sort, "Type").AddComponent<UIPopupList>();
+				Child(sort, "Order").AddComponent<UIPopupList>();
+				var manager = new GameObject("CardBookManager").AddComponent<Sugoroku.Card.Book.CardBookManager>();
+				Engine.RunFrame();
+				Assert.Equal(new[] { "ID", "レアリティ", "属性", "入手順" }, type.items);
+				// the grid's items are a prefab (not shipped): the scene stops there, after the album
+				var album = manager.GetComponent<Sugoroku.Card.Book.AlbumGetStrategy>();
+				Assert.True(world.Pump(() => album.albumList != null));
+				Assert.Equal(6, album.albumList.Count);
+				Assert.Equal(new System.DateTime(2024, 4, 3, 9, 0, 0), album.albumList[104].getDate);
 			}
 		}
 	}
