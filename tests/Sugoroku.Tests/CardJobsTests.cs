@@ -152,7 +152,7 @@ namespace Sugoroku.Tests
 				UISlider bar = slider.GetComponent<UISlider>();
 				Assert.True(world.Pump(() => available.text == "+100"));
 				Assert.True(world.Pump(() => bar.value >= 1f));
-				Assert.True(world.Pump(() => bar.value == 0f));
+				Assert.True(world.Pump(() => bar.value == 0f && !FadeManager.Instance.isFading));
 				character.SendMessage("OnClick");
 				Assert.True(world.Pump(() => Application.loadedLevelName == "card_improvement"));
 				new GameObject("Material Card List Clear").AddComponent<Sugoroku.Card.Improvement.Widget.MaterialCardListClear>();
@@ -233,7 +233,7 @@ namespace Sugoroku.Tests
 				list.SelectionCardPosition = list.SortCardList.FindIndex(c => c.UniqueCardId == 5004) + 1;
 				Sugoroku.Card.Formation.CardFormationContext.Instance.Position = 4;
 				new GameObject("Change Button").AddComponent<Sugoroku.Card.Formation.Widget.Confirmation.ChangeButton>().SendMessage("OnClick");
-				Assert.True(world.Pump(() => Application.loadedLevelName == "card_menu"));
+				Assert.True(world.Pump(() => Application.loadedLevelName == "card_menu" && !FadeManager.Instance.isFading));
 				quest.SendMessage("OnClick");
 				Assert.True(world.Pump(() => Application.loadedLevelName == "main"));
 				Assert.Equal(new long[] { 5001, 5002, 5003, 5004, 0, 0 }, world.Server.State.User(1001)["decks"]["1"].AsArray().Select(x => (long)x).ToArray());
