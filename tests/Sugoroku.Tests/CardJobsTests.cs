@@ -1,9 +1,13 @@
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using Sugoroku.Api;
 using Sugoroku.Api.Card;
 using Sugoroku.Api.Data;
 using Sugoroku.Card;
+using Sugoroku.Card.Evolution;
+using Sugoroku.Card.Evolution.Widget;
 using Sugoroku.Card.Growing;
 using Sugoroku.Card.List;
 using Sugoroku.Card.List.Widget;
@@ -261,6 +265,98 @@ namespace Sugoroku.Tests
 				Assert.True(world.Pump(() => album.albumList != null));
 				Assert.Equal(6, album.albumList.Count);
 				Assert.Equal(new System.DateTime(2024, 4, 3, 9, 0, 0), album.albumList[104].getDate);
+			}
+		}
+		/// <summary>The thumbnail store the game downloads (bin/Card/Thumb00000.bin): every card's
+		/// entry a 2x2 PNG header.</summary>
+		static void Thumbnails()
+		{
+			string dir = Path.Combine(Application.persistentDataPath, "bin", "Card");
+			Directory.CreateDirectory(dir);
+			const int entries = 400;
+			using (var w = new BinaryWriter(File.Create(Path.Combine(dir, "Thumb00000.bin"))))
+			{
+				w.Write(new byte[4]); w.Write(20); w.Write(entries * 8); w.Write(24); w.Write(entries);
+				for (int i = 0; i < entries; i++) { w.Write(0); w.Write(24); }
+				w.Write(new byte[] { 0x89, 0x50, 0x4E, 0x47, 13, 10, 26, 10, 0, 0, 0, 13, 73, 72, 68, 82, 0, 0, 0, 2, 0, 0, 0, 2 });
+			}
+		}
+
+		[Fact]
+		public void Job14EvolvingAllenWithTheCrystalMakesTheSwordmasterAndOpensTheMagicScene()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				CardApplicationContext context = Cards(world);
+				UILabel medal = Header(world);
+				Thumbnails();
+				new GameObject("CardBookApiBroker").AddComponent<CardBookApiBroker>();
+				CardApplicationController.Instance.InitializeCardEvolution();
+				Engine.RunFrame();
+				// the chosen base card (Allen Lv1) and its row's material, the crystal held
+				CardEvolutionContext evolution = context.GetComponent<CardEvolutionContext>();
+				evolution.BaseCard = context.UserCardDictionary[5004];
+				evolution.NecessaryMaterialCardDictionary[201] = 1;
+				evolution.HavingMaterialCardDictionary[201] = new List<Sugoroku.Api.Db.User.UserCardTableEntity> { context.UserCardDictionary[5005] };
+				// the evolution confirmation's widgets
+				var medalPanel = new GameObject("Necessary Medal Panel");
+				Child(medalPanel, "Caption Label");
+				UILabel necessary = Child(medalPanel, "Value Label").AddComponent<UILabel>();
+				necessary.gameObject.AddComponent<NecessaryMedalLabel>();
+				UI2DSprite evolved = new GameObject("Evolution Card 2D Sprite").AddComponent<UI2DSprite>();
+				evolved.gameObject.AddComponent<EvolutionCard2DSprite>();
+				for (int i = 1; i <= 5; i++)
+				{
+					var slot = new GameObject("Material Card Panel" + i);
+					Child(slot, "Having Panel").AddComponent<UIPanel>();
+					Child(slot, "Card 2D Sprite").AddComponent<EvolutionMaterialCardPanel>();
+				}
+				MaterialCard first = GameObject.Find("Material Card Panel1").AddComponent<MaterialCard>();
+				first.CardSprite = GameObject.Find("Material Card Panel1/Card 2D Sprite").AddComponent<UI2DSprite>();
+				first.NecessaryLabel = Child(first.gameObject, "Necessary Label").AddComponent<UILabel>();
+				first.CurrentLabel = Child(first.gameObject, "Current Label").AddComponent<UILabel>();
+				new GameObject("Material Part Panel").AddComponent<MaterialPartPanel>();
+				var positive = new GameObject("Positive Button", typeof(UIButton)).AddComponent<Sugoroku.Card.Evolution.Widget.PositiveButton>();
+				Engine.RunFrame();
+				Assert.Equal("50", necessary.text);
+				Assert.Equal("1", first.CurrentLabel.text);
+				Assert.True(positive.GetComponent<UIButton>().isEnabled);
+				// the Swordmaster (111) is not in the album yet: a silhouette
+				Assert.True(world.Pump(() => evolved.sprite2D != null));
+				Assert.Equal(Color.black, evolved.color);
+
+				positive.SendMessage("OnClick");
+				Assert.True(world.Pump(() => Application.loadedLevelName == "card_magic"));
+				Assert.Equal(111, evolution.UserEvolutionCard.CardId);
+				Assert.Equal(111, (long)ServerCard(world, 5004)["card_id"]);
+				Assert.False(context.UserCardDictionary.ContainsKey(5005));
+				Assert.Equal("19,950", medal.text);
+			}
+		}
+		[Fact]
+		public void Job19TappingADeckThumbnailShowsTheCardsDetail()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				CardApplicationContext context = Cards(world);
+				// the detail panel is a prefab (not shipped): built here and registered as
+				// CardDetailPanel.createInstance does once it has instantiated it
+				var panel = Child(new GameObject("UI Root"), "Card Detail Panel").AddComponent<Sugoroku.Card.Detail.Widget.CardDetailPanel>();
+				typeof(Sugoroku.Card.Detail.Widget.CardDetailPanel).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, panel);
+				UILabel name = Child(panel.gameObject, "Name Label").AddComponent<UILabel>();
+				name.gameObject.AddComponent<Sugoroku.Card.Detail.Widget.NameLabel>();
+				UILabel level = Child(panel.gameObject, "Current Level Label").AddComponent<UILabel>();
+				level.gameObject.AddComponent<Sugoroku.Card.Detail.Widget.CurrentLevelLabel>();
+				UILabel max = Child(panel.gameObject, "Max Level Label").AddComponent<UILabel>();
+				max.gameObject.AddComponent<Sugoroku.Card.Detail.Widget.MaxLevelLabel>();
+
+				var thumb = new GameObject("Thumb").AddComponent<ThumbButton>();
+				thumb.cardData = context.UserCardDictionary[5001];
+				thumb.OnClick();
+				Assert.Equal("騎士ガレス", name.text);
+				Assert.Equal("20", level.text);
+				Assert.Equal("40", max.text);
+				Assert.True(CardApplicationController.Instance.isViewButtonLock);
 			}
 		}
 	}
