@@ -359,5 +359,58 @@ namespace Sugoroku.Tests
 				Assert.True(CardApplicationController.Instance.isViewButtonLock);
 			}
 		}
+		[Fact]
+		public void GrowingPredictsOneAndAHalfTimesTheExpOfTheSameCardOrElementAndTheLevelFromTheSquareCurve()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				CardApplicationContext context = Cards(world);
+				var service = new CardGrowingService(context.MasterCardDictionary);
+				var allen = context.UserCardDictionary[5004];
+				// Allen 100 (same card: 150), Gareth 400 (same element: 600), Rina 100 (other element)
+				var materials = new List<Sugoroku.Api.Db.User.UserCardTableEntity> { context.UserCardDictionary[5002], context.UserCardDictionary[5001], context.UserCardDictionary[5007] };
+				Assert.Equal(850, service.CalculateExpFromCards(allen, materials));
+				// bronze: leaving level L takes 100 * L^2 in all, so 850 exp is level 3 (400 <= 850 < 900)
+				Assert.Equal(3u, service.CalculateLevelFromCards(allen, materials));
+				Assert.Equal(500, service.CalculateRelativeNecessaryExp(allen, 3));
+			}
+		}
+
+		[Fact]
+		public void GrowingACardAtItsMaxLevelShowsTheServersLevelCapMessage()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				CardApplicationContext context = Cards(world);
+				ServerCard(world, 5003)["level"] = 30; // Mio, silver: level 30 is the cap
+				UILabel notice = Confirmation();
+				var buttons = new GameObject("Button Panel");
+				Child(buttons, "Negative Button").AddComponent<Sugoroku.Card.Growing.Widget.NegativeButton>();
+				new GameObject("UI Root");
+				CardGrowingContext growing = Grow(world, context, 5003, 5004);
+				Assert.True(world.Pump(() => notice.text == "レベルの上限に達しています。"));
+				Assert.Equal("強化合成確認", GameObject.Find("Confirmation Panel/Caption Label").GetComponent<UILabel>().text);
+				Assert.True(context.UserCardDictionary.ContainsKey(5004));
+			}
+		}
+
+		[Fact]
+		public void AFormationWithTheHelpersSlotEmptyAndTheRestFilledIsSaved()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				Cards(world);
+				CardApplicationController.Instance.InitializeCardFormation();
+				UIButton quest = Footer();
+				var formation = Sugoroku.Card.Formation.CardFormationContext.Instance;
+				uint[] members = { 0, 5002, 5003, 5004, 5005, 5006 };
+				for (int i = 0; i < 6; i++) Sugoroku.Card.Formation.CardFormationService.SetUniqueCardId(formation.GetMainDeck(), i + 1, members[i]);
+				Assert.False(formation.IsExistOutputPosition());
+				Engine.RunFrame();
+				quest.SendMessage("OnClick");
+				Assert.True(world.Pump(() => Application.loadedLevelName == "main"));
+				Assert.Equal(new long[] { 0, 5002, 5003, 5004, 5005, 5006 }, world.Server.State.User(1001)["decks"]["1"].AsArray().Select(x => (long)x).ToArray());
+			}
+		}
 	}
 }
