@@ -267,14 +267,19 @@ namespace Sugoroku.Tests
 				Assert.Equal(new System.DateTime(2024, 4, 3, 9, 0, 0), album.albumList[104].getDate);
 			}
 		}
-		/// <summary>The thumbnail store the game downloads (bin/Card/Thumb00000.bin): every card's
-		/// entry a 2x2 PNG header.</summary>
-		static void Thumbnails()
+		/// <summary>The image stores the game downloads (bin/Card): the thumbnail store and the 14
+		/// character stores (30 cards each), every entry a 2x2 PNG header.</summary>
+		static void CardImages()
 		{
 			string dir = Path.Combine(Application.persistentDataPath, "bin", "Card");
 			Directory.CreateDirectory(dir);
-			const int entries = 400;
-			using (var w = new BinaryWriter(File.Create(Path.Combine(dir, "Thumb00000.bin"))))
+			Archive(Path.Combine(dir, "Thumb00000.bin"), 400);
+			for (int i = 0; i < 14; i++) Archive(Path.Combine(dir, "Chara" + i.ToString("00000") + ".bin"), 30);
+		}
+
+		static void Archive(string path, int entries)
+		{
+			using (var w = new BinaryWriter(File.Create(path)))
 			{
 				w.Write(new byte[4]); w.Write(20); w.Write(entries * 8); w.Write(24); w.Write(entries);
 				for (int i = 0; i < entries; i++) { w.Write(0); w.Write(24); }
@@ -289,7 +294,7 @@ namespace Sugoroku.Tests
 			{
 				CardApplicationContext context = Cards(world);
 				UILabel medal = Header(world);
-				Thumbnails();
+				CardImages();
 				new GameObject("CardBookApiBroker").AddComponent<CardBookApiBroker>();
 				CardApplicationController.Instance.InitializeCardEvolution();
 				Engine.RunFrame();
@@ -410,6 +415,33 @@ namespace Sugoroku.Tests
 				quest.SendMessage("OnClick");
 				Assert.True(world.Pump(() => Application.loadedLevelName == "main"));
 				Assert.Equal(new long[] { 0, 5002, 5003, 5004, 5005, 5006 }, world.Server.State.User(1001)["decks"]["1"].AsArray().Select(x => (long)x).ToArray());
+			}
+		}
+		[Fact]
+		public void TheGrowingEffectPlaysOnceTheWallIsInAndEndsOnTheLevelGain()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				CardApplicationContext context = Cards(world);
+				Header(world);
+				CardImages();
+				Grow(world, context, 5002, 5004);
+				Assert.True(world.Pump(() => Application.loadedLevelName == "card_absorption"));
+				var kept = new GameObject("UnDestroyObjects");
+				new GameObject("Growing Manager").AddComponent<GrowingManager>();
+				Assert.False(kept.activeSelf);
+				Engine.RunFrame();
+				Growing3DEffect wall = Object.FindObjectOfType<Growing3DEffect>();
+				GrowingEffect effect = Object.FindObjectOfType<GrowingEffect>();
+				Assert.Equal("idol", effect.GetPhase());
+				Assert.True(world.Pump(() => wall.GetPhase() == "wall_in"));
+				Engine.RunFrame();
+				Assert.NotEqual("idol", effect.GetPhase());
+				Assert.True(world.Pump(() => effect.GetPhase() == "end"));
+				Assert.Equal("Lv10 → Lv11", effect.transform.Find("Level Label").GetComponent<UILabel>().text);
+				Assert.False(effect.IsSkip);
+				// the scene goes on with a touch, which the engine stand-in has no device for
+				Assert.False(kept.activeSelf);
 			}
 		}
 	}
