@@ -75,7 +75,7 @@ namespace Sugoroku.Tests
 		}
 
 		[Fact]
-		public void Job12TheCardListShowsTheCardsByLevelAndTheDetailLocksOne()
+		public void Job12TheCardListSortsByLevelThenCostAndTheDetailLocksOne()
 		{
 			using (var world = new EngineWorld(true))
 			{
@@ -85,8 +85,14 @@ namespace Sugoroku.Tests
 				var grid = Child(Child(root, "Card Scroll View"), "Card Grid").AddComponent<CardGrid>();
 				var positive = Child(Child(Child(root, "Card Detail Panel"), "Button Panel"), "Positive Button").AddComponent<UIButton>();
 				new GameObject("Card List Controller").AddComponent<CardListController>();
+				UIPopupList order = new GameObject("Order Popup List").AddComponent<UIPopupList>();
+				order.gameObject.AddComponent<OrderPopupList>();
 				Assert.True(world.Pump(() => grid.transform.childCount == 7));
-				Assert.Equal(5001u, CardListController.Instance.SortCardList[0].UniqueCardId);
+				// the main deck's cards first, by level (descending): Gareth 20, Allen 10, Mio 5
+				Assert.Equal(new uint[] { 5001, 5002, 5003 }, CardListController.Instance.SortCardList.Take(3).Select(c => c.UniqueCardId));
+				order.value = "コスト";
+				Assert.Equal(new uint[] { 5001, 5003, 5002 }, CardListController.Instance.SortCardList.Take(3).Select(c => c.UniqueCardId));
+				Engine.RunFrames(2); // the grid is laid out again
 
 				// the detail's favourite button on the first card of the list
 				var lockObject = new GameObject("Lock Button", typeof(UIButton));
