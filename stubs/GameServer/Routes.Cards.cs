@@ -1,7 +1,8 @@
 // Stand-in for the game's server: the card paths (CardBookApiBroker, SkillApiBroker, GacApiBroker;
 // and, inferred from their callers and entities since their classes are missing from src/, the
-// CardApiBroker, deck and ItemApiBroker paths). Synthesis and evolution follow plain rules: exp from
-// the materials' synthetic_exp, level 1 + exp / the rarity's exp_base up to its level_max.
+// CardApiBroker, deck and ItemApiBroker paths). Synthesis follows the client's rules (CardApplicationService):
+// a material's synthetic_exp (else the rarity's synthetic_base times its level), x1.5 rounded up for the
+// same card or element, and the level curve exp_base * (level * growth_1 / growth_2)^2.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -174,6 +175,17 @@ namespace GameServer
 
 		JsonObject Rare(JsonObject card) { return state.Root["card_params"]["rare"][J.S(state.Master(J.L(card, "card_id")), "rare")] as JsonObject; }
 
+		/// <summary>The card's level for its exp: from its level up, while exp reaches
+		/// exp_base * (level * growth_1 / growth_2)^2, up to the rarity's level_max.</summary>
+		long LevelOf(JsonObject card)
+		{
+			JsonObject rare = Rare(card), cat = state.Root["card_params"]["category"][J.S(state.Master(J.L(card, "card_id")), "card_category")] as JsonObject;
+			double g = J.L(cat, "growth_2") == 0 ? 0 : (double)J.L(cat, "growth_1") / J.L(cat, "growth_2");
+			long level = J.L(card, "level", 1), max = J.L(rare, "level_max", 99);
+			while (level < max && J.L(card, "exp") >= (long)(J.L(rare, "exp_base", 100) * Math.Pow(level * g, 2))) level++;
+			return level;
+		}
+
 		long ConfigL(string key, long otherwise) { return J.L(state.Root["config"], key, otherwise); }
 
 		JsonNode Synthetic(Request q)
@@ -185,7 +197,10 @@ namespace GameServer
 			foreach (JsonObject m in materials)
 			{
 				JsonObject master = state.Master(J.L(m, "card_id"));
-				exp += J.L(master, "synthetic_exp");
+				long e = J.L(master, "synthetic_exp");
+				if (e <= 0) e = J.L(Rare(m), "synthetic_base") * J.L(m, "level", 1);
+				bool bonus = J.L(m, "card_id") == J.L(b, "card_id") || J.S(master, "attribute") == J.S(state.Master(J.L(b, "card_id")), "attribute");
+				exp += bonus ? (long)Math.Ceiling(e * 1.5) : e;
 				hp += J.L(master, "card_category") == 3 ? 1 : 0;
 				atk += J.L(master, "card_category") == 4 ? 1 : 0;
 				if (J.L(m, "card_id") == J.L(b, "card_id"))
@@ -203,7 +218,7 @@ namespace GameServer
 			state.Pay(u, "medal", medal);
 			Remove(u, materials);
 			b["exp"] = J.L(b, "exp") + exp;
-			b["level"] = Math.Min(levelMax, 1 + J.L(b, "exp") / Math.Max(1, J.L(rare, "exp_base", 100)));
+			b["level"] = LevelOf(b);
 			b["boost_hp"] = J.L(b, "boost_hp") + Math.Max(0, hp);
 			b["boost_atk"] = J.L(b, "boost_atk") + Math.Max(0, atk);
 			b["boost_same_sync"] = J.L(b, "boost_same_sync") + Math.Max(0, same);

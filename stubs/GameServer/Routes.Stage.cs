@@ -121,7 +121,7 @@ namespace GameServer
 			long needW = J.L(st, "request_world_id"), needS = J.L(st, "request_stage_id");
 			if (needW != 0 && J.L(u["stages"] == null ? null : u["stages"][needW + "-" + needS], "status") != 4) throw Bad("ステージが開放されていません。");
 			JsonNode deck = u["decks"] == null ? null : u["decks"][deckId.ToString()];
-			if (deck == null || J.V(deck[0]) == 0) throw Bad("デッキが空です。");
+			if (deck == null || deck.AsArray().All(n => J.V(n) == 0)) throw Bad("デッキが空です。");
 			if (helperId != 0 && (helperId == q.Id || state.User(helperId) == null)) throw Bad("助っ人が見つかりません。");
 			if (J.L(u, "stamina") < J.L(st, "stamina")) throw new ApiError(ErrStamina, "スタミナが足りません。");
 			u["stamina"] = J.L(u, "stamina") - J.L(st, "stamina");
@@ -211,7 +211,7 @@ namespace GameServer
 				JsonObject c = state.Cards(u).FirstOrDefault(x => J.L(x, "unique_card_id") == J.V(id));
 				if (c == null) continue;
 				c["exp"] = J.L(c, "exp") + exp;
-				c["level"] = Math.Min(J.L(Rare(c), "level_max", 99), 1 + J.L(c, "exp") / Math.Max(1, J.L(Rare(c), "exp_base", 100)));
+				c["level"] = LevelOf(c);
 				deck.Add(state.Card(u, c));
 			}
 			JsonObject helper = state.User(J.L(inst, "helper_id"));

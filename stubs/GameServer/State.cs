@@ -179,11 +179,12 @@ namespace GameServer
 			return decks[deckId.ToString()].AsArray();
 		}
 
-		/// <summary>The leader: the first card of the main deck, else the first card held.</summary>
+		/// <summary>The leader: position 5 of the main deck (CardFormationController's leader), else the
+		/// first card held.</summary>
 		public JsonObject Leader(JsonObject u)
 		{
-			long first = J.V(Deck(u, J.L(u, "main_deck", 1))[0]);
-			return Card(u, Cards(u).FirstOrDefault(c => J.L(c, "unique_card_id") == first) ?? Cards(u).FirstOrDefault());
+			long leader = J.V(Deck(u, J.L(u, "main_deck", 1))[4]);
+			return Card(u, Cards(u).FirstOrDefault(c => J.L(c, "unique_card_id") == leader) ?? Cards(u).FirstOrDefault());
 		}
 
 		/// <summary>A user's status with the leader card under cardKey (friend lists, mail, rankings).</summary>

@@ -132,8 +132,8 @@ namespace Sugoroku.Tests
 				UILabel medal = Header(world);
 				CardGrowingContext growing = Grow(world, context, 5002, 5004);
 				Assert.True(world.Pump(() => Application.loadedLevelName == "card_absorption"));
-				// exp 900 + Allen's 100, level 1 + 1000 / 100 (bronze)
-				Assert.Equal(100, growing.ExpAdd);
+				// exp 9900 + Allen's 100 x1.5 (the same card) reaches bronze level 11 at 100 * 10^2
+				Assert.Equal(150, growing.ExpAdd);
 				Assert.Equal(11u, growing.GrowingCard.Level);
 				Assert.Equal(11u, context.UserCardDictionary[5002].Level);
 				Assert.False(context.UserCardDictionary.ContainsKey(5004));
@@ -158,11 +158,11 @@ namespace Sugoroku.Tests
 				UILabel available = new GameObject("Available Label").AddComponent<UILabel>();
 				var character = new GameObject("Character 2D Sprite").AddComponent<Sugoroku.Card.Absorption.Widget.Character2DSprite>();
 				new GameObject("Card Absorption Animation").AddComponent<Sugoroku.Card.Absorption.CardAbsorptionAnimation>();
-				// level 10 -> 11 at 1000 exp: one full sweep, then the bar ends empty within level 11
+				// level 10 -> 11 at 10000 exp: one full sweep, then the bar ends near empty within level 11
 				UISlider bar = slider.GetComponent<UISlider>();
-				Assert.True(world.Pump(() => available.text == "+100"));
+				Assert.True(world.Pump(() => available.text == "+150"));
 				Assert.True(world.Pump(() => bar.value >= 1f));
-				Assert.True(world.Pump(() => bar.value == 0f && !FadeManager.Instance.isFading));
+				Assert.True(world.Pump(() => bar.value < 0.1f && !FadeManager.Instance.isFading));
 				character.SendMessage("OnClick");
 				Assert.True(world.Pump(() => Application.loadedLevelName == "card_improvement"));
 				new GameObject("Material Card List Clear").AddComponent<Sugoroku.Card.Improvement.Widget.MaterialCardListClear>();
