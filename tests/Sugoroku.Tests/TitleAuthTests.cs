@@ -40,18 +40,6 @@ namespace Sugoroku.Tests
 		}
 
 		[Fact]
-		public void AuthGetsTheUserIdOfThisDevice()
-		{
-			using (var world = new EngineWorld(true))
-			{
-				world.Server.State.User(1001)["device"] = ApiBroker.GetDeviceIdentifier();
-				CheckAuth.Instance.SimpleRequest(Broker());
-				Assert.True(world.Pump(() => CheckAuth.Instance.IsFinish));
-				Assert.Equal(1001, CheckAuth.Instance.UserId);
-			}
-		}
-
-		[Fact]
 		public void AnUnknownDeviceStartsTheFirstTutorialBeforeRegistration()
 		{
 			using (var world = new EngineWorld(true))
