@@ -1,0 +1,141 @@
+using System.Collections.Generic;
+using System.IO;
+using Sugoroku.Api;
+using Sugoroku.Api.Db.Master;
+using UnityEngine;
+using Xunit;
+
+namespace Sugoroku.Tests
+{
+	/// <summary>Jobs 5, 6, 7 and 10: quest select, entering a quest, the board and the story scenes,
+	/// through the game's own classes against the server stand-in.</summary>
+	public class BoardJobsTests
+	{
+		static void SignIn(EngineWorld world)
+		{
+			world.Server.State.User(1001)["device"] = ApiBroker.GetDeviceIdentifier();
+			new GameObject("FadeManager").AddComponent<FadeManager>();
+		}
+
+		static UIButton Row(GameObject menu, string name, MonoBehaviour target, string method)
+		{
+			var row = new GameObject(name);
+			row.transform.parent = menu.transform;
+			UIButton button = row.AddComponent<UIButton>();
+			button.onClick = new List<EventDelegate> { new EventDelegate { target = target, methodName = method } };
+			return button;
+		}
+
+		[Fact]
+		public void AStageRowOfTheChosenWorldGoesOnToMemberSelect()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				SignIn(world);
+				new GameObject("MainApiBroker").AddComponent<MainApiBroker>();
+				MainStageApiBroker stages = new GameObject("StageApiBroker").AddComponent<MainStageApiBroker>();
+				var bar = new GameObject("StaminaBar");
+				new GameObject("Center").AddComponent<UISprite>().transform.parent = bar.transform;
+				new GameObject("Val").AddComponent<UILabel>().transform.parent = bar.transform;
+				bar.AddComponent<HeaderStamina>().SetParameter(4, 4);
+				MainQuestMenu.SetSelectWorldData(new WorldMasterTableEntity { WorldId = 1, Name = "はじまりの草原" });
+
+				var menu = new GameObject("StageQuestMenu");
+				StageQuestMenu quest = menu.AddComponent<StageQuestMenu>();
+				UIButton second = Row(menu, "1", quest, "Click");
+				Assert.True(world.Pump(() => stages.stageTravelDictionary != null));
+
+				second.gameObject.SendMessage("OnClick");
+				Assert.Equal("風の丘", MainQuestMenu.StageInfo.Name);
+				Assert.Equal(1, MainQuestMenu.StageIndex);
+				Assert.Equal(1, MainQuestMenu.StageTravelInfo.Status);
+				Assert.False(second.isEnabled);
+				Assert.True(world.Pump(() => Application.loadedLevelName == "main_nml_member"));
+			}
+		}
+			static void Script(string name, params string[] lines)
+		{
+			string dir = Path.Combine(Application.persistentDataPath, "AdvScript");
+			Directory.CreateDirectory(dir);
+			File.WriteAllLines(Path.Combine(dir, name), lines);
+		}
+
+		/// <summary>The story object the "adv" scene holds (the AdvObject prefab): the engine, the
+		/// scene's manager and the widgets AdvEngine looks up by name.</summary>
+		static GameObject AdvScene()
+		{
+			var adv = new GameObject("AdvObject");
+			adv.AddComponent<UIWidget>();
+			foreach (string name in new[] { "AdvWindow", "NameWindow", "AdvSkipBtn" }) Child(adv, name).AddComponent<UI2DSprite>();
+			foreach (string name in new[] { "AdvText", "Name", "AdvNext" }) Child(adv, name).AddComponent<UILabel>();
+			GameObject.Find("AdvNext").AddComponent<AdvVisible>();
+			Child(adv, "FadeEffect").AddComponent<UITexture>();
+			Child(adv, "AdvGrid").AddComponent<UIGrid>();
+			adv.AddComponent<AdvEngine>();
+			adv.AddComponent<AdvTestManager>();
+			return adv;
+		}
+
+		static GameObject Child(GameObject parent, string name)
+		{
+			var go = new GameObject(name);
+			go.transform.parent = parent.transform;
+			return go;
+		}
+
+		[Fact]
+		public void AStoryScenePlaysItsScriptAndGoesOnAfterTheLastTap()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				new GameObject("FadeManager").AddComponent<FadeManager>();
+				Script("C01_W01_S01_00.txt", "won", ">アレン", "こんにちは。", "よろしく。", "", "ENDOF");
+				Engine.SceneSetUp = name => { if (name == "adv") AdvScene(); };
+				try
+				{
+					AdvSystem.Load("C01_W01_S01_00.txt", "main_nml_member");
+					// the page is typed out, then the next-page marker shows and the engine waits for a tap
+					Assert.True(world.Pump(() => GameObject.Find("AdvNext") != null && GameObject.Find("AdvNext").GetComponent<AdvVisible>().IsVisible));
+					Assert.Equal("こんにちは。" + System.Environment.NewLine + "よろしく。" + System.Environment.NewLine, GameObject.Find("AdvText").GetComponent<UILabel>().text);
+					Assert.Equal("アレン", GameObject.Find("Name").GetComponent<UILabel>().text);
+					Assert.Equal("adv", Application.loadedLevelName);
+
+					GameObject.Find("AdvObject").GetComponent<AdvEngine>().PushIsNeedTap();
+					Assert.True(world.Pump(() => Application.loadedLevelName == "main_nml_member"));
+				}
+				finally
+				{
+					Engine.SceneSetUp = null;
+				}
+			}
+		}
+
+		[Fact]
+		public void TheReviewListsTheStoriesOnTheDeviceByWorldAndStage()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				SignIn(world);
+				Script("C00_W01_S01_00.txt", "ENDOF");
+				Script("C00_W01_S03_02.txt", "ENDOF");
+				var root = new GameObject("UI Root");
+				Child(root, "AdvPanel").AddComponent<MapAdvManager>();
+				GameObject grid = Child(Child(Child(root, "WorldList"), "World Scroll View"), "World Grid");
+				grid.AddComponent<Sugoroku.AdvList.Widget.WorldGrid>();
+				var manager = new GameObject("AdvListManager");
+				manager.AddComponent<AdvListManager>();
+				StageReviewStrategy review = null;
+				Assert.True(world.Pump(() => (review = manager.GetComponent<StageReviewStrategy>()) != null && review.scenarioList != null));
+
+				// the tutorial's three scenes always; then only the scripts found on the device
+				Assert.Equal(3, review.scenarioList[9001].Count);
+				var first = review.scenarioList[1];
+				Assert.Equal(new[] { "C00_W01_S01_00.txt", "C00_W01_S03_02.txt" }, first.ConvertAll(s => s.script).ToArray());
+				Assert.Equal("草原の主", first[1].episode);
+				Assert.Equal(2, first[1].chapterId);
+				Assert.Equal(0, first[1].chapterIdx);
+				Assert.Empty(review.scenarioList[2]);
+			}
+		}
+	}
+}
