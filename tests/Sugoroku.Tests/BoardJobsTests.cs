@@ -137,5 +137,81 @@ namespace Sugoroku.Tests
 				Assert.Empty(review.scenarioList[2]);
 			}
 		}
+			/// <summary>The board's square table (bin/Map/MapMassEventMaster): one square kind with its
+		/// event and parameters, in the file's layout.</summary>
+		static void SquareTable(short kind, MapEventDefine.MapEventType type, params int[] param)
+		{
+			string dir = Path.Combine(Application.persistentDataPath, "bin", "Map");
+			Directory.CreateDirectory(dir);
+			using (var w = new BinaryWriter(File.Create(Path.Combine(dir, "MapMassEventMaster.bytes"))))
+			{
+				w.Write("EVNT".ToCharArray());
+				w.Write(kind + 1);
+				w.Write(kind);
+				w.Write((short)type);
+				w.Write((short)-1);
+				w.Write((short)param.Length);
+				foreach (int p in param) w.Write(p);
+			}
+		}
+
+		static SaveManager.SugorokuData NewRun()
+		{
+			SaveManagerBase<SaveManager>.Attach<SaveManager>("SaveManager");
+			SaveManager.SugorokuData run = SaveManager.Instance.sugorokudata;
+			run.Initialize();
+			return run;
+		}
+
+		[Fact]
+		public void AMedalSquareAddsTheStagesMagnifiedMedalsToTheRun()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				SquareTable(3, MapEventDefine.MapEventType.GetMedal, 100);
+				SaveManager.SugorokuData run = NewRun();
+				var stage = new StageMasterTableEntity { MagnificationMedal = 150, MagnificationExp = 100, MagnificationEvent = 100 };
+				run.data.Probability.Init(stage);
+				MapSkillManager.deleteInstance();
+				MapSkillManager.createInstance(false);
+				var status = new MapPlayerStatusData();
+				status.initialize();
+				MapEvent.attachPlayerInfo(new GameObject("Player").AddComponent<MapPlayer>(), status);
+
+				MapMassMasterDataTable.initialize();
+				MapEvent square = MapMassMasterDataTable.getMasterData(3);
+				Assert.Equal(MapEventDefine.MapEventType.GetMedal, square.eventType);
+				Assert.True(square.startEvent());
+				Assert.Equal(150, run.data.Bonus.Medal);
+				Assert.Equal(MapEvent.ExecEndType.DefEnd, square.execEvent());
+			}
+		}
+
+		[Fact]
+		public void TheSlotLoadsItsTablesAndTicketsAndGivesTheSlatesChanceToTheRedChestOnceAllAreFound()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				SignIn(world);
+				SaveManager.SugorokuData run = NewRun();
+				MapNeedInfomationApi.Instance.connection(false);
+				Assert.True(world.Pump(() => !MapNeedInfomationApi.Instance.isConnect()));
+				MapNeedInfomationApi.deleteInstance();
+				Assert.Equal(2, run.data.Item.Red777Ticket);
+				Assert.Equal(1, run.data.Item.OrbTicket);
+
+				// stage lot 5: red chest (weight 0, 2 a win) and a slate (weight 100)
+				MapSkillManager.deleteInstance();
+				MapSlotProbabilityManager slot = MapSlotProbabilityManager.getInstance(MapSlotProbabilityManager.SlotType.Tresure);
+				slot.initializeProbabilityTable(5, -1);
+				Assert.Equal((int)MapReelData.IconType.Lithograph, slot.lottelyItem());
+				run.data.Item.Lithograph = 5;
+				slot.initializeProbabilityTable(5, -1);
+				Assert.Equal((int)MapReelData.IconType.TresureBoxRed, slot.lottelyItem());
+				Assert.Equal(2, slot.getEffectValue((int)MapReelData.IconType.TresureBoxRed));
+				Assert.Equal(1, slot.lottelyValue((int)MapReelData.IconType.TresureBoxRed));
+				MapSlotProbabilityManager.deleteInstance();
+			}
+		}
 	}
 }
