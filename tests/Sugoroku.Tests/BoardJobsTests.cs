@@ -213,5 +213,72 @@ namespace Sugoroku.Tests
 				MapSlotProbabilityManager.deleteInstance();
 			}
 		}
+			/// <summary>The persistent header under "UI Root" with its user and stone brokers and the
+		/// parts HeaderConfig fills.</summary>
+		static GameObject Header(GameObject root)
+		{
+			GameObject header = Child(Child(root, "UnDestroyObjects"), "MainHeader");
+			Child(header, "User Api Broker").AddComponent<UserApiBroker>();
+			Child(header, "User Api Stone").AddComponent<UserStoneApiBroker>();
+			GameObject bases = Child(header, "Base");
+			foreach (string name in new[] { "Level", "Medal", "Soul", "Stone", "UserName" }) Child(bases, name).AddComponent<UILabel>();
+			GameObject orb = Child(bases, "Orb");
+			for (int i = 0; i < 3; i++) Child(orb, i.ToString()).AddComponent<UISprite>();
+			orb.AddComponent<HeaderOrb>();
+			foreach (string bar in new[] { "StaminaBar", "ExpBar" })
+			{
+				GameObject b = Child(bases, bar);
+				Child(b, "Center").AddComponent<UISprite>();
+				Child(b, "Val").AddComponent<UILabel>();
+			}
+			bases.transform.Find("StaminaBar").gameObject.AddComponent<HeaderStamina>();
+			bases.transform.Find("ExpBar").gameObject.AddComponent<HeaderExp>();
+			header.AddComponent<HeaderConfig>();
+			return header;
+		}
+
+		[Fact]
+		public void EnteringAQuestSavesTheNewRunAndGoesOnToTheBoardsDownload()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				SignIn(world);
+				// kept from the earlier scenes: the header, the card context and skills, the stage lists, the chosen helper
+				var root = new GameObject("UI Root");
+				root.AddComponent<UIRootUndestroy>();
+				Header(root);
+				new GameObject("Card Application Controller").AddComponent<Sugoroku.Card.CardApplicationController>();
+				var context = new GameObject("Card Application Context").AddComponent<Sugoroku.Card.CardApplicationContext>();
+				new GameObject("Card Api Broker").AddComponent<Sugoroku.Api.Card.CardApiBroker>();
+				new GameObject("Skill Api Broker").AddComponent<Sugoroku.Api.Skill.SkillApiBroker>().RequestSkillList(new Sugoroku.Card.SkillListStrategy());
+				new GameObject("MainApiBroker").AddComponent<MainApiBroker>();
+				MainStageApiBroker stages = new GameObject("StageApiBroker").AddComponent<MainStageApiBroker>();
+				var helpers = new GameObject("MainFriendApiBroker").AddComponent<Sugoroku.Friend.Broker.MainFriendApiBroker>();
+				helpers.RequestRecoverGet();
+				MapBonusStockApiBroker.Instance.connection(MapBonusStockApiBroker.CONN_TYPE.GET_LIST, null);
+				Assert.True(world.Pump(() => stages.stageTravelDictionary != null && helpers.FriendList != null && context.SkillDictionary != null
+					&& context.DeckDictionary != null && context.MasterCardDictionary != null && !MapBonusStockApiBroker.Instance.isConnect() && !ApiBroker.IsAnyConnecting));
+
+				// the quest: world 1 stage 1, deck 1, the first helper; the deck scene's start request
+				MainQuestMenu.SetSelectStageData(new WorldMasterTableEntity { WorldId = 1, Name = "はじまりの草原" }, MainStageApiBroker.stageMasterDictionary[1][0]);
+				MainDeckManager.DeckIdx = 0;
+				FriendMenu.FriendData = helpers.FriendList[0];
+				StartApiBroker start = new GameObject("StartApiBroker").AddComponent<StartApiBroker>();
+				start.RequestRecoverGet();
+				Assert.True(world.Pump(() => start.StartTable != null));
+
+				new GameObject("EnterProceedManager").AddComponent<EnterProceedManager>();
+				Assert.True(world.Pump(() => Application.loadedLevelName == "inst"));
+				Assert.True(SaveManager.IsExistData());
+				SaveManager.SugorokuData run = SaveManager.Instance.sugorokudata;
+				Assert.True(run.data.TotalHp > 0);
+				Assert.Equal(world.Server.State.User(1001)["instance"]["code"].ToString(), run.data.InstanceCode);
+				// the stage's 10 spins, one more with a friend as helper
+				Assert.True(FriendMenu.FriendData.isFriend);
+				Assert.Equal(11, run.data.Roulette.MaxVal);
+				Assert.Equal("Android/inst_C00_W01_S01.txt", Object.FindObjectOfType<InstSystem>().DownLoadFiles);
+				Assert.Equal("Map", Object.FindObjectOfType<InstSystem>().nextscene);
+			}
+		}
 	}
 }
