@@ -280,5 +280,37 @@ namespace Sugoroku.Tests
 				Assert.Equal("Map", Object.FindObjectOfType<InstSystem>().nextscene);
 			}
 		}
+			[Fact]
+		public void TheEventListHoldsTheRunningPointEventAndItsMagnification()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				SignIn(world);
+				EventApiBroker.Instance.connection(true);
+				Assert.True(world.Pump(() => !EventApiBroker.Instance.isConnect()));
+				EventApiBroker.deleteInstance();
+				EventBaseEntity running = EventBaseEntity.getEventData(AppEventDefine.Category.Point, true);
+				Assert.Equal("草原の収穫祭", running.name);
+				Assert.Equal(1.5f, EventPointMagnificationEntity.getMagnification(AppEventDefine.Category.Point, true));
+			}
+		}
+
+		[Fact]
+		public void AResumeIsAllowedOnlyForThePlayStillOpenOnTheServer()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				SignIn(world);
+				world.Server.State.User(1001)["instance"] = new System.Text.Json.Nodes.JsonObject { ["code"] = "open-play" };
+				ResumeApiBroker.Instance.RequestCheckInstance("open-play");
+				Assert.True(world.Pump(() => !ResumeApiBroker.Instance.isConnect()));
+				Assert.True(ResumeApiBroker.Instance.fArrowInstanceCode);
+
+				ResumeApiBroker.Instance.RequestCheckInstance("finished-play");
+				Assert.True(world.Pump(() => !ResumeApiBroker.Instance.isConnect()));
+				Assert.False(ResumeApiBroker.Instance.fArrowInstanceCode);
+				ResumeApiBroker.deleteInstance();
+			}
+		}
 	}
 }
