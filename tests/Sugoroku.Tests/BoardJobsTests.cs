@@ -312,5 +312,27 @@ namespace Sugoroku.Tests
 				ResumeApiBroker.deleteInstance();
 			}
 		}
+			[Fact]
+		public void AStoryJumpsToItsLabelAndNamesThePlayerFromTheHeader()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				SignIn(world);
+				UserApiBroker user = Child(new GameObject("MainHeader"), "User Api Broker").AddComponent<UserApiBroker>();
+				user.RequestGet();
+				Assert.True(world.Pump(() => user.IsUserStatusFinish));
+				Script("story.txt", "go,_hero", ">アレン", "とばされる。", "", ":_hero", ">○○○○○○", "よろしく。", "", "ENDOF");
+				AdvEngine adv = AdvScene().GetComponent<AdvEngine>();
+				Engine.RunFrame();
+
+				adv.init("story.txt");
+				AdvVisible next = GameObject.Find("AdvNext").GetComponent<AdvVisible>();
+				Assert.True(world.Pump(() => { adv.AdvRun(); return next.IsVisible; }));
+				Assert.Equal("ユウ", GameObject.Find("Name").GetComponent<UILabel>().text);
+				Assert.StartsWith("よろしく。", GameObject.Find("AdvText").GetComponent<UILabel>().text);
+				adv.PushIsNeedTap();
+				Assert.True(world.Pump(() => { adv.AdvRun(); return adv.IsFinish; }));
+			}
+		}
 	}
 }
