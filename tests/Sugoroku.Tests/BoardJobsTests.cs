@@ -334,5 +334,39 @@ namespace Sugoroku.Tests
 				Assert.True(world.Pump(() => { adv.AdvRun(); return adv.IsFinish; }));
 			}
 		}
+			[Fact]
+		public void ALethalHitOrTheLastSpinEndsTheRunUntilAContinueRevivesAndRefills()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				SaveManager.SugorokuData run = NewRun();
+				run.data.TotalHp = run.data.TotalMaxHp = 1000;
+				for (int i = 0; i < run.data.PlayerParam.Length; i++) run.data.PlayerParam[i].HpRevise = 1f;
+				run.data.Roulette.MaxVal = 2;
+				run.data.Roulette.Val = 1;
+				var status = new MapPlayerStatusData();
+				status.initialize();
+
+				// a 40% damage square, then a hit bigger than what is left
+				Assert.False(status.damage(status.getDamageValue(0.4f)));
+				Assert.Equal(600, status.getHp());
+				Assert.True(status.damage(700));
+				Assert.Equal(0, status.getHp());
+				Assert.Equal(0, status.addRouletteCount(-1));
+				Assert.Equal(0, status.addRouletteCount(-1));
+
+				// in the jackpot stage spins are not spent
+				status.setRouletteInfinity(true);
+				Assert.Equal(0, status.addRouletteCount(-1));
+				Assert.Equal(-1, status.getRouletteCount());
+				status.setRouletteInfinity(false);
+
+				// MapGameControll.OnMapContinue
+				status.revival();
+				status.resetRouletteCount();
+				Assert.Equal(1000, status.getHp());
+				Assert.Equal(2, status.getRouletteCount());
+			}
+		}
 	}
 }
