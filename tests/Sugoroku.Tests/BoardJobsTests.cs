@@ -243,6 +243,9 @@ namespace Sugoroku.Tests
 			using (var world = new EngineWorld(true))
 			{
 				SignIn(world);
+				// a player past the tutorial (the statics outlive the engine's reset; only a sign-in raises the flag)
+				GlobalTutorial.IsTutorial = false;
+				GlobalTutorial.Progress = 100;
 				// kept from the earlier scenes: the header, the card context and skills, the stage lists, the chosen helper
 				var root = new GameObject("UI Root");
 				root.AddComponent<UIRootUndestroy>();
