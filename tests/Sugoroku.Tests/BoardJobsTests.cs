@@ -84,6 +84,36 @@ namespace Sugoroku.Tests
 		}
 
 		[Fact]
+		public void AHelperRowGoesOnToTheDeckWithThatHelper()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				SignIn(world);
+				GlobalTutorial.IsTutorial = false;
+				// the sub-header's back button as the scene holds it (a back scene set, so it is shown)
+				GameObject back = Child(Child(new GameObject("UI Root"), "SubHeader"), "Back Button");
+				back.SetActive(false);
+				back.AddComponent<UIButton>();
+				SubHeaderBackButton backButton = back.AddComponent<SubHeaderBackButton>();
+				backButton.backSceneName = "main";
+				back.SetActive(true);
+				var helpers = new GameObject("MainFriendApiBroker").AddComponent<Sugoroku.Friend.Broker.MainFriendApiBroker>();
+				var menu = new GameObject("MemberMenu", typeof(UIGrid), typeof(UIAnchor));
+				FriendMenu friends = menu.AddComponent<FriendMenu>();
+				new GameObject("MemberManager").AddComponent<MemberManager>();
+				Assert.True(world.Pump(() => helpers.FriendList != null));
+				Assert.Equal("main_nml_stage", backButton.backSceneName);
+
+				// the rows are the FriendMenu prefab, named by their index in the helper list
+				UIButton second = Row(menu, "1", friends, "Click");
+				second.gameObject.SendMessage("OnClick");
+				Assert.Equal(helpers.FriendList[1].UserId, FriendMenu.FriendId);
+				Assert.Same(helpers.FriendList[1], FriendMenu.FriendData);
+				Assert.True(world.Pump(() => Application.loadedLevelName == "main_nml_deck"));
+			}
+		}
+
+		[Fact]
 		public void AStoryScenePlaysItsScriptAndGoesOnAfterTheLastTap()
 		{
 			using (var world = new EngineWorld(true))
