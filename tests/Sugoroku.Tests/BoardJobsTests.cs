@@ -230,13 +230,13 @@ namespace Sugoroku.Tests
 				Assert.Equal(2, run.data.Item.Red777Ticket);
 				Assert.Equal(1, run.data.Item.OrbTicket);
 
-				// stage lot 5: red chest (weight 0, 2 a win) and a slate (weight 100)
+				// a chest-slot square with lot 5: red chest (weight 0, 2 a win) and a slate (weight 100)
 				MapSkillManager.deleteInstance();
+				MapSlotManager.setSlotType(5, -1, false);
 				MapSlotProbabilityManager slot = MapSlotProbabilityManager.getInstance(MapSlotProbabilityManager.SlotType.Tresure);
-				slot.initializeProbabilityTable(5, -1);
 				Assert.Equal((int)MapReelData.IconType.Lithograph, slot.lottelyItem());
 				run.data.Item.Lithograph = 5;
-				slot.initializeProbabilityTable(5, -1);
+				MapSlotManager.setSlotType(5, -1, false);
 				Assert.Equal((int)MapReelData.IconType.TresureBoxRed, slot.lottelyItem());
 				Assert.Equal(2, slot.getEffectValue((int)MapReelData.IconType.TresureBoxRed));
 				Assert.Equal(1, slot.lottelyValue((int)MapReelData.IconType.TresureBoxRed));
