@@ -267,6 +267,27 @@ namespace Sugoroku.Tests
 			return header;
 		}
 
+		/// <summary>What the quest's scenes keep for EnterProceed: the header, the card context and
+		/// skills, the stage lists and stock bonuses, the helper list.</summary>
+		static Sugoroku.Friend.Broker.MainFriendApiBroker KeptForTheQuest(EngineWorld world)
+		{
+			var root = new GameObject("UI Root");
+			root.AddComponent<UIRootUndestroy>();
+			Header(root);
+			new GameObject("Card Application Controller").AddComponent<Sugoroku.Card.CardApplicationController>();
+			var context = new GameObject("Card Application Context").AddComponent<Sugoroku.Card.CardApplicationContext>();
+			new GameObject("Card Api Broker").AddComponent<Sugoroku.Api.Card.CardApiBroker>();
+			new GameObject("Skill Api Broker").AddComponent<Sugoroku.Api.Skill.SkillApiBroker>().RequestSkillList(new Sugoroku.Card.SkillListStrategy());
+			new GameObject("MainApiBroker").AddComponent<MainApiBroker>();
+			MainStageApiBroker stages = new GameObject("StageApiBroker").AddComponent<MainStageApiBroker>();
+			var helpers = new GameObject("MainFriendApiBroker").AddComponent<Sugoroku.Friend.Broker.MainFriendApiBroker>();
+			helpers.RequestRecoverGet();
+			MapBonusStockApiBroker.Instance.connection(MapBonusStockApiBroker.CONN_TYPE.GET_LIST, null);
+			Assert.True(world.Pump(() => stages.stageTravelDictionary != null && helpers.FriendList != null && context.SkillDictionary != null
+				&& context.DeckDictionary != null && context.MasterCardDictionary != null && !MapBonusStockApiBroker.Instance.isConnect() && !ApiBroker.IsAnyConnecting));
+			return helpers;
+		}
+
 		[Fact]
 		public void EnteringAQuestSavesTheNewRunAndGoesOnToTheBoardsDownload()
 		{
@@ -276,21 +297,7 @@ namespace Sugoroku.Tests
 				// a player past the tutorial (the statics outlive the engine's reset; only a sign-in raises the flag)
 				GlobalTutorial.IsTutorial = false;
 				GlobalTutorial.Progress = 100;
-				// kept from the earlier scenes: the header, the card context and skills, the stage lists, the chosen helper
-				var root = new GameObject("UI Root");
-				root.AddComponent<UIRootUndestroy>();
-				Header(root);
-				new GameObject("Card Application Controller").AddComponent<Sugoroku.Card.CardApplicationController>();
-				var context = new GameObject("Card Application Context").AddComponent<Sugoroku.Card.CardApplicationContext>();
-				new GameObject("Card Api Broker").AddComponent<Sugoroku.Api.Card.CardApiBroker>();
-				new GameObject("Skill Api Broker").AddComponent<Sugoroku.Api.Skill.SkillApiBroker>().RequestSkillList(new Sugoroku.Card.SkillListStrategy());
-				new GameObject("MainApiBroker").AddComponent<MainApiBroker>();
-				MainStageApiBroker stages = new GameObject("StageApiBroker").AddComponent<MainStageApiBroker>();
-				var helpers = new GameObject("MainFriendApiBroker").AddComponent<Sugoroku.Friend.Broker.MainFriendApiBroker>();
-				helpers.RequestRecoverGet();
-				MapBonusStockApiBroker.Instance.connection(MapBonusStockApiBroker.CONN_TYPE.GET_LIST, null);
-				Assert.True(world.Pump(() => stages.stageTravelDictionary != null && helpers.FriendList != null && context.SkillDictionary != null
-					&& context.DeckDictionary != null && context.MasterCardDictionary != null && !MapBonusStockApiBroker.Instance.isConnect() && !ApiBroker.IsAnyConnecting));
+				var helpers = KeptForTheQuest(world);
 
 				// the quest: world 1 stage 1, deck 1, the first helper; the deck scene's start request
 				MainQuestMenu.SetSelectStageData(new WorldMasterTableEntity { WorldId = 1, Name = "はじまりの草原" }, MainStageApiBroker.stageMasterDictionary[1][0]);
@@ -313,7 +320,8 @@ namespace Sugoroku.Tests
 				Assert.Equal("Map", Object.FindObjectOfType<InstSystem>().nextscene);
 			}
 		}
-			[Fact]
+
+		[Fact]
 		public void TheEventListHoldsTheRunningPointEventAndItsMagnification()
 		{
 			using (var world = new EngineWorld(true))
@@ -399,6 +407,40 @@ namespace Sugoroku.Tests
 				status.resetRouletteCount();
 				Assert.Equal(1000, status.getHp());
 				Assert.Equal(2, status.getRouletteCount());
+			}
+		}
+			[Fact]
+		public void ARestartedQuestResumesTheSavedRunOnItsStage()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				SignIn(world);
+				GlobalTutorial.IsTutorial = false;
+				GlobalTutorial.Progress = 100;
+				var helpers = KeptForTheQuest(world);
+				MainQuestMenu.SetSelectStageData(new WorldMasterTableEntity { WorldId = 1 }, MainStageApiBroker.stageMasterDictionary[1][1]);
+				MainDeckManager.DeckIdx = 0;
+				FriendMenu.FriendData = helpers.FriendList[0];
+				StartApiBroker start = new GameObject("StartApiBroker").AddComponent<StartApiBroker>();
+				start.RequestRecoverGet();
+				Assert.True(world.Pump(() => start.StartTable != null));
+				new GameObject("EnterProceedManager").AddComponent<EnterProceedManager>();
+				Assert.True(world.Pump(() => Application.loadedLevelName == "inst"));
+				string code = SaveManager.Instance.sugorokudata.data.InstanceCode;
+				int hp = SaveManager.Instance.sugorokudata.data.TotalHp;
+
+				// the program ends on the board and starts again: EnterProceed reads the run back
+				world.Restart();
+				MainQuestMenu.InitSelectWorldData();
+				SignIn(world);
+				KeptForTheQuest(world);
+				new GameObject("EnterProceedManager").AddComponent<EnterProceedManager>();
+				Assert.True(world.Pump(() => Application.loadedLevelName == "inst"));
+				Assert.Equal("風の丘", MainQuestMenu.StageInfo.Name);
+				Assert.Equal(1, MainQuestMenu.WorldId);
+				Assert.Equal(code, SaveManager.Instance.sugorokudata.data.InstanceCode);
+				Assert.Equal(hp, SaveManager.Instance.sugorokudata.data.TotalHp);
+				Assert.Equal("Android/inst_C00_W01_S02.txt", Object.FindObjectOfType<InstSystem>().DownLoadFiles);
 			}
 		}
 	}
