@@ -23,11 +23,12 @@ namespace Player
 			"shop_stone", "event_menu", "event_ranking", "adv_debug",
 		};
 
-		/// <summary>Each scene's start object: its name and its start components (by class name).</summary>
+		/// <summary>Each scene's start object: its name (the one the game looks it up by) and its start
+		/// components (by class name).</summary>
 		static readonly Dictionary<string, string[]> starts = new Dictionary<string, string[]>
 		{
 			{ Title, new[] { "TitleManager", "TitleManager", "AudioSource" } },
-			{ "entry_sample", new[] { "SampleRegistrationNewUser", "SampleRegistrationNewUser" } },
+			{ "entry_sample", new[] { "EntryButton", "EntryButton", "BoxCollider" } },
 			{ "AppInit", new[] { "DataLoad", "DataLoad" } },
 			{ "inst", new[] { "InstManager", "InstManager", "InstTile" } },
 			{ "adv", new[] { "AdvTestManager", "AdvTestManager" } },
@@ -40,17 +41,17 @@ namespace Player
 			{ "btl", new[] { "BtlManager", "BtlManager", "BtlInit" } },
 			{ "ExitProceed", new[] { "ExitProceedManager", "ExitProceedManager" } },
 			{ "result", new[] { "ResultManager", "ResultManager" } },
-			{ "gacha", new[] { "GacMenuManager", "GacMenuManager" } },
+			{ "gacha", new[] { "TabList", "GacMenuManager" } },
 			{ "GacAnim", new[] { "GacResultManager", "GacResultManager" } },
-			{ "card_list", new[] { "CardListController", "CardListController" } },
+			{ "card_list", new[] { "Card List Controller", "CardListController" } },
 			{ "card_growing", new[] { "GrowingManager", "GrowingManager" } },
-			{ "card_formation", new[] { "CardFormationController", "CardFormationController" } },
+			{ "card_formation", new[] { "Card Application Controller", "CardFormationController" } },
 			{ "card_improvement", new[] { "CardImprovementManager", "CardImprovementManager" } },
 			{ "friend_menu", new[] { "FriendMenuManager", "FriendMenuManager" } },
 			{ "mail_receive", new[] { "MailListManager", "MailListManager" } },
 			{ "PresentBox", new[] { "PresentBoxManager", "PresentBoxManager" } },
-			{ "shop_menu", new[] { "ShopMainMenu", "ShopMainMenu" } },
-			{ "shop_stone", new[] { "ShopStoneController", "ShopStoneController" } },
+			{ "shop_menu", new[] { "Menu", "ShopMainMenu" } },
+			{ "shop_stone", new[] { "Shop Stone Controller", "ShopStoneController" } },
 			{ "event_menu", new[] { "EventMenuManager", "EventMenuManager" } },
 			{ "event_ranking", new[] { "EventRankingManager", "EventRankingManager" } },
 			{ "adv_debug", new[] { "AdvDebug", "AdvDebug" } },
@@ -74,6 +75,7 @@ namespace Player
 			}
 			if (scene == Title) TitleObjects(go);
 			if (scene == "inst") InstObjects();
+			if (scene == "entry_sample") EntryObjects();
 		}
 
 		/// <summary>The loading tile's named parts that InstTile looks up.</summary>
@@ -82,6 +84,17 @@ namespace Player
 			new GameObject("InstTile").AddComponent<UISprite>();
 			new GameObject("InstWorld").AddComponent<UILabel>();
 			new GameObject("InstStage").AddComponent<UILabel>();
+		}
+
+		/// <summary>The registration's name field and the invite code label that EntryButton reads.</summary>
+		static void EntryObjects()
+		{
+			var name = new GameObject("Name Label");
+			name.AddComponent<UILabel>();
+			name.AddComponent<UIInput>();
+			var code = new GameObject("Code Input");
+			code.transform.parent = new GameObject("Notice Panel").transform;
+			new GameObject("Code Label").AddComponent<UILabel>().transform.parent = code.transform;
 		}
 
 		static IEnumerable<string> Components(string[] start)
