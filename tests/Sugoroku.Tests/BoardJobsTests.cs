@@ -322,6 +322,32 @@ namespace Sugoroku.Tests
 		}
 
 		[Fact]
+		public void ANewPlayersFirstQuestIsTheTutorialStageWithTheFixedParty()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				SignIn(world);
+				// as the sign-in leaves a player who has not begun the tutorial
+				GlobalTutorial.IsTutorial = true;
+				GlobalTutorial.Progress = 1;
+				KeptForTheQuest(world);
+				MainQuestMenu.InitSelectWorldData();
+				new GameObject("EnterProceedManager").AddComponent<EnterProceedManager>();
+				Assert.True(world.Pump(() => Application.loadedLevelName == "inst"));
+
+				SaveManager.SugorokuData run = SaveManager.Instance.sugorokudata;
+				Assert.True(run.data.IsTutorial);
+				Assert.Equal("はじめての冒険", MainQuestMenu.StageInfo.Name);
+				Assert.Equal(new short[] { 209, 241, 243, 245, 257, 261 }, System.Array.ConvertAll(run.data.PlayerParam, p => p.CardId));
+				Assert.Equal(4846, run.data.PlayerParam[5].Attack);
+				// the first card is the helper, a friend: one more spin than the stage's five
+				Assert.Equal(209, FriendMenu.FriendData.CardId);
+				Assert.Equal(6, run.data.Roulette.MaxVal);
+				Assert.Equal("Android/inst_C00_W00_S01.txt", Object.FindObjectOfType<InstSystem>().DownLoadFiles);
+			}
+		}
+
+		[Fact]
 		public void TheEventListHoldsTheRunningPointEventAndItsMagnification()
 		{
 			using (var world = new EngineWorld(true))
