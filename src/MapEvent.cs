@@ -648,7 +648,6 @@ public class MapEvent
 			return false;
 		}
 		int num = this.getParam(0, -1);
-		num = MapSkillManager.Instance.effectGetMedal(num);
 		num = MapEvent.statusData.addMedal(num, true);
 		MapEvent.player.effectAnimeHungUp();
 		this.createEffectGetNormal(num, MapAnimeDefine.EffectIconType.Medal);

@@ -194,7 +194,7 @@ namespace Sugoroku.Tests
 		}
 
 		[Fact]
-		public void AMedalSquareAddsTheStagesMagnifiedMedalsToTheRun()
+		public void AMedalSquareAddsItsMedalsAtTheStagesRateWithTheLeadersSkillOnce()
 		{
 			using (var world = new EngineWorld(true))
 			{
@@ -202,6 +202,9 @@ namespace Sugoroku.Tests
 				SaveManager.SugorokuData run = NewRun();
 				var stage = new StageMasterTableEntity { MagnificationMedal = 150, MagnificationExp = 100, MagnificationEvent = 100 };
 				run.data.Probability.Init(stage);
+				// the leader's map skill: medals +50 a take (a flat value)
+				var medalUp = new SkillTableEntity { Category = (int)SkillTableEntity.CATEGORY.LEADER, Type = (int)MapSkillManager.ServerMapPassiveSkillType.MedalGetUp, EffectValue1 = 50 };
+				run.data.setLeaderSkill(0, medalUp, new Sugoroku.Api.Db.Master.CardSkillTableEntity { SkillName = "商才" });
 				MapSkillManager.deleteInstance();
 				MapSkillManager.createInstance(false);
 				var status = new MapPlayerStatusData();
@@ -212,7 +215,8 @@ namespace Sugoroku.Tests
 				MapEvent square = MapMassMasterDataTable.getMasterData(3);
 				Assert.Equal(MapEventDefine.MapEventType.GetMedal, square.eventType);
 				Assert.True(square.startEvent());
-				Assert.Equal(150, run.data.Bonus.Medal);
+				// the stage's rate, then the skill, once: 100 x 1.5 + 50
+				Assert.Equal(200, run.data.Bonus.Medal);
 				Assert.Equal(MapEvent.ExecEndType.DefEnd, square.execEvent());
 			}
 		}
