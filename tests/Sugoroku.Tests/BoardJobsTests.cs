@@ -1,0 +1,477 @@
+using System.Collections.Generic;
+using System.IO;
+using Sugoroku.Api;
+using Sugoroku.Api.Db.Master;
+using UnityEngine;
+using Xunit;
+
+namespace Sugoroku.Tests
+{
+	/// <summary>Jobs 5, 6, 7 and 10: quest select, entering a quest, the board and the story scenes,
+	/// through the game's own classes against the server stand-in.</summary>
+	public class BoardJobsTests
+	{
+		static void SignIn(EngineWorld world)
+		{
+			world.Server.State.User(1001)["device"] = ApiBroker.GetDeviceIdentifier();
+			new GameObject("FadeManager").AddComponent<FadeManager>();
+		}
+
+		static UIButton Row(GameObject menu, string name, MonoBehaviour target, string method)
+		{
+			var row = new GameObject(name);
+			row.transform.parent = menu.transform;
+			UIButton button = row.AddComponent<UIButton>();
+			button.onClick = new List<EventDelegate> { new EventDelegate { target = target, methodName = method } };
+			return button;
+		}
+
+		[Fact]
+		public void AStageRowOfTheChosenWorldGoesOnToMemberSelect()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				SignIn(world);
+				new GameObject("MainApiBroker").AddComponent<MainApiBroker>();
+				MainStageApiBroker stages = new GameObject("StageApiBroker").AddComponent<MainStageApiBroker>();
+				var bar = new GameObject("StaminaBar");
+				new GameObject("Center").AddComponent<UISprite>().transform.parent = bar.transform;
+				new GameObject("Val").AddComponent<UILabel>().transform.parent = bar.transform;
+				bar.AddComponent<HeaderStamina>().SetParameter(4, 4);
+				MainQuestMenu.SetSelectWorldData(new WorldMasterTableEntity { WorldId = 1, Name = "はじまりの草原" });
+
+				var menu = new GameObject("StageQuestMenu");
+				StageQuestMenu quest = menu.AddComponent<StageQuestMenu>();
+				UIButton second = Row(menu, "1", quest, "Click");
+				Assert.True(world.Pump(() => stages.stageTravelDictionary != null));
+
+				second.gameObject.SendMessage("OnClick");
+				Assert.Equal("風の丘", MainQuestMenu.StageInfo.Name);
+				Assert.Equal(1, MainQuestMenu.StageIndex);
+				Assert.Equal(1, MainQuestMenu.StageTravelInfo.Status);
+				Assert.False(second.isEnabled);
+				Assert.True(world.Pump(() => Application.loadedLevelName == "main_nml_member"));
+			}
+		}
+			static void Script(string name, params string[] lines)
+		{
+			string dir = Path.Combine(Application.persistentDataPath, "AdvScript");
+			Directory.CreateDirectory(dir);
+			File.WriteAllLines(Path.Combine(dir, name), lines);
+		}
+
+		/// <summary>The story object the "adv" scene holds (the AdvObject prefab): the engine, the
+		/// scene's manager and the widgets AdvEngine looks up by name.</summary>
+		static GameObject AdvScene()
+		{
+			var adv = new GameObject("AdvObject");
+			adv.AddComponent<UIWidget>();
+			foreach (string name in new[] { "AdvWindow", "NameWindow", "AdvSkipBtn" }) Child(adv, name).AddComponent<UI2DSprite>();
+			foreach (string name in new[] { "AdvText", "Name", "AdvNext" }) Child(adv, name).AddComponent<UILabel>();
+			GameObject.Find("AdvNext").AddComponent<AdvVisible>();
+			Child(adv, "FadeEffect").AddComponent<UITexture>();
+			Child(adv, "AdvGrid").AddComponent<UIGrid>();
+			adv.AddComponent<AdvEngine>();
+			adv.AddComponent<AdvTestManager>();
+			return adv;
+		}
+
+		static GameObject Child(GameObject parent, string name)
+		{
+			var go = new GameObject(name);
+			go.transform.parent = parent.transform;
+			return go;
+		}
+
+		[Fact]
+		public void AHelperRowGoesOnToTheDeckWithThatHelper()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				SignIn(world);
+				GlobalTutorial.IsTutorial = false;
+				// the sub-header's back button as the scene holds it (a back scene set, so it is shown)
+				GameObject back = Child(Child(new GameObject("UI Root"), "SubHeader"), "Back Button");
+				back.SetActive(false);
+				back.AddComponent<UIButton>();
+				SubHeaderBackButton backButton = back.AddComponent<SubHeaderBackButton>();
+				backButton.backSceneName = "main";
+				back.SetActive(true);
+				var helpers = new GameObject("MainFriendApiBroker").AddComponent<Sugoroku.Friend.Broker.MainFriendApiBroker>();
+				var menu = new GameObject("MemberMenu", typeof(UIGrid), typeof(UIAnchor));
+				FriendMenu friends = menu.AddComponent<FriendMenu>();
+				new GameObject("MemberManager").AddComponent<MemberManager>();
+				Assert.True(world.Pump(() => helpers.FriendList != null));
+				Assert.Equal("main_nml_stage", backButton.backSceneName);
+
+				// the rows are the FriendMenu prefab, named by their index in the helper list
+				UIButton second = Row(menu, "1", friends, "Click");
+				second.gameObject.SendMessage("OnClick");
+				Assert.Equal(helpers.FriendList[1].UserId, FriendMenu.FriendId);
+				Assert.Same(helpers.FriendList[1], FriendMenu.FriendData);
+				Assert.True(world.Pump(() => Application.loadedLevelName == "main_nml_deck"));
+			}
+		}
+
+		[Fact]
+		public void AStoryScenePlaysItsScriptAndGoesOnAfterTheLastTap()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				new GameObject("FadeManager").AddComponent<FadeManager>();
+				Script("C01_W01_S01_00.txt", "won", ">アレン", "こんにちは。", "よろしく。", "", "ENDOF");
+				Engine.SceneSetUp = name => { if (name == "adv") AdvScene(); };
+				try
+				{
+					AdvSystem.Load("C01_W01_S01_00.txt", "main_nml_member");
+					// the page is typed out, then the next-page marker shows and the engine waits for a tap
+					Assert.True(world.Pump(() => GameObject.Find("AdvNext") != null && GameObject.Find("AdvNext").GetComponent<AdvVisible>().IsVisible));
+					Assert.Equal("こんにちは。" + System.Environment.NewLine + "よろしく。" + System.Environment.NewLine, GameObject.Find("AdvText").GetComponent<UILabel>().text);
+					Assert.Equal("アレン", GameObject.Find("Name").GetComponent<UILabel>().text);
+					Assert.Equal("adv", Application.loadedLevelName);
+
+					GameObject.Find("AdvObject").GetComponent<AdvEngine>().PushIsNeedTap();
+					Assert.True(world.Pump(() => Application.loadedLevelName == "main_nml_member"));
+				}
+				finally
+				{
+					Engine.SceneSetUp = null;
+				}
+			}
+		}
+
+		[Fact]
+		public void TheReviewListsTheStoriesOnTheDeviceByWorldAndStage()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				SignIn(world);
+				Script("C00_W01_S01_00.txt", "ENDOF");
+				Script("C00_W01_S03_02.txt", "ENDOF");
+				var root = new GameObject("UI Root");
+				Child(root, "AdvPanel").AddComponent<MapAdvManager>();
+				GameObject grid = Child(Child(Child(root, "WorldList"), "World Scroll View"), "World Grid");
+				grid.AddComponent<Sugoroku.AdvList.Widget.WorldGrid>();
+				var manager = new GameObject("AdvListManager");
+				manager.AddComponent<AdvListManager>();
+				StageReviewStrategy review = null;
+				Assert.True(world.Pump(() => (review = manager.GetComponent<StageReviewStrategy>()) != null && review.scenarioList != null));
+
+				// the tutorial's three scenes always; then only the scripts found on the device
+				Assert.Equal(3, review.scenarioList[9001].Count);
+				var first = review.scenarioList[1];
+				Assert.Equal(new[] { "C00_W01_S01_00.txt", "C00_W01_S03_02.txt" }, first.ConvertAll(s => s.script).ToArray());
+				Assert.Equal("草原の主", first[1].episode);
+				Assert.Equal(2, first[1].chapterId);
+				Assert.Equal(0, first[1].chapterIdx);
+				Assert.Empty(review.scenarioList[2]);
+			}
+		}
+			/// <summary>The board's square table (bin/Map/MapMassEventMaster): one square kind with its
+		/// event and parameters, in the file's layout.</summary>
+		static void SquareTable(short kind, MapEventDefine.MapEventType type, params int[] param)
+		{
+			string dir = Path.Combine(Application.persistentDataPath, "bin", "Map");
+			Directory.CreateDirectory(dir);
+			using (var w = new BinaryWriter(File.Create(Path.Combine(dir, "MapMassEventMaster.bytes"))))
+			{
+				w.Write("EVNT".ToCharArray());
+				w.Write(kind + 1);
+				w.Write(kind);
+				w.Write((short)type);
+				w.Write((short)-1);
+				w.Write((short)param.Length);
+				foreach (int p in param) w.Write(p);
+			}
+		}
+
+		static SaveManager.SugorokuData NewRun()
+		{
+			SaveManagerBase<SaveManager>.Attach<SaveManager>("SaveManager");
+			SaveManager.SugorokuData run = SaveManager.Instance.sugorokudata;
+			run.Initialize();
+			return run;
+		}
+
+		[Fact]
+		public void AMedalSquareAddsItsMedalsAtTheStagesRateWithTheLeadersSkillOnce()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				SquareTable(3, MapEventDefine.MapEventType.GetMedal, 100);
+				SaveManager.SugorokuData run = NewRun();
+				var stage = new StageMasterTableEntity { MagnificationMedal = 150, MagnificationExp = 100, MagnificationEvent = 100 };
+				run.data.Probability.Init(stage);
+				// the leader's map skill: medals +50 a take (a flat value)
+				var medalUp = new SkillTableEntity { Category = (int)SkillTableEntity.CATEGORY.LEADER, Type = (int)MapSkillManager.ServerMapPassiveSkillType.MedalGetUp, EffectValue1 = 50 };
+				run.data.setLeaderSkill(0, medalUp, new Sugoroku.Api.Db.Master.CardSkillTableEntity { SkillName = "商才" });
+				MapSkillManager.deleteInstance();
+				MapSkillManager.createInstance(false);
+				var status = new MapPlayerStatusData();
+				status.initialize();
+				MapEvent.attachPlayerInfo(new GameObject("Player").AddComponent<MapPlayer>(), status);
+
+				MapMassMasterDataTable.initialize();
+				MapEvent square = MapMassMasterDataTable.getMasterData(3);
+				Assert.Equal(MapEventDefine.MapEventType.GetMedal, square.eventType);
+				Assert.True(square.startEvent());
+				// the stage's rate, then the skill, once: 100 x 1.5 + 50
+				Assert.Equal(200, run.data.Bonus.Medal);
+				Assert.Equal(MapEvent.ExecEndType.DefEnd, square.execEvent());
+			}
+		}
+
+		[Fact]
+		public void TheSlotLoadsItsTablesAndTicketsAndGivesTheSlatesChanceToTheRedChestOnceAllAreFound()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				SignIn(world);
+				SaveManager.SugorokuData run = NewRun();
+				MapNeedInfomationApi.Instance.connection(false);
+				Assert.True(world.Pump(() => !MapNeedInfomationApi.Instance.isConnect()));
+				MapNeedInfomationApi.deleteInstance();
+				Assert.Equal(2, run.data.Item.Red777Ticket);
+				Assert.Equal(1, run.data.Item.OrbTicket);
+
+				// a chest-slot square with lot 5: red chest (weight 0, 2 a win) and a slate (weight 100)
+				MapSkillManager.deleteInstance();
+				MapSlotManager.setSlotType(5, -1, false);
+				MapSlotProbabilityManager slot = MapSlotProbabilityManager.getInstance(MapSlotProbabilityManager.SlotType.Tresure);
+				Assert.Equal((int)MapReelData.IconType.Lithograph, slot.lottelyItem());
+				run.data.Item.Lithograph = 5;
+				MapSlotManager.setSlotType(5, -1, false);
+				Assert.Equal((int)MapReelData.IconType.TresureBoxRed, slot.lottelyItem());
+				Assert.Equal(2, slot.getEffectValue((int)MapReelData.IconType.TresureBoxRed));
+				Assert.Equal(1, slot.lottelyValue((int)MapReelData.IconType.TresureBoxRed));
+				MapSlotProbabilityManager.deleteInstance();
+			}
+		}
+			/// <summary>The persistent header under "UI Root" with its user and stone brokers and the
+		/// parts HeaderConfig fills.</summary>
+		static GameObject Header(GameObject root)
+		{
+			GameObject header = Child(Child(root, "UnDestroyObjects"), "MainHeader");
+			Child(header, "User Api Broker").AddComponent<UserApiBroker>();
+			Child(header, "User Api Stone").AddComponent<UserStoneApiBroker>();
+			GameObject bases = Child(header, "Base");
+			foreach (string name in new[] { "Level", "Medal", "Soul", "Stone", "UserName" }) Child(bases, name).AddComponent<UILabel>();
+			GameObject orb = Child(bases, "Orb");
+			for (int i = 0; i < 3; i++) Child(orb, i.ToString()).AddComponent<UISprite>();
+			orb.AddComponent<HeaderOrb>();
+			foreach (string bar in new[] { "StaminaBar", "ExpBar" })
+			{
+				GameObject b = Child(bases, bar);
+				Child(b, "Center").AddComponent<UISprite>();
+				Child(b, "Val").AddComponent<UILabel>();
+			}
+			bases.transform.Find("StaminaBar").gameObject.AddComponent<HeaderStamina>();
+			bases.transform.Find("ExpBar").gameObject.AddComponent<HeaderExp>();
+			header.AddComponent<HeaderConfig>();
+			return header;
+		}
+
+		/// <summary>What the quest's scenes keep for EnterProceed: the header, the card context and
+		/// skills, the stage lists and stock bonuses, the helper list.</summary>
+		static Sugoroku.Friend.Broker.MainFriendApiBroker KeptForTheQuest(EngineWorld world)
+		{
+			var root = new GameObject("UI Root");
+			root.AddComponent<UIRootUndestroy>();
+			Header(root);
+			new GameObject("Card Application Controller").AddComponent<Sugoroku.Card.CardApplicationController>();
+			var context = new GameObject("Card Application Context").AddComponent<Sugoroku.Card.CardApplicationContext>();
+			new GameObject("Card Api Broker").AddComponent<Sugoroku.Api.Card.CardApiBroker>();
+			new GameObject("Skill Api Broker").AddComponent<Sugoroku.Api.Skill.SkillApiBroker>().RequestSkillList(new Sugoroku.Card.SkillListStrategy());
+			new GameObject("MainApiBroker").AddComponent<MainApiBroker>();
+			MainStageApiBroker stages = new GameObject("StageApiBroker").AddComponent<MainStageApiBroker>();
+			var helpers = new GameObject("MainFriendApiBroker").AddComponent<Sugoroku.Friend.Broker.MainFriendApiBroker>();
+			helpers.RequestRecoverGet();
+			MapBonusStockApiBroker.Instance.connection(MapBonusStockApiBroker.CONN_TYPE.GET_LIST, null);
+			Assert.True(world.Pump(() => stages.stageTravelDictionary != null && helpers.FriendList != null && context.SkillDictionary != null
+				&& context.DeckDictionary != null && context.MasterCardDictionary != null && !MapBonusStockApiBroker.Instance.isConnect() && !ApiBroker.IsAnyConnecting));
+			return helpers;
+		}
+
+		[Fact]
+		public void EnteringAQuestSavesTheNewRunAndGoesOnToTheBoardsDownload()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				SignIn(world);
+				// a player past the tutorial (the statics outlive the engine's reset; only a sign-in raises the flag)
+				GlobalTutorial.IsTutorial = false;
+				GlobalTutorial.Progress = 100;
+				var helpers = KeptForTheQuest(world);
+
+				// the quest: world 1 stage 1, deck 1, the first helper; the deck scene's start request
+				MainQuestMenu.SetSelectStageData(new WorldMasterTableEntity { WorldId = 1, Name = "はじまりの草原" }, MainStageApiBroker.stageMasterDictionary[1][0]);
+				MainDeckManager.DeckIdx = 0;
+				FriendMenu.FriendData = helpers.FriendList[0];
+				StartApiBroker start = new GameObject("StartApiBroker").AddComponent<StartApiBroker>();
+				start.RequestRecoverGet();
+				Assert.True(world.Pump(() => start.StartTable != null));
+
+				new GameObject("EnterProceedManager").AddComponent<EnterProceedManager>();
+				Assert.True(world.Pump(() => Application.loadedLevelName == "inst"));
+				Assert.True(SaveManager.IsExistData());
+				SaveManager.SugorokuData run = SaveManager.Instance.sugorokudata;
+				Assert.True(run.data.TotalHp > 0);
+				Assert.Equal(world.Server.State.User(1001)["instance"]["code"].ToString(), run.data.InstanceCode);
+				// the stage's 10 spins, one more with a friend as helper
+				Assert.True(FriendMenu.FriendData.isFriend);
+				Assert.Equal(11, run.data.Roulette.MaxVal);
+				Assert.Equal("Android/inst_C00_W01_S01.txt", Object.FindObjectOfType<InstSystem>().DownLoadFiles);
+				Assert.Equal("Map", Object.FindObjectOfType<InstSystem>().nextscene);
+			}
+		}
+
+		[Fact]
+		public void ANewPlayersFirstQuestIsTheTutorialStageWithTheFixedParty()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				SignIn(world);
+				// as the sign-in leaves a player who has not begun the tutorial
+				GlobalTutorial.IsTutorial = true;
+				GlobalTutorial.Progress = 1;
+				KeptForTheQuest(world);
+				MainQuestMenu.InitSelectWorldData();
+				new GameObject("EnterProceedManager").AddComponent<EnterProceedManager>();
+				Assert.True(world.Pump(() => Application.loadedLevelName == "inst"));
+
+				SaveManager.SugorokuData run = SaveManager.Instance.sugorokudata;
+				Assert.True(run.data.IsTutorial);
+				Assert.Equal("はじめての冒険", MainQuestMenu.StageInfo.Name);
+				Assert.Equal(new short[] { 209, 241, 243, 245, 257, 261 }, System.Array.ConvertAll(run.data.PlayerParam, p => p.CardId));
+				Assert.Equal(4846, run.data.PlayerParam[5].Attack);
+				// the first card is the helper, a friend: one more spin than the stage's five
+				Assert.Equal(209, FriendMenu.FriendData.CardId);
+				Assert.Equal(6, run.data.Roulette.MaxVal);
+				Assert.Equal("Android/inst_C00_W00_S01.txt", Object.FindObjectOfType<InstSystem>().DownLoadFiles);
+			}
+		}
+
+		[Fact]
+		public void TheEventListHoldsTheRunningPointEventAndItsMagnification()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				SignIn(world);
+				EventApiBroker.Instance.connection(true);
+				Assert.True(world.Pump(() => !EventApiBroker.Instance.isConnect()));
+				EventApiBroker.deleteInstance();
+				EventBaseEntity running = EventBaseEntity.getEventData(AppEventDefine.Category.Point, true);
+				Assert.Equal("草原の収穫祭", running.name);
+				Assert.Equal(1.5f, EventPointMagnificationEntity.getMagnification(AppEventDefine.Category.Point, true));
+			}
+		}
+
+		[Fact]
+		public void AResumeIsAllowedOnlyForThePlayStillOpenOnTheServer()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				SignIn(world);
+				world.Server.State.User(1001)["instance"] = new System.Text.Json.Nodes.JsonObject { ["code"] = "open-play" };
+				ResumeApiBroker.Instance.RequestCheckInstance("open-play");
+				Assert.True(world.Pump(() => !ResumeApiBroker.Instance.isConnect()));
+				Assert.True(ResumeApiBroker.Instance.fArrowInstanceCode);
+
+				ResumeApiBroker.Instance.RequestCheckInstance("finished-play");
+				Assert.True(world.Pump(() => !ResumeApiBroker.Instance.isConnect()));
+				Assert.False(ResumeApiBroker.Instance.fArrowInstanceCode);
+				ResumeApiBroker.deleteInstance();
+			}
+		}
+			[Fact]
+		public void AStoryJumpsToItsLabelAndNamesThePlayerFromTheHeader()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				SignIn(world);
+				UserApiBroker user = Child(new GameObject("MainHeader"), "User Api Broker").AddComponent<UserApiBroker>();
+				user.RequestGet();
+				Assert.True(world.Pump(() => user.IsUserStatusFinish));
+				Script("story.txt", "go,_hero", ">アレン", "とばされる。", "", ":_hero", ">○○○○○○", "よろしく。", "", "ENDOF");
+				AdvEngine adv = AdvScene().GetComponent<AdvEngine>();
+				Engine.RunFrame();
+
+				adv.init("story.txt");
+				AdvVisible next = GameObject.Find("AdvNext").GetComponent<AdvVisible>();
+				Assert.True(world.Pump(() => { adv.AdvRun(); return next.IsVisible; }));
+				Assert.Equal("ユウ", GameObject.Find("Name").GetComponent<UILabel>().text);
+				Assert.StartsWith("よろしく。", GameObject.Find("AdvText").GetComponent<UILabel>().text);
+				adv.PushIsNeedTap();
+				Assert.True(world.Pump(() => { adv.AdvRun(); return adv.IsFinish; }));
+			}
+		}
+			[Fact]
+		public void ALethalHitOrTheLastSpinEndsTheRunUntilAContinueRevivesAndRefills()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				SaveManager.SugorokuData run = NewRun();
+				run.data.TotalHp = run.data.TotalMaxHp = 1000;
+				for (int i = 0; i < run.data.PlayerParam.Length; i++) run.data.PlayerParam[i].HpRevise = 1f;
+				run.data.Roulette.MaxVal = 2;
+				run.data.Roulette.Val = 1;
+				var status = new MapPlayerStatusData();
+				status.initialize();
+
+				// a 40% damage square, then a hit bigger than what is left
+				Assert.False(status.damage(status.getDamageValue(0.4f)));
+				Assert.Equal(600, status.getHp());
+				Assert.True(status.damage(700));
+				Assert.Equal(0, status.getHp());
+				Assert.Equal(0, status.addRouletteCount(-1));
+				Assert.Equal(0, status.addRouletteCount(-1));
+
+				// in the jackpot stage spins are not spent
+				status.setRouletteInfinity(true);
+				Assert.Equal(0, status.addRouletteCount(-1));
+				Assert.Equal(-1, status.getRouletteCount());
+				status.setRouletteInfinity(false);
+
+				// MapGameControll.OnMapContinue
+				status.revival();
+				status.resetRouletteCount();
+				Assert.Equal(1000, status.getHp());
+				Assert.Equal(2, status.getRouletteCount());
+			}
+		}
+			[Fact]
+		public void ARestartedQuestResumesTheSavedRunOnItsStage()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				SignIn(world);
+				GlobalTutorial.IsTutorial = false;
+				GlobalTutorial.Progress = 100;
+				var helpers = KeptForTheQuest(world);
+				MainQuestMenu.SetSelectStageData(new WorldMasterTableEntity { WorldId = 1 }, MainStageApiBroker.stageMasterDictionary[1][1]);
+				MainDeckManager.DeckIdx = 0;
+				FriendMenu.FriendData = helpers.FriendList[0];
+				StartApiBroker start = new GameObject("StartApiBroker").AddComponent<StartApiBroker>();
+				start.RequestRecoverGet();
+				Assert.True(world.Pump(() => start.StartTable != null));
+				new GameObject("EnterProceedManager").AddComponent<EnterProceedManager>();
+				Assert.True(world.Pump(() => Application.loadedLevelName == "inst"));
+				string code = SaveManager.Instance.sugorokudata.data.InstanceCode;
+				int hp = SaveManager.Instance.sugorokudata.data.TotalHp;
+
+				// the program ends on the board and starts again: EnterProceed reads the run back
+				world.Restart();
+				MainQuestMenu.InitSelectWorldData();
+				SignIn(world);
+				KeptForTheQuest(world);
+				new GameObject("EnterProceedManager").AddComponent<EnterProceedManager>();
+				Assert.True(world.Pump(() => Application.loadedLevelName == "inst"));
+				Assert.Equal("風の丘", MainQuestMenu.StageInfo.Name);
+				Assert.Equal(1, MainQuestMenu.WorldId);
+				Assert.Equal(code, SaveManager.Instance.sugorokudata.data.InstanceCode);
+				Assert.Equal(hp, SaveManager.Instance.sugorokudata.data.TotalHp);
+				Assert.Equal("Android/inst_C00_W01_S02.txt", Object.FindObjectOfType<InstSystem>().DownLoadFiles);
+			}
+		}
+	}
+}
