@@ -31,13 +31,13 @@ namespace Player
 			{ "entry_sample", new[] { "EntryButton", "EntryButton", "BoxCollider" } },
 			{ "AppInit", new[] { "DataLoad", "DataLoad" } },
 			{ "inst", new[] { "InstManager", "InstManager", "InstTile" } },
-			{ "adv", new[] { "AdvTestManager", "AdvTestManager" } },
+			{ "adv", new[] { "AdvObject", "UIWidget", "AdvEngine", "AdvTestManager" } },
 			{ "main", new[] { "MainManager", "MainManager" } },
 			{ "main_nml_stage", new[] { "MainQuestMenu", "MainQuestMenu" } },
 			{ "main_nml_member", new[] { "MemberManager", "MemberManager" } },
 			{ "main_nml_deck", new[] { "MainDeckManager", "MainDeckManager" } },
 			{ "EnterProceed", new[] { "EnterProceedManager", "EnterProceedManager" } },
-			{ "Map", new[] { "MapManager", "MapManager" } },
+			{ "Map", new[] { "MapGameControll", "MapGameControll" } },
 			{ "btl", new[] { "BtlManager", "BtlManager", "BtlInit" } },
 			{ "ExitProceed", new[] { "ExitProceedManager", "ExitProceedManager" } },
 			{ "result", new[] { "ResultManager", "ResultManager" } },
@@ -69,6 +69,7 @@ namespace Player
 				return;
 			}
 			var go = new GameObject(start[0]);
+			if (scene == "adv") AdvObjects(go);
 			foreach (string component in Components(start))
 			{
 				Component c = Add(go, component);
@@ -85,6 +86,23 @@ namespace Player
 			new GameObject("InstTile").AddComponent<UISprite>();
 			new GameObject("InstWorld").AddComponent<UILabel>();
 			new GameObject("InstStage").AddComponent<UILabel>();
+		}
+
+		/// <summary>The story window's widgets that AdvEngine looks up by name, made before it starts.</summary>
+		static void AdvObjects(GameObject adv)
+		{
+			foreach (string name in new[] { "AdvWindow", "NameWindow", "AdvSkipBtn" }) Child(adv, name).AddComponent<UI2DSprite>();
+			foreach (string name in new[] { "AdvText", "Name", "AdvNext" }) Child(adv, name).AddComponent<UILabel>();
+			Add(GameObject.Find("AdvNext"), "AdvVisible");
+			Child(adv, "FadeEffect").AddComponent<UITexture>();
+			Child(adv, "AdvGrid").AddComponent<UIGrid>();
+		}
+
+		static GameObject Child(GameObject parent, string name)
+		{
+			var go = new GameObject(name);
+			go.transform.parent = parent.transform;
+			return go;
 		}
 
 		/// <summary>The registration's name field and the invite code label that EntryButton reads.</summary>
