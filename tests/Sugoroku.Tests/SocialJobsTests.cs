@@ -124,7 +124,7 @@ namespace Sugoroku.Tests
 		// ---- job 20: shop ----
 
 		[Fact]
-		public void BuyingStonesAsksTheStoreWhichAnswersUnpaidSoNoStonesAreGranted()
+		public void BuyingStonesGrantsThemOnlyOnceTheStoreHasBeenPaid()
 		{
 			using (var world = new EngineWorld(true))
 			{
@@ -145,6 +145,11 @@ namespace Sugoroku.Tests
 				for (int i = 0; i < 10; i++) Engine.RunFrame();
 				Assert.Equal(5, L(user["stone_paid"]));
 				Assert.Equal(35, ObjectAccess.getStoneBroker().userStoneTableEntity.StoneNum);
+				// a purchase the store completes (only a test can) is kept, sent to the server, and its stones added
+				GoogleIABManager.CompletePurchaseForTest(new GooglePurchase { productId = "stone_6", orderId = "GPA.1", originalJson = "{\"productId\":\"stone_6\",\"orderId\":\"GPA.1\"}", signature = "sig" });
+				Assert.True(world.Pump(() => ObjectAccess.getStoneBroker().userStoneTableEntity.StoneNum == 42));
+				Assert.Equal(11, L(user["stone_paid"]));
+				Assert.Contains("consumeProduct stone_6", GoogleIABManager.Calls);
 			}
 		}
 

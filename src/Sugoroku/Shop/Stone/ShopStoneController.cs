@@ -46,15 +46,34 @@ namespace Sugoroku.Shop.Stone
 
 		public IDictionary<int, PurchaseProductTableEntity> PurchaseProductDictionary { get; set; }
 
-		// The store's answer to PurchaseProduct: a failed (unpaid) purchase shows the cancel notice.
+		// The store's answer to PurchaseProduct: a paid purchase is kept in the save and sent to the
+		// server, whose answer PurchaseGoogleStrategy applies; a failed (unpaid) one shows the cancel notice.
 		void OnEnable ()
 		{
+			GoogleIABManager.purchaseSucceededEvent += OnPurchaseSucceeded;
 			GoogleIABManager.purchaseFailedEvent += OnPurchaseFailed;
 		}
 
 		void OnDisable ()
 		{
+			GoogleIABManager.purchaseSucceededEvent -= OnPurchaseSucceeded;
 			GoogleIABManager.purchaseFailedEvent -= OnPurchaseFailed;
+		}
+
+		void OnPurchaseSucceeded (GooglePurchase purchase)
+		{
+			GooglePurchaseRecord record = new GooglePurchaseRecord ();
+			record.OrderId = purchase.orderId;
+			record.OriginalJson = purchase.originalJson;
+			record.Signature = purchase.signature;
+			record.ProductId = purchase.productId;
+			record.Amount = ShopStoneController.Amount;
+			record.Price = ShopStoneController.Price;
+			WriteGooglePurchase (record);
+			ShopStoneController.OrderId = purchase.orderId;
+
+			PurchaseApiBroker purchaseApiBroker = GameObject.Find ("Purchase Api Broker").GetComponent<PurchaseApiBroker> ();
+			purchaseApiBroker.RequestPurchaseGoogle (new PurchaseGoogleStrategy (), ShopStoneController.AgeVerification.ToString (), purchase.originalJson, purchase.signature);
 		}
 
 		void OnPurchaseFailed (string error)
