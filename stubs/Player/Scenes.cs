@@ -111,9 +111,7 @@ namespace Player
 			var name = new GameObject("Name Label");
 			name.AddComponent<UILabel>();
 			name.AddComponent<UIInput>();
-			var code = new GameObject("Code Input");
-			code.transform.parent = new GameObject("Notice Panel").transform;
-			new GameObject("Code Label").AddComponent<UILabel>().transform.parent = code.transform;
+			Child(Child(new GameObject("Notice Panel"), "Code Input"), "Code Label").AddComponent<UILabel>();
 		}
 
 		static IEnumerable<string> Components(string[] start)
@@ -151,10 +149,7 @@ namespace Player
 
 		static UILabel TitleUserIdLabel()
 		{
-			var row = new GameObject("UserId");
-			var label = new GameObject("UserIdLabel");
-			label.transform.parent = row.transform;
-			return label.AddComponent<UILabel>();
+			return Child(new GameObject("UserId"), "UserIdLabel").AddComponent<UILabel>();
 		}
 
 		/// <summary>Sets a serialized field, as the scene file would.</summary>
