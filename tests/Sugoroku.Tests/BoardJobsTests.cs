@@ -1,3 +1,4 @@
+using static Sugoroku.Tests.SceneParts;
 using System.Collections.Generic;
 using System.IO;
 using Sugoroku.Api;
@@ -74,13 +75,6 @@ namespace Sugoroku.Tests
 			adv.AddComponent<AdvEngine>();
 			adv.AddComponent<AdvTestManager>();
 			return adv;
-		}
-
-		static GameObject Child(GameObject parent, string name)
-		{
-			var go = new GameObject(name);
-			go.transform.parent = parent.transform;
-			return go;
 		}
 
 		[Fact]
@@ -247,37 +241,13 @@ namespace Sugoroku.Tests
 				MapSlotProbabilityManager.deleteInstance();
 			}
 		}
-			/// <summary>The persistent header under "UI Root" with its user and stone brokers and the
-		/// parts HeaderConfig fills.</summary>
-		static GameObject Header(GameObject root)
-		{
-			GameObject header = Child(Child(root, "UnDestroyObjects"), "MainHeader");
-			Child(header, "User Api Broker").AddComponent<UserApiBroker>();
-			Child(header, "User Api Stone").AddComponent<UserStoneApiBroker>();
-			GameObject bases = Child(header, "Base");
-			foreach (string name in new[] { "Level", "Medal", "Soul", "Stone", "UserName" }) Child(bases, name).AddComponent<UILabel>();
-			GameObject orb = Child(bases, "Orb");
-			for (int i = 0; i < 3; i++) Child(orb, i.ToString()).AddComponent<UISprite>();
-			orb.AddComponent<HeaderOrb>();
-			foreach (string bar in new[] { "StaminaBar", "ExpBar" })
-			{
-				GameObject b = Child(bases, bar);
-				Child(b, "Center").AddComponent<UISprite>();
-				Child(b, "Val").AddComponent<UILabel>();
-			}
-			bases.transform.Find("StaminaBar").gameObject.AddComponent<HeaderStamina>();
-			bases.transform.Find("ExpBar").gameObject.AddComponent<HeaderExp>();
-			header.AddComponent<HeaderConfig>();
-			return header;
-		}
-
 		/// <summary>What the quest's scenes keep for EnterProceed: the header, the card context and
 		/// skills, the stage lists and stock bonuses, the helper list.</summary>
 		static Sugoroku.Friend.Broker.MainFriendApiBroker KeptForTheQuest(EngineWorld world)
 		{
 			var root = new GameObject("UI Root");
 			root.AddComponent<UIRootUndestroy>();
-			Header(root);
+			SceneParts.Header(root);
 			new GameObject("Card Application Controller").AddComponent<Sugoroku.Card.CardApplicationController>();
 			var context = new GameObject("Card Application Context").AddComponent<Sugoroku.Card.CardApplicationContext>();
 			new GameObject("Card Api Broker").AddComponent<Sugoroku.Api.Card.CardApiBroker>();

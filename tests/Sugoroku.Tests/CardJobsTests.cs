@@ -1,3 +1,4 @@
+using static Sugoroku.Tests.SceneParts;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -41,32 +42,10 @@ namespace Sugoroku.Tests
 		/// <summary>The header the card strategies redraw, loaded from the server as the game does.</summary>
 		static UILabel Header(EngineWorld world)
 		{
-			new GameObject("User Api Broker").AddComponent<UserApiBroker>();
-			new GameObject("User Api Stone").AddComponent<UserStoneApiBroker>();
-			var header = new GameObject("MainHeader");
-			var bas = Child(header, "Base");
-			foreach (string label in new[] { "Level", "Medal", "Soul", "Stone", "UserName" }) Child(bas, label).AddComponent<UILabel>();
-			var orb = Child(bas, "Orb");
-			for (int i = 0; i < 3; i++) Child(orb, i.ToString()).AddComponent<UISprite>();
-			orb.AddComponent<HeaderOrb>();
-			foreach (string bar in new[] { "StaminaBar", "ExpBar" })
-			{
-				var b = Child(bas, bar);
-				Child(b, "Center").AddComponent<UISprite>();
-				Child(b, "Val").AddComponent<UILabel>();
-				if (bar == "ExpBar") b.AddComponent<HeaderExp>(); else b.AddComponent<HeaderStamina>();
-			}
-			header.AddComponent<HeaderConfig>();
-			UILabel medal = bas.transform.Find("Medal").GetComponent<UILabel>();
+			GameObject header = SceneParts.Header(null);
+			UILabel medal = header.transform.Find("Base/Medal").GetComponent<UILabel>();
 			Assert.True(world.Pump(() => medal.text == "20,000"));
 			return medal;
-		}
-
-		static GameObject Child(GameObject parent, string name)
-		{
-			var go = new GameObject(name);
-			go.transform.parent = parent.transform;
-			return go;
 		}
 
 		static JsonObject ServerCard(EngineWorld world, long uniqueId)

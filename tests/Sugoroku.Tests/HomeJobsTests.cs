@@ -1,3 +1,4 @@
+using static Sugoroku.Tests.SceneParts;
 using System.Text.Json.Nodes;
 using Sugoroku.Api;
 using Sugoroku.Api.Data;
@@ -10,26 +11,9 @@ namespace Sugoroku.Tests
 	/// with the rules they rest on, against the server stand-in in-process.</summary>
 	public class HomeJobsTests
 	{
-		/// <summary>Makes (or finds) the object at path under root, as the scene would hold it.</summary>
-		static GameObject At(GameObject root, string path)
-		{
-			Transform t = root.transform;
-			foreach (string name in path.Split('/'))
-			{
-				Transform c = t.Find(name);
-				if (c == null)
-				{
-					c = new GameObject(name).transform;
-					c.parent = t;
-				}
-				t = c;
-			}
-			return t.gameObject;
-		}
-
 		static T Add<T>(GameObject root, string path) where T : Component
 		{
-			return At(root, path).AddComponent<T>();
+			return Child(root, path).AddComponent<T>();
 		}
 
 		static EngineWorld Player()
@@ -71,24 +55,6 @@ namespace Sugoroku.Tests
 			home.AddComponent<MainStageOpen>();
 			home.AddComponent<MainManager>();
 			return root;
-		}
-
-		/// <summary>The header with the parts HeaderConfig fills, and the brokers it reads.</summary>
-		static GameObject Header()
-		{
-			new GameObject("User Api Broker").AddComponent<UserApiBroker>();
-			new GameObject("User Api Stone").AddComponent<UserStoneApiBroker>();
-			var header = new GameObject("MainHeader");
-			foreach (string label in new[] { "Level", "Medal", "Soul", "Stone", "UserName", "StaminaBar/Val", "StaminaBar/RecoverText/RecoverTime", "ExpBar/Val" })
-				Add<UILabel>(header, "Base/" + label);
-			for (int i = 0; i < 3; i++) Add<UISprite>(header, "Base/Orb/" + i);
-			Add<HeaderOrb>(header, "Base/Orb");
-			Add<UISprite>(header, "Base/StaminaBar/Center");
-			Add<UISprite>(header, "Base/ExpBar/Center");
-			Add<HeaderStamina>(header, "Base/StaminaBar");
-			Add<HeaderExp>(header, "Base/ExpBar");
-			header.AddComponent<HeaderConfig>();
-			return header;
 		}
 
 		// Job 2: start-up data
@@ -146,12 +112,12 @@ namespace Sugoroku.Tests
 			{
 				new GameObject("FadeManager").AddComponent<FadeManager>();
 				var root = new GameObject("UI Root");
-				At(root, "layout/Decks");
+				Child(root, "layout/Decks");
 				for (int i = 0; i < 6; i++) Add<UISprite>(root, "indexOf/" + i);
 				Add<MainDeckIndexBtn>(root, "indexOf");
 				new GameObject("Card Application Context").AddComponent<Sugoroku.Card.CardApplicationContext>();
 				var cards = new GameObject("Card Api Broker").AddComponent<Sugoroku.Api.Card.CardApiBroker>();
-				GameObject header = Header();
+				GameObject header = SceneParts.Header(null);
 				var helpers = new GameObject("MainFriendApiBroker").AddComponent<Sugoroku.Friend.Broker.MainFriendApiBroker>();
 				helpers.RequestRecoverGet();
 				Assert.True(world.Pump(() => cards.IsCardMasterListFinish && Sugoroku.Card.CardApplicationContext.Instance.SkillDictionary != null
@@ -189,7 +155,7 @@ namespace Sugoroku.Tests
 			{
 				// the last recovery four minutes ago: the next point is due in a minute
 				world.Server.State.User(1001)["date_recovery"] = GameServer.J.Date(System.DateTime.Now.AddMinutes(-4));
-				GameObject header = Header();
+				GameObject header = SceneParts.Header(null);
 				Assert.True(world.Pump(() => Text(header, "Base/Level") == "12"));
 				Assert.Equal("20,000", Text(header, "Base/Medal"));
 				Assert.Equal("ユウ", Text(header, "Base/UserName"));
@@ -219,15 +185,15 @@ namespace Sugoroku.Tests
 				Assert.Equal(4, check.normalDay);
 
 				// the window is a prefab: built here with its parts, then set up as MainManager.OpenNormalLoginBonus does
-				var window = At(root, "LoginBonus");
-				foreach (string part in new[] { "RewardNext", "GetEffect", "RewardFrame", "BlackMask" }) At(window, part);
+				var window = Child(root, "LoginBonus");
+				foreach (string part in new[] { "RewardNext", "GetEffect", "RewardFrame", "BlackMask" }) Child(window, part);
 				Add<UILabel>(window, "Caption");
 				Add<UI2DSprite>(window, "EventBanner");
 				for (int day = 1; day <= 7; day++)
 				{
 					Add<UI2DSprite>(window, "day" + day);
 					Add<ItemIcon>(window, "day" + day);
-					At(window, "day" + day + "/Stamp");
+					Child(window, "day" + day + "/Stamp");
 					Add<UILabel>(window, "day" + day + "/Count");
 				}
 				LoginBonus bonus = window.AddComponent<LoginBonus>();
@@ -297,7 +263,7 @@ namespace Sugoroku.Tests
 				new GameObject("Card Application Controller").AddComponent<Sugoroku.Card.CardApplicationController>();
 				var root = new GameObject("UI Root");
 				root.AddComponent<UnDestroyObject>();
-				At(root, "UnDestroyObjects/MainFooter/Base");
+				Child(root, "UnDestroyObjects/MainFooter/Base");
 				FooterConfig footer = Add<FooterConfig>(root, "UnDestroyObjects/MainFooter");
 				foreach (string name in new[] { "Quest", "Gacha", "Option" })
 					Add<UIButton>(root, "UnDestroyObjects/MainFooter/Base/" + name).onClick.Add(new EventDelegate(footer, "FooterClick"));
@@ -323,7 +289,7 @@ namespace Sugoroku.Tests
 				Add<UI2DSprite>(root, "UnDestroyObjects/MainFooter/Base/Option/Badge");
 				UILabel footerBadge = Add<UILabel>(root, "UnDestroyObjects/MainFooter/Base/Option/Badge/Value");
 				foreach (string button in new[] { "CardBookButton", "ReviewButton", "OptionButton", "ContactButton", "AgreementButton", "DeviceChangeButton" })
-					At(root, "Scroll View/EtcMenu/" + button);
+					Child(root, "Scroll View/EtcMenu/" + button);
 				Add<UI2DSprite>(root, "Scroll View/EtcMenu/MailButton/Badge");
 				UILabel mailBadge = Add<UILabel>(root, "Scroll View/EtcMenu/MailButton/Badge/Value");
 				Add<Sugoroku.Etc.Widget.EtcMenuButton>(root, "Scroll View/EtcMenu/MailButton").scene_name = "mail_menu";
@@ -345,7 +311,7 @@ namespace Sugoroku.Tests
 		/// <summary>The options screen's parts, opened once the header has the user (OptionEvent shows its name).</summary>
 		static Sugoroku.Option.OptionEvent Options(EngineWorld world, out GameObject header)
 		{
-			header = Header();
+			header = SceneParts.Header(null);
 			GameObject loaded = header;
 			Assert.True(world.Pump(() => Text(loaded, "Base/Level") == "12"));
 			var options = new GameObject("Option");
@@ -470,7 +436,7 @@ namespace Sugoroku.Tests
 			using (var world = Player())
 			{
 				var board = new GameObject("MissionRoulette");
-				GameObject green = At(board, "CompButtonG");
+				GameObject green = Child(board, "CompButtonG");
 				UI2DSprite light = Add<UI2DSprite>(board, "CompButtonR/Light");
 				board.AddComponent<MissionRoulette>();
 				Engine.RunFrame();

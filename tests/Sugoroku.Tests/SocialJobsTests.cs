@@ -1,3 +1,4 @@
+using static Sugoroku.Tests.SceneParts;
 using System.Linq;
 using System.Text.Json.Nodes;
 using Sugoroku.Api;
@@ -32,8 +33,6 @@ namespace Sugoroku.Tests
 		{
 			JsonObject user = world.Server.State.User(1001);
 			user["device"] = ApiBroker.GetDeviceIdentifier();
-			new GameObject("User Api Broker").AddComponent<UserApiBroker>();
-			new GameObject("User Api Stone").AddComponent<UserStoneApiBroker>();
 			new GameObject("Card Application Context").AddComponent<CardApplicationContext>();
 			Header(new GameObject("UI Root"));
 			Assert.True(world.Pump(() => ObjectAccess.getStoneBroker().userStoneTableEntity != null));
@@ -45,15 +44,7 @@ namespace Sugoroku.Tests
 		static void Header(GameObject root)
 		{
 			root.AddComponent<UIRootUndestroy>();
-			GameObject header = Child(root, "UnDestroyObjects/MainHeader");
-			foreach (string label in new[] { "Level", "Medal", "Soul", "Stone", "UserName", "StaminaBar/Val", "ExpBar/Val" })
-				Child(header, "Base/" + label).AddComponent<UILabel>();
-			foreach (string sprite in new[] { "Orb/0", "Orb/1", "Orb/2", "StaminaBar/Center", "ExpBar/Center" })
-				Child(header, "Base/" + sprite).AddComponent<UISprite>();
-			Child(header, "Base/Orb").AddComponent<HeaderOrb>();
-			Child(header, "Base/StaminaBar").AddComponent<HeaderStamina>();
-			Child(header, "Base/ExpBar").AddComponent<HeaderExp>();
-			header.AddComponent<HeaderConfig>();
+			SceneParts.Header(root);
 			Child(root, "UnDestroyObjects/CommonBG");
 			foreach (string badge in new[] { "Friend", "Option" })
 			{
@@ -65,23 +56,6 @@ namespace Sugoroku.Tests
 		static long L(JsonNode n)
 		{
 			return long.Parse(n.ToString());
-		}
-
-		static GameObject Child(GameObject parent, string path)
-		{
-			GameObject go = parent;
-			foreach (string name in path.Split('/'))
-			{
-				Transform t = go.transform.Find(name);
-				if (t == null)
-				{
-					var c = new GameObject(name);
-					c.transform.parent = go.transform;
-					t = c.transform;
-				}
-				go = t.gameObject;
-			}
-			return go;
 		}
 
 		// ---- job 11: gacha ----
