@@ -1,9 +1,8 @@
 // Stand-in for the game's server: the account paths (AuthApiBroker, RegistrationApiBroker,
 // UserApiBroker, UserStoneApiBroker, TutoApiBroker, NoahApiBroker, SupportApiBroker, SerialApiBroker,
-// DataApiBroker, PurchaseApiBroker, DebugApiBroker, and ItemApiBroker.RequestUserOrb).
+// DataApiBroker, PurchaseApiBroker, and ItemApiBroker.RequestUserOrb), the paths some client code calls.
 using System;
 using System.Linq;
-using System.Text;
 using System.Text.Json.Nodes;
 
 namespace GameServer
@@ -14,10 +13,11 @@ namespace GameServer
 		{
 			// AuthApiBroker: user_id is read as a string and parsed.
 			R("auth/getuid.json", q => J.O("user_id", J.S(q.User, "user_id")));
-			A("auth/version.json", q => J.O("latest", q.AppVersion, "requirement", q.AppVersion));
+			A("auth/version.json", q => J.O("latest", state.S("latest_version"), "requirement", state.S("required_version")));
 
-			// RegistrationApiBroker: the first device to register takes the seeded player; later
-			// devices get a new account from the seed's new_user template.
+			// RegistrationApiBroker: each registering device gets a new account from the seed's
+			// new_user template, at tutorial status 1 (SampleGetUidStrategy: a new user); its start
+			// cards from deck position 2 on (position 1 is the helper's slot).
 			A("regist/newuser", q =>
 			{
 				if (q.User != null) throw new ApiError(ErrRegistered, "この端末は登録済みです。");
@@ -25,29 +25,20 @@ namespace GameServer
 				string code = q.Opt("friend_code");
 				JsonObject inviter = string.IsNullOrEmpty(code) ? null : state.Users.FirstOrDefault(x => J.S(x, "friend_code") == code);
 				if (!string.IsNullOrEmpty(code) && inviter == null) throw new ApiError(ErrInvite, "招待コードが無効です。");
-				JsonObject u = state.User(J.L(state.Root, "player"));
-				if (u == null || u["device"] != null)
-				{
-					u = J.C(state.Root["new_user"]).AsObject();
-					u["user_id"] = state.NextId("user");
-					u["friend_code"] = J.L(u, "user_id").ToString("D10");
-					u["date_insert"] = J.Now;
-					state.List("users").Add(u);
-					foreach (JsonNode cardId in u["start_cards"].AsArray().ToArray()) state.AddCard(u, J.V(cardId));
-					foreach (JsonObject p in J.Objects(u["start_presents"])) state.Present(J.L(u, "user_id"), J.S(p, "title_text"), J.L(p, "type"), J.L(p, "value_1"), J.L(p, "value_2"));
-					JsonArray deck = state.Deck(u, 1);
-					int i = 0;
-					foreach (JsonObject c in state.Cards(u).Take(6)) deck[i++] = J.L(c, "unique_card_id");
-				}
+				JsonObject u = J.C(state.Root["new_user"]).AsObject();
+				u["user_id"] = state.NextId("user");
+				u["friend_code"] = J.L(u, "user_id").ToString("D10");
+				u["date_insert"] = J.Now;
+				state.List("users").Add(u);
+				foreach (JsonNode cardId in u["start_cards"].AsArray().ToArray()) state.AddCard(u, J.V(cardId));
+				foreach (JsonObject p in J.Objects(u["start_presents"])) state.Present(J.L(u, "user_id"), J.S(p, "title_text"), J.L(p, "type"), J.L(p, "value_1"), J.L(p, "value_2"));
+				JsonArray deck = state.Deck(u, 1);
+				int i = 1;
+				foreach (JsonObject c in state.Cards(u).Take(5)) deck[i++] = J.L(c, "unique_card_id");
 				u["device"] = q.Device;
 				u["name"] = name;
 				if (inviter != null) MakeFriends(u, inviter);
 				return J.O("user_id", J.S(u, "user_id"));
-			});
-			R("regist/changerequest", q =>
-			{
-				q.User["transaction_code"] = random.Next(10000000, 99999999).ToString();
-				return J.O("user_id", J.S(q.User, "user_id"), "transaction_code", J.S(q.User, "transaction_code"));
 			});
 			A("regist/changeaccept", q =>
 			{
@@ -86,13 +77,13 @@ namespace GameServer
 				return state.Status(q.User);
 			});
 
-			// TutoApiBroker: status flat, start and finish under user_tutorial_info.
+			// TutoApiBroker: the status, flat. The client moves it on with the request that ends
+			// each step (Tutorial): tutorial/result 10, tutorial/present 20, tutorial/gacha 30, the
+			// deck update 40, the synthesis 50 (the growing screen counts 41 and 42 itself and the
+			// improvement screen sends nothing) and the clear of the tutorial quest 100.
 			R("tutorial/status", q => J.O("user_id", q.Id, "status", J.L(q.User, "tutorial")));
-			R("tutorial/start", q => Tutorial(q, 10));
-			R("tutorial/finish", q => Tutorial(q, 100));
 
-			// NoahApiBroker: getid hands the raw JSON to its strategy; setid must parse as a bool.
-			R("noah/getid", q => JsonValue.Create(J.S(q.User, "noah_id") ?? ""));
+			// NoahApiBroker: setid must parse as a bool.
 			R("noah/setid", q =>
 			{
 				q.User["noah_id"] = q.Str("noah_id");
@@ -145,41 +136,9 @@ namespace GameServer
 				}
 				return Purchase(q, "product_id_google", J.S(receipt, "productId"), J.S(receipt, "orderId"));
 			});
-			R("purchase/apple", q =>
-			{
-				string receipt = q.Str("receipt");
-				try
-				{
-					receipt = Encoding.UTF8.GetString(Convert.FromBase64String(receipt));
-				}
-				catch (FormatException)
-				{
-				}
-				JsonObject p = J.Objects(ProductList()).FirstOrDefault(x => receipt.Contains(J.S(x, "product_id_apple")));
-				JsonObject json = null;
-				try
-				{
-					json = JsonNode.Parse(receipt) as JsonObject;
-				}
-				catch (Exception)
-				{
-				}
-				return Purchase(q, "product_id_apple", J.S(p, "product_id_apple"), J.S(json, "transaction_id") ?? receipt);
-			});
 			R("purchase/checkgoogle", q => J.O("status", Purchased(q.Str("orderId")) ? "1" : null));
 			R("purchase/checkapple", q => J.O("status", Purchased(q.Str("transaction_id")) ? "1" : null));
 
-			// DebugApiBroker: stoneadd answers the stone status; retry answers an error with the
-			// retry code asked for.
-			R("debug/stoneadd", q =>
-			{
-				q.User["stone_free"] = J.L(q.User, "stone_free") + q.Int("stone_num");
-				return state.Stone(q.User);
-			});
-			R("debug/retry", q =>
-			{
-				throw new ApiError(ErrDebugRetry, "デバッグ用の再試行エラーです。", (int)q.Int("status"));
-			});
 		}
 
 		/// <summary>The name rules: 1 to 10 characters (else 50101), no markup or control
@@ -193,10 +152,10 @@ namespace GameServer
 			return name;
 		}
 
-		JsonNode Tutorial(Request q, long step)
+		/// <summary>Ends a tutorial step: a user at the step's status moves on to the next one.</summary>
+		void Tutorial(Request q, long from, long to)
 		{
-			if (J.L(q.User, "tutorial") < step) q.User["tutorial"] = step;
-			return J.O("user_tutorial_info", J.O("user_id", q.Id, "status", J.L(q.User, "tutorial")));
+			if (J.L(q.User, "tutorial") == from) q.User["tutorial"] = to;
 		}
 
 		JsonArray ProductList() { return new JsonArray(state.Root["products"].AsObject().Select(kv => J.C(kv.Value)).ToArray()); }

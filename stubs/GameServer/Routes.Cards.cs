@@ -72,6 +72,7 @@ namespace GameServer
 				JsonArray deck = state.Deck(q.User, deckId);
 				for (int i = 0; i < 6; i++) deck[i] = ids[i];
 				q.User["main_deck"] = deckId;
+				Tutorial(q, 30, 40);
 				return DeckList(q.User);
 			});
 
@@ -106,7 +107,7 @@ namespace GameServer
 			{
 				JsonArray pool = state.List("tutorial_gacha");
 				if (J.L(q.User, "tutorial") >= 100) throw Bad("チュートリアルは終了しています。");
-				Tutorial(q, 30);
+				Tutorial(q, 20, 30);
 				return state.AddCard(q.User, J.V(pool[random.Next(pool.Count)]));
 			});
 
@@ -193,7 +194,8 @@ namespace GameServer
 			JsonObject u = q.User, b = state.OwnCard(u, q.Int("base_card_id"));
 			List<JsonObject> materials = Materials(q, q.Str("material_card_ids"), J.L(b, "unique_card_id"));
 			JsonObject rare = Rare(b);
-			long medal = ConfigL("synthetic_medal", 100) * materials.Count, exp = 0, hp = 0, atk = 0, same = 0, skill = 0;
+			// As the client's CardGrowingService: the rarity's medal x the base card's level x materials.
+			long medal = J.L(rare, "synthetic_medal") * J.L(b, "level", 1) * materials.Count, exp = 0, hp = 0, atk = 0, same = 0, skill = 0;
 			foreach (JsonObject m in materials)
 			{
 				JsonObject master = state.Master(J.L(m, "card_id"));
@@ -224,6 +226,7 @@ namespace GameServer
 			b["boost_same_sync"] = J.L(b, "boost_same_sync") + Math.Max(0, same);
 			b["boost_skill_lv"] = J.L(b, "boost_skill_lv", 1) + Math.Max(0, skill);
 			b["date_update"] = J.Now;
+			Tutorial(q, 40, 50);
 			return J.O("level_add", J.L(b, "level") - level0, "exp_add", exp, "medal_decrease", medal, "boost_hp_add", Math.Max(0, hp), "boost_atk_add", Math.Max(0, atk),
 				"boost_same_sync_add", Math.Max(0, same), "boost_skill_lv_add", Math.Max(0, skill), "user_card", state.Card(u, b), "user_status", state.Status(u));
 		}

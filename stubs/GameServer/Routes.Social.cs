@@ -19,44 +19,7 @@ namespace GameServer
 			R("friend/list", q =>
 			{
 				long status = q.Opt("status") == null ? 3 : q.Int("status");
-				return new JsonArray(Rows(q.Id).Where(r => J.L(r, "status") == status).Select(r => (JsonNode)FriendRow(r, true)).ToArray());
-			});
-			R("friend/status", q =>
-			{
-				long other = q.Int("friend_id");
-				JsonObject row = Row(q.Id, other);
-				return row != null ? FriendRow(row, false) : J.O("user_id", q.Id.ToString(), "friend_id", other.ToString(), "status", "0", "date_insert", J.Now, "date_update", J.Now);
-			});
-			R("friend/request", q =>
-			{
-				JsonObject other = Other(q);
-				if (Row(q.Id, J.L(other, "user_id")) != null) throw Bad("既に申請済みか友達です。");
-				CheckFriendMax(q.User);
-				AddRow(J.L(other, "user_id"), q.Id, 2);
-				return FriendRow(AddRow(q.Id, J.L(other, "user_id"), 1), true);
-			});
-			R("friend/accept", q =>
-			{
-				JsonObject other = Other(q);
-				JsonObject mine = Row(q.Id, J.L(other, "user_id")), theirs = Row(J.L(other, "user_id"), q.Id);
-				if (mine == null || J.L(mine, "status") != 2) throw Bad("承認待ちの申請がありません。");
-				if (q.Int("status") != 1)
-				{
-					DeleteRows(q.Id, J.L(other, "user_id"));
-					return J.O("user_id", q.Id.ToString(), "friend_id", J.S(other, "user_id"), "status", "0", "date_insert", J.Now, "date_update", J.Now);
-				}
-				CheckFriendMax(q.User);
-				mine["status"] = 3;
-				mine["date_update"] = J.Now;
-				if (theirs != null) theirs["status"] = 3;
-				return FriendRow(mine, true);
-			});
-			R("friend/delete", q =>
-			{
-				JsonObject other = Other(q);
-				if (Row(q.Id, J.L(other, "user_id")) == null) throw Bad("友達ではありません。");
-				DeleteRows(q.Id, J.L(other, "user_id"));
-				return JsonValue.Create(true);
+				return new JsonArray(Rows(q.Id).Where(r => J.L(r, "status") == status).Select(r => (JsonNode)FriendRow(r)).ToArray());
 			});
 			R("friend/favorite", q =>
 			{
@@ -82,7 +45,7 @@ namespace GameServer
 					h["is_friend"] = friend ? 1 : 0;
 					h["name"] = J.S(u, "name");
 					h["rank"] = J.L(u, "rank");
-					h["point"] = friend ? 10 : 5;
+					h["point"] = HelperPoint(q.Id, J.L(u, "user_id"));
 					h["date_update"] = J.S(u, "date_update") ?? J.Now;
 					list.Add(h);
 				}
@@ -142,7 +105,7 @@ namespace GameServer
 			R("present/receiveall", q => ReceiveAll(q));
 			R("tutorial/present", q =>
 			{
-				Tutorial(q, 20);
+				Tutorial(q, 10, 20);
 				return ReceiveAll(q);
 			});
 
@@ -206,6 +169,9 @@ namespace GameServer
 
 		bool IsFriend(long a, long b) { JsonObject r = Row(a, b); return r != null && J.L(r, "status") == 3; }
 
+		/// <summary>The friend points a helper brings (MainFriendApiBroker's point): 10 for a friend, 5 for another user.</summary>
+		long HelperPoint(long userId, long helperId) { return IsFriend(userId, helperId) ? 10 : 5; }
+
 		JsonObject AddRow(long userId, long friendId, long status)
 		{
 			JsonObject r = J.O("user_id", userId, "friend_id", friendId, "status", status, "favorite", 0, "date_insert", J.Now, "date_update", J.Now);
@@ -225,23 +191,11 @@ namespace GameServer
 			AddRow(J.L(b, "user_id"), J.L(a, "user_id"), 3);
 		}
 
-		JsonObject Other(Request q)
-		{
-			JsonObject other = state.User(q.Int("friend_id"));
-			if (other == null || other == q.User) throw Bad("ユーザーが見つかりません。");
-			return other;
-		}
-
-		void CheckFriendMax(JsonObject u)
-		{
-			if (Rows(J.L(u, "user_id")).Count(r => J.L(r, "status") == 3) >= J.L(u, "friend_max")) throw Bad("友達の上限に達しています。");
-		}
-
-		JsonObject FriendRow(JsonObject r, bool detail)
+		JsonObject FriendRow(JsonObject r)
 		{
 			JsonObject o = J.O("user_id", J.S(r, "user_id"), "friend_id", J.S(r, "friend_id"), "status", J.S(r, "status"), "favorite", J.L(r, "favorite").ToString(),
 				"date_insert", J.S(r, "date_insert") ?? J.Now, "date_update", J.S(r, "date_update") ?? J.Now);
-			if (detail) o["detail"] = state.Profile(state.User(J.L(r, "friend_id")), "card_info");
+			o["detail"] = state.Profile(state.User(J.L(r, "friend_id")), "card_info");
 			return o;
 		}
 

@@ -69,7 +69,14 @@ namespace GameServer
 			R("stage/start", q => StageStart(q));
 			R("stage/checkinstance", q => J.O("allow_resume", q.User["instance"] != null && J.S(q.User["instance"], "code") == q.Str("instance_code") ? 1 : 0));
 			R("stage/result", q => StageResult(q));
-			R("tutorial/result", q => Result(q, null, null, false, J.O()));
+			// BtlManager sends the first tutorial stage's result (EnterProceedManager: world 9001, its
+			// first stage) with no fields: the stage is recorded and the tutorial moves on.
+			R("tutorial/result", q =>
+			{
+				JsonObject world = J.Objects(state.Root["worlds"]).First(w => J.L(w, "world_id") == 9001);
+				Tutorial(q, 1, 10);
+				return Result(q, world, J.Objects(world["stages"]).First(), false, J.O());
+			});
 			R("user/rank", q =>
 			{
 				var o = new JsonObject();
@@ -81,9 +88,8 @@ namespace GameServer
 			R("stage/mjpi", q => J.O("jackpot_item", state.Root["jackpot_item"]));
 			R("stage/mjpm", q => J.O("jackpot_magnification", state.Root["jackpot_magnification"]));
 			R("stage/mslotcutin", q => J.C(state.Root["slot_cutin"]));
-			// MapBonusStockApiBroker: the stock bonus table; a result grants nothing in this stand-in.
+			// MapBonusStockApiBroker: the stock bonus table.
 			R("bonusgroup/list", q => J.C(state.Root["bonus_group"]));
-			R("bonusgroup/result", q => J.O("Present", 0, "Add Stock", 0));
 		}
 
 		JsonObject StageMaster(JsonObject w, JsonObject st)
@@ -145,6 +151,8 @@ namespace GameServer
 					JsonObject world;
 					JsonObject st = FindStage(J.L(inst, "world_id"), J.L(inst, "stage_id"), out world);
 					u.Remove("instance");
+					// the clear of the tutorial quest (EnterProceedManager at 50) ends the tutorial
+					Tutorial(q, 50, 100);
 					return Result(q, world, st, true, inst);
 				case 2:
 					// MapBtlGameOverManager offers the stone shop on 20204.
@@ -162,8 +170,9 @@ namespace GameServer
 
 		/// <summary>Books a clear: exp, medals, souls, stones, tickets and dropped cards (a random master
 		/// card of the rarity, or an ancient document) from the client's tally, the stage's slates and
-		/// clear mark, the slate reward, event points, and exp for the deck's cards. Treasure boxes
-		/// are counted by the client and not booked here.</summary>
+		/// clear mark, the slate reward, the next world of the same type on a first clear of a world's
+		/// last stage, event points, the helper's points (as friend/helper shows them) and exp for the
+		/// deck's cards. Treasure boxes are counted by the client and not booked here.</summary>
 		JsonObject Result(Request q, JsonObject world, JsonObject st, bool tally, JsonObject inst)
 		{
 			JsonObject u = q.User;
@@ -188,23 +197,22 @@ namespace GameServer
 						"user_info_before", J.O("point", J.L(before, "point"), "total_point", J.L(before, "total_point")));
 					state.AddEventPoint(u, ev, J.L(q.Body, "event_point"));
 				}
-				JsonObject rec = Progress(u, J.L(world, "world_id"), J.L(st, "stage_id"));
-				firstClear = J.L(rec, "status") == 4 ? 0 : 1;
-				bool hadAll = rec["slates"].AsArray().All(n => J.V(n) == 1);
-				for (int i = 0; i < 5; i++) if (J.L(q.Body, "slate_" + (i + 1)) == 1) rec["slates"][i] = 1;
-				rec["status"] = 4;
-				if (!hadAll && rec["slates"].AsArray().All(n => J.V(n) == 1) && J.L(st, "slate_bonus_type") != 0)
-				{
-					slateComplete = 1;
-					rewardType = J.L(st, "slate_bonus_type");
-					reward1 = J.L(st, "slate_bonus_value_1");
-					reward2 = J.L(st, "slate_bonus_value_2");
-					state.Give(u, rewardType, reward1, reward2);
-				}
-				List<JsonObject> worlds = J.Objects(state.Root["worlds"]).ToList();
-				int wi = worlds.IndexOf(world);
-				if (firstClear == 1 && st == J.Objects(world["stages"]).Last() && wi + 1 < worlds.Count) worldOpen = J.L(worlds[wi + 1], "world_id");
 			}
+			JsonObject rec = Progress(u, J.L(world, "world_id"), J.L(st, "stage_id"));
+			firstClear = J.L(rec, "status") == 4 ? 0 : 1;
+			bool hadAll = rec["slates"].AsArray().All(n => J.V(n) == 1);
+			for (int i = 0; i < 5; i++) if (J.L(q.Body, "slate_" + (i + 1)) == 1) rec["slates"][i] = 1;
+			rec["status"] = 4;
+			if (!hadAll && rec["slates"].AsArray().All(n => J.V(n) == 1) && J.L(st, "slate_bonus_type") != 0)
+			{
+				slateComplete = 1;
+				rewardType = J.L(st, "slate_bonus_type");
+				reward1 = J.L(st, "slate_bonus_value_1");
+				reward2 = J.L(st, "slate_bonus_value_2");
+				state.Give(u, rewardType, reward1, reward2);
+			}
+			JsonObject next = J.Objects(state.Root["worlds"]).SkipWhile(w => w != world).Skip(1).FirstOrDefault(w => J.L(w, "type") == J.L(world, "type"));
+			if (firstClear == 1 && st == J.Objects(world["stages"]).Last() && next != null) worldOpen = J.L(next, "world_id");
 			var deck = new JsonArray();
 			foreach (JsonNode id in state.Deck(u, J.L(inst, "deck_id", J.L(u, "main_deck", 1))))
 			{
@@ -215,6 +223,7 @@ namespace GameServer
 				deck.Add(state.Card(u, c));
 			}
 			JsonObject helper = state.User(J.L(inst, "helper_id"));
+			if (helper != null) u["gacha_point"] = J.L(u, "gacha_point") + HelperPoint(q.Id, J.L(helper, "user_id"));
 			return J.O("user_status", state.Status(u), "user_deck", deck, "first_clear", firstClear, "slate_complete", slateComplete, "world_open", worldOpen,
 				"reward_type", rewardType, "reward_value_1", reward1, "reward_value_2", reward2,
 				"helper_is_friend", helper != null && IsFriend(q.Id, J.L(helper, "user_id")) ? 1 : 0, "helper_status", helper == null ? null : state.Profile(helper, "card_info"),
@@ -243,7 +252,6 @@ namespace GameServer
 				return J.O("current_magnification", double.TryParse(J.S(ev, "magnification"), NumberStyles.Float, CultureInfo.InvariantCulture, out m) ? m : 1.0, "date_end", J.Date(state.EventDate(ev, "end_days")));
 			});
 			R("event/point/init", q => EventWire(q.User, Event(1)));
-			R("event/rewardlistranking", q => J.C(state.Root["event_rank_rewards"]));
 			for (int cat = 1; cat <= 3; cat++)
 			{
 				int c = cat;

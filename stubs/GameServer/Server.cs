@@ -245,7 +245,8 @@ namespace GameServer
 		}
 
 		/// <summary>The fields GetJSON reads, with their types: error_code a number, the stamina and
-		/// version fields strings, retry 0 unless asked (no retry: the broker's error path runs).</summary>
+		/// version fields strings (the seed's latest and required app versions), retry 0 unless asked
+		/// (no retry: the broker's error path runs).</summary>
 		JsonObject Envelope(Request q, ApiError error, JsonNode apiReturn)
 		{
 			JsonObject u = q.User;
@@ -255,8 +256,8 @@ namespace GameServer
 				"error_code", error == null ? Success : error.Code,
 				"error_message", error == null ? "" : error.Message,
 				"retry", error == null ? 0 : error.Retry,
-				"latest_version", q.AppVersion,
-				"request_version", q.AppVersion,
+				"latest_version", state.S("latest_version"),
+				"request_version", state.S("required_version"),
 				"current_stamina", u == null ? "" : J.S(u, "stamina"),
 				"last_stamina_recover", u == null ? "" : J.S(u, "date_recovery"),
 				"api_return", apiReturn);

@@ -87,7 +87,7 @@ namespace Sugoroku.Tests
 		{
 			JsonObject user = world.Server.State.User(1001);
 			user["device"] = Sugoroku.Api.ApiBroker.GetDeviceIdentifier();
-			user["instance"] = new JsonObject { ["code"] = "play1", ["world_id"] = 1, ["stage_id"] = 1, ["deck_id"] = 1, ["helper_id"] = 0 };
+			user["instance"] = new JsonObject { ["code"] = "play1", ["world_id"] = 1001, ["stage_id"] = 1, ["deck_id"] = 1, ["helper_id"] = 0 };
 			SaveManager.Attach<SaveManager>("SaveManager");
 			SaveManager.Instance.sugorokudata.data.InstanceCode = "play1";
 			GameObject results = Named<StageResultApiBroker>("StageResultApiBroker");
@@ -268,6 +268,30 @@ namespace Sugoroku.Tests
 				expBar.PlayCount();
 				Assert.True(world.Pump(() => expBar.GetPhase() == ResultExpBar.PHASE_END));
 				Assert.Equal("13", rank.text);
+			}
+		}
+
+		[Fact]
+		public void AFirstClearOfAWorldsLastStageOpensTheNextWorldOfItsTypeAndTheHelperBringsItsPoints()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				StageResultApiBroker results = OpenPlay(world);
+				JsonObject user = world.Server.State.User(1001);
+				long points = GameServer.J.L(user, "gacha_point");
+				System.Func<long, long, long, int> clear = (worldId, stageId, helperId) =>
+				{
+					user["instance"] = new JsonObject { ["code"] = "play1", ["world_id"] = worldId, ["stage_id"] = stageId, ["deck_id"] = 1, ["helper_id"] = helperId };
+					results.RequestRecoverGet(Sugoroku.Api.ApiBroker.encryptSendData("{\"status\":1,\"instance_code\":\"play1\"}"));
+					Assert.True(world.Pump(() => results.isFinish));
+					return results.ResultTable.WorldOpen;
+				};
+				// a friend helps (10 points), then another user (5)
+				Assert.Equal(1002, clear(1001, 3, 1002));
+				Assert.Equal(0, clear(1001, 3, 1004));
+				// the last normal world opens none: the tutorial world is of another type
+				Assert.Equal(0, clear(1002, 1, 0));
+				Assert.Equal(points + 15, GameServer.J.L(user, "gacha_point"));
 			}
 		}
 

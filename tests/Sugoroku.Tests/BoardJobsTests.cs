@@ -28,19 +28,26 @@ namespace Sugoroku.Tests
 		}
 
 		[Fact]
-		public void AStageRowOfTheChosenWorldGoesOnToMemberSelect()
+		public void AWorldIconOpensItsWorldAndAStageRowGoesOnToMemberSelect()
 		{
 			using (var world = new EngineWorld(true))
 			{
 				SignIn(world);
-				new GameObject("MainApiBroker").AddComponent<MainApiBroker>();
+				// the home's world icons: icon "0" names world 1001
+				MainApiBroker worlds = new GameObject("MainApiBroker").AddComponent<MainApiBroker>();
+				var icons = new GameObject("WorldIcons");
+				UIButton icon = Row(icons, "0", icons.AddComponent<MainIconManager>(), "Click");
+				Assert.True(world.Pump(() => worlds.IsExistWorldList));
+				icon.gameObject.SendMessage("OnClick");
+				Assert.Equal(1001, MainQuestMenu.WorldId);
+				Assert.Equal("はじまりの草原", MainQuestMenu.WorldName);
+				Assert.True(world.Pump(() => Application.loadedLevelName == "main_nml_stage"));
+
 				MainStageApiBroker stages = new GameObject("StageApiBroker").AddComponent<MainStageApiBroker>();
 				var bar = new GameObject("StaminaBar");
 				new GameObject("Center").AddComponent<UISprite>().transform.parent = bar.transform;
 				new GameObject("Val").AddComponent<UILabel>().transform.parent = bar.transform;
 				bar.AddComponent<HeaderStamina>().SetParameter(4, 4);
-				MainQuestMenu.SetSelectWorldData(new WorldMasterTableEntity { WorldId = 1, Name = "はじまりの草原" });
-
 				var menu = new GameObject("StageQuestMenu");
 				StageQuestMenu quest = menu.AddComponent<StageQuestMenu>();
 				UIButton second = Row(menu, "1", quest, "Click");
@@ -153,12 +160,12 @@ namespace Sugoroku.Tests
 
 				// the tutorial's three scenes always; then only the scripts found on the device
 				Assert.Equal(3, review.scenarioList[9001].Count);
-				var first = review.scenarioList[1];
+				var first = review.scenarioList[1001];
 				Assert.Equal(new[] { "C00_W01_S01_00.txt", "C00_W01_S03_02.txt" }, first.ConvertAll(s => s.script).ToArray());
 				Assert.Equal("草原の主", first[1].episode);
 				Assert.Equal(2, first[1].chapterId);
 				Assert.Equal(0, first[1].chapterIdx);
-				Assert.Empty(review.scenarioList[2]);
+				Assert.Empty(review.scenarioList[1002]);
 			}
 		}
 			/// <summary>The board's square table (bin/Map/MapMassEventMaster): one square kind with its
@@ -273,8 +280,8 @@ namespace Sugoroku.Tests
 				GlobalTutorial.Progress = 100;
 				var helpers = KeptForTheQuest(world);
 
-				// the quest: world 1 stage 1, deck 1, the first helper; the deck scene's start request
-				MainQuestMenu.SetSelectStageData(new WorldMasterTableEntity { WorldId = 1, Name = "はじまりの草原" }, MainStageApiBroker.stageMasterDictionary[1][0]);
+				// the quest: world 1001 stage 1, deck 1, the first helper; the deck scene's start request
+				MainQuestMenu.SetSelectStageData(new WorldMasterTableEntity { WorldId = 1001, Name = "はじまりの草原" }, MainStageApiBroker.stageMasterDictionary[1001][0]);
 				MainDeckManager.DeckIdx = 0;
 				FriendMenu.FriendData = helpers.FriendList[0];
 				StartApiBroker start = new GameObject("StartApiBroker").AddComponent<StartApiBroker>();
@@ -418,7 +425,7 @@ namespace Sugoroku.Tests
 				GlobalTutorial.IsTutorial = false;
 				GlobalTutorial.Progress = 100;
 				var helpers = KeptForTheQuest(world);
-				MainQuestMenu.SetSelectStageData(new WorldMasterTableEntity { WorldId = 1 }, MainStageApiBroker.stageMasterDictionary[1][1]);
+				MainQuestMenu.SetSelectStageData(new WorldMasterTableEntity { WorldId = 1001 }, MainStageApiBroker.stageMasterDictionary[1001][1]);
 				MainDeckManager.DeckIdx = 0;
 				FriendMenu.FriendData = helpers.FriendList[0];
 				StartApiBroker start = new GameObject("StartApiBroker").AddComponent<StartApiBroker>();
@@ -437,7 +444,7 @@ namespace Sugoroku.Tests
 				new GameObject("EnterProceedManager").AddComponent<EnterProceedManager>();
 				Assert.True(world.Pump(() => Application.loadedLevelName == "inst"));
 				Assert.Equal("風の丘", MainQuestMenu.StageInfo.Name);
-				Assert.Equal(1, MainQuestMenu.WorldId);
+				Assert.Equal(1001, MainQuestMenu.WorldId);
 				Assert.Equal(code, SaveManager.Instance.sugorokudata.data.InstanceCode);
 				Assert.Equal(hp, SaveManager.Instance.sugorokudata.data.TotalHp);
 				Assert.Equal("Android/inst_C00_W01_S02.txt", Object.FindObjectOfType<InstSystem>().DownLoadFiles);

@@ -116,7 +116,8 @@ namespace Sugoroku.Tests
 				Assert.Equal(11u, growing.GrowingCard.Level);
 				Assert.Equal(11u, context.UserCardDictionary[5002].Level);
 				Assert.False(context.UserCardDictionary.ContainsKey(5004));
-				Assert.Equal("19,900", medal.text);
+				// the cost the growing screen shows: bronze 100 x level 10 x one material
+				Assert.Equal("19,000", medal.text);
 				Assert.Equal("card_growing", CardApplicationController.Instance.PopCardScene());
 			}
 		}

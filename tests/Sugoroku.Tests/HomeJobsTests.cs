@@ -77,9 +77,9 @@ namespace Sugoroku.Tests
 					&& marquee.getMessage(DataMarqueeStrategy.SceneId.CardGrowBase, 1) != "" && !ApiBroker.IsAnyConnecting));
 				Assert.Equal("スラッシュ", context.GetMasterCard(101).SkillList[0].GetMasterData().Name);
 				Assert.Equal(0.4f, Sugoroku.Api.Db.Master.SkillLevelUpTableEntity.GetUpProbabilityValue(1, 1, 3), 3);
-				Assert.Equal("風の丘", MainStageApiBroker.stageMasterDictionary[1][1].Name);
-				Assert.Equal(4, stageApi.GetStageTravelInfo(1, 1).Status);
-				Assert.Equal("霧の森", mainApi.GetWorldMasterTable(2).Name);
+				Assert.Equal("風の丘", MainStageApiBroker.stageMasterDictionary[1001][1].Name);
+				Assert.Equal(4, stageApi.GetStageTravelInfo(1001, 1).Status);
+				Assert.Equal("霧の森", mainApi.GetWorldMasterTable(1002).Name);
 				Assert.Equal("200", DataApiBroker.GetDataConfig("limit_max_card_slot").ConfigValue);
 				Assert.Equal("草原の収穫祭 開催中！", marquee.getMessage(DataMarqueeStrategy.SceneId.CardGrowBase, 1));
 			}
@@ -124,7 +124,7 @@ namespace Sugoroku.Tests
 					&& helpers.FriendList != null && Text(header, "Base/Level") == "12"));
 				// the helper picked on the member screen (FriendMenu.Click), the stage on the quest screen
 				FriendMenu.FriendData = helpers.FriendList[0];
-				MainQuestMenu.WorldId = 1;
+				MainQuestMenu.WorldId = 1001;
 				MainQuestMenu.StageIndex = 1;
 
 				new GameObject("StartApiBroker").AddComponent<StartApiBroker>();

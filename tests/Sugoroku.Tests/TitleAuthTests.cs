@@ -69,8 +69,91 @@ namespace Sugoroku.Tests
 
 				Assert.True(world.Pump(() => Application.loadedLevelName == "inst"));
 				Assert.Equal("tutorial.txt", Object.FindObjectOfType<InstSystem>().DownLoadFiles);
-				Assert.Equal("ユウ", (string)world.Server.State.User(1001)["name"]);
-				Assert.Equal(ApiBroker.GetDeviceIdentifier(), (string)world.Server.State.User(1001)["device"]);
+				// a new account of its own, at the status of a new user
+				System.Text.Json.Nodes.JsonObject user = world.Server.State.UserByDevice(ApiBroker.GetDeviceIdentifier());
+				Assert.Equal(2001, GameServer.J.L(user, "user_id"));
+				Assert.Equal("ユウ", (string)user["name"]);
+				Assert.Equal(1, GameServer.J.L(user, "tutorial"));
+				Assert.Null(world.Server.State.User(1001)["device"]);
+			}
+		}
+
+		[Fact]
+		public void AnAppOlderThanTheServersRequiredVersionIsSentToUpdate()
+		{
+			System.Environment.SetEnvironmentVariable("SUGOROKU_APP_VERSION", "0.9.0");
+			try
+			{
+				using (var world = new EngineWorld(true))
+				{
+					world.Server.State.User(1001)["device"] = ApiBroker.GetDeviceIdentifier();
+					TutoApiBroker tuto = new GameObject("TutoApiBroker").AddComponent<TutoApiBroker>();
+					tuto.RequestStatus();
+					Assert.True(world.Pump(() => !ApiBroker.IsAnyConnecting));
+					Assert.True(AppVersionChecker.isForcedError());
+				}
+			}
+			finally
+			{
+				System.Environment.SetEnvironmentVariable("SUGOROKU_APP_VERSION", null);
+			}
+		}
+
+		/// <summary>Takes any broker's answer; Done once one came.</summary>
+		sealed class Answer : Sugoroku.Api.Registration.IRegistrationNewUserStrategy, Sugoroku.Api.PresentBox.IPresentListStrategy,
+			Sugoroku.Api.Deck.IDeckUpdateStrategy, Sugoroku.Api.Card.ICardSyntheticStrategy
+		{
+			public bool Done;
+			public void Execute(int userId) { Done = true; }
+			public void Execute(System.Collections.IDictionary result, string dateFormat) { Done = true; }
+			public string Fail(ApiException exception) { Done = true; return null; }
+			public void Execute(Sugoroku.Api.Deck.DeckListJSONEntity deckList) { Done = true; }
+			public void Execute(Sugoroku.Api.Card.CardSyntheticJSONEntity result) { Done = true; }
+			void Sugoroku.Api.Deck.IDeckUpdateStrategy.Fail(ApiException exception) { Done = true; }
+			void Sugoroku.Api.Card.ICardSyntheticStrategy.Fail(ApiException exception) { Done = true; }
+		}
+
+		[Fact]
+		public void ANewAccountsTutorialStatusMovesOnWithTheRequestThatEndsEachStep()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				var brokers = new GameObject("Brokers");
+				Object.DontDestroyOnLoad(brokers);
+				TutoApiBroker tuto = brokers.AddComponent<TutoApiBroker>();
+				System.Func<System.Func<Answer, bool>, int> step = send =>
+				{
+					var answer = new Answer();
+					if (send(answer)) Assert.True(world.Pump(() => answer.Done));
+					Assert.True(world.Pump(() => !ApiBroker.IsAnyConnecting));
+					tuto.RequestStatus();
+					Assert.True(world.Pump(() => tuto.IsStatusFinish));
+					return GlobalTutorial.Progress;
+				};
+				Assert.Equal(1, step(a => { brokers.AddComponent<Sugoroku.Api.Registration.RegistrationApiBroker>().RequestRegistrationNewUser(a, "ユウ"); return true; }));
+				System.Text.Json.Nodes.JsonObject user = world.Server.State.UserByDevice(ApiBroker.GetDeviceIdentifier());
+
+				// the first tutorial stage (BtlManager's own request), recorded once
+				StageResultApiBroker results = brokers.AddComponent<StageResultApiBroker>();
+				Assert.Equal(10, step(a => { results.RequestTutoRecoverGet(); return false; }));
+				Assert.Equal(1, results.ResultTable.FirstClear);
+				Assert.Equal(10, step(a => { results.RequestTutoRecoverGet(); return false; }));
+				Assert.Equal(0, results.ResultTable.FirstClear);
+				// the home's present, then its gacha
+				Assert.Equal(20, step(a => { brokers.AddComponent<Sugoroku.Api.PresentBox.PresentBoxApiBroker>().RequestAllPresentReceive(a, true); return true; }));
+				new GameObject("Gacha").AddComponent<UIButton>();
+				new GameObject("Card Application Context").AddComponent<Sugoroku.Card.CardApplicationContext>();
+				new GameObject("GachaData").AddComponent<GachaData>();
+				new GameObject("UI Root").AddComponent<UIRootUndestroy>();
+				Assert.Equal(30, step(a => { brokers.AddComponent<GacApiBroker>().TutoRequestResultGet(); return false; }));
+				// the formation, then the growing (the growing screen counts 41 and 42 itself)
+				var cardApi = brokers.AddComponent<Sugoroku.Api.Card.CardApiBroker>();
+				uint[] cards = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(world.Server.State.Cards(user), c => (uint)GameServer.J.L(c, "unique_card_id")));
+				Assert.Equal(40, step(a => { cardApi.RequestDeckUpdate(a, new Sugoroku.Api.Db.User.DeckTableEntity { DeckId = 1, Position2 = cards[0], Position5 = cards[1] }); return true; }));
+				Assert.Equal(50, step(a => { cardApi.RequestCardSynthetic(a, cards[0], new[] { cards[2] }); return true; }));
+				// the tutorial quest's clear ends the tutorial
+				user["instance"] = new System.Text.Json.Nodes.JsonObject { ["code"] = "tutorial-quest", ["world_id"] = 9001, ["stage_id"] = 2, ["deck_id"] = 1 };
+				Assert.Equal(100, step(a => { results.RequestRecoverGet(ApiBroker.encryptSendData("{\"status\":1,\"instance_code\":\"tutorial-quest\",\"exp\":0}")); return false; }));
 			}
 		}
 	}
