@@ -26,10 +26,8 @@ namespace Sugoroku.Api.Card
 		
 		}
 		
-		private MasterCardTableEntity GetCard(IDictionary info)
+		public static MasterCardTableEntity GetCard(MasterCardTableEntity cardEntity, IDictionary info)
 		{
-			MasterCardTableEntity cardEntity = new MasterCardTableEntity();
-			
 			if(info["card_id"] != null)
 			{
 				int card_id = int.Parse((string) info["card_id"]);
@@ -130,7 +128,7 @@ namespace Sugoroku.Api.Card
 			
 			foreach(IDictionary cardInfo in jsonDictionary.Values)
 			{
-				MasterCardTableEntity card = GetCard(cardInfo);
+				MasterCardTableEntity card = GetCard(new MasterCardTableEntity(), cardInfo);
 				cardDictionary[card.CardId] = card;
 			}
 			

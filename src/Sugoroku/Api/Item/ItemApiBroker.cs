@@ -17,6 +17,11 @@ namespace Sugoroku.Api.Item
 		private const string PATH_USE = "item/use";
 		private const string PATH_ORB = "user/orb";
 
+		private IItemMListStrategy itemMListStrategy;
+		private IItemUListStrategy itemUListStrategy;
+		private ItemUseResponseData itemUseResponse;
+		private ItemUseResponseData userOrbResponse;
+
 		private static ItemApiBroker instance;
 		public static ItemApiBroker Instance
 		{
@@ -34,41 +39,64 @@ namespace Sugoroku.Api.Item
 
 		public void RequestItemMList(IItemMListStrategy strategy)
 		{
-			StartCoroutine(GetJSON(PATH_MLIST, json => {
-				if (apiException != null) strategy.Fail(apiException);
-				else strategy.Execute((IDictionary)Json.Deserialize(json));
-			}));
+			this.itemMListStrategy = strategy;
+			StartCoroutine(GetJSON(PATH_MLIST, RespondItemMList));
+		}
+
+		private void RespondItemMList(string json)
+		{
+			if (apiException != null)
+			{
+				itemMListStrategy.Fail(apiException);
+				return;
+			}
+			itemMListStrategy.Execute((IDictionary)Json.Deserialize(json));
 		}
 
 		public void RequestItemUList(IItemUListStrategy strategy)
 		{
-			StartCoroutine(GetJSON(PATH_ULIST, json => {
-				if (apiException != null) strategy.Fail(apiException);
-				else strategy.Execute((IDictionary)Json.Deserialize(json));
-			}));
+			this.itemUListStrategy = strategy;
+			StartCoroutine(GetJSON(PATH_ULIST, RespondItemUList));
+		}
+
+		private void RespondItemUList(string json)
+		{
+			if (apiException != null)
+			{
+				itemUListStrategy.Fail(apiException);
+				return;
+			}
+			itemUListStrategy.Execute((IDictionary)Json.Deserialize(json));
 		}
 
 		public void RequestItemUse(GameObject target, string success, string fail, int itemId, int num, int orb, string instanceCode)
 		{
-			Dictionary<string, string> parameters = OrbParameters(orb, instanceCode);
+			Dictionary<string, string> parameters = new Dictionary<string, string>();
+			parameters.Add("orb", orb.ToString());
+			parameters.Add("instance_code", instanceCode);
 			parameters.Add("item_id", itemId.ToString());
 			parameters.Add("num", num.ToString());
-			ItemUseResponseData response = new ItemUseResponseData(target, success, fail, instanceCode, orb);
-			StartCoroutine(GetJSON(PATH_USE, json => response.SetResponse(json, apiException, true), parameters));
+			this.itemUseResponse = new ItemUseResponseData(target, success, fail, instanceCode, orb);
+			StartCoroutine(GetJSON(PATH_USE, RespondItemUse, parameters));
+		}
+
+		private void RespondItemUse(string json)
+		{
+			this.itemUseResponse.SetResponse(json, apiException, true);
 		}
 
 		public void RequestUserOrb(GameObject target, string success, string fail, int orb, string instanceCode)
 		{
-			ItemUseResponseData response = new ItemUseResponseData(target, success, fail, instanceCode, orb);
-			StartCoroutine(GetJSON(PATH_ORB, json => response.SetResponse(json, apiException, false), OrbParameters(orb, instanceCode)));
-		}
-
-		private static Dictionary<string, string> OrbParameters(int orb, string instanceCode)
-		{
 			Dictionary<string, string> parameters = new Dictionary<string, string>();
 			parameters.Add("orb", orb.ToString());
 			parameters.Add("instance_code", instanceCode);
-			return parameters;
+			this.userOrbResponse = new ItemUseResponseData(target, success, fail, instanceCode, orb);
+			StartCoroutine(GetJSON(PATH_ORB, RespondUserOrb, parameters));
+		}
+
+		private void RespondUserOrb(string json)
+		{
+			this.userOrbResponse.SetResponse(json, apiException, false);
 		}
 	}
 }
