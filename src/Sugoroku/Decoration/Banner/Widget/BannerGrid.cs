@@ -43,7 +43,7 @@ namespace Sugoroku.Decoration.Banner.Widget
 
 		IEnumerator LoadImage(UI2DSprite sprite, BannerTableEntity banner)
 		{
-			DownLoadImageData image = ImageDownLoader.download(InstManager.getBaseServer() + "/Banner/" + banner.BannerId + ".png", "Banner", banner.DateUpdate);
+			DownLoadImageData image = ImageDownLoader.download(banner.BannerId + ".png", "Banner", banner.DateUpdate);
 			if (image == null) yield break;
 			while (!image.IsFinish) yield return null;
 			if (sprite != null) sprite.sprite2D = image.convertSprite();
