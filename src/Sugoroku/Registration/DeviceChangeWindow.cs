@@ -39,7 +39,7 @@ namespace Sugoroku.Registration
 		}
 
 		/// <summary>OK ボタン: 入力したユーザー ID と引き継ぎコードで承認を求める</summary>
-		public void OnOkButton()
+		public void OnOkButtonClicked()
 		{
 			if (string.IsNullOrEmpty(userIdInput.value) || string.IsNullOrEmpty(codeInput.value))
 			{
@@ -50,7 +50,7 @@ namespace Sugoroku.Registration
 		}
 
 		/// <summary>閉じるボタン</summary>
-		public void OnCloseButton()
+		public void OnCloseButtonClicked()
 		{
 			SoundPlayer.playSoundSE(SoundDefine.SE.Cancel);
 			Destroy(gameObject);
