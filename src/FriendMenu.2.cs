@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Sugoroku.Friend;
-using Sugoroku.Api;
 using Sugoroku.Friend.Broker;
+using Sugoroku.Api;
 
 /// <summary>
 /// A friend picker; the chosen friend is kept in statics so it lasts into the deck scene.

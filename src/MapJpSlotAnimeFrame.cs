@@ -21,7 +21,7 @@ public class MapJpSlotAnimeFrame : MapSlotAnimeFrame
 
 		if (this.spriteFrame != null)
 		{
-			// slotType has been checked against SLOT_TYPE, so only a matching frame sprite name is
+			// slotType has been checked against JPSlotType, so only a matching frame sprite name is
 			// built.
 			this.spriteFrame.spriteName = "ItemJPSlotFrame"+ slotType;
 		}

@@ -96,7 +96,7 @@ public class SpecialEffectSkillManager
 
 	public int getStatusUpCollectionValue(SkillTableEntity skill, int value){
 		if (skill != null && skill.Category == (byte)SkillTableEntity.CATEGORY.SPECIAL_STATUS){
-			// Only category SPECIAL_EFFECT_15 gives a bonus. EffectValue1 is a percentage, rounded
+			// Only category SPECIAL_STATUS gives a bonus. EffectValue1 is a percentage, rounded
 			// up: 255 at 10 gives ceil(25.5) = 26.
 			return Mathf.CeilToInt (value * (skill.EffectValue1 * 0.01f));
 		}

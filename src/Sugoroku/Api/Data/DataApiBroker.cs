@@ -4,8 +4,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Sugoroku.Api.Db.Master;
-using Sugoroku.Decoration.Banner.Widget;
 
+using Sugoroku.Decoration.Banner.Widget;
 
 namespace Sugoroku.Api.Data
 {

@@ -64,13 +64,11 @@ public class CardFormationContext : SingletonMonoBehaviour<CardFormationContext>
 		public void CloneDeck (IDictionary<int, DeckTableEntity> deckDictionary, sbyte mainDeckId)
 		{
 				this.DeckDictionary = new Dictionary<int, DeckTableEntity> ();
-				if (deckDictionary != null) {
-						foreach (KeyValuePair<int, DeckTableEntity> deck in deckDictionary) {
-								this.DeckDictionary [deck.Key] = CardFormationService.CloneDeck (deck.Value);
-						}
+				foreach (KeyValuePair<int, DeckTableEntity> deck in deckDictionary) {
+						this.DeckDictionary [deck.Key] = CardFormationService.CloneDeck (deck.Value);
 				}
 				this.MainDeckId = mainDeckId;
-				this.BackUpDeckTable = this.DeckDictionary.ContainsKey (mainDeckId) ? CardFormationService.CloneDeck (this.DeckDictionary [mainDeckId]) : null;
+				this.BackUpDeckTable = CardFormationService.CloneDeck (this.DeckDictionary [mainDeckId]);
 		}
 
 		// メインのデッキを取得する
