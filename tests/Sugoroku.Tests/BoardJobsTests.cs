@@ -262,8 +262,20 @@ namespace Sugoroku.Tests
 			return helpers;
 		}
 
+		/// <summary>The deck scene's start request with the chosen helper, then EnterProceed until it
+		/// has gone on.</summary>
+		static void Enter(EngineWorld world, FriendMasterTableEntity helper)
+		{
+			FriendMenu.FriendData = helper;
+			StartApiBroker start = new GameObject("StartApiBroker").AddComponent<StartApiBroker>();
+			start.RequestRecoverGet();
+			Assert.True(world.Pump(() => start.StartTable != null));
+			EnterProceedManager enter = new GameObject("EnterProceedManager").AddComponent<EnterProceedManager>();
+			Assert.True(world.Pump(() => enter == null));
+		}
+
 		[Fact]
-		public void EnteringAQuestSavesTheNewRunAndGoesOnToTheBoardsDownload()
+		public void EnteringAQuestSavesTheNewRunWithItsLeadersAndGoesOnToTheBoardsDownload()
 		{
 			using (var world = new EngineWorld(true))
 			{
@@ -271,18 +283,20 @@ namespace Sugoroku.Tests
 				// a player past the tutorial (the statics outlive the engine's reset; only a sign-in raises the flag)
 				GlobalTutorial.IsTutorial = false;
 				GlobalTutorial.Progress = 100;
+				// deck 1 full but position 1, the helper's; a leader skill on the last card (104), a
+				// sugoroku skill on 103 (in the deck, and the card of the third helper, not a friend)
+				GameServer.State server = world.Server.State;
+				server.User(1001)["decks"]["1"] = new System.Text.Json.Nodes.JsonArray(0, 5002, 5003, 5004, 5007, 5001);
+				server.Root["skills"]["4"] = GameServer.J.O("skill_id", 4, "category", 4, "name", "近道", "type", 1);
+				server.Root["card_skills"].AsArray().Add(GameServer.J.O("card_id", 104, "skill_id", 3, "skill_name", "騎士の誓い"));
+				server.Root["card_skills"].AsArray().Add(GameServer.J.O("card_id", 103, "skill_id", 4, "skill_name", "近道"));
 				var helpers = KeptForTheQuest(world);
 
-				// the quest: world 1 stage 1, deck 1, the first helper; the deck scene's start request
+				// the quest: world 1 stage 1, deck 1, the first helper (a friend)
 				MainQuestMenu.SetSelectStageData(new WorldMasterTableEntity { WorldId = 1, Name = "はじまりの草原" }, MainStageApiBroker.stageMasterDictionary[1][0]);
 				MainDeckManager.DeckIdx = 0;
-				FriendMenu.FriendData = helpers.FriendList[0];
-				StartApiBroker start = new GameObject("StartApiBroker").AddComponent<StartApiBroker>();
-				start.RequestRecoverGet();
-				Assert.True(world.Pump(() => start.StartTable != null));
-
-				new GameObject("EnterProceedManager").AddComponent<EnterProceedManager>();
-				Assert.True(world.Pump(() => Application.loadedLevelName == "inst"));
+				Enter(world, helpers.FriendList[0]);
+				Assert.Equal("inst", Application.loadedLevelName);
 				Assert.True(SaveManager.IsExistData());
 				SaveManager.SugorokuData run = SaveManager.Instance.sugorokudata;
 				Assert.True(run.data.TotalHp > 0);
@@ -292,6 +306,16 @@ namespace Sugoroku.Tests
 				Assert.Equal(11, run.data.Roulette.MaxVal);
 				Assert.Equal("Android/inst_C00_W01_S01.txt", Object.FindObjectOfType<InstSystem>().DownLoadFiles);
 				Assert.Equal("Map", Object.FindObjectOfType<InstSystem>().nextscene);
+				// leader slot 0 from party position 5 (the last card), slot 1 from the friend helper's 105
+				Assert.Equal("騎士の誓い", run.data.LeaderSkill[0].Name);
+				Assert.Equal("ヒール", run.data.LeaderSkill[1].Name);
+
+				// a helper who is not a friend: its card's sugoroku skill is not taken, the deck's is
+				SaveManager.DeleteData();
+				Enter(world, helpers.FriendList[2]);
+				Assert.False(FriendMenu.FriendData.isFriend);
+				Assert.Null(SaveManager.Instance.sugorokudata.data.SugorokuSkill[0]);
+				Assert.Equal("近道", SaveManager.Instance.sugorokudata.data.SugorokuSkill[2].Name);
 			}
 		}
 

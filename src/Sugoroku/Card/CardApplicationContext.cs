@@ -130,23 +130,15 @@ namespace Sugoroku.Card
 		}
 
 		/// <summary>
-		/// As GetUserCardListInDeck, with the helper (FriendMenu.FriendData) in the first empty
-		/// slot. The helper keeps UniqueCardId 0, as the callers expect of it.
+		/// As GetUserCardListInDeck, with the helper's slot when there is a helper
+		/// (FriendMenu.FriendData): position 1, which the formation keeps empty, as a blank card
+		/// (UniqueCardId 0, CardId 0). The callers fill it from FriendMenu.FriendData themselves.
 		/// </summary>
 		public IList<UserCardTableEntity> GetUserCardListInDeckAddingFriend (DeckTableEntity deck)
 		{
 			IList<UserCardTableEntity> userCardList = GetUserCardListInDeck (deck);
-			if (FriendMenu.FriendData == null) {
-				return userCardList;
-			}
-			for (int i = 0; i < userCardList.Count; i++) {
-				if (userCardList [i].UniqueCardId == 0) {
-					UserCardTableEntity friendCard = new UserCardTableEntity ();
-					friendCard.Copy (FriendMenu.FriendData);
-					friendCard.UniqueCardId = 0;
-					userCardList [i] = friendCard;
-					break;
-				}
+			if (FriendMenu.FriendData != null) {
+				userCardList [0] = new UserCardTableEntity ();
 			}
 			return userCardList;
 		}
