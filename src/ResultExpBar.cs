@@ -1,8 +1,11 @@
 using UnityEngine;
+using Sugoroku.Api.Db.User;
 
 /// <summary>
-/// リザルトのランク経験値バー。SetParam でランクと獲得経験値を受け取り、Play で現れ、PlayCount で経験値を数え上げて
+/// リザルトのランク経験値バー。クリア前のランクと経験値から始め、SetParam で獲得経験値を受け取り、Play で現れ、PlayCount で経験値を数え上げて
 /// バーを伸ばす (次のランクの必要経験値に届くたびにランクアップ)。終わると PHASE_END になる。
+/// クリア前のステータスは Awake の時の "User Api Broker" のもの: バーは ResultManager.Start の中でリザルト画面と一緒に作られ、
+/// そのあとで ResultManager がヘッダーをクリア後の ResultTable.UserStatus に替える。
 /// 子の "Bar" (UISprite) がランク内の進み、"Rank" (UILabel) がランク、"Next" (UILabel) が次までの経験値を表す。
 /// </summary>
 public class ResultExpBar : MonoBehaviour
@@ -21,18 +24,20 @@ public class ResultExpBar : MonoBehaviour
 	int addExp;
 	long exp;
 	UserRankApiBroker rankBroker;
+	UserStatusTableEntity before;
 
 	void Awake()
 	{
 		transform.localScale = new Vector3(1f, 0f, 1f);
+		GameObject user = GameObject.Find("User Api Broker");
+		before = user == null ? null : user.GetComponent<UserApiBroker>().userStatusTableEntity;
 	}
 
 	public void SetParam(int rank, int addExp)
 	{
-		this.rank = rank;
+		this.rank = before == null ? rank : before.Rank;
 		this.addExp = addExp;
-		GameObject user = GameObject.Find("User Api Broker");
-		startExp = user == null ? 0 : user.GetComponent<UserApiBroker>().userStatusTableEntity.Exp;
+		startExp = before == null ? 0 : before.Exp;
 		GameObject result = GameObject.Find("StageResultApiBroker");
 		rankBroker = result == null ? null : result.GetComponent<UserRankApiBroker>();
 		exp = startExp;

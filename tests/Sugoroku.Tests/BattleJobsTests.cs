@@ -246,23 +246,27 @@ namespace Sugoroku.Tests
 				world.Server.State.User(1001)["exp"] = 7700;	// rank 12; rank 13 from 7800
 				Named<FadeManager>("FadeManager");
 				Object.DontDestroyOnLoad(Named<UIRootUndestroy>("UI Root"));
-				UserApiBroker user = Named<UserApiBroker>("User Api Broker").GetComponent<UserApiBroker>();
-				Object.DontDestroyOnLoad(user.gameObject);
-				user.RequestGet();
-				Assert.True(world.Pump(() => user.IsUserStatusFinish));
+				// the home header, kept from the title on, with the player's status and the rank table
+				UserApiBroker user = SceneParts.Header(null).GetComponentInChildren<UserApiBroker>();
+				Assert.True(world.Pump(() => results.GetComponent<UserRankApiBroker>().isFinish && !Sugoroku.Api.ApiBroker.IsAnyConnecting));
 
 				BtlManager btl = BattleScene(false);
 				Engine.RunFrame();
 				SaveManager.Instance.sugorokudata.data.Bonus.Exp = 100;
 				btl.StartCoroutine(btl.ResultRequest(StageResultApiBroker.RESULT_STATE.CLEAR));
 				Assert.True(world.Pump(() => Application.loadedLevelName == "result"));
-				Assert.Equal(13, results.ResultTable.UserStatus.Rank);
 
-				// the result screen's rank bar counts the gain from the status before the clear
+				// the result scene: ResultManager.Start makes the result window with its rank bar (a
+				// prefab, made here), then puts the clear's status in the header; the window's Start
+				// then sets the bar
 				var bar = new GameObject("ExpBar");
 				UILabel rank = Named<UILabel>("Rank").GetComponent<UILabel>();
 				rank.transform.parent = bar.transform;
 				ResultExpBar expBar = bar.AddComponent<ResultExpBar>();
+				ResultManager manager = Named<ResultManager>("ResultManager").GetComponent<ResultManager>();
+				Engine.RunFrame();
+				manager.enabled = false;	// its clear effects are prefabs too
+				Assert.Equal(13, user.userStatusTableEntity.Rank);
 				expBar.SetParam(user.userStatusTableEntity.Rank, SaveManager.Instance.sugorokudata.data.Bonus.Exp);
 				Assert.Equal("12", rank.text);
 				expBar.PlayCount();
