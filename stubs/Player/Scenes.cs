@@ -33,7 +33,7 @@ namespace Player
 			{ "inst", new[] { "InstManager", "InstManager", "InstTile" } },
 			{ "adv", new[] { "AdvObject", "UIWidget", "AdvEngine", "AdvTestManager" } },
 			{ "main", new[] { "MainManager", "MainManager" } },
-			{ "main_nml_stage", new[] { "MainQuestMenu", "MainQuestMenu" } },
+			{ "main_nml_stage", new[] { "StageManager", "StageManager" } },
 			{ "main_nml_member", new[] { "MemberManager", "MemberManager" } },
 			{ "main_nml_deck", new[] { "MainDeckManager", "MainDeckManager" } },
 			{ "EnterProceed", new[] { "EnterProceedManager", "EnterProceedManager" } },
@@ -46,13 +46,13 @@ namespace Player
 			{ "card_list", new[] { "Card List Controller", "CardListController" } },
 			{ "card_growing", new[] { "Card Application Controller", "CardApplicationController", "CardGrowingController" } },
 			{ "card_absorption", new[] { "Card Absorption Animation", "CardAbsorptionAnimation", "GrowingManager" } },
-			{ "card_formation", new[] { "Card Application Controller", "CardFormationController" } },
+			{ "card_formation", new[] { "Roulett Container", "RouletteContainer" } },
 			{ "card_improvement", new[] { "CardImprovementManager", "CardImprovementManager" } },
 			{ "friend_menu", new[] { "FriendMenuManager", "FriendMenuManager" } },
 			{ "mail_receive", new[] { "MailListManager", "MailListManager" } },
 			{ "PresentBox", new[] { "PresentBoxManager", "PresentBoxManager" } },
 			{ "shop_menu", new[] { "Menu", "ShopMainMenu" } },
-			{ "shop_stone", new[] { "Shop Stone Controller", "ShopStoneController" } },
+			{ "shop_stone", new[] { "Stone Grid", "UIGrid", "StoneGrid" } },
 			{ "event_menu", new[] { "EventMenuManager", "EventMenuManager" } },
 			{ "event_ranking", new[] { "EventRankingManager", "EventRankingManager" } },
 			{ "adv_debug", new[] { "AdvDebug", "AdvDebug" } },
@@ -78,6 +78,9 @@ namespace Player
 			if (scene == Title) TitleObjects(go);
 			if (scene == "inst") InstObjects();
 			if (scene == "entry_sample") EntryObjects();
+			// the menus their starts look up: StageManager's stage list, StoneGrid's controller
+			if (scene == "main_nml_stage") Add(new GameObject("StageMenu"), "StageQuestMenu");
+			if (scene == "shop_stone") Add(new GameObject("Shop Stone Controller"), "ShopStoneController");
 		}
 
 		/// <summary>The loading tile's named parts that InstTile looks up.</summary>
