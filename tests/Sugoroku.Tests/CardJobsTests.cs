@@ -53,6 +53,53 @@ namespace Sugoroku.Tests
 			return world.Server.State.OwnCard(world.Server.State.User(1001), uniqueId);
 		}
 
+		/// <summary>The card_list scene: the grid under the UI Root with the labels and buttons a
+		/// pick redraws; returns once the grid holds a button for each card.</summary>
+		static CardGrid ListScene(EngineWorld world)
+		{
+			var root = new GameObject("UI Root");
+			Child(root, "SubFooter").AddComponent<SubFooter>(); // the services' marquee (a prefab, not shipped)
+			foreach (string label in new[] { "Selection Panel/Current Label", "Sum1 Panel/Value Label", "Sum2 Panel/Value Label" }) Child(root, label).AddComponent<UILabel>();
+			Child(root, "Exclude All Button").AddComponent<UIButton>().gameObject.AddComponent<ExcludeAllButton>();
+			Child(root, "Execute Button").AddComponent<UIButton>().gameObject.AddComponent<ExecuteButton>();
+			Child(root, "Back Button").AddComponent<Sugoroku.Card.Widget.BackButton>();
+			new GameObject("Card List Controller").AddComponent<CardListController>();
+			CardGrid grid = Child(root, "Card Scroll View/Card Grid").AddComponent<CardGrid>();
+			Assert.True(world.Pump(() => grid.transform.childCount == CardListController.Instance.SortCardList.Count));
+			return grid;
+		}
+
+		/// <summary>A tap as the UI camera gives it (press, release, click); the press check
+		/// ends on the next frame.</summary>
+		static void Tap(GameObject target)
+		{
+			target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+			target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			Engine.RunFrame();
+		}
+
+		/// <summary>The scene is loaded and its fade in is over (a load asked for while fading is dropped).</summary>
+		static bool Arrived(string scene)
+		{
+			return Application.loadedLevelName == scene && !FadeManager.Instance.isFading;
+		}
+
+		/// <summary>The grid's button of one of the user's cards.</summary>
+		static GameObject CardButtonOf(uint uniqueCardId)
+		{
+			return GameObject.Find("Card Button" + (CardListController.Instance.SortCardList.FindIndex(c => c.UniqueCardId == uniqueCardId) + 1));
+		}
+
+		/// <summary>The detail panel is a prefab (not shipped): built under the UI Root and
+		/// registered as CardDetailPanel.createInstance does once it has instantiated it.</summary>
+		static Sugoroku.Card.Detail.Widget.CardDetailPanel DetailPanel(GameObject root)
+		{
+			var panel = Child(root, "Card Detail Panel").AddComponent<Sugoroku.Card.Detail.Widget.CardDetailPanel>();
+			typeof(Sugoroku.Card.Detail.Widget.CardDetailPanel).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, panel);
+			return panel;
+		}
+
 		[Fact]
 		public void Job12TheCardListSortsByLevelThenCostAndTheDetailLocksOne()
 		{
@@ -60,27 +107,28 @@ namespace Sugoroku.Tests
 			{
 				Cards(world);
 				CardApplicationController.Instance.InitializeCardGrowing();
-				var root = new GameObject("UI Root");
-				var grid = Child(Child(root, "Card Scroll View"), "Card Grid").AddComponent<CardGrid>();
-				var positive = Child(Child(Child(root, "Card Detail Panel"), "Button Panel"), "Positive Button").AddComponent<UIButton>();
-				new GameObject("Card List Controller").AddComponent<CardListController>();
 				UIPopupList order = new GameObject("Order Popup List").AddComponent<UIPopupList>();
 				order.gameObject.AddComponent<OrderPopupList>();
-				Assert.True(world.Pump(() => grid.transform.childCount == 7));
+				CardGrid grid = ListScene(world);
 				// the main deck's cards first, by level (descending): Gareth 20, Allen 10, Mio 5
 				Assert.Equal(new uint[] { 5001, 5002, 5003 }, CardListController.Instance.SortCardList.Take(3).Select(c => c.UniqueCardId));
 				order.value = "コスト";
 				Assert.Equal(new uint[] { 5001, 5003, 5002 }, CardListController.Instance.SortCardList.Take(3).Select(c => c.UniqueCardId));
 				Engine.RunFrames(2); // the grid is laid out again
 
-				// the detail's favourite button on the first card of the list
-				var lockObject = new GameObject("Lock Button", typeof(UIButton));
+				// a long press on the first card of the list opens its detail with the favourite button
+				var panel = DetailPanel(GameObject.Find("UI Root"));
+				var positive = Child(panel.gameObject, "Button Panel/Positive Button").AddComponent<UIButton>();
+				var lockObject = Child(panel.gameObject, "Button Panel/Lock Button");
 				UILabel caption = Child(lockObject, "Caption Label").AddComponent<UILabel>();
 				Child(lockObject, "Background Sprite").AddComponent<UISprite>();
-				LockButton lockButton = lockObject.AddComponent<LockButton>();
-				lockButton.SetButton(0);
-				Assert.Equal("お気に入り登録", caption.text);
-				lockButton.SetLock();
+				lockObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(lockObject.AddComponent<LockButton>(), "SetLock"));
+				GameObject first = grid.transform.Find("Card Button1").gameObject;
+				first.SendMessage("OnPress", true);
+				Assert.True(world.Pump(() => caption.text == "お気に入り登録"));
+				first.SendMessage("OnPress", false);
+				Assert.Null(CardApplicationContext.Instance.GetComponent<CardGrowingContext>().BaseCard); // the long press is no tap
+				lockObject.SendMessage("OnClick");
 				Assert.True(world.Pump(() => caption.text == "お気に入り解除"));
 				Assert.Equal(1, (int)ServerCard(world, 5001)["lock"]);
 				Assert.Equal(255f, grid.transform.Find("Card Button1/Lock 2D Sprite").GetComponent<UI2DSprite>().alpha);
@@ -109,8 +157,34 @@ namespace Sugoroku.Tests
 			{
 				CardApplicationContext context = Cards(world);
 				UILabel medal = Header(world);
-				CardGrowingContext growing = Grow(world, context, 5002, 5004);
+				new GameObject("CardMenuManager").AddComponent<CardMenuManager>();
+				new GameObject("Growing Button").AddComponent<Sugoroku.Card.Menu.Widget.GrowingButton>().SendMessage("OnClick");
+				Assert.True(world.Pump(() => Arrived("card_list")));
+				ListScene(world);
+				Tap(CardButtonOf(5002)); // the base card
+				Assert.True(world.Pump(() => Arrived("card_growing")));
+				for (int visit = 1; visit <= 2; visit++)
+				{
+					// the material slot opens the list: the material is picked, then shown kept
+					new GameObject("Material Part 2D Sprite").AddComponent<Sugoroku.Card.Growing.Widget.MaterialPart2DSprite>().SendMessage("OnClick");
+					Assert.True(world.Pump(() => Arrived("card_list")));
+					ListScene(world);
+					if (visit == 1) Tap(CardButtonOf(5004));
+					Assert.True(CardButtonOf(5004).GetComponent<CardButton>().IsSelected);
+					GameObject.Find("Execute Button").SendMessage("OnClick");
+					Assert.True(world.Pump(() => Arrived("card_growing")));
+				}
+				// the growing screen's medal cost and its buttons
+				var medalPanel = new GameObject("Necessary Medal Panel");
+				Child(medalPanel, "Caption Label");
+				Child(medalPanel, "Value Label").AddComponent<UILabel>().gameObject.AddComponent<Sugoroku.Card.Growing.Widget.NecessaryMedalLabel>();
+				Child(new GameObject("Button Panel"), "Negative Button").AddComponent<Sugoroku.Card.Growing.Widget.NegativeButton>();
+				new GameObject("Back Button").AddComponent<Sugoroku.Card.Widget.BackButton>();
+				new GameObject("Positive Button", typeof(UIButton)).AddComponent<Sugoroku.Card.Growing.Widget.PositiveButton>();
+				Engine.RunFrame();
+				GameObject.Find("Positive Button").SendMessage("OnClick");
 				Assert.True(world.Pump(() => Application.loadedLevelName == "card_absorption"));
+				CardGrowingContext growing = context.GetComponent<CardGrowingContext>();
 				// exp 9900 + Allen's 100 x1.5 (the same card) reaches bronze level 11 at 100 * 10^2
 				Assert.Equal(150, growing.ExpAdd);
 				Assert.Equal(11u, growing.GrowingCard.Level);
@@ -175,20 +249,18 @@ namespace Sugoroku.Tests
 				CardApplicationContext context = Cards(world);
 				UILabel medal = Header(world);
 				CardApplicationController.Instance.InitializeCardChara();
-				new GameObject("Card List Controller").AddComponent<CardListController>();
 				UILabel notice = Confirmation();
-				foreach (string panel in new[] { "Having Panel", "Selection Panel", "Sum1 Panel", "Sum2 Panel" }) Child(new GameObject(panel), panel.StartsWith("Sum") ? "Value Label" : "Current Label").AddComponent<UILabel>();
-				GameObject.Find("Having Panel/Current Label").AddComponent<CurrentHavingLabel>();
+				ListScene(world);
+				// the labels the sale redraws
+				Child(GameObject.Find("UI Root"), "Having Panel/Current Label").AddComponent<UILabel>().gameObject.AddComponent<CurrentHavingLabel>();
 				GameObject.Find("Selection Panel/Current Label").AddComponent<CurrentSelectionLabel>();
 				GameObject.Find("Sum1 Panel/Value Label").AddComponent<Sum1ValueLabel>();
 				GameObject.Find("Sum2 Panel/Value Label").AddComponent<Sum2ValueLabel>();
-				new GameObject("Execute Button", typeof(UIButton)).AddComponent<ExecuteButton>();
-				new GameObject("Card Grid").AddComponent<CardGrid>();
-				Engine.RunFrame();
-				// the picks (Allen Lv1 and the HP tome) and the sale confirmation's second tap
-				CardListController.Instance.SetSelectionCardList(new System.Collections.Generic.List<Sugoroku.Api.Db.User.UserCardTableEntity> { context.UserCardDictionary[5004], context.UserCardDictionary[5006] });
-				CardApplicationController.Instance.GetComponent<Sugoroku.Card.Sale.CardSaleController>().CurrentCardSaleStatuses = Sugoroku.Card.Sale.CardSaleStatuses.CONFIRMATION_SALE;
-				GameObject.Find("Confirmation Panel/Positive Button").AddComponent<Sugoroku.Card.Sale.Widget.Confirmation.PositiveButton>().SendMessage("OnClick");
+				// the picks (Allen Lv1 and the HP tome), "売却", then the confirmation's "はい"
+				Tap(CardButtonOf(5004));
+				Tap(CardButtonOf(5006));
+				GameObject.Find("Execute Button").SendMessage("OnClick");
+				GameObject.Find("Confirmation Panel/Positive Button").SendMessage("OnClick");
 				Assert.True(world.Pump(() => notice.text == "カードの売却が完了しました。"));
 				Assert.Equal("20,110", medal.text);
 				Assert.Equal(20110, (long)world.Server.State.User(1001)["medal"]);
@@ -213,16 +285,27 @@ namespace Sugoroku.Tests
 			using (var world = new EngineWorld(true))
 			{
 				CardApplicationContext context = Cards(world);
+				Header(world);
+				CardImages();
 				CardApplicationController.Instance.InitializeCardFormation();
 				UIButton quest = Footer();
-				// the list's pick (Allen Lv1) for the formation's fourth slot, then "入れ替える"
-				new GameObject("Card List Controller").AddComponent<CardListController>();
+				// the roulette's fourth position (empty), the list's Allen Lv1, then "入れ替える"
+				Child(new GameObject("BaseRoulette1"), "RouletteParts/RouletteCardColliders/Colliders/Position4").AddComponent<Sugoroku.Card.Formation.Widget.RouletteCardCollider>().SendMessage("OnClick");
+				Assert.True(world.Pump(() => Arrived("card_list")));
 				Confirmation();
-				CardListController list = CardListController.Instance;
-				list.SelectionCardPosition = list.SortCardList.FindIndex(c => c.UniqueCardId == 5004) + 1;
-				Sugoroku.Card.Formation.CardFormationContext.Instance.Position = 4;
-				new GameObject("Change Button").AddComponent<Sugoroku.Card.Formation.Widget.Confirmation.ChangeButton>().SendMessage("OnClick");
-				Assert.True(world.Pump(() => Application.loadedLevelName == "card_menu" && !FadeManager.Instance.isFading));
+				var formation = new GameObject("Formation Panel", typeof(UIPanel));
+				foreach (string side in new[] { "Before Panel", "After Panel" })
+				{
+					foreach (string panel in new[] { "", "/Cost Panel" }) Child(formation, side + panel).AddComponent<UIPanel>();
+					foreach (string label in new[] { "Name Label", "Hp Label", "Attack Label", "Cost Panel/Current Label", "Cost Panel/Max Label" }) Child(formation, side + "/" + label).AddComponent<UILabel>();
+					Child(formation, side + "/Character 2D Sprite").AddComponent<UI2DSprite>();
+				}
+				Child(formation, "Caption Panel").AddComponent<UIPanel>();
+				ListScene(world);
+				Tap(CardButtonOf(5004));
+				Assert.Equal("未設定", GameObject.Find("Before Panel/Name Label").GetComponent<UILabel>().text);
+				GameObject.Find("Confirmation Panel/Positive Button").SendMessage("OnClick");
+				Assert.True(world.Pump(() => Arrived("card_formation")));
 				quest.SendMessage("OnClick");
 				Assert.True(world.Pump(() => Application.loadedLevelName == "main"));
 				Assert.Equal(new long[] { 5001, 5002, 5003, 5004, 0, 0 }, world.Server.State.User(1001)["decks"]["1"].AsArray().Select(x => (long)x).ToArray());
@@ -329,10 +412,7 @@ namespace Sugoroku.Tests
 			using (var world = new EngineWorld(true))
 			{
 				CardApplicationContext context = Cards(world);
-				// the detail panel is a prefab (not shipped): built here and registered as
-				// CardDetailPanel.createInstance does once it has instantiated it
-				var panel = Child(new GameObject("UI Root"), "Card Detail Panel").AddComponent<Sugoroku.Card.Detail.Widget.CardDetailPanel>();
-				typeof(Sugoroku.Card.Detail.Widget.CardDetailPanel).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, panel);
+				var panel = DetailPanel(new GameObject("UI Root"));
 				UILabel name = Child(panel.gameObject, "Name Label").AddComponent<UILabel>();
 				name.gameObject.AddComponent<Sugoroku.Card.Detail.Widget.NameLabel>();
 				UILabel level = Child(panel.gameObject, "Current Level Label").AddComponent<UILabel>();

@@ -57,7 +57,7 @@ namespace Sugoroku.Card
 		{
 			StartService (CardServices.GROWING);
 			Use<CardGrowingController> (this.gameObject);
-			Use<CardGrowingContext> (ContextObject ()).InitializeMaterialCardList ();
+			Use<CardGrowingContext> (ContextObject ()).SetGrowingStart ();
 		}
 
 		public void InitializeCardEvolution ()
@@ -96,6 +96,10 @@ namespace Sugoroku.Card
 			this.CurrentCardService = service;
 			this.sceneStack.Clear ();
 			this.isViewButtonLock = false;
+			// 一覧の選択はサービスの開始で空にする(一覧に入るたびには消さない)
+			if (List.CardListController.Instance != null) {
+				List.CardListController.Instance.InitializeSelectionCardList ();
+			}
 			CardApplicationContext.Instance.DestroyOtherContext (service);
 		}
 

@@ -45,11 +45,15 @@ namespace Sugoroku.Card.List
 
         void Awake()
         {
-            // Each entry into the list screen gives the kept instance a fresh sorted list, an empty
-            // selection and the current service's settings, before the grid's Start reads them.
+            // Each entry into the list screen gives the kept instance a fresh sorted list and the
+            // current service's settings, before the grid's Start reads them. The selection is kept
+            // (a card service starts it empty); only the first instance makes its empty one here.
             CardListController controller = CardListController.Instance;
             controller.SortCardList = GameObject.Find("Card Application Context").GetComponent<CardApplicationContext>().CreateSortCardList();
-            controller.InitializeSelectionCardList();
+            if (controller == this)
+            {
+                controller.InitializeSelectionCardList();
+            }
             controller.InitializeSetting();
         }
 

@@ -1,10 +1,16 @@
+using System.Collections;
+using System.Text.RegularExpressions;
 using UnityEngine;
+using Sugoroku.Card.Detail.Widget;
+using Sugoroku.Card.Formation;
+using Sugoroku.Card.Growing;
 
 namespace Sugoroku.Card.List.Widget
 {
 	/// <summary>
-	/// One card of the card list grid ("Card Button" + position, from 1). A tap picks the card
-	/// or puts it back; a picked card shows its pick number.
+	/// One card of the card list grid ("Card Button" + position, from 1). A press held 0.2 s
+	/// shows the card's detail; a tap acts by the card service (base card, pick, formation swap);
+	/// a picked card shows its pick number.
 	/// </summary>
 	public class CardButton : MonoBehaviour
 	{
@@ -26,9 +32,62 @@ namespace Sugoroku.Card.List.Widget
 			}
 		}
 
-		void OnClick ()
+		// プレス中か否か
+		private bool isPressed;
+
+		void OnPress (bool isPressed)
+		{
+			this.isPressed = isPressed;
+			if (isPressed) {
+				StartCoroutine (CheckPressTime ());
+			}
+		}
+
+		// 押して 0.2秒経てば詳細、それより前に離せばタップ
+		public IEnumerator CheckPressTime ()
+		{
+			float startTime = Time.time;
+			while (this.isPressed && Time.time - startTime < 0.2f) {
+				yield return null;
+			}
+			if (Time.time - startTime >= 0.2f) {
+				ExecuteLongPressEvent ();
+			} else {
+				ExecuteClickEvent ();
+			}
+			this.isPressed = false;
+		}
+
+		// グリッドでの位置(1から)
+		private int Position ()
+		{
+			return int.Parse (Regex.Replace (this.gameObject.name, "^Card Button", string.Empty));
+		}
+
+		void ExecuteLongPressEvent ()
+		{
+			CardApplicationController.Instance.LoadCardDetail (CardListController.Instance.GetUserCardByPosition (Position ()));
+			// 詳細のお気に入りボタンは SortCardList の添字(0から)を取る
+			LockButton lockButton = CardDetailPanel.Instance.GetComponentInChildren<LockButton> (true);
+			if (lockButton != null) {
+				lockButton.SetButton (Position () - 1);
+			}
+		}
+
+		void ExecuteClickEvent ()
 		{
 			CardListController controller = CardListController.Instance;
+			CardApplicationController application = CardApplicationController.Instance;
+			if (application.CurrentCardService == CardServices.FORMATION) {
+				controller.SelectionCardPosition = Position ();
+				application.GetComponent<CardFormationController> ().ShowConfirmationPanel ();
+				return;
+			}
+			if (application.CurrentCardService == CardServices.GROWING && CardApplicationContext.Instance.GetComponent<CardGrowingContext> ().BaseCard == null) {
+				application.GetComponent<CardGrowingController> ().SelectBaseCard (controller.GetUserCardByPosition (Position ()));
+				FadeManager.Instance.LoadLevel ("card_growing", ConstManager.FADE_INOUT_SPD);
+				return;
+			}
 			if (this.IsSelected) {
 				controller.excludeCard (this);
 			} else {
