@@ -58,7 +58,7 @@ namespace GameServer
 			ErrCostOver = 40507, ErrStaminaMax = 40801, ErrSlotMax = 40802, ErrName = 50101, ErrNameChars = 50301;
 		// Codes of this stand-in's own, for errors the game's files give no number for.
 		public const long ErrAuth = 20101, ErrRegistered = 20107, ErrInvite = 20201, ErrShort = 40301,
-			ErrStamina = 40601, ErrSerial = 70101, ErrDebugRetry = 90001, ErrBadInput = 90400, ErrUnknownPath = 90404;
+			ErrStamina = 40601, ErrSerial = 70101, ErrBadInput = 90400, ErrUnknownPath = 90404;
 
 		static readonly JsonSerializerOptions Output = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
