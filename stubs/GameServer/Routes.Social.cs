@@ -45,7 +45,7 @@ namespace GameServer
 					h["is_friend"] = friend ? 1 : 0;
 					h["name"] = J.S(u, "name");
 					h["rank"] = J.L(u, "rank");
-					h["point"] = HelperPoint(q.Id, J.L(u, "user_id"));
+					h["point"] = HelperPoint(friend);
 					h["date_update"] = J.S(u, "date_update") ?? J.Now;
 					list.Add(h);
 				}
@@ -170,7 +170,7 @@ namespace GameServer
 		bool IsFriend(long a, long b) { JsonObject r = Row(a, b); return r != null && J.L(r, "status") == 3; }
 
 		/// <summary>The friend points a helper brings (MainFriendApiBroker's point): 10 for a friend, 5 for another user.</summary>
-		long HelperPoint(long userId, long helperId) { return IsFriend(userId, helperId) ? 10 : 5; }
+		static long HelperPoint(bool friend) { return friend ? 10 : 5; }
 
 		JsonObject AddRow(long userId, long friendId, long status)
 		{

@@ -223,10 +223,11 @@ namespace GameServer
 				deck.Add(state.Card(u, c));
 			}
 			JsonObject helper = state.User(J.L(inst, "helper_id"));
-			if (helper != null) u["gacha_point"] = J.L(u, "gacha_point") + HelperPoint(q.Id, J.L(helper, "user_id"));
+			bool helperFriend = helper != null && IsFriend(q.Id, J.L(helper, "user_id"));
+			if (helper != null) u["gacha_point"] = J.L(u, "gacha_point") + HelperPoint(helperFriend);
 			return J.O("user_status", state.Status(u), "user_deck", deck, "first_clear", firstClear, "slate_complete", slateComplete, "world_open", worldOpen,
 				"reward_type", rewardType, "reward_value_1", reward1, "reward_value_2", reward2,
-				"helper_is_friend", helper != null && IsFriend(q.Id, J.L(helper, "user_id")) ? 1 : 0, "helper_status", helper == null ? null : state.Profile(helper, "card_info"),
+				"helper_is_friend", helperFriend ? 1 : 0, "helper_status", helper == null ? null : state.Profile(helper, "card_info"),
 				"event_result", evResult);
 		}
 

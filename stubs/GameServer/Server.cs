@@ -21,7 +21,7 @@ namespace GameServer
 	/// <summary>One request: its path, form fields, the decrypted "json" field, and the caller.</summary>
 	public sealed class Request
 	{
-		public string Path, Device, AppVersion;
+		public string Path, Device;
 		public JsonObject User;
 		public JsonObject Body;
 		public readonly Dictionary<string, string> Form = new Dictionary<string, string>();
@@ -223,7 +223,6 @@ namespace GameServer
 			string[] id2 = (appId2 ?? "").Split(',');
 			byte[] hash = SHA1.HashData(Encoding.UTF8.GetBytes(state.S("secret_string") + q.Device));
 			if (id2[0] != Convert.ToBase64String(hash)) throw new ApiError(ErrAuth, "app_id_2 が端末と合いません。");
-			q.AppVersion = id2.Length > 2 ? id2[2] : null;
 		}
 
 		/// <summary>DES-CBC with the client's key; strips the PKCS7 padding or the zero padding the
