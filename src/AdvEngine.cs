@@ -344,8 +344,8 @@ public class AdvEngine : SingletonMonoBehaviour<AdvEngine> {
 					GameObject Obj = (GameObject)Instantiate(Resources.Load("Prefab/Adv/Choice"));
 					// The button's object name is the jump target, because ChoiseOk reads
 					// UIButton.current.name to choose the label.
-					Obj.name = cut[0];
-					Obj.transform.FindChild("Label").GetComponent<UILabel>().text = cut[1];
+					Obj.name = cut[1];
+					Obj.transform.FindChild("Label").GetComponent<UILabel>().text = cut[0];
 					Obj.transform.FindChild("Label").GetComponent<UILabel>().depth = DefaultDepth + 5;
 					Obj.transform.parent = GameObject.Find("AdvGrid").transform;
 					Obj.transform.localScale = new Vector3(1,1,1);
@@ -1049,6 +1049,7 @@ public class AdvEngine : SingletonMonoBehaviour<AdvEngine> {
 			AnchorStrings.Add("Right", new AdvAnchorParam ( UIAnchor.Side.Right, UIWidget.Pivot.Right ) );
 			AnchorStrings.Add("BottomRight", new AdvAnchorParam ( UIAnchor.Side.BottomRight, UIWidget.Pivot.BottomRight ) );
 			AnchorStrings.Add("Bottom", new AdvAnchorParam ( UIAnchor.Side.Bottom, UIWidget.Pivot.Bottom ) );
+			AnchorStrings.Add("BottomLeft", new AdvAnchorParam ( UIAnchor.Side.BottomLeft, UIWidget.Pivot.BottomLeft ) );
 			AnchorStrings.Add("Center", new AdvAnchorParam ( UIAnchor.Side.Center, UIWidget.Pivot.Center ) );
 		}
 	}
