@@ -41,6 +41,7 @@ public class BinaryData
 		if (dataArray != null) {
 			dataArray.Clear();
 		}
+		dataIndex = 0;
 	}
 	
 	public void skip(int skipIndex = -1)
@@ -60,6 +61,7 @@ public class BinaryData
 		// Moving the position past the end pads the gap with zeros so later writes land on real
 		// slots.
 		if (dataArray.Count < index) {
+			dataIndex = dataArray.Count;
 			isOutOfRange(index - dataArray.Count);
 		}
 		dataIndex = index;
