@@ -381,7 +381,7 @@ public class BonusStageEntry3D : MonoBehaviour {
 		else if (phase == PHASE_CIRCLE_IN) {
 			// The fade has just been started, so this returns every frame until Update clears
 			// isCircleIn after CIRCLE_IN_TIME.
-			if(isCircleIn == false){
+			if(isCircleIn == true){
 				return;
 			}
 			goCircleEff.SetActive(true);
