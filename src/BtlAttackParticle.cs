@@ -129,6 +129,7 @@ public class BtlAttackParticle : MonoBehaviour
 			}
 
 		//=========================
+			if(get_percent == -1) return;
 			for(int i=0;i<enemyparam.DropPrize[get_i].Num;i++)
 			{
 				//ドロップオブジェクトの種類で切り替え
