@@ -73,6 +73,7 @@ public class BtlInit : MonoBehaviour
         SaveManager.Instance.btldata.data.NowHp = 0;
 
         // エネミーのパラメータに値を入れる
+        SaveManager.Instance.btldata.data.EnemyIndex = 0;
         SaveManager.Instance.btldata.data.EnemyParam = null;
         // Four enemy slots are always allocated; more than four IDs in BtlEnemyID would index past
         // this array.
@@ -203,8 +204,7 @@ public class BtlInit : MonoBehaviour
 
         // 画面表示
         GameObject o = GameObject.Find("EnemyRound");
-        // Reads EnemyIndex before it is reset to 0 below, so the label and EnemyNowHp use the
-        // index already stored.
+        // EnemyIndex was reset to 0 above, so the label and EnemyNowHp use the first enemy.
         o.GetComponent<UILabel>().text = "Round " + (SaveManager.Instance.btldata.data.EnemyIndex + 1).ToString() + "/" + SaveManager.Instance.btldata.GetBossCount().ToString();
 
         // 敵の現在のHPを初期化
@@ -226,8 +226,7 @@ public class BtlInit : MonoBehaviour
 
         SaveManager.Instance.btldata.data.SklUseRecord = 0;
 
-        // Reset only after the label and enemy HP above have used the old value; moving it earlier
-        // changes which enemy those read.
+        // EnemyIndex is already 0 here; it is set again so the battle starts from the first enemy.
         SaveManager.Instance.btldata.data.EnemyIndex = 0;
 
         // Static counters shared outside this class, zeroed here so counts from the last battle
