@@ -7,7 +7,7 @@ public class BtlSklCalc
 	public static void Damage(ref int NowHp, int Damage)
 	{
 		NowHp -= Damage;
-		if(NowHp < 0)
+		if(NowHp <= 0)
 		{	
 			// Damage clamps at 0, or at 1 while the tutorial tips are active, so the unit cannot
 			// die then.
