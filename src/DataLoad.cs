@@ -43,6 +43,7 @@ public class DataLoad : SingletonMonoBehaviour<DataLoad>
             loadcount++;
         }else{
             Debug.LogError("download error.");
+            loadcount++;
         }
         web.Dispose();
         web = null;
@@ -56,7 +57,7 @@ public class DataLoad : SingletonMonoBehaviour<DataLoad>
 	// Update is called once per frame
 	void Update ()
 	{
-        // Install ends once every download has succeeded. The loading image is then hidden and the
+        // Install ends once every download has finished. The loading image is then hidden and the
         // queue cleared.
         if(isInstall && loadcount >=textures.Length){
             files.Clear();
