@@ -38,9 +38,9 @@ public class DeckContainer : MonoBehaviour {
 		Debug.Log ("Delta --> " + delta);
 		// isSwiped blocks further swipes until the current deck move has ended.
 		if (isDragged && !isSwiped) {
-			// Compares the frame delta with the stored world x. A swipe fires past one twentieth
-			// of the screen width, e.g. 64 pixels on a 1280-wide screen.
-			float distance = delta.x - startPosition.x;
+			// Compares the current touch x with the stored origin mapped back to screen pixels. A
+			// swipe fires past one twentieth of the screen width, e.g. 64 pixels on a 1280-wide screen.
+			float distance = UICamera.lastTouchPosition.x - UICamera.currentCamera.WorldToScreenPoint (startPosition).x;
 			
 			Debug.Log ("Distance --> " + distance);
 			if (distance > Screen.width / 20) {
