@@ -75,8 +75,8 @@ public class EventRewardApiBroker : ApiBroker
 	
 	void RespondGetListPoint(string json)
 	{
-		// The list is nulled and the flag cleared only when the reply arrives, not when the
-		// request is sent.
+		// The list is nulled only when the reply arrives, not when the request is sent; the
+		// flag is cleared at both.
 		this.PointRewardList = null;
 		this.IsRewardListFinish = false;
 		StartCoroutine(ListPointCoroutine(json));
@@ -90,10 +90,10 @@ public class EventRewardApiBroker : ApiBroker
 	{
 		if (json != null) 
         {
-			IDictionary result = (IDictionary)Json.Deserialize(json);
+			IDictionary result = Json.Deserialize(json) as IDictionary;
 			// When the next_reward key is absent, NextReward keeps its previous value. When the
 			// key is present with a null value, NextReward becomes null.
-			if (result.Contains("next_reward")) 
+			if (result != null && result.Contains("next_reward")) 
             {
 				IList rewards = (IList)result["next_reward"];
 				this.NextReward = null;
@@ -140,6 +140,7 @@ public class EventRewardApiBroker : ApiBroker
 
 	public void RequestListPointGet()
 	{
+		this.IsRewardListFinish = false;
 		StartCoroutine(GetJSON(apiListPoint, RespondGetListPoint));
 	}
 
