@@ -13,6 +13,8 @@ public abstract class ExApiBroker :Sugoroku.Api.ApiBroker
     protected bool fConnect;
     /**失敗フラグ*/
     protected bool fFailed;
+    /**リクエスト回数*/
+    private int requestCount;
 
     /**
 	 * [override] 破棄を通知.
@@ -114,6 +116,7 @@ public abstract class ExApiBroker :Sugoroku.Api.ApiBroker
     {
         // 接続開始.
         fConnect = true;
+        requestCount++;
         // Cleared on every new request so a failure from an earlier call does not end the new
         // polling loop at once.
         fFailed = false;
@@ -147,7 +150,12 @@ public abstract class ExApiBroker :Sugoroku.Api.ApiBroker
             // text, so handlers must accept null.
             object result = MiniJSON.Json.Deserialize(json);
 
+            int count = requestCount;
             funcResponse(result);
+            if (count != requestCount)
+            {
+                return;
+            }
         }
 
         // Cleared only after the handler has run, so isConnect() stays true while the result is
