@@ -301,8 +301,9 @@ public class PositionSFormation
 					bool is_add = true;
 					for( int chkindex = 0; chkindex < buflevel.Count; chkindex++ )
 					{
-						// Counts distinct characters among the matched cards; once a duplicate
-						// appears, is_add stays false for the rest of the scan.
+						// Counts distinct characters among the matched cards; a duplicate is
+						// skipped and later cards are still checked.
+						is_add = true;
 						CardMasterListJSONEntity chk = cardApp.GetMasterCardWithSkillIdList( userCardList[ buflevel[chkindex].Index].CardId );
 						int character_id = chk.CharacterId;
 						for( int j = 0; j < character_list.Count; j++)
