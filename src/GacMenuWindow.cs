@@ -178,7 +178,7 @@ public class GacMenuWindow : MonoBehaviour {
 			// either is still pending, the flag is set again so Update retries on a later frame. A
 			// forced call skips the wait and draws whatever values are present.
 			if( GachaData.Instance.RespondFinish == false ||
-				eventRankingApi.IsMyStatusFinish == false ) {
+				( eventRankingApi != null && eventRankingApi.IsMyStatusFinish == false ) ) {
 				waitUpdateCost = true;
 				return;
 			}
