@@ -33,7 +33,9 @@ public class GacResultManager : MonoBehaviour {
 	void GacBack() {
 
 		SoundPlayer.playSoundSE(SoundDefine.SE.SE_SYS_KETTEI_DECIDE);
-		GameObject.Find("GacResultWindow").GetComponent<GacResultWindow>().SetButtonEnable(false);
+		if (window != null) {
+			window.GetComponent<GacResultWindow>().SetButtonEnable(false);
+		}
 		if (GlobalTutorial.IsTutorial) {
 			AdvSystem.Load("C00_W00_S00_00.txt", "main_nml_member", "TUTORIAL1");
 		} else {
