@@ -451,9 +451,9 @@ public class DamageTurnEnemy: DamegeSkillEnemy
 		case 0:
 			if(!ps.isPlaying){
 				GameObject.Find("BtlDisplay").GetComponent<Quake>().Init();
-				// Fin goes false here, at the start of the shake, so callers may treat the effect
-				// as finished before the number appears.
-				istep++;Fin = false;
+				// Fin stays true during the shake and goes false in case 1, once the number
+				// appears.
+				istep++;
 			}
 			break;
 		case 1:
