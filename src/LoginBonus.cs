@@ -366,7 +366,7 @@ public class LoginBonus : MonoBehaviour
 				yield return www;
 
 				// On a failed download the previous sprite is kept.
-				if (www.texture != null)
+				if (string.IsNullOrEmpty(www.error) && www.texture != null)
 				{
 					Sprite bannerSprite = Sprite.Create(www.texture, new Rect(0.0f, 0.0f, www.texture.width, www.texture.height), new Vector2(0, 0), 100);
 
