@@ -163,6 +163,10 @@ public class MainDeckRoukette : RouletteTouchEventManager
 
 			tex.LoadImage(byteData);
 			draw.changeTexture( CurrentTex2d, tex );
+			if( CurrentTex2d != null )
+			{
+				Destroy( CurrentTex2d );
+			}
 			CurrentTex2d = tex;
 		}
 	}
