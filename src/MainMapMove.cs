@@ -43,7 +43,7 @@ public class MainMapMove : MonoBehaviour {
 	
 	void OnDisable()
 	{
-		UICamera.fallThrough = null;
+		if (UICamera.fallThrough == gameObject) UICamera.fallThrough = null;
 	}
 	
 	void OnPress(bool pressed)
@@ -115,7 +115,7 @@ public class MainMapMove : MonoBehaviour {
 		
 		// Clamped between 0 and minus (pages - 1) screen widths; for example, 3 pages at 1080 px
 		// wide gives a range of -2160 to 0.
-		float Pos = (LastPoint.x + -PressPoint.x) * adjustRate;
+		float Pos = LastPoint.x + -PressPoint.x * adjustRate;
 
 		if(Pos > 0) {
 			Pos = 0;
