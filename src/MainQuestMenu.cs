@@ -110,8 +110,9 @@ public class MainQuestMenu : MonoBehaviour {
 		if (select_stage == null) return;
 
 		// Userテーブル情報取得
+		GameObject brokerObject = GameObject.Find ("StageApiBroker");
 		MainStageApiBroker MainStageApi =
-			GameObject.Find ("StageApiBroker").GetComponent<MainStageApiBroker> ();
+			brokerObject != null ? brokerObject.GetComponent<MainStageApiBroker> () : null;
 		if( MainStageApi == null
 		   )
 		{
