@@ -77,6 +77,7 @@ public class MainYazirushi : MonoBehaviour {
 		if (!GameObject.Find("Main Camera").GetComponent<MainMapMove>().DragOk) { return; }
 
 		//移動
+		SetActive(false);
 		StartCoroutine(NextMove(0.3f));
 	}
 
@@ -85,6 +86,7 @@ public class MainYazirushi : MonoBehaviour {
 		if (!GameObject.Find("Main Camera").GetComponent<MainMapMove>().DragOk) { return; }
 
 		//移動
+		SetActive(false);
 		StartCoroutine(PrevMove(0.3f));
 	}
 
