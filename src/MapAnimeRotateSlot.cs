@@ -41,7 +41,7 @@ public class MapAnimeRotateSlot : MapAnimeRotate
 				// 2回戻す.
 				this.startAngle += this.addAngle;
 				// The last leg turns back to the angle it started from.
-				this.addAngle = -this.startAngle;
+				this.addAngle = this.baseAngle - this.startAngle;
 				this.totalPlayTime = this.baseTime;
 				break;
 		}
