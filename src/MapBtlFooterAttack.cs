@@ -117,6 +117,7 @@ public class MapBtlFooterAttack : MonoBehaviour {
 		if(attackLabel != null)
 		{
 			attackLabel.effectColor = MapBtlFooterSetting.getAttackElementColor(element);
+			attackLabel.transform.localScale = Vector3.one;
 		}
 
 		updateValueText();
