@@ -520,7 +520,7 @@ public class MapCamera : MapAutoMove {
 			}
 		} else {
 			//移動
-			moveScale(speed);
+			moveScale(Mathf.Sign(diff) * Mathf.Abs(speed));
 		}
 	}
 
