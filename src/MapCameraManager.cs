@@ -51,10 +51,12 @@ public class MapCameraManager {
 			}
 		}
 		
-		// This line fails with a null reference if the MainCamera object was not found.
+		// The main camera is only set up if the MainCamera object was found.
 		MapCamera main = mapCamera[0];
-		main.setRotate(defMainCameraRotate);
-		main.setTargetDistance(defMainCameraDistance);
+		if (main != null) {
+			main.setRotate(defMainCameraRotate);
+			main.setTargetDistance(defMainCameraDistance);
+		}
 	}
 	
 	private void cleanUp(bool fDelete = false){
