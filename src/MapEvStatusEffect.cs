@@ -285,7 +285,7 @@ public class MapEvStatusEffect : MapEvAnime
 					color_path.addAnimeInfo( Color.white, Color.gray, (uint)360, (uint)120, false );
 
 					color_path.play( 1 );
-					animeList.Add( color );
+					animeList.Add( color_path );
 				}
 			}
 
@@ -382,7 +382,7 @@ public class MapEvStatusEffect : MapEvAnime
 			}
 			if( iconBlur != null )// 上に移動して光が広がるように消したい(必ず重なっているので、phatの大きいほうではなく、下の白ベタに色を着けて対応するぜ)
 			{
-				move= MapAnimeManager.createMapAnimeObject<MapAnimeMove>( iconOrg.gameObject, false );
+				move= MapAnimeManager.createMapAnimeObject<MapAnimeMove>( iconBlur.gameObject, false );
 				if( move != null )
 				{
 					move.setAnimeInfo( new Vector3(0, BOUND_UP_DISTANCE, 0 ), wait_frame );
