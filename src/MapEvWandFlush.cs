@@ -171,6 +171,7 @@ public class MapEvWandFlush : MonoBehaviour {
 		}
 		if (!fShort) {
 			if (sprBgLight != null) {
+				sprBgLight.gameObject.SetActive(true);
 				MapAnimeColor animeBgColor = MapAnimeManager.createMapAnimeObject<MapAnimeColor>(sprBgLight.gameObject, false);
 				if(animeBgColor != null)
 				{
