@@ -105,6 +105,10 @@ public class MapJPSlotManager : SingletonMonoBehaviour<MapJPSlotManager> {
 		status					= Status.None;
 	}
 	protected override void OnDestroy () {
+		if(this != SingletonMonoBehaviour<MapJPSlotManager>.Instance) {
+			base.OnDestroy();
+			return;
+		}
 		if(reels != null) {
 			int max = reels.Count;
 			for(int i = max-1; i >= 0; --i) {
