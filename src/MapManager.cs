@@ -591,6 +591,7 @@ public class MapManager {
 				// At a dead end the walk reverses direction, so the next roll goes back along the
 				// path.
 				tempBackMoveDirect = MapDefine.MoveDirect.None;
+				nowMassId = tempNowMassId;
 				setReverseMove(!fBackMove);
 				return false;
 			}
@@ -657,7 +658,7 @@ public class MapManager {
 		// A chosen direction is taken from the square where the last move stopped. This needs a
 		// move that already set stopMass.
 		if (direct >= 0) {
-			addDebugSearchLog("mapMove: direct="+direct+"/"+mapMoveInfo.stopMass.getEvent().eventType);
+			addDebugSearchLog("mapMove: direct="+direct+"/"+(mapMoveInfo.stopMass.getEvent() != null ? mapMoveInfo.stopMass.getEvent().eventType.ToString() : "None"));
 			MapMassStatus m = mapMoveInfo.stopMass.getJoinMass(direct);
 			if (m != null) {
 				nextMassId = m.massId;
@@ -878,6 +879,7 @@ public class MapManager {
 		int countHold = count;
 		int nowMassIdHold = this.nowMassId;
 		MapDefine.MoveDirect tempBackMoveDirectHold = tempBackMoveDirect;
+		bool fBackMoveHold = fBackMove;
 		foreach (MapDefine.MoveDirect d in mmiHold.enableMoveMassDirect) {
 			mapMove(count, d);
 			for (int i=0; i<mapMoveInfo.moveMassCount; i++) {
@@ -904,6 +906,7 @@ public class MapManager {
 			mapMoveInfo.copy(mmiHold);
 			count = countHold;
 			tempBackMoveDirect = tempBackMoveDirectHold;
+			fBackMove = fBackMoveHold;
 			this.nowMassId = nowMassIdHold;
 		}
 		if (mapMoveInfo == null) {
@@ -911,6 +914,7 @@ public class MapManager {
 		}
 		mapMoveInfo.copy(mmiHold);
 		tempBackMoveDirect = tempBackMoveDirectHold;
+		fBackMove = fBackMoveHold;
 		tempNowMassId = nowMassIdHold;
 	}
 	public void clearActiveTargetMass() {
@@ -966,12 +970,13 @@ public class MapManager {
 			if (list != null) {
 				moveDirectCount = list.Count;
 			}
+			MapDefine.MoveDirect oldBackMoveDirect = tempBackMoveDirect;
 			tempBackMoveDirect = MapDefine.MoveDirect.None;
 			if (moveDirectCount == 1) {
 				tempBackMoveDirect = list[0];
 			}
 			else if (moveDirectCount > 1) {
-				tempBackMoveDirect = MapMassStatus.getReverseDirect(tempBackMoveDirect);
+				tempBackMoveDirect = MapMassStatus.getReverseDirect(oldBackMoveDirect);
 			}
 		}
 		else {
