@@ -93,8 +93,8 @@ public class MapMassStatus : MonoBehaviour
 			if( objImage != null  )
 			{
 				// The image's name caches the loaded chip id, so the sprite and offset are rebuilt
-				// only when the event's chip changes.
-				if( !objImage.name.Equals( ev.mapchipId.ToString() ) )
+				// only when the event's chip changes or the sprite has been cleared.
+				if( objImage.sprite == null || !objImage.name.Equals( ev.mapchipId.ToString() ) )
 				{
 					MapResPath.instance.addSpriteRenderComponent( objImage.gameObject , "MapMassQuarter" + quarter , index , MapResPath.ImageKind.Def );
 					objImage.name	= ev.mapchipId.ToString();
