@@ -71,10 +71,12 @@ public class MapNumberSpriteTable
 		}
 		
 		MapNumberSpriteTable t = null;
-		// With no digit sprites the table is not created, and it is also never added to tableList.
+		// With no digit sprites the table is not created.
 		if( max > 0 )
 		{
 			t = new MapNumberSpriteTable( spriteList.ToArray() , max , spriteKey ); 
+			t.refCnt = 1;
+			tableList.Add( t );
 		}
 		return t;
 	}
