@@ -137,11 +137,12 @@ public class MapQuadMesh
         nowWidth = w;
         nowHeight = h;
         
-        // The collider takes the quad size with zero depth. The cast requires the collider to be a
-        // BoxCollider.
-        if (gCollider != null)
+        // The collider takes the quad size with zero depth. Only a BoxCollider is resized; other
+        // collider types are kept as they are.
+        BoxCollider boxCollider = gCollider as BoxCollider;
+        if (boxCollider != null)
         {
-            ((BoxCollider)gCollider).size = new Vector3(nowWidth, nowHeight, 0);
+            boxCollider.size = new Vector3(nowWidth, nowHeight, 0);
         }
     }
 
