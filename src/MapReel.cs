@@ -351,7 +351,7 @@ public class MapReel : MonoBehaviour {
 			}
 		}else {
 			selectIndex++;
-			if(selectIndex > 0) {
+			if(selectIndex >= refReelIcons.Length) {
 				selectIndex = 0;
 			}
 		}
