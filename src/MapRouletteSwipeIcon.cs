@@ -16,6 +16,8 @@ public class MapRouletteSwipeIcon : MonoBehaviour
 	// スワイプ画像
 	protected SwipeIcon	swipeIcon = null;
 	protected bool		fSwipeAnime = false;
+	// 現在表示中のスワイプ画像
+	private SwipeIcon	activeSwipeIcon = null;
 
 	private void Awake()
 	{
@@ -66,6 +68,7 @@ public class MapRouletteSwipeIcon : MonoBehaviour
 		MyUtils.setRelationShip( gObjTrans, obj.transform, true );
 
 		swipeIcon = obj.GetComponent<SwipeIcon>();
+		activeSwipeIcon = swipeIcon;
 		fSwipeAnime = true;
 	}
 
@@ -76,7 +79,7 @@ public class MapRouletteSwipeIcon : MonoBehaviour
 	{
 		if ( !fSwipeAnime ){	return;	}
 
-		SwipeIcon tmpSwipeIcon = swipeIcon;
+		SwipeIcon tmpSwipeIcon = ( swipeIcon != null ) ? swipeIcon : activeSwipeIcon;
 		if ( tmpSwipeIcon == null ){
 			// If the reference was already dropped, the icon is found among the children instead.
 			tmpSwipeIcon = gObjTrans.GetComponentInChildren<SwipeIcon>();
@@ -93,6 +96,7 @@ public class MapRouletteSwipeIcon : MonoBehaviour
 		}
 
 		swipeIcon = null;
+		activeSwipeIcon = null;
 		fSwipeAnime = false;
 	}
 }
