@@ -157,7 +157,7 @@ public class MapStageInfo {
 				}
 			}
 			// Unused slots are padded with -1 up to TRAP_CHG_MAX.
-			for( ; j<TRAP_CHG_MAX; j++ ) {
+			for( ; calcId >= 0 && calcId < TRAP_MAX && j<TRAP_CHG_MAX; j++ ) {
 				trapEventDataTable[calcId,j] = -1;
 			}
 		}
