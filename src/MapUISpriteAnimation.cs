@@ -36,6 +36,7 @@ public class MapUISpriteAnimation : MapAnimeBase {
 		animeFrameNames = frames;
 		totalAnimeFrameLength = (ushort)(frames.Length);
 		totalPlayTime = time;
+		animeFrameIndex = -1;
 		setFrame(0);
 	}
 
