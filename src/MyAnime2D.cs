@@ -87,8 +87,8 @@ public class MyAnime2D : MyAnimeBase
 		
 		nowPlayTimeLine = timelines[playIndex];
 		
-		// Passes 0, so nowPlayIndex is always set to 0 and not to the requested index.
-		base.resetAnimation (0);
+		// Passes the requested index so that nowPlayIndex matches the selected timeline.
+		base.resetAnimation (playIndex);
 	}
 	
 	protected override void updateAnimation()
