@@ -82,7 +82,7 @@ public class MyAnimeObject : MyAnimeBase
 		}
 		nowPlayTimeLine = timelines[playIndex];
 		
-		base.resetAnimation (0);
+		base.resetAnimation (playIndex);
 	}
 	
 	protected override void updateAnimation()
