@@ -253,10 +253,9 @@ public class MyFileAccess {
             while (sr.Peek() >= 0)
             {
                 string str = sr.ReadLine();
-                // ReadLine strips the line break, and a newline is then added back. The loop below
-                // cuts each line at its first "\n", so on platforms where NewLine is "\r\n" the
-                // "\r" is kept.
-                cList.Add(str + Environment.NewLine);
+                // ReadLine strips the line break, and a "\n" is then added back. The loop below
+                // cuts each line at its first "\n".
+                cList.Add(str + "\n");
             }
             sr.Close();
             text = cList.ToArray();
