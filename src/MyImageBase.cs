@@ -169,8 +169,8 @@ public abstract class MyImageBase : MonoBehaviour
 			}
 		}
 
-		// The rect always starts at 0,0; srcX and srcY only shorten the size when clipping.
-		Sprite newSprite = Sprite.Create(tex, new Rect(0, 0, srcWidth, srcHeight), new Vector2(0.5f, 0.5f));
+		// The rect starts at srcX,srcY and uses the size worked out above.
+		Sprite newSprite = Sprite.Create(tex, new Rect(srcX, srcY, srcWidth, srcHeight), new Vector2(0.5f, 0.5f));
 		setSprite(newSprite);
 
 		return;
