@@ -138,6 +138,10 @@ public class MyImageText
 				setPosX = stringImages[index - 1].getLocalPosition().x + (stringImages[index - 1].getWidth() + viewOffX) * 0.5f;
 				setPosX += width * 0.5f;
 			}
+			else if(index == 0){
+				// The new image goes at the left edge of the widened row.
+				setPosX = -(srcWidth * 0.5f) + width * 0.5f;
+			}
 			image.setLocalPosition(new Vector3(setPosX, 0, 0), GraphicsDefine.Anchor.Center);
 			image.setDepth(viewDepth + index);
 			image.name = index.ToString();
@@ -172,11 +176,10 @@ public class MyImageText
 		length --;
 
 		if(detachImage != null){
-			int width = detachImage.getWidth();
+			int width = detachImage.getWidth() + viewOffX;
 			int height = detachImage.getHeight();
 
-			// The spacing added on attach is not subtracted here, so each removal leaves viewOffX
-			// in srcWidth.
+			// The spacing added on attach is subtracted with the image width.
 			srcWidth -= width;
 
 			// スプライト再配置処理
