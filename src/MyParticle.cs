@@ -87,6 +87,7 @@ public class MyParticle : MonoBehaviour
                 pList[i].lifetime = 0.0f;
                 pList[i].startLifetime = 0.0f;
             }
+            pSystem.SetParticles(pList, aliveNum);
         }
         pSystem.enableEmission = flag;
         pSystem.time = 0f;
