@@ -200,6 +200,9 @@ public class MySpriteRenderer : MyImageBase
 		var v = gObjTrans.localPosition;
 		// Back to pixels, including z, so a value read here can be passed to setLocalPosition.
 		v *= 100;
+		for(int i=0; i<2; i++){
+			v[i] -= originPosition[i];
+		}
 		return v;
 	}
 
