@@ -20,8 +20,8 @@ public class NGUIFallThroughCatcher : MonoBehaviour {
     }
 
     void OnDisable() {
-        // Clears the target even if another catcher set it after this one.
-        UICamera.fallThrough = null;
+        // Clears the target only while this catcher still holds it.
+        if (UICamera.fallThrough == gameObject) UICamera.fallThrough = null;
     }
 
     void onRelease() {
