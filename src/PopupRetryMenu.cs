@@ -180,12 +180,19 @@ public class PopupRetryMenu : MonoBehaviour
         RetryData rData = null;
         string message = null;
 
-        // The no-connection dialog goes through popupRetryConfirm, so it is also capped by
-        // RETRY_MAX.
+        // The no-connection dialog is shown directly, so it is not capped by RETRY_MAX.
         if (retryQue.ContainsKey(Code.NoConnect) && (retryQue[Code.NoConnect].Count > 0))
         {
             // 通信不可ダイアログ
-            popupRetryConfirm(retryQue[Code.NoConnect][0], ERROR_MESSAGE_NO_CONNECT);
+            var obj = PopupOkMenu.createInstance();
+            if (obj != null)
+            {
+                obj.setBodyText(ERROR_MESSAGE_NO_CONNECT);
+                obj.callBackClose.set(gameObject, "OnRetry");
+                obj.setFrameSize(PopupMenuFrame.SizeType.Small);
+            }
+
+            setPopupMenu(obj);
             return;
         }
         else if (retryQue.ContainsKey(Code.RetryConfirm) && (retryQue[Code.RetryConfirm].Count > 0))
