@@ -63,12 +63,10 @@ public class PresentListInner : MonoBehaviour
 			uiSpriteIcon.changeIcon((ItemIcon.Category)pData.category, pData.category_sub);
 		}
 
-		// The New badge is only ever hidden here, never turned back on, so a pooled inner that hid
-		// it keeps it hidden for the next gift.
-		if(uiSpriteNew != null &&
-		   pData.lapsedData >= NEW_LAPSED_TIME)
+		// The New badge is set on every call, so a pooled inner shows it again for a recent gift.
+		if(uiSpriteNew != null)
 		{
-			uiSpriteNew.enabled = false;
+			uiSpriteNew.enabled = pData.lapsedData < NEW_LAPSED_TIME;
 		}
 		if(uiLabelTitle != null)
 		{
