@@ -139,6 +139,8 @@ public class ResultEventGetBonusVal : MonoBehaviour
                 // Returns true once and resets the step, so calling Run again replays from the
                 // first fade.
                 istep = 0;
+                ObjIndex = 0;
+                IsMoveFinish = false;
                 ret=true;
                 break;
         }
@@ -197,6 +199,7 @@ public class ResultEventGetBonusVal : MonoBehaviour
 
             if (flg)
             {
+                sin = 0;
                 return true;
             }
 
