@@ -192,10 +192,10 @@ public class ResultEventManager : MonoBehaviour
 
         StageResult = GameObject.Find("StageResultApiBroker").GetComponent<StageResultApiBroker>().ResultTable;
         EventReward = EventApiBroker.Instance.RewardBroker;
-        // With no reward list the manager reports finished, yet the loop below still reads the
-        // list and would throw.
+        // With no reward list the manager reports finished and skips the set-up below.
         if (EventReward.PointRewardList==null) {
             IsFinish = true;
+            return;
         }
 
         //値の再設定
