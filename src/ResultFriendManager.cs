@@ -87,6 +87,7 @@ public class ResultFriendManager : MonoBehaviour {
     /// 初期化
     /// </summary>
     private void Start() {
+        StateMake();
     }
 
     /// <summary>
