@@ -100,7 +100,7 @@ public class ResultWindowEffect : MonoBehaviour
 			userCardListInDeck = cardContext.GetUserCardListInDeckAddingFriend (deckentity);
 			// Empty deck slots have CardId 0 and are skipped, so index only counts cards actually
 			// shown. The loop reads six entries, and index must not pass 4.
-			for (int i=0, index=0;i<6;i++){
+			for (int i=0, index=0;i<6 && index<cCard.Length;i++){
 				if (userCardListInDeck [i].CardId == 0) {
 					continue;
 				}
