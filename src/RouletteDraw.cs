@@ -332,7 +332,7 @@ public class RouletteDraw : MonoBehaviour
 		}
 
 		// ソート番号の補正
-		for (int i = partsNum-1; i > sortNo; i --) {
+		for (int i = sortNo+1; i < partsNum; i ++) {
 			ins_draw = getDrawObject(i);
 			if (ins_draw == null) {
 				continue;
@@ -714,14 +714,16 @@ public class RouletteDraw : MonoBehaviour
 		}
 		RouletteParts ins_parts_0 = ins_draw_0.getParts(sortNo_0);
 		RouletteParts ins_parts_1 = ins_draw_1.getParts(sortNo_1);
+		PartsDrawObject.RoulettePartsDrawInfo draw_info_0 = ins_draw_0.getPartsDrawInfo(sortNo_0);
+		PartsDrawObject.RoulettePartsDrawInfo draw_info_1 = ins_draw_1.getPartsDrawInfo(sortNo_1);
 		ins_parts_0.setSortNo(sortNo_1);
 		ins_parts_1.setSortNo(sortNo_0);
 
 		if (ins_draw_0.Equals(ins_draw_1) != true) {
 			ins_draw_0.Sub(ins_parts_0);
 			ins_draw_1.Sub(ins_parts_1);
-			ins_draw_0.Add(ins_parts_0, -1);
-			ins_draw_1.Add(ins_parts_1, -1);
+			ins_draw_0.Add(ins_parts_0, draw_info_0);
+			ins_draw_1.Add(ins_parts_1, draw_info_1);
 		}
 		
 		fUpdateDraw = true;
