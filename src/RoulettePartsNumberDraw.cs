@@ -54,7 +54,9 @@ public class RoulettePartsNumberDraw
 		if (!(gObj == null))
 		{
 			meshRenderer.material.mainTexture = null;
+			UnityEngine.Object.Destroy(meshRenderer.sharedMaterial);
 			meshRenderer = null;
+			UnityEngine.Object.Destroy(meshFilter.sharedMesh);
 			meshFilter.mesh = null;
 			meshFilter = null;
 			UnityEngine.Object.Destroy(gObj);
