@@ -13,7 +13,7 @@ public class RoulettePieceLight
 
 	public void Update()
 	{
-		if (status == nextStatus) {
+		if (status == nextStatus && nextPlayCount <= 0) {
 			return;
 		}
 		
@@ -78,7 +78,7 @@ public class RoulettePieceLight
 	
 	public bool isPlaying()
 	{
-		if (nextStatus != status) {
+		if (nextStatus != status || nextPlayCount > 0) {
 			return true;
 		}
 
