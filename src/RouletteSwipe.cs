@@ -205,10 +205,9 @@ public class RouletteSwipe : RouletteTouchEvent
 		if(action == null)	return;
 
 
-		// Distance over elapsed time. If release comes in the same frame as the press, both are
-		// zero and the division gives NaN; a NaN speed is not equal to 0, so startRotate is still
-		// called.
-		float nSpeed = touchMovedDistance / touchMovedTime;
+		// Distance over elapsed time. If release comes in the same frame as the press, no time has
+		// passed and the speed is taken as 0, so startRotate is not called.
+		float nSpeed = (touchMovedTime > 0.0f) ? touchMovedDistance / touchMovedTime : 0.0f;
 		if(nSpeed != 0.0f)	// 動いていたら
 		{
 			action.startRotate(nSpeed * swipeVec);
@@ -269,7 +268,7 @@ public class RouletteSwipe : RouletteTouchEvent
 		if(fHover == false &&	// 離脱
 		   fHit == true)		// 見つけた
 		{
-			float nSpeed = touchMovedDistance / touchMovedTime;
+			float nSpeed = (touchMovedTime > 0.0f) ? touchMovedDistance / touchMovedTime : 0.0f;
 			if(nSpeed != 0.0f)	// 動いていたら
 			{
 				action.startRotate(nSpeed * swipeVec);
