@@ -206,16 +206,19 @@ public class SaveManagerBase<T> : SingletonMonoBehaviour<T> where T:SingletonMon
 		FileStream fs2 = new FileStream(FileName,FileMode.Open);
 		BinaryReader br = new BinaryReader(fs2);
 		BinaryWriter bw = new BinaryWriter(fs2);
+		byte[] buf = null;
+		bool overwritten = false;
 		
 		try
 		{
 			//暗号化されたままの中身を退避
-			byte[] buf = new byte[fs2.Length];
+			buf = new byte[fs2.Length];
 			// Keep the encrypted contents so the file can be restored after parsing.
 			fs2.Read(buf,0,buf.Length);
 			fs2.Seek(0,SeekOrigin.Begin);
 			
 			//復号したデータを一時的に書き込む
+			overwritten = true;
 			bw.Write(bytes);
 			fs2.Seek(0,SeekOrigin.Begin);
 			
@@ -229,6 +232,14 @@ public class SaveManagerBase<T> : SingletonMonoBehaviour<T> where T:SingletonMon
 		catch(System.Exception)
 		{
 			Log.i(FileName + "read error!!");
+			if(overwritten)
+			{
+				fs2.Seek(0, SeekOrigin.Begin);
+				bw.Write(buf);
+			}
+			bw.Close();
+			br.Close();
+			fs2.Close();
 			return false;
 		}
 		
