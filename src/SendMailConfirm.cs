@@ -27,7 +27,7 @@ public class SendMailConfirm : MonoBehaviour
     SoundPlayer.playSoundSE( SoundDefine.SE.SE_08_Button , true , false , false );
     
     // iOS対策 ボタン２回押し対策
-    UIButton sendBtn = gameObject.transform.Find("SendButton").GetComponent<UIButton>();
+    UIButton sendBtn = callbackObject.transform.Find("SendButton").GetComponent<UIButton>();
     // Disabled before the callback so a second tap cannot send twice.
     sendBtn.isEnabled = false;
     
