@@ -14,16 +14,21 @@ public class ServiceLocator : MonoBehaviour {
 
 	/// <summary>
 	/// クラスの静的コンストラクタです。
-	/// シングルトンの生成とかはここに書いてある ☆（＾～＾）
+	/// シングルトンの生成は getInstance で行う ☆（＾～＾）
 	/// </summary>
 	static ServiceLocator()
 	{
-		// Created with new rather than AddComponent, so this instance is not attached to any
+		// The instance is created on first access in getInstance, attached to its own
 		// GameObject.
-		serviceLocator = new ServiceLocator();
+		serviceLocator = null;
 	}
 
 	public static ServiceLocator getInstance(){
+		if (serviceLocator == null) {
+			GameObject go = new GameObject("ServiceLocator");
+			DontDestroyOnLoad(go);
+			serviceLocator = go.AddComponent<ServiceLocator>();
+		}
 		return serviceLocator;
 	}
 
