@@ -153,7 +153,6 @@ public class SklLock : MonoBehaviour {
 	public void SetCollider(bool active)
 	{
 		Debug.Log("SetCollider dayo");
-		active = false;
 		CollidersObject.SetActiveRecursively(active);
 		
 		if(active){
