@@ -183,6 +183,7 @@ private	const	byte	TRACK_SE_MAX = 6;	// SE最大同時再生数
 		for (int i = 0; i < TRACK_SE_MAX; ++i)
 		{
 			if (sePlayer[index] == null) {
+				index = (index + 1) % TRACK_SE_MAX;
 				continue;
 			}
 
@@ -200,6 +201,7 @@ private	const	byte	TRACK_SE_MAX = 6;	// SE最大同時再生数
 		for (int i = 0; i < TRACK_SE_MAX; ++i)
 		{
 			if (sePlayer[index] == null) {
+				index = (index + 1) % TRACK_SE_MAX;
 				continue;
 			}
 
@@ -532,9 +534,11 @@ private	const	byte	TRACK_SE_MAX = 6;	// SE最大同時再生数
 		}
 
 		if (nextPlayType == SoundType.BGM) {
-			playBGM(nextSoundId, nextLoop);
+			if (playBGM(nextSoundId, nextLoop) && this == bgmPlayer) {
+				bgmIndex = nextSoundId;
+			}
 		} else {
-			playSE(nextSoundId, nextLoop);
+			playSE(nextSoundId, false, nextLoop);
 		}
 
 		cancelNextSound();
