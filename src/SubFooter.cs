@@ -57,12 +57,12 @@ public class SubFooter : MonoBehaviour {
 			}
 		} else {
 			Log.i ("SubFooter : change(" + _sceneId + ")");
+			instance.orderId = _orderId;
 			instance.changeMessage (_sceneId);
 		}
 		// Every call resets the extra offset to 0, which undoes any offset a screen set earlier.
 		instance.setOffset (0);
-		// This is assigned after changeMessage has already refreshed, so a new order id takes
-		// effect only on the next refresh.
+		// The order id is stored here for a newly created footer, whose first refresh runs in Start.
 		instance.orderId = _orderId;
 		return instance;
 	}
