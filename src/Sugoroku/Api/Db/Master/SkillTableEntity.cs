@@ -283,8 +283,8 @@ namespace Sugoroku.Api.Db.Master
         }
 
         /// <summary>
-        /// Copying Category through the property keeps the +10 offset. A special skill copied this
-        /// way stores 14 as its base and reads back 24.
+        /// Category is copied from the stored base value, so a special skill with base 4 reads
+        /// back 14 in the copy as well.
         /// </summary>
         public virtual void copy(SkillTableEntity srcSkill)
         {
@@ -294,7 +294,7 @@ namespace Sugoroku.Api.Db.Master
             }
 
             SkillId = srcSkill.SkillId;
-            Category = srcSkill.Category;
+            baseCategory = srcSkill.baseCategory;
             Name = srcSkill.Name;
             Cost = srcSkill.Cost;
 			CostItem = srcSkill.CostItem;
