@@ -96,12 +96,39 @@ namespace Sugoroku.Api.PresentBox
                 queryDictionary = new Dictionary<string, string>();
                 queryDictionary.Add(queryKey, queryValue);
             }
-            StartCoroutine(GetJSON(path, ResponsePresent, queryDictionary));
+            var fCount = path == PATH_GET_COUNT;
+            StartCoroutine(GetJSON(path, json => ResponsePresentFor(json, fCount), queryDictionary));
+        }
+
+        // Only the strategy of the request's own kind is handed this response.
+        private void ResponsePresentFor(string json, bool fCount)
+        {
+            var heldCount = presentStrategy;
+            var heldList = presentListStrategy;
+            if (fCount)
+            {
+                presentListStrategy = null;
+            }
+            else
+            {
+                presentStrategy = null;
+            }
+
+            ResponsePresent(json);
+
+            if (fCount)
+            {
+                presentListStrategy = presentListStrategy ?? heldList;
+            }
+            else
+            {
+                presentStrategy = presentStrategy ?? heldCount;
+            }
         }
 
         /// <summary>
-        /// Count and list requests share this handler, so whichever strategies are set both receive
-        /// the response.
+        /// Count and list requests share this handler; each response is given only to the strategy
+        /// of its own kind.
         /// </summary>
         private void ResponsePresent(string json)
         {
