@@ -38,13 +38,17 @@ namespace Sugoroku.Api.Skill
         }
 
         /// <summary>
-        /// No apiException check is made, so a failed request reaches StoreSkillList with a null
+        /// No apiException check is made, so a failed request reaches StoreSkillList with an empty
         /// dictionary.
         /// </summary>
         public void RespondSkillList(string json)
         {
             //一つ目レイヤー.
             IDictionary apiResult = (IDictionary)MiniJSON.Json.Deserialize(json);
+            if (apiResult == null)
+            {
+                apiResult = new Hashtable();
+            }
 
             // Entries are stored over several frames, so callers must poll IsListFinish and not
             // assume the list is ready on return.
