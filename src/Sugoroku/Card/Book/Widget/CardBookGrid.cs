@@ -92,8 +92,8 @@ namespace Sugoroku.Card.Book.Widget {
 					else
 					{
 						// Unowned cards get a far-future or epoch date so they land at the end of
-						// the "入手順" sort; the date is fixed from the first call's order and is not
-						// recomputed if the order later flips.
+						// the "入手順" sort; the date is set again from the current order before each
+						// later sort.
 						if (this.sortOrder == SORT_ORDER_UP)
 						{
 							albumSortInfo.GetDate = System.DateTime.Parse("2100/01/01 00:00:00");
@@ -118,6 +118,15 @@ namespace Sugoroku.Card.Book.Widget {
 			else
 			{
 				Log.i("*** CardBookGrid.createList() --- proc sort");
+				for (int i = 0; i < itemList.Count; i++)
+				{
+					if (albumList.ContainsKey(itemList[i].Key) == false)
+					{
+						AlbumSortInfo unownedInfo = itemList[i].Value;
+						unownedInfo.GetDate = System.DateTime.Parse((s_order == SORT_ORDER_UP) ? "2100/01/01 00:00:00" : "1970/01/01 00:00:00");
+						itemList[i] = new KeyValuePair<int, AlbumSortInfo>(itemList[i].Key, unownedInfo);
+					}
+				}
 				if (s_order == SORT_ORDER_UP)
 				{
 					switch(s_type)
@@ -238,12 +247,12 @@ namespace Sugoroku.Card.Book.Widget {
 		{ return v2.Value.Attribute - v1.Value.Attribute; }
 		
 		/// <summary>
-		/// Never returns 0, even for equal dates such as unowned cards.
+		/// Returns 0 for equal dates such as unowned cards.
 		/// </summary>
 		private int SortGetUp(KeyValuePair<int, AlbumSortInfo> v1, KeyValuePair<int, AlbumSortInfo> v2)
-		{ return (v1.Value.GetDate < v2.Value.GetDate) ? -1 : 1 ; }
+		{ return v1.Value.GetDate.CompareTo(v2.Value.GetDate); }
 
 		private int SortGetDown(KeyValuePair<int, AlbumSortInfo> v1, KeyValuePair<int, AlbumSortInfo> v2)
-		{ return (v2.Value.GetDate < v1.Value.GetDate) ? -1 : 1 ; }
+		{ return v2.Value.GetDate.CompareTo(v1.Value.GetDate); }
 	}
 }
