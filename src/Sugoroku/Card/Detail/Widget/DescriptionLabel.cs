@@ -5,6 +5,8 @@ using UnityEngine;
 namespace Sugoroku.Card.Detail.Widget {
 public class DescriptionLabel : MonoBehaviour {
 
+	private int baseHeight = -1;
+
 	// Use this for initialization
 	void Start () {
 	
@@ -16,8 +18,8 @@ public class DescriptionLabel : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The label height is compared before and after setting the text. Only text that makes the
-	/// label taller enables dragging and the scroll bar.
+	/// The label height after setting the text is compared with its height before any text was set.
+	/// Only text that makes the label taller than that enables dragging and the scroll bar.
 	/// </summary>
 	public void SetDescription(UserCardTableEntity userCard) {
 		var gameObject1 = (GameObject)GameObject.Find("Card Application Context");
@@ -27,7 +29,8 @@ public class DescriptionLabel : MonoBehaviour {
 		var description = service.GetDescription(userCard);
         var label = (UILabel)gameObject.GetComponent<UILabel>();
 
-        var beforeHeight = label.height;
+        if (baseHeight < 0) baseHeight = label.height;
+        var beforeHeight = baseHeight;
         label.text = description;
 
         var boxCollider  = (BoxCollider)gameObject.GetComponent<BoxCollider>();
@@ -61,7 +64,8 @@ public class DescriptionLabel : MonoBehaviour {
 		var description = service.GetDescription(masterCard);
         var label = (UILabel)gameObject.GetComponent<UILabel>();
 
-        var beforeHeight = label.height;
+        if (baseHeight < 0) baseHeight = label.height;
+        var beforeHeight = baseHeight;
         label.text = description;
 
         var boxCollider  = (BoxCollider)gameObject.GetComponent<BoxCollider>();
