@@ -32,8 +32,8 @@ public class LeftButton : MonoBehaviour
 
         CardFormationController cardFormationController = GameObject.Find("Card Application Controller").GetComponent<CardFormationController>();
 
-        // IsClickedMove is a shared lock with RightButton and swipes; it is cleared only when a
-        // slide finishes or a move is reserved.
+        // IsClickedMove is a shared lock with RightButton and swipes; it is cleared when a slide
+        // finishes, a move is reserved or no slide starts.
         if (cardFormationController.IsClickedMove)
             return;
         cardFormationController.IsClickedMove = true;
@@ -42,10 +42,13 @@ public class LeftButton : MonoBehaviour
 
         sbyte deckId = context.MainDeckId;
 
-        // Deck 1 is the leftmost of the six decks. Returning here leaves IsClickedMove set, so
-        // this button stays blocked until a move elsewhere clears it.
+        // Deck 1 is the leftmost of the six decks. Returning here clears IsClickedMove, since no
+        // slide will start to clear it.
         if (deckId == 1)
+        {
+            cardFormationController.IsClickedMove = false;
             return;
+        }
 
         Debug.Log("Move Right --> ");
 
