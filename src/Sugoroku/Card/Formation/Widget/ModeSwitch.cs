@@ -111,10 +111,10 @@ public class ModeSwitch : MonoBehaviour
 
         if (isDragged == true && isSwiped == false)
         {
-            // NGUI passes the per-event movement as delta, and startPosition holds a world point,
-            // so the two mix different spaces. The threshold is Screen.width / 40 in integer
+            // startPosition holds a world point, so it is mapped back to the screen and compared
+            // with the current touch position. The threshold is Screen.width / 40 in integer
             // division; for example, 1280 gives 32.
-            float distance = delta.x - startPosition.x;
+            float distance = UICamera.lastTouchPosition.x - UICamera.currentCamera.WorldToScreenPoint(startPosition).x;
 
             Debug.Log("Distance --> " + distance);
 
