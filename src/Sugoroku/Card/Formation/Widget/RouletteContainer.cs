@@ -163,7 +163,7 @@ public class RouletteContainer : MonoBehaviour
 
         if (isDragged == true && isSwiped == false)
         {
-            float distance = delta.x - startPosition.x;
+            float distance = UICamera.lastTouchPosition.x - UICamera.currentCamera.WorldToScreenPoint(startPosition).x;
 
             Debug.Log("Distance --> " + distance);
 
