@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using Sugoroku.Card;
 using Sugoroku.Card.Growing;
@@ -8,9 +9,14 @@ namespace Sugoroku.Card.Improvement.Widget {
 	 */
 	public class MaterialCardListClear : MonoBehaviour {
 		/// <summary>
-		/// Runs in Awake, so the reset happens before this object's own Start.
+		/// Started from Awake and runs one frame later, so the reset happens after every Start in the scene.
 		/// </summary>
 		private void Awake() {
+			StartCoroutine(ClearAfterStart());
+		}
+
+		private IEnumerator ClearAfterStart() {
+			yield return null;
 			CardApplicationController cardApplicationController = GameObject.Find("Card Application Controller").GetComponent<CardApplicationController>();
 			CardApplicationContext cardApplicationContext = GameObject.Find("Card Application Context").GetComponent<CardApplicationContext>();
 			CardGrowingContext cardGrowingContext = cardApplicationContext.GetComponent<CardGrowingContext>();
