@@ -7,6 +7,8 @@ namespace Sugoroku.Card.Magic.Widget
 {
 	public class MagicSquare2DSprite : MonoBehaviour
 	{
+		private int _materialCount = 0;
+
 		void Start()
 		{
 			UI2DSprite _ui2DSprite = gameObject.GetComponent<UI2DSprite>();
@@ -41,12 +43,13 @@ namespace Sugoroku.Card.Magic.Widget
 			CardEvolutionContext _context = GameObject.Find( "Card Application Context" ).GetComponent<CardEvolutionContext>();
 			IDictionary<int, int> _necessaryMaterialDictionary = _context.NecessaryMaterialCardDictionary;
 
-			// The counter goes up once per dictionary key, not once per card. A key with a count
-			// above 1 spawns several sprites with the same name, position and depth.
+			// The counter goes up once per card, so every sprite gets its own name, position
+			// and depth.
 			int _i = 0;
 			foreach( int _key in _necessaryMaterialDictionary.Keys ) {
-				_i++;
 				for( int i = 1; i <= _necessaryMaterialDictionary[_key]; i++ ) {
+					_i++;
+					_materialCount = _i;
 					GameObject _cardPrefab = ( GameObject )Instantiate( Resources.Load( "Prefab/Card/Absorption Card 2D Sprite" ) );
 					_cardPrefab.name = "Card 2D Sprite" + _i;
 					_cardPrefab.transform.parent = gameObject.transform;
@@ -104,9 +107,9 @@ namespace Sugoroku.Card.Magic.Widget
 		void OnCompleteAbsorption()
 		{
 			Debug.Log( "On complete absorption !" );
-			// Only names numbered 1 to 5 are checked. A card is destroyed only once it has reached
-			// the exact local origin, and evolution starts only when card 5 is removed.
-			for( int i = 1; i <= 5; i++ ) {
+			// Every spawned card name is checked. A card is destroyed only once it has reached
+			// the exact local origin, and evolution starts only when the last card is removed.
+			for( int i = 1; i <= _materialCount; i++ ) {
 				GameObject _cardSprite = GameObject.Find( "Card 2D Sprite" + i );
 				if( _cardSprite != null ) {
 					if( _cardSprite.transform.localPosition.x == 0f ) {
@@ -118,7 +121,7 @@ namespace Sugoroku.Card.Magic.Widget
 								_ps.Stop();
 								_ps.Play();
 								Destroy( _cardSprite );
-								if( i == 5 ) {
+								if( i == _materialCount ) {
 									// 最後のカードを消した時点で
 									OnStartEvolution();
 								}
