@@ -36,6 +36,11 @@ namespace Sugoroku.Card.Widget
         /// </summary>
         void OnClick()
         {
+            if (this.IsLocked)
+            {
+                return;
+            }
+
             Debug.Log("Clicked --> " + this.gameObject.name);
 
             this.IsLocked = true;
