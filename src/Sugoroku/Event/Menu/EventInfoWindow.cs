@@ -23,8 +23,7 @@ namespace Sugoroku.Event.Menu
 
         void Awake()
         {
-            // Data for the active point event; later uses assume it is not null, except in
-            // LoadBanner.
+            // Data for the active point event; it is null when no point event is active.
             playEventData = EventBaseEntity.getEventData (AppEventDefine.Category.Point, true);
 
             cMyRank = gameObject.transform.Find ("RankInfo/Value").GetComponent<UILabel> ();
@@ -40,7 +39,7 @@ namespace Sugoroku.Event.Menu
             cButtons = gameObject.transform.GetComponentsInChildren<UIButton> ();
             buttonRanking = gameObject.transform.Find ("MenuButton/Ranking").GetComponent<UIButton> ();
             // Events without a ranking disable the ranking button and hide the rank row.
-            if (playEventData.flagRanking == 0)
+            if (playEventData == null || playEventData.flagRanking == 0)
             {
                 buttonRanking.isEnabled = false;
                 gameObject.transform.Find ("RankInfo").gameObject.SetActive (false);
@@ -153,7 +152,7 @@ namespace Sugoroku.Event.Menu
             FooterConfig.IsEnableTouch = flag;
 
             // The ranking button stays off while the event has no ranking, even when flag is true.
-            if (playEventData.flagRanking == 0)
+            if (playEventData == null || playEventData.flagRanking == 0)
             {
                 buttonRanking.isEnabled = false;
             }
