@@ -87,7 +87,7 @@ namespace Sugoroku.Event.Ranking {
             changeParent(parent);
             if (pData != null) {
                 if (pData.UserCard != null) {
-                    this.SetCharaInfo(pData.UserCard.CardId, pData.UserCard.Level, pData.EventUser.Rank);
+                    this.SetCharaInfo(pData.UserCard.CardId, pData.UserCard.Level, pData.EventUser != null ? pData.EventUser.Rank : 0);
                 }
                 if (pData.EventUser != null) {
                     this.SetRankInfo(pData.EventUser.Rank, pData.EventUser.Point);
