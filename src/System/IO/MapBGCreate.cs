@@ -98,9 +98,13 @@ public class MapBGCreate : MonoBehaviour
 	public bool setMapBg(string _mapName)
 	{
 		if(loadMapFile(_mapName) == false)	return false;
-		// Only null after TextureDestroy on a reused map, so a second call for the same map
-		// returns true without building any quads.
-		if(map.t2d == null)					return true;
+		// Only null after TextureDestroy on a reused map, so the file is read again to get a
+		// texture before the quads are built.
+		if(map.t2d == null)
+		{
+			deleteMapFile();
+			if(loadMapFile(_mapName) == false)	return false;
+		}
 		
 		cleanUp(false);
 		
