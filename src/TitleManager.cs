@@ -96,7 +96,7 @@ public class TitleManager : MonoBehaviour
 			versionLabel.text = "Ver." + UtilsPlugin.GetAppVersion();
 
             // モードの表示があれば削除する
-            Transform modeTrans = versionLabel.gameObject.transform.GetChild(0);
+            Transform modeTrans = versionLabel.gameObject.transform.childCount > 0 ? versionLabel.gameObject.transform.GetChild(0) : null;
             if (modeTrans != null)
             {
                 UILabel modeLabel = modeTrans.GetComponent<UILabel>();
