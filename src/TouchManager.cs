@@ -119,7 +119,7 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager>
 	{
 		if ( camera2D == null ) camera2D = RayCamera2D;
 		Vector2 worldPoint = camera2D.ScreenToWorldPoint( inputPoint );
-		RaycastHit2D hit = Physics2D.Raycast( worldPoint, -Vector2.up, Mathf.Infinity, layerMask );
+		RaycastHit2D hit = Physics2D.Raycast( worldPoint, Vector2.zero, Mathf.Infinity, layerMask );
 		if ( hit )
 		{
 			// A collider whose object has no TouchObject gives null, which callers treat as no
