@@ -236,9 +236,9 @@ public class TreasureChestOpener : MonoBehaviour
 		{
 			// ジャンプさせる
 			tweenPosition = TweenPosition.Begin(silhouette2DSprite.gameObject, 0.1f, new Vector3(
-				silhouette2DSprite.transform.position.x,
-				silhouette2DSprite.transform.position.y + TreasureChestOpener.JUMP_H,
-				silhouette2DSprite.transform.position.z));
+				silhouette2DSprite.transform.localPosition.x,
+				silhouette2DSprite.transform.localPosition.y + TreasureChestOpener.JUMP_H,
+				silhouette2DSprite.transform.localPosition.z));
 
 			// 終了したらLandAndShrink()
 			EventDelegate.Add( tweenPosition.onFinished, LandAndShrink );
@@ -261,9 +261,9 @@ public class TreasureChestOpener : MonoBehaviour
 		{
 			// 着陸させる
 			tweenPosition = TweenPosition.Begin(silhouette2DSprite.gameObject, 0.1f, new Vector3(
-				silhouette2DSprite.transform.position.x,
-				silhouette2DSprite.transform.position.y - TreasureChestOpener.JUMP_H,
-				silhouette2DSprite.transform.position.z));
+				silhouette2DSprite.transform.localPosition.x,
+				silhouette2DSprite.transform.localPosition.y - TreasureChestOpener.JUMP_H,
+				silhouette2DSprite.transform.localPosition.z));
 
 			// 縮ませる
 			tweenScale = TweenScale.Begin(silhouette2DSprite.gameObject, 0.3f, new Vector3(
@@ -354,6 +354,7 @@ public class TreasureChestOpener : MonoBehaviour
 		if (fSkip)
 		{
 			// On skip the sprites are set straight to the end alpha of the fades below.
+			newSprite.alpha = 1;
 			emissionBlueNormal2DSprite.alpha = 0;
 			emissionYellowNormal2DSprite.alpha = 0;
 			twinkleNormal2DSprite.alpha = 0;
