@@ -229,7 +229,7 @@ public class WorldOpenEffect : MonoBehaviour
         else if (phase == PHASE_CIRCLE_IN)
         {//円イン演出
             // Moves on only after Update has finished the circle fade, which clears isCircleIn.
-            if (isCircleIn == false)
+            if (isCircleIn == true)
             {
                 return;
             }
