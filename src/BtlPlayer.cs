@@ -184,9 +184,9 @@ public class BtlPlayer : MonoBehaviour {
         // HP is reduced only here, when the attack state exits. The damage animation and
         // AttackState.DAMAGE follow after the hit is applied.
         SingletonMonoBehaviour<SaveManager>.Instance.btldata.data.EnemyParam[(int)SingletonMonoBehaviour<SaveManager>.Instance.btldata.data.EnemyIndex].HitPoint -= AttackValueRet;
-		// Exactly zero HP is left as it is. Below zero is clamped to 1 during tutorial tips, so
-		// the enemy cannot be defeated there, and to 0 otherwise.
-		if( SingletonMonoBehaviour<SaveManager>.Instance.btldata.data.EnemyParam[(int)SingletonMonoBehaviour<SaveManager>.Instance.btldata.data.EnemyIndex].HitPoint < 0 ){
+		// Zero or below is clamped to 1 during tutorial tips, so the enemy cannot be defeated
+		// there, and to 0 otherwise.
+		if( SingletonMonoBehaviour<SaveManager>.Instance.btldata.data.EnemyParam[(int)SingletonMonoBehaviour<SaveManager>.Instance.btldata.data.EnemyIndex].HitPoint <= 0 ){
 			int hp  = GameObject.Find("BtlManager").GetComponent<BtlManager>().GetTutorialTipsActive() == BtlManager.TutorialType.BOSS_BTL ? 1 : 0;
 			SingletonMonoBehaviour<SaveManager>.Instance.btldata.data.EnemyParam[(int)SingletonMonoBehaviour<SaveManager>.Instance.btldata.data.EnemyIndex].HitPoint = hp;
 		}
