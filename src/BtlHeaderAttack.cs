@@ -25,6 +25,8 @@ public class BtlHeaderAttack : MapBtlFooterAttack {
 		
 		// エフェクトはオフだよー
 		this.fEffectOn = false;
+		if( this.attackLabel != null )
+			this.attackLabel.transform.localScale = Vector3.one;
 
 		// テキストを適切な値にアップデート
 		this.updateValueText();
