@@ -81,6 +81,45 @@ namespace Sugoroku.Tests
 			}
 		}
 
+		[Fact]
+		public void ANewBattleStartsFromItsFirstEnemyAfterABossBattleEndedInALaterRound()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				world.Server.State.User(1001)["device"] = Sugoroku.Api.ApiBroker.GetDeviceIdentifier();
+				GlobalTutorial.IsTutorial = false;
+				new GameObject("Card Application Context").AddComponent<CardApplicationContext>();
+				Named<SkillApiBroker>("Skill Api Broker").GetComponent<SkillApiBroker>().RequestSkillList(new SkillListStrategy());
+				EnemyApiBroker enemies = Named<EnemyApiBroker>("EnemyApiBroker").GetComponent<EnemyApiBroker>();
+				Assert.True(world.Pump(() => enemies.IsFinishEnemyList && CardApplicationContext.Instance.SkillDictionary != null));
+
+				// the last battle was won in its second round; the next one meets a slime and the boss
+				BtlInit.SetEnemyID(new[] { 1, 3 });
+				BattleScene(true);
+				SaveManager.Instance.btldata.data.EnemyIndex = 1;
+				UILabel round = GameObject.Find("EnemyRound").GetComponent<UILabel>();
+				Assert.True(world.Pump(() => round.text != null && round.text.StartsWith("Round")));
+				Assert.Equal("Round 1/2", round.text);
+				Assert.Equal(120, SaveManager.Instance.btldata.data.EnemyNowHp);
+				Assert.Equal(new[] { 30, 30, 45, 30, 45, 30 }, new[] { 0, 1, 2, 3, 4, 5 }.Select(BtlHeader.Instance.GetParam).ToArray());
+			}
+		}
+
+		[Fact]
+		public void AnEnemyWhoseDropLotHoldsNoPrizeDropsNothing()
+		{
+			using (var world = new EngineWorld())
+			{
+				BattleScene(false);
+				Engine.RunFrame();
+				SaveManager.BtlData.DataTbl btl = SaveManager.Instance.btldata.data;
+				// the drop roll always passes, but the enemy's lot is empty
+				btl.EnemyParam[0] = new SaveManager.BtlData.EnemyUnitParameter { MaxHitPoint = 500, HitPoint = 500, DropPercent = 10000 };
+				BtlAttackParticle.CheckEnemyItemDrop(null, 100);
+				Assert.Equal(0, btl.box.BoxRed + btl.box.BoxSilver + btl.box.BoxGold + btl.card.CardRed);
+			}
+		}
+
 		/// <summary>A play of stage 1-1 open on the server, its code in the save data, and the
 		/// result broker (kept across scenes, as the game keeps it) with the rank master beside it.</summary>
 		static StageResultApiBroker OpenPlay(EngineWorld world)
