@@ -50,6 +50,7 @@ public class MapSpriteAnimation : MapAnimeBase {
 		totalAnimeFrameLength = (ushort)(frames.Length);
 		animeSprites = sprites;
 		totalPlayTime = time;
+		animeFrameIndex = -1;
 		setFrame(0);
 	}
 
