@@ -223,6 +223,35 @@ namespace Sugoroku.Tests
 		}
 
 		[Fact]
+		public void AStageFileWithUnusedTrapGroupsLoadsItsSquaresAndTraps()
+		{
+			using (var world = new EngineWorld())
+			{
+				SquareTable(4, MapEventDefine.MapEventType.GetMedal, 100);
+				MapMassMasterDataTable.initialize();
+				// bin/Map/C00_W01_S01: one row of two squares; trap group 0 turns square 1 into kind
+				// 4, the other two groups are unused (id -1, no entries)
+				string dir = Path.Combine(Application.persistentDataPath, "bin", "Map");
+				using (var w = new BinaryWriter(File.Create(Path.Combine(dir, "C00_W01_S01.bytes"))))
+				{
+					w.Write("STAG".ToCharArray());
+					w.Write((short)2); w.Write((short)1); w.Write(0); w.Write(0);
+					for (short kind = 1; kind <= 2; kind++) { w.Write((short)0); w.Write((short)0); w.Write(kind); w.Write(0); w.Write(0); }
+					w.Write((short)0); w.Write((short)1); w.Write((short)1); w.Write((short)4);
+					for (int i = 0; i < 2; i++) { w.Write((short)-1); w.Write((short)0); }
+				}
+
+				// as MapManager.createMap loads world 1, stage 1 of the normal maps
+				MapStageInfo stage = MapStageInfo.createInstance(MapStageInfo.MapDataType.Normal, 1, 1);
+				Assert.Equal(2, stage.mapMassSetDataTable[0, 1].massKindId);
+				Assert.Equal(4, stage.mapMassSetDataTable[0, 1].trapMassKindId);
+				Assert.Equal(1, stage.trapEventDataTable[0, 0]);
+				Assert.Equal(-1, stage.trapEventDataTable[0, 1]);
+				MapMassMasterDataTable.release();
+			}
+		}
+
+		[Fact]
 		public void TheSlotLoadsItsTablesAndTicketsAndGivesTheSlatesChanceToTheRedChestOnceAllAreFound()
 		{
 			using (var world = new EngineWorld(true))
@@ -472,6 +501,32 @@ namespace Sugoroku.Tests
 				Assert.Equal(code, SaveManager.Instance.sugorokudata.data.InstanceCode);
 				Assert.Equal(hp, SaveManager.Instance.sugorokudata.data.TotalHp);
 				Assert.Equal("Android/inst_C00_W01_S02.txt", Object.FindObjectOfType<InstSystem>().DownLoadFiles);
+			}
+		}
+
+		[Fact]
+		public void TheBonusGateShowsTheCircleEffectOnlyOnceTheCircleHasFadedIn()
+		{
+			using (var world = new EngineWorld())
+			{
+				// the BonusStageEntry3D prefab's parts, and the header's three orbs for the orb entry
+				new GameObject("UI Root");
+				var gate = new GameObject("BonusStageEntry3D");
+				foreach (string part in new[] { "777/Circle", "777/CircleEffect", "Orb/CircleEffect", "CircleWhite", "Mask", "Door/Left", "Door/Right", "Door/White" }) Child(gate, part);
+				MeshRenderer circle = Child(gate, "Orb/Circle").AddComponent<MeshRenderer>();
+				Child(gate, "DoorEffect").AddComponent<ParticleSystem>();
+				BonusStageEntry3D entry = gate.AddComponent<BonusStageEntry3D>();
+				var orbs = new GameObject("MenuOrb");
+				for (int i = 1; i <= 3; i++) Child(orbs, "Orb" + i);
+				entry.SetOrbEntry(orbs);
+				entry.Play();
+				Engine.RunFrame();
+
+				GameObject effect = gate.transform.Find("Orb/CircleEffect").gameObject;
+				Assert.False(effect.activeSelf);
+				Assert.True(world.Pump(() => effect.activeSelf));
+				Assert.True(circle.material.color.a >= 1f);
+				Assert.Equal("orb_move_init", entry.GetPhase());
 			}
 		}
 	}
