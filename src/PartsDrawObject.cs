@@ -73,7 +73,9 @@ public class PartsDrawObject
 		if (!(gObj == null))
 		{
 			meshRenderer.material.mainTexture = null;
+			UnityEngine.Object.Destroy(meshRenderer.sharedMaterial);
 			meshRenderer = null;
+			UnityEngine.Object.Destroy(meshFilter.sharedMesh);
 			meshFilter.mesh = null;
 			meshFilter = null;
 			texture = null;
