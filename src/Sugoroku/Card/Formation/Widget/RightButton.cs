@@ -42,10 +42,13 @@ public class RightButton : MonoBehaviour
 
         sbyte deckId = context.MainDeckId;
 
-        // Deck 6 is the last of the six. Returning here leaves IsClickedMove set, the same as at
-        // deck 1 in LeftButton.
+        // Deck 6 is the last of the six. Returning here clears IsClickedMove, the same as at
+        // deck 1 in LeftButton, since no slide will start to clear it.
         if (deckId == 6)
+        {
+            cardFormationController.IsClickedMove = false;
             return;
+        }
 
         Debug.Log(" <-- Move Left");
 
