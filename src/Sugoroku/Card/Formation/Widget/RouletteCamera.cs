@@ -99,7 +99,7 @@ public class RouletteCamera : MonoBehaviour
     void OnEnable()
     {
         // As NGUI fallThrough, this object gets touches that hit no other widget, so swipes on
-        // empty space reach the container. Disabling it clears the hook for every listener.
+        // empty space reach the container. Disabling it clears the hook only while it holds it.
         UICamera.fallThrough = this.gameObject;
     }
 
@@ -108,7 +108,7 @@ public class RouletteCamera : MonoBehaviour
     /// </summary>
     void OnDisable()
     {
-        UICamera.fallThrough = null;
+        if (UICamera.fallThrough == this.gameObject) UICamera.fallThrough = null;
     }
 }
 }
