@@ -278,6 +278,62 @@ namespace Sugoroku.Tests
 			}
 		}
 
+		/// <summary>The home map's paging parts: the background with its anchor and scroll, the arrows
+		/// and the camera that takes the drags on empty space, under a root that scales (720 virtual
+		/// pixels high). Three pages opened as MainStageOpen does once more than four worlds are active.</summary>
+		static MainYazirushi HomeMap(out UIAnchor map, out MainBgScroll scroll)
+		{
+			new GameObject("Util").AddComponent<Util>();
+			var root = new GameObject("UI Root");
+			root.AddComponent<UIRoot>().scalingStyle = UIRoot.Scaling.FixedSize;
+			map = Add<UIAnchor>(root, "main_bg");
+			scroll = Add<MainBgScroll>(root, "main_bg/bg_image");
+			Add<UI2DSprite>(root, "main_bg/bg_image/main");
+			Child(root, "Yazirushi/Next");
+			Child(root, "Yazirushi/Prev");
+			var arrows = Add<MainYazirushi>(root, "Yazirushi");
+			MainMapMove camera = Add<MainMapMove>(root, "Main Camera");
+			Engine.RunFrame();
+			arrows.SetDistance(3);
+			arrows.SetActive(true);
+			camera.DragOk = true;
+			return arrows;
+		}
+
+		[Fact]
+		public void TheHomeMapPagesOncePerArrowTapAndADragStartsWhereTheMapIs()
+		{
+			using (new EngineWorld())
+			{
+				UIAnchor map;
+				MainBgScroll scroll;
+				MainYazirushi arrows = HomeMap(out map, out scroll);
+				Assert.Equal(-2 * Screen.width, map.pixelOffset.x);
+				// two quick taps on the back arrow: the second comes while the first page move runs
+				arrows.MapScrollPrev();
+				Engine.RunFrame();
+				arrows.MapScrollPrev();
+				for (int i = 0; i < 20; i++) Engine.RunFrame();
+				Assert.Equal(1, scroll.worldPage);
+				Assert.Equal(-Screen.width, map.pixelOffset.x);
+				Assert.True(arrows.transform.Find("Prev").gameObject.activeSelf);
+
+				// a finger drags the map 100 pixels right: it follows from where it is, no page further
+				GameObject camera = GameObject.Find("Main Camera");
+				camera.SendMessage("OnPress", true);
+				UICamera.lastTouchPosition = new Vector2(200f, 500f);
+				camera.SendMessage("OnDrag", new Vector2(10f, 0f));
+				UICamera.lastTouchPosition = new Vector2(300f, 500f);
+				camera.SendMessage("OnDrag", new Vector2(100f, 0f));
+				Assert.InRange(map.pixelOffset.x, -Screen.width, -Screen.width + 100f);
+				// let go: the map pages back to the first page
+				camera.SendMessage("OnPress", false);
+				for (int i = 0; i < 20; i++) Engine.RunFrame();
+				Assert.Equal(0, scroll.worldPage);
+				Assert.Equal(0f, map.pixelOffset.x);
+			}
+		}
+
 		// Job 24: etc menu
 		[Fact]
 		public void TheEtcMenuShowsTheUnreadMailOnItsButtonAndTheFooterAndOpensTheChosenScreen()
