@@ -195,6 +195,10 @@ namespace Sugoroku.Api.Data
 			Debug.Log("RespondDataConfig JSON = " + json);
 			
 			IDictionary jsonDictionary = (IDictionary) MiniJSON.Json.Deserialize(json);
+			if (jsonDictionary == null)
+			{
+				jsonDictionary = new Hashtable();
+			}
 			
 			StartCoroutine(StoreDataConfig(jsonDictionary));
 		}
