@@ -54,5 +54,24 @@ namespace Sugoroku.Tests
 				Assert.Equal(0.75f, save.appsave.Option.BgmVolume);
 			}
 		}
+
+		[Fact]
+		public void ASaveThatCannotBeParsedIsLeftAsItWas()
+		{
+			using (var world = new EngineWorld())
+			{
+				AppSave save = Attach();
+				string file = UnityEngine.Application.persistentDataPath + AppSave.SAVE_FILE_NAME;
+				// a save cut short after its header: encrypted and checksummed as Write does, the data missing
+				byte[] plain = new AppSave.SaveHeader().data;
+				File.WriteAllBytes(file, Cryptos.Crypto.EncryptBinary(plain, "SAVE_DATA_PASSWORD"));
+				using (var bw = new BinaryWriter(File.Create(file + "2")))
+					bw.Write(System.BitConverter.ToString(System.Security.Cryptography.MD5.HashData(plain)).ToLower().Replace("-", ""));
+				byte[] stored = File.ReadAllBytes(file);
+
+				Assert.False(save.Read(file));
+				Assert.Equal(stored, File.ReadAllBytes(file));
+			}
+		}
 	}
 }

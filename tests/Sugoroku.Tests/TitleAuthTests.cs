@@ -40,6 +40,26 @@ namespace Sugoroku.Tests
 		}
 
 		[Fact]
+		public void AVersionLabelWithoutAModeDisplayStillLetsTheLogoBeTapped()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				world.Server.State.User(1001)["device"] = ApiBroker.GetDeviceIdentifier();
+				var title = new GameObject("TitleManager", typeof(AudioSource));
+				BoxCollider logo = new GameObject("Logo 2D Sprite").AddComponent<BoxCollider>();
+				new GameObject("StartLabel").AddComponent<UILabel>();
+				// the version label of a release build: no mode display under it
+				UILabel versionLabel = new GameObject("VersionLabel").AddComponent<UILabel>();
+				TitleManager manager = title.AddComponent<TitleManager>();
+				typeof(TitleManager).GetField("versionLabel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(manager, versionLabel);
+
+				Engine.RunFrame();
+				Assert.Equal("Ver.1.0.0", versionLabel.text);
+				Assert.True(world.Pump(() => logo.enabled));
+			}
+		}
+
+		[Fact]
 		public void AnUnknownDeviceStartsTheFirstTutorialBeforeRegistration()
 		{
 			using (var world = new EngineWorld(true))
