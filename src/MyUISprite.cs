@@ -199,7 +199,7 @@ public class MyUISprite : MyImageBase
 		if(gObjTrans == null){
 			return new Vector3(0,0,0);
 		}
-		return gObjTrans.localPosition;
+		return gObjTrans.localPosition - originPosition;
 	}
 	
 	public override void setPosition(Vector3 pos,GraphicsDefine.Anchor anchor = GraphicsDefine.Anchor.None)
