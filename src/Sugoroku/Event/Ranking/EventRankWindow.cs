@@ -114,7 +114,7 @@ namespace Sugoroku.Event.Ranking {
                 rankItem.gameObject.transform.localPosition = new Vector3(0, posy, 0.0f);
                 
                 // 表示したいランクを探す
-                if (rankList[i].EventUser.Rank == viewRank) {
+                if (rankList[i].EventUser != null && rankList[i].EventUser.Rank == viewRank) {
                     pageIndex = i;
                 }
                 // データの設定
