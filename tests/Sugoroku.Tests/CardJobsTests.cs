@@ -220,6 +220,32 @@ namespace Sugoroku.Tests
 				character.SendMessage("OnClick");
 				Assert.True(world.Pump(() => Application.loadedLevelName == "card_improvement"));
 				new GameObject("Material Card List Clear").AddComponent<Sugoroku.Card.Improvement.Widget.MaterialCardListClear>();
+				Engine.RunFrame(); // the reset waits for the scene's Starts
+				Assert.Same(growing.GrowingCard, growing.BaseCard);
+				Assert.Empty(growing.MaterialCardList);
+			}
+		}
+
+		[Fact]
+		public void TheImprovementShowsTheGainOverTheOldCardBeforeTheGrownCardBecomesTheBase()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				CardApplicationContext context = Cards(world);
+				Header(world);
+				CardGrowingContext growing = Grow(world, context, 5002, 5004);
+				Assert.True(world.Pump(() => Arrived("card_absorption")));
+				Application.LoadLevel("card_improvement");
+				Assert.True(world.Pump(() => Application.loadedLevelName == "card_improvement"));
+				// the scene's widgets wake together, then start
+				new GameObject("Material Card List Clear").AddComponent<Sugoroku.Card.Improvement.Widget.MaterialCardListClear>();
+				UILabel skill = Child(new GameObject("Skill Level Panel"), "Growing Panel/Growing Label").AddComponent<UILabel>();
+				skill.gameObject.AddComponent<Sugoroku.Card.Improvement.Widget.GrowingSkillLevelLabel>();
+				var result = new GameObject("Result 2D Sprite", typeof(UI2DSprite)).AddComponent<Sugoroku.Card.Improvement.Widget.Resultl2DSprite>();
+				Engine.RunFrame();
+				// Allen 10 -> 11 with another Allen: skill level +1 and the level-up banner (460 wide)
+				Assert.Equal("+1", skill.text);
+				Assert.Equal(460f, result.GetComponent<UI2DSprite>().sprite2D.rect.width);
 				Assert.Same(growing.GrowingCard, growing.BaseCard);
 				Assert.Empty(growing.MaterialCardList);
 			}
