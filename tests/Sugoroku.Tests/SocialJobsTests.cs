@@ -187,6 +187,38 @@ namespace Sugoroku.Tests
 			}
 		}
 
+		[Fact]
+		public void TheOkOfTheSendConfirmationSendsTheTypedMail()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				SignIn(world);
+				// the send window, a prefab, with the parts it reads
+				GameObject window = Child(GameObject.Find("UI Root"), "SendMailWindow");
+				Child(window, "FriendIcon").AddComponent<ItemIcon>();
+				Child(window, "CaptionLabel").AddComponent<UILabel>();
+				UILabel input = Child(window, "InputScroll/Input/Label").AddComponent<UILabel>();
+				UIButton send = Child(window, "SendButton").AddComponent<UIButton>();
+				SendMailWindow sendWindow = window.AddComponent<SendMailWindow>();
+				sendWindow.friendId = 1002;
+				Engine.RunFrame();
+				input.text = "また遊ぼう";
+				// its send button stops at the confirmation's prefab: the confirmation as the window fills it
+				GameObject popup = Child(GameObject.Find("UI Root"), "SendMailConfirm");
+				Child(popup, "MessageScroll/MessageLabel").AddComponent<UILabel>();
+				SendMailConfirm confirm = popup.AddComponent<SendMailConfirm>();
+				confirm.message = input.text;
+				confirm.callbackObject = window;
+				Engine.RunFrame();
+				popup.SendMessage("OnSendMailClicked");
+				Assert.False(send.isEnabled);
+				Assert.True(world.Pump(() => world.Server.State.List("mail").Count() == 3));
+				JsonObject mail = world.Server.State.List("mail").Last().AsObject();
+				Assert.Equal(1002, L(mail["receiver_id"]));
+				Assert.Equal("また遊ぼう", mail["message"].ToString());
+			}
+		}
+
 		// ---- job 23: present box ----
 
 		[Fact]
