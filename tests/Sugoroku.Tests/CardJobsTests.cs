@@ -295,6 +295,32 @@ namespace Sugoroku.Tests
 				Assert.True(world.Pump(() => GameObject.Find("Card Grid").transform.childCount == 5));
 			}
 		}
+		[Fact]
+		public void TheBackButtonLockedBySaleConfirmationKeepsTheListUntilTheSaleIsDone()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				CardApplicationContext context = Cards(world);
+				Header(world);
+				CardApplicationController.Instance.InitializeCardChara();
+				UILabel notice = Confirmation();
+				ListScene(world);
+				Child(GameObject.Find("UI Root"), "Having Panel/Current Label").AddComponent<UILabel>().gameObject.AddComponent<CurrentHavingLabel>();
+				GameObject.Find("Selection Panel/Current Label").AddComponent<CurrentSelectionLabel>();
+				GameObject.Find("Sum1 Panel/Value Label").AddComponent<Sum1ValueLabel>();
+				GameObject.Find("Sum2 Panel/Value Label").AddComponent<Sum2ValueLabel>();
+				string scene = Application.loadedLevelName;
+				Tap(CardButtonOf(5004));
+				GameObject.Find("Execute Button").SendMessage("OnClick");
+				GameObject.Find("Confirmation Panel/Positive Button").SendMessage("OnClick");
+				// the back button, tapped while the sale is sent
+				GameObject.Find("Back Button").SendMessage("OnClick");
+				Assert.True(world.Pump(() => notice.text == "カードの売却が完了しました。"));
+				world.Pump(() => false, 1);
+				Assert.Equal(scene, Application.loadedLevelName);
+				Assert.False(context.UserCardDictionary.ContainsKey(5004));
+			}
+		}
 		/// <summary>The footer's Quest button, as the kept footer holds it.</summary>
 		static UIButton Footer()
 		{
