@@ -388,6 +388,35 @@ namespace Sugoroku.Tests
 				Assert.Equal(new System.DateTime(2024, 4, 3, 9, 0, 0), album.albumList[104].getDate);
 			}
 		}
+		[Fact]
+		public void TheCardBookByAcquisitionNewestFirstPutsTheCardsNotYetHeldLast()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				CardApplicationContext context = Cards(world);
+				new GameObject("CardBookApiBroker").AddComponent<CardBookApiBroker>();
+				var root = new GameObject("UI Root");
+				var sort = Child(root, "Sort");
+				Child(sort, "Type").AddComponent<UIPopupList>();
+				Child(sort, "Order").AddComponent<UIPopupList>();
+				Child(root, "CardCount/Count").AddComponent<UILabel>();
+				var grid = Child(root, "CardScrollView/Grid").AddComponent<Sugoroku.Card.Book.Widget.CardBookGrid>();
+				var manager = new GameObject("CardBookManager").AddComponent<Sugoroku.Card.Book.CardBookManager>();
+				Engine.RunFrame();
+				var album = manager.GetComponent<Sugoroku.Card.Book.AlbumGetStrategy>();
+				Assert.True(world.Pump(() => album.albumList != null));
+				// the first build (ID, ascending) stops at the items' prefab: the items as it names them
+				foreach (int cardId in context.MasterCardDictionary.Keys) Child(grid.gameObject, "CardBookItem" + cardId);
+				// "入手順", "降順", as OnSortChange passes them
+				grid.createList(context.MasterCardDictionary, album.albumList, "入手順", "降順");
+				int[] shown = grid.transform.Cast<Transform>().OrderBy(t => -t.localPosition.y).ThenBy(t => t.localPosition.x).Select(t => int.Parse(t.name.Substring("CardBookItem".Length))).ToArray();
+				int held = album.albumList.Count;
+				Assert.True(held < shown.Length);
+				Assert.All(shown.Take(held), id => Assert.True(album.albumList.ContainsKey(id)));
+				System.DateTime[] dates = shown.Take(held).Select(id => album.albumList[id].getDate).ToArray();
+				Assert.Equal(dates.OrderByDescending(d => d), dates);
+			}
+		}
 		/// <summary>The image stores the game downloads (bin/Card): the thumbnail store and the 14
 		/// character stores (30 cards each), every entry a 2x2 PNG header.</summary>
 		static void CardImages()
