@@ -435,6 +435,24 @@ namespace Sugoroku.Tests
 				Assert.True(world.Pump(() => { adv.AdvRun(); return adv.IsFinish; }));
 			}
 		}
+		[Fact]
+		public void AStoryAnchorsAWindowToTheBottomLeftAndGoesOn()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				Script("anchor.txt", "anchor,AdvWindow,BottomLeft,10,20", ">アレン", "よろしく。", "", "ENDOF");
+				AdvEngine adv = AdvScene().GetComponent<AdvEngine>();
+				Engine.RunFrame();
+
+				adv.init("anchor.txt");
+				AdvVisible next = GameObject.Find("AdvNext").GetComponent<AdvVisible>();
+				Assert.True(world.Pump(() => { adv.AdvRun(); return next.IsVisible; }));
+				UIAnchor anchor = GameObject.Find("AdvWindow").GetComponent<UIAnchor>();
+				Assert.Equal(UIAnchor.Side.BottomLeft, anchor.side);
+				Assert.Equal(UIWidget.Pivot.BottomLeft, GameObject.Find("AdvWindow").GetComponent<UIWidget>().pivot);
+				Assert.Equal(new Vector2(10, 20), anchor.pixelOffset);
+			}
+		}
 			[Fact]
 		public void ALethalHitOrTheLastSpinEndsTheRunUntilAContinueRevivesAndRefills()
 		{
