@@ -220,6 +220,32 @@ namespace Sugoroku.Tests
 				character.SendMessage("OnClick");
 				Assert.True(world.Pump(() => Application.loadedLevelName == "card_improvement"));
 				new GameObject("Material Card List Clear").AddComponent<Sugoroku.Card.Improvement.Widget.MaterialCardListClear>();
+				Engine.RunFrame(); // the reset waits for the scene's Starts
+				Assert.Same(growing.GrowingCard, growing.BaseCard);
+				Assert.Empty(growing.MaterialCardList);
+			}
+		}
+
+		[Fact]
+		public void TheImprovementShowsTheGainOverTheOldCardBeforeTheGrownCardBecomesTheBase()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				CardApplicationContext context = Cards(world);
+				Header(world);
+				CardGrowingContext growing = Grow(world, context, 5002, 5004);
+				Assert.True(world.Pump(() => Arrived("card_absorption")));
+				Application.LoadLevel("card_improvement");
+				Assert.True(world.Pump(() => Application.loadedLevelName == "card_improvement"));
+				// the scene's widgets wake together, then start
+				new GameObject("Material Card List Clear").AddComponent<Sugoroku.Card.Improvement.Widget.MaterialCardListClear>();
+				UILabel skill = Child(new GameObject("Skill Level Panel"), "Growing Panel/Growing Label").AddComponent<UILabel>();
+				skill.gameObject.AddComponent<Sugoroku.Card.Improvement.Widget.GrowingSkillLevelLabel>();
+				var result = new GameObject("Result 2D Sprite", typeof(UI2DSprite)).AddComponent<Sugoroku.Card.Improvement.Widget.Resultl2DSprite>();
+				Engine.RunFrame();
+				// Allen 10 -> 11 with another Allen: skill level +1 and the level-up banner (460 wide)
+				Assert.Equal("+1", skill.text);
+				Assert.Equal(460f, result.GetComponent<UI2DSprite>().sprite2D.rect.width);
 				Assert.Same(growing.GrowingCard, growing.BaseCard);
 				Assert.Empty(growing.MaterialCardList);
 			}
@@ -267,6 +293,32 @@ namespace Sugoroku.Tests
 				Assert.Equal(20110, (long)world.Server.State.User(1001)["medal"]);
 				Assert.False(context.UserCardDictionary.ContainsKey(5004) || context.UserCardDictionary.ContainsKey(5006));
 				Assert.True(world.Pump(() => GameObject.Find("Card Grid").transform.childCount == 5));
+			}
+		}
+		[Fact]
+		public void TheBackButtonLockedBySaleConfirmationKeepsTheListUntilTheSaleIsDone()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				CardApplicationContext context = Cards(world);
+				Header(world);
+				CardApplicationController.Instance.InitializeCardChara();
+				UILabel notice = Confirmation();
+				ListScene(world);
+				Child(GameObject.Find("UI Root"), "Having Panel/Current Label").AddComponent<UILabel>().gameObject.AddComponent<CurrentHavingLabel>();
+				GameObject.Find("Selection Panel/Current Label").AddComponent<CurrentSelectionLabel>();
+				GameObject.Find("Sum1 Panel/Value Label").AddComponent<Sum1ValueLabel>();
+				GameObject.Find("Sum2 Panel/Value Label").AddComponent<Sum2ValueLabel>();
+				string scene = Application.loadedLevelName;
+				Tap(CardButtonOf(5004));
+				GameObject.Find("Execute Button").SendMessage("OnClick");
+				GameObject.Find("Confirmation Panel/Positive Button").SendMessage("OnClick");
+				// the back button, tapped while the sale is sent
+				GameObject.Find("Back Button").SendMessage("OnClick");
+				Assert.True(world.Pump(() => notice.text == "カードの売却が完了しました。"));
+				world.Pump(() => false, 1);
+				Assert.Equal(scene, Application.loadedLevelName);
+				Assert.False(context.UserCardDictionary.ContainsKey(5004));
 			}
 		}
 		/// <summary>The footer's Quest button, as the kept footer holds it.</summary>
@@ -334,6 +386,35 @@ namespace Sugoroku.Tests
 				Assert.True(world.Pump(() => album.albumList != null));
 				Assert.Equal(6, album.albumList.Count);
 				Assert.Equal(new System.DateTime(2024, 4, 3, 9, 0, 0), album.albumList[104].getDate);
+			}
+		}
+		[Fact]
+		public void TheCardBookByAcquisitionNewestFirstPutsTheCardsNotYetHeldLast()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				CardApplicationContext context = Cards(world);
+				new GameObject("CardBookApiBroker").AddComponent<CardBookApiBroker>();
+				var root = new GameObject("UI Root");
+				var sort = Child(root, "Sort");
+				Child(sort, "Type").AddComponent<UIPopupList>();
+				Child(sort, "Order").AddComponent<UIPopupList>();
+				Child(root, "CardCount/Count").AddComponent<UILabel>();
+				var grid = Child(root, "CardScrollView/Grid").AddComponent<Sugoroku.Card.Book.Widget.CardBookGrid>();
+				var manager = new GameObject("CardBookManager").AddComponent<Sugoroku.Card.Book.CardBookManager>();
+				Engine.RunFrame();
+				var album = manager.GetComponent<Sugoroku.Card.Book.AlbumGetStrategy>();
+				Assert.True(world.Pump(() => album.albumList != null));
+				// the first build (ID, ascending) stops at the items' prefab: the items as it names them
+				foreach (int cardId in context.MasterCardDictionary.Keys) Child(grid.gameObject, "CardBookItem" + cardId);
+				// "入手順", "降順", as OnSortChange passes them
+				grid.createList(context.MasterCardDictionary, album.albumList, "入手順", "降順");
+				int[] shown = grid.transform.Cast<Transform>().OrderBy(t => -t.localPosition.y).ThenBy(t => t.localPosition.x).Select(t => int.Parse(t.name.Substring("CardBookItem".Length))).ToArray();
+				int held = album.albumList.Count;
+				Assert.True(held < shown.Length);
+				Assert.All(shown.Take(held), id => Assert.True(album.albumList.ContainsKey(id)));
+				System.DateTime[] dates = shown.Take(held).Select(id => album.albumList[id].getDate).ToArray();
+				Assert.Equal(dates.OrderByDescending(d => d), dates);
 			}
 		}
 		/// <summary>The image stores the game downloads (bin/Card): the thumbnail store and the 14
