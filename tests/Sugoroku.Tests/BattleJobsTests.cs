@@ -51,7 +51,7 @@ namespace Sugoroku.Tests
 			return btl;
 		}
 
-		// ---- job 8: battle ----
+		// ---- battle ----
 
 		[Fact]
 		public void TheBattleSetsUpItsEnemiesFromTheServersMaster()
@@ -274,7 +274,7 @@ namespace Sugoroku.Tests
 			}
 		}
 
-		// ---- job 9: leaving a quest and result ----
+		// ---- leaving a quest and result ----
 
 		[Fact]
 		public void AClearIsBookedAndTheResultsRankBarRanksUpOnTheBoundary()
@@ -358,7 +358,7 @@ namespace Sugoroku.Tests
 			}
 		}
 
-		// ---- job 28: debug tools ----
+		// ---- debug tools ----
 
 		[Fact]
 		public void TheDebugScreenPlaysATypedStoryScript()

@@ -413,7 +413,7 @@ namespace Sugoroku.Tests
 				ResumeApiBroker.deleteInstance();
 			}
 		}
-			[Fact]
+		[Fact]
 		public void AStoryJumpsToItsLabelAndNamesThePlayerFromTheHeader()
 		{
 			using (var world = new EngineWorld(true))
@@ -453,7 +453,7 @@ namespace Sugoroku.Tests
 				Assert.Equal(new Vector2(10, 20), anchor.pixelOffset);
 			}
 		}
-			[Fact]
+		[Fact]
 		public void ALethalHitOrTheLastSpinEndsTheRunUntilAContinueRevivesAndRefills()
 		{
 			using (var world = new EngineWorld(true))
@@ -487,7 +487,7 @@ namespace Sugoroku.Tests
 				Assert.Equal(2, status.getRouletteCount());
 			}
 		}
-			[Fact]
+		[Fact]
 		public void ARestartedQuestResumesTheSavedRunOnItsStage()
 		{
 			using (var world = new EngineWorld(true))

@@ -101,7 +101,7 @@ namespace Sugoroku.Tests
 		}
 
 		[Fact]
-		public void Job12TheCardListSortsByLevelThenCostAndTheDetailLocksOne()
+		public void TheCardListSortsByLevelThenCostAndTheDetailLocksOne()
 		{
 			using (var world = new EngineWorld(true))
 			{
@@ -151,7 +151,7 @@ namespace Sugoroku.Tests
 		}
 
 		[Fact]
-		public void Job13GrowingAnAllenWithAnotherAllenRaisesItsLevelAndOpensTheAbsorption()
+		public void GrowingAnAllenWithAnotherAllenRaisesItsLevelAndOpensTheAbsorption()
 		{
 			using (var world = new EngineWorld(true))
 			{
@@ -197,7 +197,7 @@ namespace Sugoroku.Tests
 		}
 
 		[Fact]
-		public void Job18TheAbsorptionGrowsTheSliderAndATapOpensTheImprovementOnTheGrownCard()
+		public void TheAbsorptionGrowsTheSliderAndATapOpensTheImprovementOnTheGrownCard()
 		{
 			using (var world = new EngineWorld(true))
 			{
@@ -269,7 +269,7 @@ namespace Sugoroku.Tests
 		}
 
 		[Fact]
-		public void Job15SellingTwoCardsPaysTheirSalePricesAndDropsThemFromTheList()
+		public void SellingTwoCardsPaysTheirSalePricesAndDropsThemFromTheList()
 		{
 			using (var world = new EngineWorld(true))
 			{
@@ -333,7 +333,7 @@ namespace Sugoroku.Tests
 		}
 
 		[Fact]
-		public void Job16ASwappedInCardIsSavedWhenTheFooterLeavesTheFormation()
+		public void ASwappedInCardIsSavedWhenTheFooterLeavesTheFormation()
 		{
 			using (var world = new EngineWorld(true))
 			{
@@ -368,7 +368,7 @@ namespace Sugoroku.Tests
 		}
 
 		[Fact]
-		public void Job17TheCardBookReceivesTheAlbumAndFillsTheSortLists()
+		public void TheCardBookReceivesTheAlbumAndFillsTheSortLists()
 		{
 			using (var world = new EngineWorld(true))
 			{
@@ -438,7 +438,7 @@ namespace Sugoroku.Tests
 		}
 
 		[Fact]
-		public void Job14EvolvingAllenWithTheCrystalMakesTheSwordmasterAndOpensTheMagicScene()
+		public void EvolvingAllenWithTheCrystalMakesTheSwordmasterAndOpensTheMagicScene()
 		{
 			using (var world = new EngineWorld(true))
 			{
@@ -489,7 +489,7 @@ namespace Sugoroku.Tests
 			}
 		}
 		[Fact]
-		public void Job19TappingADeckThumbnailShowsTheCardsDetail()
+		public void TappingADeckThumbnailShowsTheCardsDetail()
 		{
 			using (var world = new EngineWorld(true))
 			{

@@ -57,7 +57,7 @@ namespace Sugoroku.Tests
 			return root;
 		}
 
-		// Job 2: start-up data
+		// start-up data
 		[Fact]
 		public void TheStartUpMasterDataIsHeldForTheOtherScenes()
 		{
@@ -85,7 +85,7 @@ namespace Sugoroku.Tests
 			}
 		}
 
-		// Job 4: home, header, footer, login bonus, tutorial, main deck
+		// home, header, footer, login bonus, tutorial, main deck
 		[Fact]
 		public void TheHomeShowsTheBadgesTheLoginBonusPresentsAndTheNewsBanners()
 		{
@@ -334,7 +334,7 @@ namespace Sugoroku.Tests
 			}
 		}
 
-		// Job 24: etc menu
+		// etc menu
 		[Fact]
 		public void TheEtcMenuShowsTheUnreadMailOnItsButtonAndTheFooterAndOpensTheChosenScreen()
 		{
@@ -485,7 +485,7 @@ namespace Sugoroku.Tests
 			}
 		}
 
-		// Job 26: missions
+		// missions
 		[Fact]
 		public void TheMissionBoardBlinksItsCompleteButtonAndTheRewardWindowNamesTheReward()
 		{
@@ -514,7 +514,7 @@ namespace Sugoroku.Tests
 			}
 		}
 
-		// Job 27: ad offers and push
+		// ad offers and push
 		[Fact]
 		public void TheAdSdkGetsTheSignedInUserAndTheNoahIdReachesTheServer()
 		{

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Sugoroku.Tests
 {
-	/// <summary>Job 3: the save data (AppSave on SaveManagerBase), written encrypted with its checksum.</summary>
+	/// <summary>The save data (AppSave on SaveManagerBase), written encrypted with its checksum.</summary>
 	public class SaveDataTests
 	{
 		static AppSave Attach()

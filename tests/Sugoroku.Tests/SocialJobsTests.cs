@@ -58,7 +58,7 @@ namespace Sugoroku.Tests
 			return long.Parse(n.ToString());
 		}
 
-		// ---- job 11: gacha ----
+		// ---- gacha ----
 
 		/// <summary>The gacha menu window as the scene holds it under the UI root.</summary>
 		static GacMenuWindow GachaMenu()
@@ -95,7 +95,7 @@ namespace Sugoroku.Tests
 			}
 		}
 
-		// ---- job 20: shop ----
+		// ---- shop ----
 
 		[Fact]
 		public void BuyingStonesGrantsThemOnlyOnceTheStoreHasBeenPaid()
@@ -127,7 +127,7 @@ namespace Sugoroku.Tests
 			}
 		}
 
-		// ---- job 21: friends ----
+		// ---- friends ----
 
 		[Fact]
 		public void AnInviteCodeMakesAFriendWhoThenShowsInTheFriendList()
@@ -158,7 +158,7 @@ namespace Sugoroku.Tests
 			}
 		}
 
-		// ---- job 22: mail ----
+		// ---- mail ----
 
 		[Fact]
 		public void TheMailBoxCountsUnreadMailAndMailIsSentReadAndDeleted()
@@ -219,7 +219,7 @@ namespace Sugoroku.Tests
 			}
 		}
 
-		// ---- job 23: present box ----
+		// ---- present box ----
 
 		[Fact]
 		public void ThePresentBoxListsPresentsReceivesOneAndThenTheRest()
@@ -248,7 +248,7 @@ namespace Sugoroku.Tests
 			}
 		}
 
-		// ---- job 25: events ----
+		// ---- events ----
 
 		[Fact]
 		public void TheEventScreensShowMyRankPointsTheRankingAndTheNextReward()
@@ -363,7 +363,7 @@ namespace Sugoroku.Tests
 				Assert.Equal(new long[] { 0, 1 }, rows.OrderBy(r => L(r["friend_id"])).Select(r => L(r["favorite"])).ToArray());
 			}
 		}
-			[Fact]
+		[Fact]
 		public void AnEventDrawPaysEventPointsAndShowsTheCardWithItsRarity()
 		{
 			using (var world = new EngineWorld(true))
@@ -403,7 +403,7 @@ namespace Sugoroku.Tests
 				Assert.Equal("2", GameObject.Find("MainFooter/Base/Friend/Badge/Value").GetComponent<UILabel>().text);
 			}
 		}
-			[Fact]
+		[Fact]
 		public void RecoveringStaminaInTheShopPaysOneStoneOnlyWhileStaminaIsShort()
 		{
 			using (var world = new EngineWorld(true))

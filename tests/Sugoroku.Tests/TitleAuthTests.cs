@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Sugoroku.Tests
 {
-	/// <summary>Job 1 (title and sign-in) and the broker envelope it rests on: AuthApiBroker against
+	/// <summary>The title and sign-in, and the broker envelope they rest on: AuthApiBroker against
 	/// the server stand-in in-process.</summary>
 	public class TitleAuthTests
 	{
