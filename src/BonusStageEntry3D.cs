@@ -182,7 +182,7 @@ public class BonusStageEntry3D : MonoBehaviour {
 		// rate is 400.
 		if(isDoorIn == true){
 			waitDoorIn += Time.deltaTime;
-			float a = 50.0f + (((float)waitDoorIn / DOOR_IN_TIME) * 700.0f);
+			float a = 50.0f + ((waitDoorIn / DOOR_IN_TIME) * 700.0f);
 			cDoorEff.emissionRate = a;
 			if(DOOR_IN_TIME <= waitDoorIn){
 				isDoorIn = false;
@@ -193,7 +193,7 @@ public class BonusStageEntry3D : MonoBehaviour {
 		// moves PHASE_DOOR_WHITE on to the wait phase.
 		if(isDoorWhite == true){
 			waitDoorWhite += Time.deltaTime;
-			float a = 5.0f * ((float)waitDoorWhite / DOOR_WHITE_TIME);
+			float a = 5.0f * (waitDoorWhite / DOOR_WHITE_TIME);
 			goDoorWhite.transform.localScale = new Vector3(a, a, a);
 			if(DOOR_WHITE_TIME <= waitDoorWhite){
 				isDoorWhite = false;
@@ -506,7 +506,7 @@ public class BonusStageEntry3D : MonoBehaviour {
 			waitTime += Time.deltaTime;
 			// The two doors swing out in opposite directions up to 70 degrees; at 0.75 s each is
 			// at 35 degrees.
-			float a = 70.0f * ((float)waitTime / DOOR_OPEN_TIME);
+			float a = 70.0f * (waitTime / DOOR_OPEN_TIME);
 			goDoorLeft.transform.rotation = Quaternion.Euler(0.0f, a, 0.0f);
 			goDoorRight.transform.rotation = Quaternion.Euler(0.0f, -a, 0.0f);
 			// The white flash starts halfway through the opening, and the flag keeps it from

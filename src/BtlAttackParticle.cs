@@ -104,7 +104,7 @@ public class BtlAttackParticle : MonoBehaviour
 
 			// Reseeds Unity's global random state, which also affects every later Random call
 			// elsewhere.
-			UnityEngine.Random.seed = (int)System.DateTime.Now.Millisecond + Trial;
+			UnityEngine.Random.seed = System.DateTime.Now.Millisecond + Trial;
 			// Cumulative roll: each prize's Rate adds to the running total, and the first prize
 			// whose total exceeds the roll wins. Prizes with a negative Num are skipped.
 			int percent = UnityEngine.Random.Range(0,10000);
@@ -121,7 +121,7 @@ public class BtlAttackParticle : MonoBehaviour
 				prizepercent += enemyparam.DropPrize[i].Rate;
 				if (percent < prizepercent) {
 					Log.i("++++ Attack Drop Object("+ percent +" < "+prizepercent+"):" + enemyparam.DropPrize[i].ObjectNo);
-					get_percent = (int)enemyparam.DropPrize[i].ObjectNo;
+					get_percent = enemyparam.DropPrize[i].ObjectNo;
 
 					get_i = i;
 					break;

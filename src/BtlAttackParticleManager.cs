@@ -95,7 +95,7 @@ public class BtlAttackParticleManager : MonoBehaviour
 			
 			Vector3 randpos = GameObject.Find("EnemyImgTarget").transform.position 
 				+ new Vector3(0,200,0) 
-				+ (Vector3)(Random.insideUnitSphere * 150.0f);
+				+ Random.insideUnitSphere * 150.0f;
 			
 			particle_.GetComponent<BtlAttackParticle>().myBezier = new Bezier(
 				roul_.transform.localPosition, 

@@ -81,7 +81,7 @@ public class PotisionSkill
 	* 変化後の値を求める */
 	public int CalculationAddingValue(int srcValue)
 	{
-		return (int)( srcValue + CalculationCollectionValue(srcValue) );
+		return srcValue + CalculationCollectionValue(srcValue);
 	}
 }
 

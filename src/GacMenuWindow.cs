@@ -327,15 +327,15 @@ public class GacMenuWindow : MonoBehaviour {
 		obj.transform.localScale = new Vector3(1,1,1);
 
 		if(isMulti) {
-			((UIButton)obj.transform.FindChild("Window").FindChild("Yes"). GetComponent<UIButton>()).onClick = SetDelegate( this, "FreeConfirmOk_10" );
+			obj.transform.FindChild("Window").FindChild("Yes"). GetComponent<UIButton>().onClick = SetDelegate( this, "FreeConfirmOk_10" );
 			obj.transform.FindChild("Window").FindChild("Waku").FindChild("Center").FindChild("Label").GetComponent<UILabel>().text = num.ToString() + "連続で" + obj.transform.FindChild("Window").FindChild("Waku").FindChild("Center").FindChild("Label").GetComponent<UILabel>().text;
 			// The confirmed count is kept for FreeConfirmOk_10 and reset there to -1 once the
 			// request is sent.
 			multiXNum = num;
 		} else {
-			((UIButton)obj.transform.FindChild("Window").FindChild("Yes"). GetComponent<UIButton>()).onClick = SetDelegate( this, "FreeConfirmOk_1" );
+			obj.transform.FindChild("Window").FindChild("Yes"). GetComponent<UIButton>().onClick = SetDelegate( this, "FreeConfirmOk_1" );
 		}
-		((UIButton)obj.transform.FindChild("Window").FindChild("No"). GetComponent<UIButton>()).onClick = SetDelegate( this, "SelfDestroy" );
+		obj.transform.FindChild("Window").FindChild("No"). GetComponent<UIButton>().onClick = SetDelegate( this, "SelfDestroy" );
 		windowobj = obj;
 	}
 
@@ -424,12 +424,12 @@ public class GacMenuWindow : MonoBehaviour {
 		obj.transform.parent = GameObject.Find("UI Root").transform;
 		obj.transform.localScale = new Vector3(1,1,1);
 		if(isMulti) {
-			((UIButton)obj.transform.FindChild("Window").FindChild("Yes"). GetComponent<UIButton>()).onClick = SetDelegate( this, "StoneConfirmOk_10" );
+			obj.transform.FindChild("Window").FindChild("Yes"). GetComponent<UIButton>().onClick = SetDelegate( this, "StoneConfirmOk_10" );
 			obj.transform.FindChild("Window").FindChild("Waku").FindChild("Center").FindChild("Label").GetComponent<UILabel>().text = "11連続で" + obj.transform.FindChild("Window").FindChild("Waku").FindChild("Center").FindChild("Label").GetComponent<UILabel>().text;
 		} else {
-			((UIButton)obj.transform.FindChild("Window").FindChild("Yes"). GetComponent<UIButton>()).onClick = SetDelegate( this, "StoneConfirmOk_1" );
+			obj.transform.FindChild("Window").FindChild("Yes"). GetComponent<UIButton>().onClick = SetDelegate( this, "StoneConfirmOk_1" );
 		}
-		((UIButton)obj.transform.FindChild("Window").FindChild("No"). GetComponent<UIButton>()).onClick = SetDelegate( this, "SelfDestroy" );
+		obj.transform.FindChild("Window").FindChild("No"). GetComponent<UIButton>().onClick = SetDelegate( this, "SelfDestroy" );
 		windowobj = obj;
 	}
 
@@ -522,12 +522,12 @@ public class GacMenuWindow : MonoBehaviour {
 		obj.transform.localScale = new Vector3(1,1,1);
 
 		if(isMulti) {
-			((UIButton)obj.transform.FindChild("Window").FindChild("Yes"). GetComponent<UIButton>()).onClick = SetDelegate( this, "EventConfirmOk_10" );
+			obj.transform.FindChild("Window").FindChild("Yes"). GetComponent<UIButton>().onClick = SetDelegate( this, "EventConfirmOk_10" );
 			obj.transform.FindChild("Window").FindChild("Waku").FindChild("Center").FindChild("Label").GetComponent<UILabel>().text = "10連続で" + obj.transform.FindChild("Window").FindChild("Waku").FindChild("Center").FindChild("Label").GetComponent<UILabel>().text;
 		} else {
-			((UIButton)obj.transform.FindChild("Window").FindChild("Yes"). GetComponent<UIButton>()).onClick = SetDelegate( this, "EventConfirmOk_1" );
+			obj.transform.FindChild("Window").FindChild("Yes"). GetComponent<UIButton>().onClick = SetDelegate( this, "EventConfirmOk_1" );
 		}
-		((UIButton)obj.transform.FindChild("Window").FindChild("No"). GetComponent<UIButton>()).onClick = SetDelegate( this, "SelfDestroy" );
+		obj.transform.FindChild("Window").FindChild("No"). GetComponent<UIButton>().onClick = SetDelegate( this, "SelfDestroy" );
 		windowobj = obj;
 		
 	}
