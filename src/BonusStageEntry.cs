@@ -36,7 +36,6 @@ public class BonusStageEntry : MonoBehaviour
 		// Parents under the UI root, then resets scale to 1 so the prefab shows at its own size.
 		go.transform.parent = GameObject.Find("UI Root").transform;
 		go.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
-		BonusStageEntry ret = go.GetComponent<BonusStageEntry>();
-		return ret;
+		return go.GetComponent<BonusStageEntry>();
 	}
 }

@@ -90,8 +90,7 @@ public class BtlSklManager : MonoBehaviour {
 		"DamageSkill"
 	};
     private GameObject CreateParticle(string Name){
-		GameObject obj = (GameObject)Instantiate(Resources.Load("Prefab/Btl/Effect/" + Name));
-		return obj;
+		return (GameObject)Instantiate(Resources.Load("Prefab/Btl/Effect/" + Name));
 	}
 	private GameObject particle;
 	BtlSklEffect  effect;

@@ -42,8 +42,7 @@ public class BtlStatusManager : MonoBehaviour {
 
 	private GameObject CreateParticle(string Name)
 	{
-		GameObject obj = (GameObject)Instantiate(Resources.Load("Prefab/Btl/Effect/"  + Name));
-		return obj;
+		return (GameObject)Instantiate(Resources.Load("Prefab/Btl/Effect/"  + Name));
 	}
 
 	private void EffectEnter()

@@ -17,8 +17,7 @@ public class BtlTurnSkl : MonoBehaviour {
 	private int enemystep;
 
 	protected GameObject CreateParticle(string Name){
-		GameObject obj = (GameObject)Instantiate(Resources.Load("Prefab/Btl/Effect/" + Name));
-		return obj;
+		return (GameObject)Instantiate(Resources.Load("Prefab/Btl/Effect/" + Name));
 	}
 	protected void EffectEnter(string sklname)
 	{
