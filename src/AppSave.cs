@@ -351,7 +351,7 @@ public class AppSave : SaveManagerBase<AppSave>
 				}
 				
 				//Apply
-				for(int i = 0; i < 8; ++i)
+				for(int i = 0; i < TIPS_VIEW_MAX; ++i)
 				{
 					TipsViewFlg[i] = ret[i];
 				}

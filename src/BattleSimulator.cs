@@ -302,7 +302,7 @@ public class BattleSimulator : MonoBehaviour
         // empty. Category-1 skills are then packed from slot 0 in party order, and there is no
         // bound check against 28.
         int[] checkSkillId = new int[28];
-        for (int i = 0; i < 28; i++)
+        for (int i = 0; i < SaveManager.PLAYER_SKILL_MAX; i++)
         {
             SaveManager.Instance.sugorokudata.data.Skill[i] = new SaveManager.SugorokuData.SkillInfo();
             SaveManager.Instance.sugorokudata.data.Skill[i].CharaIdx = -1;

@@ -69,7 +69,7 @@ public class BonusString : MonoBehaviour {
 				};
 
 			//文字群の初期化
-			cChild = new StageClearChild[5];
+			cChild = new StageClearChild[STRING_COUNT_NB];
 
 			for (int i = 0; i < stringCount; i++) {
 				// Children must be named "0" to "4" here, or "0" to "9" below, each with a

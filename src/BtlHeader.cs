@@ -107,16 +107,16 @@ public class BtlHeader : MonoBehaviour {
 	{
 		// Starts at a random slot and walks forward with wrap-around to the first nonzero value;
 		// if all six are zero, the starting slot is returned.
-		int[] ary = new int[ 6 ];
-		for( int i = 0; i < 6; i++ ) {
+		int[] ary = new int[ HEADER_OBJECT_NUM ];
+		for( int i = 0; i < HEADER_OBJECT_NUM; i++ ) {
 			ary[ i ] = GetParam( i );
 		}
 		
-		int rand = Random.Range( 0, 6 );
-		for( int i = 0; i < 6; i++ ) {
+		int rand = Random.Range( 0, HEADER_OBJECT_NUM );
+		for( int i = 0; i < HEADER_OBJECT_NUM; i++ ) {
 			if( ary[ rand ] != 0 )
 				break;
-			rand = ( rand + 1 ) % 6;
+			rand = ( rand + 1 ) % HEADER_OBJECT_NUM;
 		}
 		
 		return rand;

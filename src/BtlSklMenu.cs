@@ -46,7 +46,7 @@ public class BtlSklMenu : FloatingMenu {
 
 		// The skill table is read for at most 28 entries, and the first entry with a negative
 		// CharaIdx ends the list.
-		for(int i = 0; i < 28; ++i)
+		for(int i = 0; i < SaveManager.PLAYER_SKILL_MAX; ++i)
 		{
 			SaveManager.SugorokuData.SkillInfo com = list[i];
 			if(com.CharaIdx < 0) break;

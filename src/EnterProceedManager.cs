@@ -557,7 +557,7 @@ public class EnterProceedManager : MonoBehaviour
 
 		// Clears all 28 battle skill slots to -1 before they are refilled, so unused slots read as
 		// empty in both resumed and new runs.
-		for( int k = 0; k < 28; k++ )
+		for( int k = 0; k < SaveManager.PLAYER_SKILL_MAX; k++ )
  		{
  			SingletonMonoBehaviour<SaveManager>.Instance.sugorokudata.data.Skill[k]          = new SaveManager.SugorokuData.SkillInfo();
 			SingletonMonoBehaviour<SaveManager>.Instance.sugorokudata.data.Skill[k].CharaIdx = -1;
