@@ -62,7 +62,7 @@ public class AppSave : SaveManagerBase<AppSave>
 		int ConvertVersion(byte major, byte minor, byte revision)
 		{
 			// Packs the version as 0xMMmmrr. For example, 1.0.2 becomes 0x010002, which is 65538.
-			return (major << _BUFFER_SIZE & 0xFF0000) | (minor << 8 & 0x00FF00) | (revision & 0x0000FF);
+			return (major << 16 & 0xFF0000) | (minor << 8 & 0x00FF00) | (revision & 0x0000FF);
 		}
 		
 		public int CompareVersion(byte major, byte minor, byte revision)
