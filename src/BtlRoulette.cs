@@ -41,7 +41,7 @@ public class BtlRoulette : RouletteTouchEvent3DManager
 	/// <summary>
 	/// True while the reverse face is shown. OnReverseRoulette flips it on each call.
 	/// </summary>
-	private bool aaa;
+	private bool isReversed;
 	
 	//=================================================
 	// プロパティ
@@ -322,7 +322,7 @@ public class BtlRoulette : RouletteTouchEvent3DManager
 	
 	
 	/// <summary>
-	/// Alternates between the reverse face and the player face, keyed on aaa. Parts are cleared
+	/// Alternates between the reverse face and the player face, keyed on isReversed. Parts are cleared
 	/// first so new pieces do not add onto the old six.
 	/// </summary>
 	protected override void OnReverseRoulette()
@@ -331,7 +331,7 @@ public class BtlRoulette : RouletteTouchEvent3DManager
 		draw.clearAllParts();
 
 		// 反転する
-		if (aaa == false)
+		if (isReversed == false)
 		{
 			// マーク張替え
 			// BtlRouletteにエネミーを参照できるゲームオブジェクトがないため、Findしてしまう。
@@ -387,7 +387,7 @@ public class BtlRoulette : RouletteTouchEvent3DManager
 				// Resync the division count to the new part count, as SetPlayerTexture does.
 				action.setDevisionCount (draw.getPartsNum ());
 			}
-			aaa = true;
+			isReversed = true;
 
 
 			spritemark = null;
@@ -402,7 +402,7 @@ public class BtlRoulette : RouletteTouchEvent3DManager
 
 			//反転をやめる
 			SetPlayerTexture();
-			aaa = false;
+			isReversed = false;
 		}
 	}
 }
