@@ -172,10 +172,10 @@ public class BtlManager : MonoBehaviour
         byte[] data = Plc.GetBuff2Index( cardid );
         // 縦横幅取得
         byte[] ReBfHRev = new byte[]{data[19],data[18],data[17],data[16]};//逆順処理
-        int IMGHEIGHT = BitConverter.ToInt32(ReBfHRev, 0);//逆順処理
+        int IMGWIDTH = BitConverter.ToInt32(ReBfHRev, 0);//逆順処理
         byte[] ReBfHRev1 = new byte[]{data[23],data[22],data[21],data[20]};//逆順処理
-        int IMGWIDTH = BitConverter.ToInt32(ReBfHRev1, 0);//逆順処理
-        Texture2D tEx = new Texture2D( IMGHEIGHT, IMGWIDTH, TextureFormat.ARGB32, false);
+        int IMGHEIGHT = BitConverter.ToInt32(ReBfHRev1, 0);//逆順処理
+        Texture2D tEx = new Texture2D( IMGWIDTH, IMGHEIGHT, TextureFormat.ARGB32, false);
         tEx.LoadImage( data );
         // スプライト作成
         Sprite sp = Sprite.Create ( tEx, new Rect( 0, 0, tEx.width, tEx.height ), new Vector2( 0f, 0f ), 100f );
