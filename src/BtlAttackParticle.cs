@@ -109,7 +109,7 @@ public class BtlAttackParticle : MonoBehaviour
 			// whose total exceeds the roll wins. Prizes with a negative Num are skipped.
 			int percent = UnityEngine.Random.Range(0,10000);
 			int prizepercent = 0;
-			int get_percent = -1;
+			int get_object_no = -1;
 			int get_i = 0;
 
 			for(int i=0;i<enemyparam.DropPrize.Count;i++)
@@ -121,7 +121,7 @@ public class BtlAttackParticle : MonoBehaviour
 				prizepercent += enemyparam.DropPrize[i].Rate;
 				if (percent < prizepercent) {
 					Log.i("++++ Attack Drop Object("+ percent +" < "+prizepercent+"):" + enemyparam.DropPrize[i].ObjectNo);
-					get_percent = enemyparam.DropPrize[i].ObjectNo;
+					get_object_no = enemyparam.DropPrize[i].ObjectNo;
 
 					get_i = i;
 					break;
@@ -129,16 +129,16 @@ public class BtlAttackParticle : MonoBehaviour
 			}
 
 		//=========================
-			if(get_percent == -1) return;
+			if(get_object_no == -1) return;
 			for(int i=0;i<enemyparam.DropPrize[get_i].Num;i++)
 			{
 				//ドロップオブジェクトの種類で切り替え
 				GameObject obj;
 				
-				if(get_percent == (int)SlotProbabilityTableEntity.ObjectIds.Skill){
+				if(get_object_no == (int)SlotProbabilityTableEntity.ObjectIds.Skill){
 					obj = (GameObject)GameObject.Instantiate(Resources.Load("Prefab/Btl/DropItemSkill"));
 				}
-				else if(get_percent >= (int)SlotProbabilityTableEntity.ObjectIds.CardRed){
+				else if(get_object_no >= (int)SlotProbabilityTableEntity.ObjectIds.CardRed){
 					obj = (GameObject)GameObject.Instantiate(Resources.Load("Prefab/Btl/DropItemCard"));
 				}
 				else{
@@ -160,7 +160,7 @@ public class BtlAttackParticle : MonoBehaviour
 				dobj.SetParent();
 
 				
-				switch((SlotProbabilityTableEntity.ObjectIds)get_percent)
+				switch((SlotProbabilityTableEntity.ObjectIds)get_object_no)
 				{
 					case SlotProbabilityTableEntity.ObjectIds.TresureBoxRed:
 						SingletonMonoBehaviour<SaveManager>.Instance.btldata.data.box.BoxRed++;
