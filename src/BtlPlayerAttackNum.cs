@@ -80,11 +80,11 @@ public class BtlPlayerAttackNum : MonoBehaviour {
 
     public void SetWeak(byte my,byte en)
     {
-        int kind = CardConst.KindPercent(my, en);
+        int percent = CardConst.KindPercent(my, en);
         // Exactly 100 leaves weak unchanged.
-        if (kind > 100) {
+        if (percent > 100) {
             weak = 1;
-        }else if(kind < 100)
+        }else if(percent < 100)
         {
             weak = -1;
         }
