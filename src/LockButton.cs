@@ -48,8 +48,8 @@ public class LockButton : MonoBehaviour {
 	public void SetButton(){
 		Log.i("***** LockButton.SetButton()");		
 		
-		var label = ((Transform)this.gameObject.transform.FindChild("Caption Label")).GetComponent<UILabel>();
-		var backgroundImage = ((Transform)this.gameObject.transform.FindChild("Background Sprite")).GetComponent<UISprite>();
+		var label = this.gameObject.transform.FindChild("Caption Label").GetComponent<UILabel>();
+		var backgroundImage = this.gameObject.transform.FindChild("Background Sprite").GetComponent<UISprite>();
 		Log.i("*** LockButton.SetButton --- cardListController.SortCardList[selectionCardPosition].Lock : "+cardListController.SortCardList[selectionCardPosition].Lock);
 		if(cardListController.SortCardList[selectionCardPosition].Lock == (uint)CARDLOCK.Unlock){
 			Log.i("*** LockButton SetButton --- this card is not locked.");
@@ -69,12 +69,12 @@ public class LockButton : MonoBehaviour {
 	 */
 	public void SetLock(){
 		Log.i("***** LockButton.SetLock()");		
-		var cardApiBroker = (CardApiBroker)GameObject.Find("Card Api Broker").GetComponent<CardApiBroker>();
+		var cardApiBroker = GameObject.Find("Card Api Broker").GetComponent<CardApiBroker>();
 		
 		// Both this button and the positive button are disabled until ChangeLock receives a
 		// matching reply, which blocks duplicate requests while one is pending.
 		GetComponent<UIButton>().isEnabled = false;
-		((UIButton)(GameObject.Find("UI Root").transform.Find("Card Detail Panel/Button Panel/Positive Button")).GetComponent<UIButton>()).isEnabled = false;		
+		GameObject.Find("UI Root").transform.Find("Card Detail Panel/Button Panel/Positive Button").GetComponent<UIButton>().isEnabled = false;		
 		// Requests the opposite of the current state.
 		if(cardListController.SortCardList[selectionCardPosition].Lock == (uint)CARDLOCK.Unlock){
 			cardApiBroker.RequestCardLock(this, cardListController.SortCardList[selectionCardPosition].UniqueCardId, (int)CARDLOCK.Lock);
@@ -96,20 +96,20 @@ public class LockButton : MonoBehaviour {
 			// Updates the sorted list and the application context together so that both keep the
 			// same lock state.
 			cardListController.SortCardList[selectionCardPosition].Lock = flag_lock;
-			var cardApplicationContext = (CardApplicationContext)GameObject.Find("Card Application Context").GetComponent<CardApplicationContext>();			
+			var cardApplicationContext = GameObject.Find("Card Application Context").GetComponent<CardApplicationContext>();			
 			cardApplicationContext.ChangeUserCardLock(unique_card_id, flag_lock);
 			
 			// Grid buttons are numbered from 1, so position 0 maps to "Card Button1". The lock
 			// icon is shown or hidden through its alpha.
 			if(flag_lock == (uint)CARDLOCK.Lock){
-				((UI2DSprite)(GameObject.Find("UI Root").transform.Find("Card Scroll View/Card Grid/Card Button"+(selectionCardPosition+1)+"/Lock 2D Sprite")).GetComponent<UI2DSprite>()).alpha=255f;
+				GameObject.Find("UI Root").transform.Find("Card Scroll View/Card Grid/Card Button"+(selectionCardPosition+1)+"/Lock 2D Sprite").GetComponent<UI2DSprite>().alpha=255f;
 			}
 			else{
-				((UI2DSprite)(GameObject.Find("UI Root").transform.Find("Card Scroll View/Card Grid/Card Button"+(selectionCardPosition+1)+"/Lock 2D Sprite")).GetComponent<UI2DSprite>()).alpha=0f;
+				GameObject.Find("UI Root").transform.Find("Card Scroll View/Card Grid/Card Button"+(selectionCardPosition+1)+"/Lock 2D Sprite").GetComponent<UI2DSprite>().alpha=0f;
 			}
 
 			GetComponent<UIButton>().isEnabled = true;
-			((UIButton)(GameObject.Find("UI Root").transform.Find("Card Detail Panel/Button Panel/Positive Button")).GetComponent<UIButton>()).isEnabled = true;
+			GameObject.Find("UI Root").transform.Find("Card Detail Panel/Button Panel/Positive Button").GetComponent<UIButton>().isEnabled = true;
 
 			// Redraws the caption and background for the new state.
 			SetButton();
