@@ -193,7 +193,7 @@ public class GacResult : MonoBehaviour {
 
 		// 画像のロード
 		Texture2D cardTexture2D = CardUtility.LoadCharacterImage( cardId );
-		Sprite cardSprite = (UnityEngine.Sprite)Sprite.Create( cardTexture2D, new Rect(0, 0, cardTexture2D.width, cardTexture2D.height), new Vector2(0,0));
+		Sprite cardSprite = Sprite.Create( cardTexture2D, new Rect(0, 0, cardTexture2D.width, cardTexture2D.height), new Vector2(0,0));
 
 		// 画像の差し替え
 		charaTexture.sprite2D = cardSprite;
@@ -209,8 +209,8 @@ public class GacResult : MonoBehaviour {
 	private System.Collections.IEnumerator UpdateCharaBackground(int rare) {
 
 		// レアリティに対応した背景画像を取得
-		Texture2D cardTexture2D = CardUtility.LoadBackgroundImage( rare ) as Texture2D;
-		Sprite cardSprite = (UnityEngine.Sprite)Sprite.Create( cardTexture2D, new Rect(0, 0, cardTexture2D.width, cardTexture2D.height), new Vector2(0,0));
+		Texture2D cardTexture2D = CardUtility.LoadBackgroundImage( rare );
+		Sprite cardSprite = Sprite.Create( cardTexture2D, new Rect(0, 0, cardTexture2D.width, cardTexture2D.height), new Vector2(0,0));
 
 		// 画像の差し替え
 		charaBg.sprite2D = cardSprite;

@@ -97,7 +97,7 @@ public class MapAnimeEffEvasion : MapAnimeBase
                     anime = MapAnimeManager.createMapAnimeObject<MapAnimeColor>(evasion_image.gameObject, true);
                     if (anime != null)
                     {
-                        ((MapAnimeColor)anime).setAnimeInfo(new Color(-1.0f, -1.0f, -1.0f, 1.0f), new Color(-1.0f, -1.0f, -1.0f, 0.0f), (uint)EVASION_OUT_TIME, true);
+                        ((MapAnimeColor)anime).setAnimeInfo(new Color(-1.0f, -1.0f, -1.0f, 1.0f), new Color(-1.0f, -1.0f, -1.0f, 0.0f), EVASION_OUT_TIME, true);
                         anime.play(1, EVASION_OUT_DELAY_TIME);
                     }
                     animes.Add(anime);

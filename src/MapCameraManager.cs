@@ -84,7 +84,7 @@ public class MapCameraManager {
 			return;
 		}
 		
-		float target_distance = (float)main.getTargetDistance();
+		float target_distance = main.getTargetDistance();
 		float move_distance = (target_distance + distance);
 		// Zoom is a relative change clamped to the camera's own limits, e.g. 1.2 plus 0.3 stays at
 		// 1.3.

@@ -370,7 +370,7 @@ public class MapEvGetItemEffect : MapEvAnime
 				scaleAnime = MapAnimeManager.createMapAnimeObject<MapAnimeScale>(iconShine.gameObject);
 				if (scaleAnime != null) {
 					float bms = BURST_SHINE_MAX_SCALE-BURST_SHINE_MIN_SCALE;
-					scaleAnime.setAnimeInfo(new Vector3(bms, bms, bms), (uint)wait);
+					scaleAnime.setAnimeInfo(new Vector3(bms, bms, bms), wait);
 					scaleAnime.play();
 					animeList.Add(scaleAnime);
 				}
