@@ -255,8 +255,7 @@ public class GetStockSoulEffect : MonoBehaviour
 		{
 			return;
 		}
-		ParticleEmitter[] array = componentsInChildren;
-		foreach (ParticleEmitter particleEmitter in array)
+		foreach (ParticleEmitter particleEmitter in componentsInChildren)
 		{
 			// Unity's overloaded == also treats destroyed emitters as null, so those are skipped.
 			if (!(particleEmitter == null))

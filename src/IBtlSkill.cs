@@ -300,8 +300,7 @@ public class DamegeSkillAll : SklParticleBase
 
 	protected override GameObject Create()
 	{
-		GameObject obj = CreateParticle("SkillParticle",new Vector3(0,0,-100));
-		return obj;
+		return CreateParticle("SkillParticle",new Vector3(0,0,-100));
 	}
 	
 	//コールバック for ITween
@@ -544,8 +543,7 @@ public class HealSkill : SklParticleBase
 	//スキル素材
 	protected override GameObject Create()
 	{
-		GameObject obj = CreateParticle("Heal/HealParticle",new Vector3(0,-440,0));
-		return obj;
+		return CreateParticle("Heal/HealParticle",new Vector3(0,-440,0));
 	}
 }
 

@@ -94,8 +94,7 @@ public class MapEvDamage : MapEvAnime {
 	public override void initialize() {
 		base.initialize();
 		step = AnimeStep.Init;
-		Vector3 position = initPosition;
-		gameObject.transform.localPosition = position;
+		gameObject.transform.localPosition = initPosition;
 		if (boundObject != null) {
 			boundObject.transform.localPosition = Vector3.zero;
 		}
