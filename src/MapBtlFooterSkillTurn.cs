@@ -160,7 +160,7 @@ public class MapBtlFooterSkillTurn : MonoBehaviour
 		}
 		// With a speed of 4, effectTime grows by 4 per second, so a 2-unit pulse cycle takes half
 		// a second.
-		this.effectTime += Time.deltaTime * 4f;
+		this.effectTime += Time.deltaTime * EFFECT_SPEED;
 		if (this.IsEnableSkill)
 		{
 			float num = 0.5f;
@@ -211,7 +211,7 @@ public class MapBtlFooterSkillTurn : MonoBehaviour
 					// equal to nowValue, which moves the animation into its shrink phase.
 					this.updateValueText();
 				}
-				scale += this.effectTime * 1f;
+				scale += this.effectTime * EFFECT_ADD_SCALE;
 			}
 			else if (this.effectTime <= 2f)
 			{
@@ -398,9 +398,9 @@ public class MapBtlFooterSkillTurn : MonoBehaviour
 			num2 = (int)this.skillData[num].turn;
 		}
 		// Clamped to 99, the most a two-digit label can show.
-		if (num2 > 99)
+		if (num2 > TURN_MAX_VALUE)
 		{
-			num2 = 99;
+			num2 = TURN_MAX_VALUE;
 		}
 		// Remaining turns = cooldown minus the turns saved as already passed, clamped to
 		// 0..cooldown; for example a cooldown of 5 with 7 turns passed gives 0.
