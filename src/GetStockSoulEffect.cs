@@ -157,7 +157,7 @@ public class GetStockSoulEffect : MonoBehaviour
 			}
 			// Reaching "end" also stops the fire early, because the soul phase can finish before
 			// 1.5s have passed.
-			if (1.5f <= fireEffectWait || phase == "end")
+			if (FIRE_EFFECT_TIME <= fireEffectWait || phase == "end")
 			{
 				isEffectEnd = true;
 				isFireEffect = false;
@@ -235,7 +235,7 @@ public class GetStockSoulEffect : MonoBehaviour
 	public void SetGetSoul(int value)
 	{
 		getSoulCount = value;
-		soulMoveEndTime = (float)value * 0.1f;
+		soulMoveEndTime = (float)value * SOUL_INTERVAL;
 	}
 
 	public void SetBonusType(BonusType type)
@@ -400,7 +400,7 @@ public class GetStockSoulEffect : MonoBehaviour
 		{
 			waitTime += Time.deltaTime;
 			// Five particles come every 0.1s, so 20 souls spawn about 100 particles in all.
-			if (0.1f <= waitTime)
+			if (SOUL_INTERVAL <= waitTime)
 			{
 				waitTime = 0f;
 				SoulParticle.createInstance(base.gameObject);
