@@ -101,10 +101,10 @@ public class JPStageEndEffect : MonoBehaviour
 			waitTime += Time.deltaTime;
 			// The angle falls from 90 to 0 over 1.5s, and the right door mirrors the left by
 			// negating it. The last frame may pass 0 slightly.
-			float num = 90f - 90f * (waitTime / 1.5f);
+			float num = 90f - 90f * (waitTime / DOOR_CLOSE_TIME);
 			goLeft.transform.rotation = Quaternion.Euler(0f, num, 0f);
 			goRight.transform.rotation = Quaternion.Euler(0f, 0f - num, 0f);
-			if (1.5f <= waitTime)
+			if (DOOR_CLOSE_TIME <= waitTime)
 			{
 				phase = "light_out_init";
 			}
@@ -123,11 +123,11 @@ public class JPStageEndEffect : MonoBehaviour
 		else if (phase == "light_out")
 		{
 			waitTime += Time.deltaTime;
-			float a = waitTime / 1.5f;
+			float a = waitTime / LIGHT_OUT_TIME;
 			Color color2 = cLight.color;
 			color2.a = a;
 			cLight.color = color2;
-			if (1.5f <= waitTime)
+			if (LIGHT_OUT_TIME <= waitTime)
 			{
 				phase = "end";
 			}
