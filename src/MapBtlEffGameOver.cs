@@ -107,7 +107,7 @@ public class MapBtlEffGameOver : MonoBehaviour
 		{
 		case 0:
 			this.waitTime += Time.deltaTime;
-			if (this.waitTime >= 0.5f)
+			if (this.waitTime >= WAIT_START_TIME)
 			{
 				if (this.chars != null)
 				{
@@ -158,7 +158,7 @@ public class MapBtlEffGameOver : MonoBehaviour
 			break;
 		case 3:
 			this.waitTime += Time.deltaTime;
-			if (this.waitTime >= 2f)
+			if (this.waitTime >= WAIT_NEXT_TIME)
 			{
 				// -1 ends the sequence; only initialize sets it back to 0.
 				this.execStep = -1;
