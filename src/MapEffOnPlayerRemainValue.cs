@@ -197,7 +197,7 @@ public class MapEffOnPlayerRemainValue : MonoBehaviour {
 		Animes[0] = MapAnimeManager.createMapAnimeObject<MapAnimeColor>( gameObject, false );
 		if( Animes[0] != null )
 		{
-			((MapAnimeColor)Animes[0]).setAnimeInfo( new Color(-1,-1,-1,0), new Color(-1,-1,-1,1), 0, true );
+			((MapAnimeColor)Animes[0]).setAnimeInfo( new Color(-1,-1,-1,0), new Color(-1,-1,-1,1), APPEAR_FADE_TIME, true );
 			Animes[0].play( 1, delayTime );
 		}
 		

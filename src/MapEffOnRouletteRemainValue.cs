@@ -140,7 +140,7 @@ public class MapEffOnRouletteRemainValue : MonoBehaviour
 		array[2] = MapAnimeManager.createMapAnimeObject<MapAnimeScale>(this.gObj, false);
 		if (array[2] != null)
 		{
-			(array[2] as MapAnimeScale).setAnimeInfo(new Vector3(-1f, -1f, -1f), 0u);
+			(array[2] as MapAnimeScale).setAnimeInfo(new Vector3(-1f, -1f, -1f), DISAPPEAR_SCALE_OUT_TIME);
 			// At 800 ms the scale drops by 1 and alpha snaps to 0 (both durations 0), so the
 			// number vanishes at once after the 600-800 ms move.
 			array[2].play(1, ON_PLAY_REMAIN_DELAY_TIME + scDelay);
@@ -148,7 +148,7 @@ public class MapEffOnRouletteRemainValue : MonoBehaviour
 		array[4] = MapAnimeManager.createMapAnimeObject<MapAnimeColor>(this.gObj, false);
 		if (array[4] != null)
 		{
-			(array[4] as MapAnimeColor).setAnimeInfo(new Color(-1f, -1f, -1f, 1f), new Color(-1f, -1f, -1f, 0f), 0u, true);
+			(array[4] as MapAnimeColor).setAnimeInfo(new Color(-1f, -1f, -1f, 1f), new Color(-1f, -1f, -1f, 0f), DISAPPEAR_FADE_OUT_TIME, true);
 			array[4].play(1, ON_PLAY_REMAIN_DELAY_TIME + scDelay);
 		}
 		return array;
