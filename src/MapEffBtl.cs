@@ -79,13 +79,13 @@ public class MapEffBtlBossMagicCircle : MapEffBtlBase
 		if (mapAnimeColorPath != null)
 		{
 			mapAnimeColorPath.setStartColor(color);
-			mapAnimeColorPath.addAnimeInfo(color, color3, 0u, (uint)((long)this.FADE_IN_STEP * 90L), true);
+			mapAnimeColorPath.addAnimeInfo(color, color3, 0u, (uint)((long)this.FADE_IN_STEP * TIME_LINE_BASE_TIME), true);
 			// With FADE_OUT_DELAY_STEP at 0, dimming to 0.5 starts as soon as the fade-in ends.
-			mapAnimeColorPath.addAnimeInfo(color3, color2, (uint)((long)this.FADE_OUT_DELAY_STEP * 90L), (uint)((long)this.FADE_OUT_STEP * 90L), true);
-			mapAnimeColorPath.addAnimeInfo(color2, color, (uint)((long)this.END_DELAY_STEP * 90L), (uint)((long)this.END_FADE_OUT_STEP * 90L), true);
+			mapAnimeColorPath.addAnimeInfo(color3, color2, (uint)((long)this.FADE_OUT_DELAY_STEP * TIME_LINE_BASE_TIME), (uint)((long)this.FADE_OUT_STEP * TIME_LINE_BASE_TIME), true);
+			mapAnimeColorPath.addAnimeInfo(color2, color, (uint)((long)this.END_DELAY_STEP * TIME_LINE_BASE_TIME), (uint)((long)this.END_FADE_OUT_STEP * TIME_LINE_BASE_TIME), true);
 			// The overall start waits START_DELAY_STEP*90. The segment delays inside are relative,
 			// not absolute.
-			mapAnimeColorPath.play(1, (uint)((long)this.START_DELAY_STEP * 90L));
+			mapAnimeColorPath.play(1, (uint)((long)this.START_DELAY_STEP * TIME_LINE_BASE_TIME));
 			this.animeList.Add(mapAnimeColorPath);
 		}
 	}
@@ -179,7 +179,7 @@ public class MapEffBtlFire : MapEffBtlBase
 		this.cbAnime = MapAnimeManager.createMapAnimeObject<MapAnimeCallBack>(base.gameObject, false);
 		if (this.cbAnime != null)
 		{
-			this.cbAnime.setAnimeInfo("OnFirePlay", (uint)((long)this.FIRE_DELAY_STEP * 90L));
+			this.cbAnime.setAnimeInfo("OnFirePlay", (uint)((long)this.FIRE_DELAY_STEP * TIME_LINE_BASE_TIME));
 			this.cbAnime.play(1, 0u);
 		}
 	}
@@ -272,16 +272,16 @@ public class MapEffBtlMagicCircle : MapEffBtlBase
 		if (mapAnimeColorPath != null)
 		{
 			mapAnimeColorPath.setStartColor(color);
-			mapAnimeColorPath.addAnimeInfo(color, color2, 0u, (uint)((long)this.SCALE_UP_STEP * 90L), true);
+			mapAnimeColorPath.addAnimeInfo(color, color2, 0u, (uint)((long)this.SCALE_UP_STEP * TIME_LINE_BASE_TIME), true);
 			// The fade-out delay counts from the end of the fade-in, so END_DELAY_STEP acts as an
 			// absolute step. With the defaults, 29-(12+4) gives 13 steps, or 1170 units. If
 			// END_DELAY_STEP drops below 16, the negative long becomes a huge uint.
-			mapAnimeColorPath.addAnimeInfo(color2, color, (uint)((long)(this.END_DELAY_STEP - (this.START_DELAY_STEP + this.SCALE_UP_STEP)) * 90L), (uint)((long)this.FADE_OUT_STEP * 90L), true);
-			mapAnimeColorPath.play(1, (uint)((long)this.START_DELAY_STEP * 90L));
+			mapAnimeColorPath.addAnimeInfo(color2, color, (uint)((long)(this.END_DELAY_STEP - (this.START_DELAY_STEP + this.SCALE_UP_STEP)) * TIME_LINE_BASE_TIME), (uint)((long)this.FADE_OUT_STEP * TIME_LINE_BASE_TIME), true);
+			mapAnimeColorPath.play(1, (uint)((long)this.START_DELAY_STEP * TIME_LINE_BASE_TIME));
 			this.animeList.Add(mapAnimeColorPath);
 		}
-		uint num = (uint)((long)this.START_DELAY_STEP * 90L);
-		uint num2 = (uint)((long)this.SCALE_UP_STEP * 90L);
+		uint num = (uint)((long)this.START_DELAY_STEP * TIME_LINE_BASE_TIME);
+		uint num2 = (uint)((long)this.SCALE_UP_STEP * TIME_LINE_BASE_TIME);
 		MapAnimeScale mapAnimeScale = null;
 		if (this.mcRed != null)
 		{
@@ -311,7 +311,7 @@ public class MapEffBtlMagicCircle : MapEffBtlBase
 			mapAnimeRotate = MapAnimeManager.createMapAnimeObject<MapAnimeRotate>(this.mcRed.gameObject, false);
 			if (mapAnimeRotate != null)
 			{
-				mapAnimeRotate.setAnimeInfo(new Vector3(0f, 0f, 360f), 8000u);
+				mapAnimeRotate.setAnimeInfo(new Vector3(0f, 0f, 360f), OUT_ROT_SPEED);
 				// A count of -1 looks like looping, since these go in loopAnimeList. They are kept
 				// apart so isPlay tracks only the finite animations, and Update clears the loops
 				// once those end.
@@ -324,7 +324,7 @@ public class MapEffBtlMagicCircle : MapEffBtlBase
 			mapAnimeRotate = MapAnimeManager.createMapAnimeObject<MapAnimeRotate>(this.mcOrange.gameObject, false);
 			if (mapAnimeRotate != null)
 			{
-				mapAnimeRotate.setAnimeInfo(new Vector3(0f, 0f, 360f), 4000u);
+				mapAnimeRotate.setAnimeInfo(new Vector3(0f, 0f, 360f), IN_ROT_SPEED);
 				mapAnimeRotate.play(-1, num);
 			}
 			this.loopAnimeList.Add(mapAnimeRotate);
