@@ -25,8 +25,8 @@ public class HeaderExp : ResultCharaOne{
 		if( Sprt == null ){return;}
 		// The divisor is the larger of Now and Max, so overshoot clamps the fill to 1, e.g.
 		// 120/100 becomes 1.
-		int red = Now>Max?Now : Max;
-		Sprt.fillAmount = (float)Now / (float)red;
+		int divisor = Now>Max?Now : Max;
+		Sprt.fillAmount = (float)Now / (float)divisor;
 
 	}
 

@@ -31,8 +31,8 @@ public class HeaderStamina : ResultCharaOne{
 
 		// Stamina above max, e.g. 130/100, fills the bar completely while the text still shows
 		// 130/100.
-		int red = Now>Max?Now : Max;
-		Sprt.fillAmount = (float)Now / (float)red;
+		int divisor = Now>Max?Now : Max;
+		Sprt.fillAmount = (float)Now / (float)divisor;
 
 		Num.text = Now.ToString()+"/"+Max.ToString();
 		if (goStaminaRecoverTime != null) {
