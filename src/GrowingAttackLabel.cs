@@ -26,10 +26,10 @@ public class GrowingAttackLabel : MonoBehaviour
         
         // The growing service computes attack for both cards, so the difference uses the same
         // rules for each.
-        Sugoroku.Card.Growing.CardGrowingService cardApplicationService =
+        Sugoroku.Card.Growing.CardGrowingService cardGrowingService =
             new Sugoroku.Card.Growing.CardGrowingService(context.MasterCardDictionary);
-        long baseAttack = cardApplicationService.GetCurrentAttack(growingContext.BaseCard);
-        long growingAttack = cardApplicationService.GetCurrentAttack(growingContext.GrowingCard);
+        long baseAttack = cardGrowingService.GetCurrentAttack(growingContext.BaseCard);
+        long growingAttack = cardGrowingService.GetCurrentAttack(growingContext.GrowingCard);
         
         UILabel movingAttackLabel = GameObject.Find("Attack Panel/Growing Panel/Growing Label").GetComponent<UILabel>();
         // The gain is growing attack minus base attack. For example, 1500 - 1200 gives "+300". A
