@@ -165,14 +165,14 @@ public class MapEvBonusHit7 : MonoBehaviour
 		}
 
 		// 光のスケールアニメ
-		MapAnimeScale animeLightRot = MapAnimeManager.createMapAnimeObject<MapAnimeScale>(sprLight.gameObject, false);
-		if(animeLightRot != null)
+		MapAnimeScale animeLightScale = MapAnimeManager.createMapAnimeObject<MapAnimeScale>(sprLight.gameObject, false);
+		if(animeLightScale != null)
 		{
 			// The light's scale runs over LIGHT_UP_TIME (200) and fully overlaps the alpha path
 			// below.
-			animeLightRot.setAnimeInfo(new Vector3(1.0f, 1.0f, 1.0f), LIGHT_UP_TIME);
-			animeLightRot.play((short)1, delay);
-			animeList.Add(animeLightRot);
+			animeLightScale.setAnimeInfo(new Vector3(1.0f, 1.0f, 1.0f), LIGHT_UP_TIME);
+			animeLightScale.play((short)1, delay);
+			animeList.Add(animeLightScale);
 		}
 
 		// alpha0→1→0 200/400msec
