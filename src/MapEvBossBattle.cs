@@ -120,12 +120,12 @@ public class MapEvBossBattle : MapEvEffect {
 				eff.play ();
 			}
 		}
-		MapAnimeCallBack paco = MapAnimeManager.createMapAnimeObject<MapAnimeCallBack> (gameObject);
-		if (paco != null) {
+		MapAnimeCallBack macb = MapAnimeManager.createMapAnimeObject<MapAnimeCallBack> (gameObject);
+		if (macb != null) {
 			// Example: FADE_DELAY_STEP 29 fires OnFadeOut at 2610.
-			paco.setAnimeInfo ("OnFadeOut", FADE_DELAY_STEP * 90u);
-			paco.play (1);
-			effectPlayList.Add (paco);
+			macb.setAnimeInfo ("OnFadeOut", FADE_DELAY_STEP * 90u);
+			macb.play (1);
+			effectPlayList.Add (macb);
 		}
 		MapAnimeColor mac = null;
 		MapAnimeColorPath macp = null;
