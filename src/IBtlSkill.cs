@@ -24,7 +24,7 @@ public class DamageTurn : DamegeSkill
 		switch(istep)
 		{
 		case 0:
-			SoundPlayer.playSoundSE((SoundDefine.SE)29,true,false,false);
+			SoundPlayer.playSoundSE(SoundDefine.SE.MotionAttackSkill,true,false,false);
 			istep++;
 			break;
 		case 1:
@@ -141,7 +141,7 @@ public class DamegeSkill : SklParticleBase
 		switch(istep)
 		{
 		case 0:
-			SoundPlayer.playSoundSE((SoundDefine.SE)29,true,false,false);
+			SoundPlayer.playSoundSE(SoundDefine.SE.MotionAttackSkill,true,false,false);
 			//ITween
 			hash.Add("position",new Vector3(0,160,-700));//画面振動演出位置
 			hash.Add("islocal",true);
@@ -618,7 +618,7 @@ public class HealSkillEnemy_S : SklParticleBase
 		switch(istep)
 		{
 		case 0:
-			SoundPlayer.playSoundSE((SoundDefine.SE)31,true,false,false);
+			SoundPlayer.playSoundSE(SoundDefine.SE.MotionHealSkill,true,false,false);
 			hash.Add("z",-360f);
 			hash.Add("islocal",true);
 			hash.Add("time",2f);
@@ -728,7 +728,7 @@ public class HealSkill_S : SklParticleBase
 		switch(istep)
 		{
 		case 0:
-			SoundPlayer.playSoundSE((SoundDefine.SE)31,true,false,false);
+			SoundPlayer.playSoundSE(SoundDefine.SE.MotionHealSkill,true,false,false);
 			hash.Add("z",-370f);
 			hash.Add("islocal",true);
 			hash.Add("time",1.6f);
@@ -793,7 +793,7 @@ public class MissUpEffectManager : SklParticleBase
 	{
 		// No separate particle: the sound plays and the component's own GameObject is returned as
 		// the effect object.
-		SoundPlayer.playSoundSE((SoundDefine.SE)33,true,false,false);
+		SoundPlayer.playSoundSE(SoundDefine.SE.MotionOtherSkill,true,false,false);
 		return gameObject;
 	}
 }
