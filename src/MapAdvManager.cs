@@ -90,13 +90,13 @@ public class MapAdvManager : SingletonMonoBehaviour<MapAdvManager> {
 			// 自身の子以下のcameraを全て書き換え
 			UIAnchor[] anchorList = go.transform.GetComponentsInChildren<UIAnchor>();
 			if (anchorList != null) {
-				foreach (UIAnchor var in anchorList) {
-					if (var == null) {
+				foreach (UIAnchor anchor in anchorList) {
+					if (anchor == null) {
 						continue;
 					}
 					// The loaded prefab's anchors are pointed at the current main UI camera so
 					// they lay out against it.
-					var.uiCamera = UICamera.mainCamera;
+					anchor.uiCamera = UICamera.mainCamera;
 				}
 			}
 
