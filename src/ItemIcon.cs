@@ -269,14 +269,14 @@ public class ItemIcon : MonoBehaviour
             case Category.Ticket:
                 // An out-of-range ticket id falls back to 1, e.g. id 7 shows the id-10 icon.
                 if (_id < 1 || _id > 4) _id = 1;
-                return getCashSprite(getIconName((Ids)(10 + (_id - 1))));
+                return getCashSprite(getIconName(Ids.Red7 + (_id - 1)));
             case Category.TicketFrame:
                 if (_id < 1 || _id > 4) _id = 1;
-                return getCashSprite(getIconName((Ids)(14 + (_id - 1))));
+                return getCashSprite(getIconName(Ids.TicketRed7 + (_id - 1)));
             case Category.StonePlate:
                 // Only plates 0-3 are served, although id 104 also exists in Ids.
                 if (_id < 0 || _id >= 4) return null;
-                return getCashSprite(getIconName((Ids)(100 + _id)));
+                return getCashSprite(getIconName(Ids.StonePlateRed + _id));
             case Category.Stone:
                 return getCashSprite(getIconName(Ids.Stone));
             case Category.Soul:
