@@ -75,7 +75,7 @@ public class MapAnimeEffEvasion : MapAnimeBase
                 animes.Add(anime);
 
                 // 回避画像の生成.
-                MyImageBase evasion_image = MySpriteRenderer.createInstance(MapEvEffectIcon.effectAtlasSet, "MapEventGetText" + String.Format("{0:D4}", 152), 0, 0);
+                MyImageBase evasion_image = MySpriteRenderer.createInstance(MapEvEffectIcon.effectAtlasSet, "MapEventGetText" + String.Format("{0:D4}", (int)MapAnimeDefine.EffectIconType.Evasion), 0, 0);
                 if (evasion_image != null)
                 {
                     // Drawn two depth levels above the icons and placed under the same parent, so
