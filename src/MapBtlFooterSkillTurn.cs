@@ -349,7 +349,7 @@ public class MapBtlFooterSkillTurn : MonoBehaviour
 						{
 							// Only the first matching skill of each category is kept, because the
 							// slot's cardId is no longer 0 after it is filled.
-							if (this.skillData[0].cardId == 0 && skillTableEntity.Category == 4)
+							if (this.skillData[0].cardId == 0 && skillTableEntity.Category == (int)Sugoroku.Api.Db.Master.SkillTableEntity.CATEGORY.SUGOROKU)
 							{
 								this.skillData[0].cardId = cardId;
 								this.skillData[0].charaName = masterCardWithSkillIdList.Name;
@@ -362,7 +362,7 @@ public class MapBtlFooterSkillTurn : MonoBehaviour
 									this.skillData[0].skillEffect = "1マス進むことが出来る。";
 								}
 							}
-							else if (this.skillData[1].cardId == 0 && skillTableEntity.Category == 1)
+							else if (this.skillData[1].cardId == 0 && skillTableEntity.Category == (int)Sugoroku.Api.Db.Master.SkillTableEntity.CATEGORY.BATTLE)
 							{
 								this.skillData[1].cardId = cardId;
 								this.skillData[1].charaName = masterCardWithSkillIdList.Name;
