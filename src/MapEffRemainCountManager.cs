@@ -117,7 +117,7 @@ public class MapEffRemainCountManager : SingletonMonoBehaviour<MapEffRemainCount
 		}
 		uint scDelay = 0u;
 		this.comOnPlayer.updateTrans();
-		this.playList.AddRange(this.comOnPlayer.startAppear(value, 800u + scDelay));
+		this.playList.AddRange(this.comOnPlayer.startAppear(value, MapEffOnRouletteRemainValue.ON_PLAY_REMAIN_DELAY_TIME + scDelay));
 		this.playList.AddRange(this.comOnRoulette.startAppear(value, screenPoint, scDelay));
 		// Resync here so steps counted before this roll earn no recovery.
 		this.recoverCount = this.comOnPlayer.walkCount;
