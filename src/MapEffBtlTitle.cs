@@ -99,12 +99,12 @@ public class MapEffBtlTitle : MapEffBtlBase {
 			if(animePath != null)
 			{
 				animePath.setStartColor(color_alpha0);
-				animePath.addAnimeInfo(color_alpha0, color_alpha1, 0, (uint)(FADE_IN_TIT_1_STEP * 90));
+				animePath.addAnimeInfo(color_alpha0, color_alpha1, 0, (uint)(FADE_IN_TIT_1_STEP * TIME_LINE_BASE_TIME));
 				// The hold is set so the fade-out starts at the shared mark. With the defaults,
 				// 270 delay + 360 fade-in + (29-7)*90 = 1980 hold gives 2610, which is 29*90.
-				animePath.addAnimeInfo(color_alpha1, color_alpha0, (uint)((FADE_DELAY_TIT_STEP - (FADE_DELAY_TIT_1_STEP + FADE_IN_TIT_1_STEP)) * 90), (uint)(FADE_OUT_TIT_STEP * 90));
+				animePath.addAnimeInfo(color_alpha1, color_alpha0, (uint)((FADE_DELAY_TIT_STEP - (FADE_DELAY_TIT_1_STEP + FADE_IN_TIT_1_STEP)) * TIME_LINE_BASE_TIME), (uint)(FADE_OUT_TIT_STEP * TIME_LINE_BASE_TIME));
 
-				animePath.play((short)1, (uint)(FADE_DELAY_TIT_1_STEP * 90));
+				animePath.play((short)1, (uint)(FADE_DELAY_TIT_1_STEP * TIME_LINE_BASE_TIME));
 				
 				animeList.Add(animePath);
 			}
@@ -119,10 +119,10 @@ public class MapEffBtlTitle : MapEffBtlBase {
 			if(animePath != null)
 			{
 				animePath.setStartColor(color_alpha0);
-				animePath.addAnimeInfo(color_alpha0, color_alpha1, 0, (uint)(FADE_IN_TIT_2_STEP * 90));
-				animePath.addAnimeInfo(color_alpha1, color_alpha0, (uint)((FADE_DELAY_TIT_STEP - (FADE_DELAY_TIT_2_STEP + FADE_IN_TIT_2_STEP)) * 90), (uint)(FADE_OUT_TIT_STEP * 90));
+				animePath.addAnimeInfo(color_alpha0, color_alpha1, 0, (uint)(FADE_IN_TIT_2_STEP * TIME_LINE_BASE_TIME));
+				animePath.addAnimeInfo(color_alpha1, color_alpha0, (uint)((FADE_DELAY_TIT_STEP - (FADE_DELAY_TIT_2_STEP + FADE_IN_TIT_2_STEP)) * TIME_LINE_BASE_TIME), (uint)(FADE_OUT_TIT_STEP * TIME_LINE_BASE_TIME));
 				
-				animePath.play((short)1, (uint)(FADE_DELAY_TIT_2_STEP * 90));
+				animePath.play((short)1, (uint)(FADE_DELAY_TIT_2_STEP * TIME_LINE_BASE_TIME));
 				
 				animeList.Add(animePath);
 			}
@@ -136,10 +136,10 @@ public class MapEffBtlTitle : MapEffBtlBase {
 			if(animePath != null)
 			{
 				animePath.setStartColor(color_alpha0);
-				animePath.addAnimeInfo(color_alpha0, color_alpha1, 0, (uint)(FADE_IN_TIT_3_STEP * 90));
-				animePath.addAnimeInfo(color_alpha1, color_alpha0, (uint)((FADE_DELAY_TIT_STEP - (FADE_DELAY_TIT_3_STEP + FADE_IN_TIT_3_STEP)) * 90), (uint)(FADE_OUT_TIT_STEP * 90));
+				animePath.addAnimeInfo(color_alpha0, color_alpha1, 0, (uint)(FADE_IN_TIT_3_STEP * TIME_LINE_BASE_TIME));
+				animePath.addAnimeInfo(color_alpha1, color_alpha0, (uint)((FADE_DELAY_TIT_STEP - (FADE_DELAY_TIT_3_STEP + FADE_IN_TIT_3_STEP)) * TIME_LINE_BASE_TIME), (uint)(FADE_OUT_TIT_STEP * TIME_LINE_BASE_TIME));
 				
-				animePath.play((short)1, (uint)(FADE_DELAY_TIT_3_STEP * 90));
+				animePath.play((short)1, (uint)(FADE_DELAY_TIT_3_STEP * TIME_LINE_BASE_TIME));
 				
 				animeList.Add(animePath);
 			}
@@ -153,9 +153,9 @@ public class MapEffBtlTitle : MapEffBtlBase {
 			
 			if(animeColor != null)
 			{
-				animeColor.setAnimeInfo(color_alpha1, color_alpha0, (uint)(FADE_OUT_TIT_4_STEP * 90));
+				animeColor.setAnimeInfo(color_alpha1, color_alpha0, (uint)(FADE_OUT_TIT_4_STEP * TIME_LINE_BASE_TIME));
 				
-				animeColor.play((short)1, (uint)(FADE_DELAY_TIT_4_STEP * 90));
+				animeColor.play((short)1, (uint)(FADE_DELAY_TIT_4_STEP * TIME_LINE_BASE_TIME));
 				
 				animeList.Add(animeColor);
 			}
@@ -176,10 +176,10 @@ public class MapEffBtlTitle : MapEffBtlBase {
 				animePath.setStartColor(color_alpha0);
 				// The blur fades in and straight back out, each taking FADE_BLUR_STEP * 90 (450
 				// with the defaults), starting at FADE_DELAY_BLUR_STEP * 90.
-				animePath.addAnimeInfo(color_alpha0, color_alpha1,             0, (uint)(FADE_BLUR_STEP * 90));
-				animePath.addAnimeInfo(color_alpha1, color_alpha0,             0, (uint)(FADE_BLUR_STEP * 90));
+				animePath.addAnimeInfo(color_alpha0, color_alpha1,             0, (uint)(FADE_BLUR_STEP * TIME_LINE_BASE_TIME));
+				animePath.addAnimeInfo(color_alpha1, color_alpha0,             0, (uint)(FADE_BLUR_STEP * TIME_LINE_BASE_TIME));
 				
-				animePath.play((short)1, (uint)(FADE_DELAY_BLUR_STEP * 90));
+				animePath.play((short)1, (uint)(FADE_DELAY_BLUR_STEP * TIME_LINE_BASE_TIME));
 				
 				animeList.Add(animePath);
 			}
