@@ -192,10 +192,10 @@ public class MapEvGetItemEffect : MapEvAnime
 					movePath.setStartPosition(boundObject.transform.localPosition);
 					// Frame counts are multiplied by 40 to give milliseconds per step, so a drop
 					// of 7 frames takes 280 ms.
-					movePath.addAnimeInfo(new Vector3(0.0f, -startDownDistance, 0.0f), 0, DOWN_FRAME * 40u);
-					movePath.addAnimeInfo(new Vector3(0.0f, BOUND_UP1_DISTANCE, 0.0f), 0, BOUND_UP1_FRAME * 40u);
-					movePath.addAnimeInfo(new Vector3(0.0f, BOUND_UP2_DISTANCE, 0.0f), 0, BOUND_UP2_FRAME * 40u);
-					movePath.addAnimeInfo(new Vector3(0.0f, -BOUND_DOWN_DISTANCE, 0.0f), 0, BOUND_DOWN_FRAME * 40u);
+					movePath.addAnimeInfo(new Vector3(0.0f, -startDownDistance, 0.0f), 0, DOWN_FRAME * TIME_LINE_BASE);
+					movePath.addAnimeInfo(new Vector3(0.0f, BOUND_UP1_DISTANCE, 0.0f), 0, BOUND_UP1_FRAME * TIME_LINE_BASE);
+					movePath.addAnimeInfo(new Vector3(0.0f, BOUND_UP2_DISTANCE, 0.0f), 0, BOUND_UP2_FRAME * TIME_LINE_BASE);
+					movePath.addAnimeInfo(new Vector3(0.0f, -BOUND_DOWN_DISTANCE, 0.0f), 0, BOUND_DOWN_FRAME * TIME_LINE_BASE);
 					movePath.play();
 					animeList.Add(movePath);
 				}
@@ -217,10 +217,10 @@ public class MapEvGetItemEffect : MapEvAnime
 					colorPath = MapAnimeManager.createMapAnimeObject<MapAnimeColorPath>(iconOrg.gameObject);
 					if (colorPath != null) {
 						colorPath.setStartColor(new Color( 1.0f, 1.0f, 1.0f,0.2f));
-						colorPath.addAnimeInfo(0.2f, 1.0f, 0, DOWN_FRAME * 40u, false);
+						colorPath.addAnimeInfo(0.2f, 1.0f, 0, DOWN_FRAME * TIME_LINE_BASE, false);
 						// After the fade-in, the icon dims to half brightness during the bounce,
 						// timed by the bounce frames.
-						colorPath.addAnimeInfo(new Color( 1.0f, 1.0f, 1.0f, 1.0f), new Color( 0.5f, 0.5f, 0.5f, 1.0f), BOUND_UP1_FRAME * 40u, BOUND_UP2_FRAME * 40u, false);
+						colorPath.addAnimeInfo(new Color( 1.0f, 1.0f, 1.0f, 1.0f), new Color( 0.5f, 0.5f, 0.5f, 1.0f), BOUND_UP1_FRAME * TIME_LINE_BASE, BOUND_UP2_FRAME * TIME_LINE_BASE, false);
 						colorPath.play();
 						animeList.Add(colorPath);
 					}
@@ -257,7 +257,7 @@ public class MapEvGetItemEffect : MapEvAnime
 				if (downParticle != null) {
 					move = MapAnimeManager.createMapAnimeObject<MapAnimeMove>(downParticle.gameObject);
 					if (move != null) {
-						move.setAnimeInfo(new Vector3(0.0f, -DOWN_PARTICLE_INIT_Y, 0.0f), DOWN_FRAME * 40u);
+						move.setAnimeInfo(new Vector3(0.0f, -DOWN_PARTICLE_INIT_Y, 0.0f), DOWN_FRAME * TIME_LINE_BASE);
 						move.play();
 						animeList.Add(move);
 					}
@@ -267,7 +267,7 @@ public class MapEvGetItemEffect : MapEvAnime
 						// Only alpha changes here; the colour channels take the ignore value so
 						// the sprite keeps its own tint.
 						colorAnime.setAnimeInfo(new Color(Define.IGNORE_COLOR_VALUE, Define.IGNORE_COLOR_VALUE, Define.IGNORE_COLOR_VALUE, 1.0f), new Color(Define.IGNORE_COLOR_VALUE, Define.IGNORE_COLOR_VALUE, Define.IGNORE_COLOR_VALUE, 0.0f), 0, true);
-						colorAnime.play(1, DOWN_FRAME * 40u);
+						colorAnime.play(1, DOWN_FRAME * TIME_LINE_BASE);
 						animeList.Add(colorAnime);
 					}
 				}
@@ -276,7 +276,7 @@ public class MapEvGetItemEffect : MapEvAnime
 					callBack = MapAnimeManager.createMapAnimeObject<MapAnimeCallBack>(gameObject);
 					if (callBack != null) {
 						// Starts the scatter 400 ms in, after the drop and the first rise.
-						callBack.setAnimeInfo("OnBoundParticleStart", BOUND_PARTICLE_START_FRAME_INDEX * 40u);
+						callBack.setAnimeInfo("OnBoundParticleStart", BOUND_PARTICLE_START_FRAME_INDEX * TIME_LINE_BASE);
 						callBack.play();
 						animeList.Add(callBack);
 					}
@@ -305,7 +305,7 @@ public class MapEvGetItemEffect : MapEvAnime
 			if (iconOrg != null) {			// アイコンを暗っぽく・・
 				colorAnime = MapAnimeManager.createMapAnimeObject<MapAnimeColor>(iconOrg.gameObject);
 				if (colorAnime != null) {
-					colorAnime.setAnimeInfo(Color.gray, Color.white, BURST_MIN_FRAME * 40u, true);
+					colorAnime.setAnimeInfo(Color.gray, Color.white, BURST_MIN_FRAME * TIME_LINE_BASE, true);
 					colorAnime.play();
 					animeList.Add(colorAnime);
 				}
@@ -316,7 +316,7 @@ public class MapEvGetItemEffect : MapEvAnime
 					// Scale animations take a delta from the current scale, so 0.75 - 1 gives
 					// -0.25 and shrinks the icon to 0.75.
 					float bms = BURST_MIN_SCALE - 1.0f;
-					scaleAnime.setAnimeInfo(new Vector3(bms, bms, bms), BURST_MIN_FRAME * 40u);
+					scaleAnime.setAnimeInfo(new Vector3(bms, bms, bms), BURST_MIN_FRAME * TIME_LINE_BASE);
 					scaleAnime.play();
 					animeList.Add(scaleAnime);
 				}
@@ -326,7 +326,7 @@ public class MapEvGetItemEffect : MapEvAnime
 			if (iconShine != null) {		// アイコンをまばゆく表示
 				iconShine.gameObject.SetActive(true);
 			}
-			wait = BURST_MAX_FRAME * 40u;
+			wait = BURST_MAX_FRAME * TIME_LINE_BASE;
 			if (iconObj != null) {			// アイコンを小さく
 				// The shrink from BurstMin is undone here, and from this point iconObj only fades,
 				// from half alpha to zero.
