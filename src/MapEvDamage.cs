@@ -132,7 +132,7 @@ public class MapEvDamage : MapEvAnime {
 		if (fEvasion) {
 			// Any earlier evasion object was destroyed above, so a re-initialize holds at most
 			// one.
-			evasionObject =  MapEvEvasion.createInstance(iconOrg, depth, 40u);
+			evasionObject =  MapEvEvasion.createInstance(iconOrg, depth, TIME_LINE_BASE);
 		}
 	}
 
@@ -178,9 +178,9 @@ public class MapEvDamage : MapEvAnime {
 					// The scale path adds these as offsets: 1 to y 3, then back by -1.2, then up
 					// by 0.2 to settle at 1. With the defaults that is 1 → 3 → 1.8 → 2.0 on y.
 					float scaleNrm = 1f - APPEAR_SCALE_MIN;
-					masp.addAnimeInfo (new Vector3 (scaleBase, APPEAR_SCALE_MAX0, scaleBase), 0, SCALE_UP0_FRAME * 40);
-					masp.addAnimeInfo (new Vector3 (scaleDown, scaleDown, scaleDown), 0, SCALE_DOWN_FRAME * 40);
-					masp.addAnimeInfo (new Vector3 (scaleNrm, scaleNrm, scaleNrm), 0, SCALE_UP1_FRAME * 40);
+					masp.addAnimeInfo (new Vector3 (scaleBase, APPEAR_SCALE_MAX0, scaleBase), 0, SCALE_UP0_FRAME * TIME_LINE_BASE);
+					masp.addAnimeInfo (new Vector3 (scaleDown, scaleDown, scaleDown), 0, SCALE_DOWN_FRAME * TIME_LINE_BASE);
+					masp.addAnimeInfo (new Vector3 (scaleNrm, scaleNrm, scaleNrm), 0, SCALE_UP1_FRAME * TIME_LINE_BASE);
 					masp.play (1);
 					animeList.Add (masp);
 				}
@@ -194,9 +194,9 @@ public class MapEvDamage : MapEvAnime {
 					float enlargeScale = 1.5f;
 					float scaleDown = -1.7f;
 					float scaleNrm = 1f - APPEAR_SCALE_MIN;
-					masp.addAnimeInfo (new Vector3 (enlargeScale, APPEAR_SCALE_MAX1, enlargeScale), 0, SCALE_UP0_FRAME * 40);
-					masp.addAnimeInfo (new Vector3 (scaleDown, scaleDown, scaleDown), 0, SCALE_DOWN_FRAME * 40);
-					masp.addAnimeInfo (new Vector3 (scaleNrm, scaleNrm, scaleNrm), 0, SCALE_UP1_FRAME * 40);
+					masp.addAnimeInfo (new Vector3 (enlargeScale, APPEAR_SCALE_MAX1, enlargeScale), 0, SCALE_UP0_FRAME * TIME_LINE_BASE);
+					masp.addAnimeInfo (new Vector3 (scaleDown, scaleDown, scaleDown), 0, SCALE_DOWN_FRAME * TIME_LINE_BASE);
+					masp.addAnimeInfo (new Vector3 (scaleNrm, scaleNrm, scaleNrm), 0, SCALE_UP1_FRAME * TIME_LINE_BASE);
 					masp.play (1);
 					animeList.Add (masp);
 				}
@@ -204,10 +204,10 @@ public class MapEvDamage : MapEvAnime {
 
 			maw = MapAnimeManager.createMapAnimeObject<MapAnimeWait>(gameObject);
 			if (maw != null) {
-				maw.setAnimeInfo((uint)(EVASION_WAIT_FRAME * 40));
+				maw.setAnimeInfo(EVASION_WAIT_FRAME * TIME_LINE_BASE);
 				// The wait starts once the 9-frame bounce (360) is over and holds for 160, so this
 				// step ends at 520.
-				maw.play(1, (uint)((SCALE_UP0_FRAME + SCALE_DOWN_FRAME + SCALE_UP1_FRAME) * 40));
+				maw.play(1, (uint)((SCALE_UP0_FRAME + SCALE_DOWN_FRAME + SCALE_UP1_FRAME) * TIME_LINE_BASE));
 				animeList.Add(maw);
 			}
 		}
@@ -241,7 +241,7 @@ public class MapEvDamage : MapEvAnime {
 			}
 
 			// 歯が食い込む
-			uint t = BITE_FRAME * 40;
+			uint t = BITE_FRAME * TIME_LINE_BASE;
 			timeBite = t;
 			if (iconBlur != null) {
 				iconBlur.setAlpha (0.5f);
@@ -287,7 +287,7 @@ public class MapEvDamage : MapEvAnime {
 					masp.addAnimeInfo (new Vector3 (0, -0.5f, 0), 0, t);
 					// After the bite, a 40 pause and then 120 restores the y scale squashed by
 					// -0.5.
-					masp.addAnimeInfo (new Vector3 (0, 0.5f, 0), (BITE_WAIT_FRAME+BITE_OPEN_FRAME)*10, SCALE_UP1_FRAME*40);
+					masp.addAnimeInfo (new Vector3 (0, 0.5f, 0), (BITE_WAIT_FRAME+BITE_OPEN_FRAME)*10, SCALE_UP1_FRAME*TIME_LINE_BASE);
 					masp.play (1);
 					animeList.Add(masp);
 				}
@@ -298,7 +298,7 @@ public class MapEvDamage : MapEvAnime {
 					macp.setStartColor (color);
 					macp.addAnimeInfo (color.a, 1f, 0, t);
 					macp.addAnimeInfo (Color.gray, Color.white, (BITE_WAIT_FRAME+BITE_OPEN_FRAME)*10, 0, true);
-					macp.addAnimeInfo (Color.white, Color.gray, 0, SCALE_UP1_FRAME*40, true);
+					macp.addAnimeInfo (Color.white, Color.gray, 0, SCALE_UP1_FRAME*TIME_LINE_BASE, true);
 					macp.play (1);
 					animeList.Add (macp);
 				}
@@ -308,14 +308,14 @@ public class MapEvDamage : MapEvAnime {
 				iconShine1.setLocalScale (0f);
 				mas = MapAnimeManager.createMapAnimeObject<MapAnimeScale>(iconShine1.gameObject);
 				if (mas != null) {
-					mas.setAnimeInfo (new Vector3 (APPEAR_SCALE_MAX1, APPEAR_SCALE_MAX1, APPEAR_SCALE_MAX1), BITE_SHINE_FRAME*40);
+					mas.setAnimeInfo (new Vector3 (APPEAR_SCALE_MAX1, APPEAR_SCALE_MAX1, APPEAR_SCALE_MAX1), BITE_SHINE_FRAME*TIME_LINE_BASE);
 					// The shine bursts 40 after impact, at 240.
 					mas.play (1, t + (BITE_WAIT_FRAME+BITE_OPEN_FRAME)*10);
 					animeList.Add (mas);
 				}
 				mac = MapAnimeManager.createMapAnimeObject<MapAnimeColor> (iconShine1.gameObject);
 				if (mac != null) {
-					mac.setAnimeInfo (new Color (-1, -1, -1, 1.00f), new Color (-1, -1, -1, 0.01f), BITE_SHINE_FRAME*40, true);
+					mac.setAnimeInfo (new Color (-1, -1, -1, 1.00f), new Color (-1, -1, -1, 0.01f), BITE_SHINE_FRAME*TIME_LINE_BASE, true);
 					mac.play (1, t + (BITE_WAIT_FRAME+BITE_OPEN_FRAME)*10);
 					animeList.Add (mac);
 				}
@@ -364,7 +364,7 @@ public class MapEvDamage : MapEvAnime {
 			}
 			maw = MapAnimeManager.createMapAnimeObject<MapAnimeWait>(gameObject);
 			if (maw != null) {
-				maw.setAnimeInfo((uint)(STOP_VIEW_FRAME*40));
+				maw.setAnimeInfo(STOP_VIEW_FRAME*TIME_LINE_BASE);
 				maw.play(1);
 				animeList.Add(maw);
 			}
