@@ -52,7 +52,7 @@ public class MapEvGetBomb : MapEvEffect
 		
 		// Must match the number of colours before Max. A colour outside this range would index
 		// past the end of the array.
-		int shineSpriteNum = 6;
+		int shineSpriteNum = (int)BombShineColor.Max;
 		sprShines = new Sprite[shineSpriteNum];
 		for (int i = 0; i < shineSpriteNum; ++i )
 			sprShines[i] = MyUtils.searchSprite(sp, "kira_c" + i);
