@@ -122,7 +122,7 @@ public class MapEvGetItemText : MapEvEffectIcon
 			//アーティストならベースの画像
 			else
 			{
-				spRender = MySpriteRenderer.createInstance(effectAtlasSet, "MapEventGetText"+ string.Format("{0:D4}",(int)200));
+				spRender = MySpriteRenderer.createInstance(effectAtlasSet, "MapEventGetText"+ string.Format("{0:D4}",200));
 				if (bodyText != null && spRender != null)
 				{
 					spRender.setColor( color );
@@ -137,11 +137,11 @@ public class MapEvGetItemText : MapEvEffectIcon
 			// +か−か
 			if (viewValue < 0)
 			{
-				spRender = MySpriteRenderer.createInstance(effectAtlasSet, "MapEventGetText"+ string.Format("{0:D4}",(int)101));
+				spRender = MySpriteRenderer.createInstance(effectAtlasSet, "MapEventGetText"+ string.Format("{0:D4}",101));
 			}
 			else
 			{
-				spRender = MySpriteRenderer.createInstance(effectAtlasSet, "MapEventGetText"+ string.Format("{0:D4}",(int)100));
+				spRender = MySpriteRenderer.createInstance(effectAtlasSet, "MapEventGetText"+ string.Format("{0:D4}",100));
 			}
 			
 			if (spRender != null)

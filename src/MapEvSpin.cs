@@ -58,7 +58,7 @@ public class MapEvSpin : MapEvAnime {
 		if (prefabEv != null) {
 			// The component is read from the loaded prefab; the caller must instantiate it for
 			// Start to run.
-			evSpin = prefabEv.GetComponent<MapEvSpin> () as MapEvSpin;
+			evSpin = prefabEv.GetComponent<MapEvSpin> ();
 			if (evSpin != null) {
 				evSpin.initPosition = position;
 				evSpin.fEvasion = _fEvasion;

@@ -167,7 +167,7 @@ public class MapEvWandFlush : MonoBehaviour {
 			animeScalePath.play((short)1, delay);
 			animeList.Add(animeScalePath);
 			// アニメーション終了タイミング
-			delay += (uint)(SCALE_UP_1 + SCALE_DOWN_1) * (uint)fReturnCount;
+			delay += (SCALE_UP_1 + SCALE_DOWN_1) * (uint)fReturnCount;
 		}
 		if (!fShort) {
 			if (sprBgLight != null) {
@@ -248,7 +248,7 @@ public class MapEvWandFlush : MonoBehaviour {
 			animeScalePath.play((short)1, delay);
 			animeList.Add(animeScalePath);
 			// アニメーション終了タイミング
-			delay += (uint)(SCALE_UP_1 + SCALE_DOWN_1) * (uint)fReturnCount;
+			delay += (SCALE_UP_1 + SCALE_DOWN_1) * (uint)fReturnCount;
 		}
 	}
 

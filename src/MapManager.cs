@@ -432,7 +432,7 @@ public class MapManager {
 			if (go != null) {
 				// Arrow i is paired with direction Up+i, and activeGuide indexes guideArrow by
 				// (int)direction, so Up through the fourth direction must map to 0..3.
-				go.name = "MapArrow_" + (MapDefine.MoveDirect)(MapDefine.MoveDirect.Up + i);
+				go.name = "MapArrow_" + (MapDefine.MoveDirect.Up + i);
 				msw.addChildObject(go);
 
 				MySpriteRenderer ss = go.GetComponent<MySpriteRenderer>();
@@ -441,7 +441,7 @@ public class MapManager {
 				}
 				guideArrow[i] = go.GetComponent<MapSelArrow>();
 				if (guideArrow[i] != null) {
-					guideArrow[i].setDirect( (MapDefine.MoveDirect)(MapDefine.MoveDirect.Up + i) );
+					guideArrow[i].setDirect( MapDefine.MoveDirect.Up + i );
 				}
 			}
 		}

@@ -463,7 +463,7 @@ public class MapPlayerStatusData : MapCharactorStatusData
 		{
 			// Rounded up after the multiplier: 5 EXP at 1.1 gives 5.5, stored as 6. Skill effects
 			// apply after the rate, and MapSkillManager.Instance must exist when fMagniOn is true.
-			value = (int)Mathf.CeilToInt(add * this.getRate((int)PlayerStatusRateIndex.Exp));
+			value = Mathf.CeilToInt(add * this.getRate((int)PlayerStatusRateIndex.Exp));
 			value = MapSkillManager.Instance.effectGetExp(value);
 		}
 		this.saveData.data.Bonus.Exp += value;
@@ -484,7 +484,7 @@ public class MapPlayerStatusData : MapCharactorStatusData
 		int	value = add;
 		if(fMagniOn)
 		{
-			value = (int)Mathf.CeilToInt(add * this.getRate((int)PlayerStatusRateIndex.Medal));
+			value = Mathf.CeilToInt(add * this.getRate((int)PlayerStatusRateIndex.Medal));
 			value = MapSkillManager.Instance.effectGetMedal(value);
 		}
 		this.saveData.data.Bonus.Medal += value;
@@ -602,7 +602,7 @@ public class MapPlayerStatusData : MapCharactorStatusData
 		int	value = add;
 		if(fMagniOn)
 		{
-			value = (int)Mathf.CeilToInt(add * this.getRate((int)PlayerStatusRateIndex.Ep));
+			value = Mathf.CeilToInt(add * this.getRate((int)PlayerStatusRateIndex.Ep));
 			value = MapSkillManager.Instance.effectGetEventPoint(value);
 		}
 		this.saveData.data.Bonus.EventPoint += value;

@@ -168,8 +168,8 @@ public class MapSlotManager : SingletonMonoBehaviour<MapSlotManager>
 		this.gameObject.AddComponent<UnityEngine.BoxCollider>();
 		UIWidget wiget = this.gameObject.AddComponent<UIWidget>();
 		wiget.autoResizeBoxCollider	= true;
-		wiget.width					= (int)UnityEngine.Mathf.CeilToInt( size.x );
-		wiget.height				= (int)UnityEngine.Mathf.CeilToInt( size.y );
+		wiget.width					= UnityEngine.Mathf.CeilToInt( size.x );
+		wiget.height				= UnityEngine.Mathf.CeilToInt( size.y );
 
 		if( reels != null )
 		{

@@ -537,7 +537,7 @@ public class MapTutorialManager
         // into the stage-2 pair, so 36 becomes 38.
         if (tips == TipsType.FirstSelectDirSt1)
         {
-            if ((int)SingletonMonoBehaviour<SaveManager>.Instance.sugorokudata.data.Tutorial.SelectDirIndex > 0)
+            if (SingletonMonoBehaviour<SaveManager>.Instance.sugorokudata.data.Tutorial.SelectDirIndex > 0)
             {
                 tips = TipsType.SecondSelectDirSt1;
             }

@@ -16,7 +16,7 @@ public class MissionRewardWindow : MonoBehaviour
 	{
 		cCaption = transform.Find("Caption").GetComponent<UILabel>();
 		cNotice = transform.Find("Notice").GetComponent<UILabel>();
-		cIcon = (ItemIcon)transform.Find("RewardIcon").GetComponent<ItemIcon>();
+		cIcon = transform.Find("RewardIcon").GetComponent<ItemIcon>();
 	}
 
 	/// <summary>
