@@ -131,8 +131,6 @@ public class MapMassSetData {
 			return null;
 		}
 
-		MapMassSetData instance = new MapMassSetData(massDataBit,_toGoalMassCount,_trapMassKindId);
-		
-		return instance;
+		return new MapMassSetData(massDataBit,_toGoalMassCount,_trapMassKindId);
 	}
 }

@@ -180,8 +180,7 @@ public class MapQuadMesh
         Rect rc = uv_start0.getCutRect (ox, oy);
         // The pivot is at the bottom-left and the scale is 100 pixels per unit. The rect has the
         // same 2-pixel inset on each side as the UVs.
-        Sprite s = Sprite.Create (texture, rc, new Vector2 (0.0f, 0.0f), 100.0f, 1, SpriteMeshType.FullRect);
-        return s;
+        return Sprite.Create (texture, rc, new Vector2 (0.0f, 0.0f), 100.0f, 1, SpriteMeshType.FullRect);
     }
 
     public bool isActive()

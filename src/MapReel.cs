@@ -172,8 +172,7 @@ public class MapReel : MonoBehaviour {
 				rateNum.setActive(true);
 			}
 		}else {
-			int ress = updateReelIcon(stop_index, reelSlot[0]);
-			selectIndex = ress;
+			selectIndex = updateReelIcon(stop_index, reelSlot[0]);
 		}
 	}
 	private void clearReelIcon(UI2DSprite s) {

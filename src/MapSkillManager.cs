@@ -448,8 +448,7 @@ public class MapSkillManager
 		if (value <= 0) {
 			return null;
 		}
-		MapEvent activeMapEvent = MapEvent.skillEffectForRecoverHP(value);
-		return activeMapEvent;
+		return MapEvent.skillEffectForRecoverHP(value);
 	}
 
 	public void effectRecoverWalking(MapPlayerStatusData statusData, int massCnt)
