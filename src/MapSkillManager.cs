@@ -96,11 +96,11 @@ public class MapSkillManager
 	/// summed here.
 	/// </summary>
 	private int[] effectTotalValue = new int[(int)MapPassiveSkillType.Max];	//スキル効果値　複数枚分が加算され含む
-	private int[,] effectIndividualValue = new int[2, (int)MapPassiveSkillType.JudgementIndividualNum];	//リーダーの個別スキル効果値
+	private int[,] effectIndividualValue = new int[SaveManager.LEADER_UNIT_MAX, (int)MapPassiveSkillType.JudgementIndividualNum];	//リーダーの個別スキル効果値
 	/// <summary>
 	/// Six rows, one per party slot, written by addSpecialEffectSkillValue.
 	/// </summary>
-	private int[,] effectSpecialValue = new int[6, (int)MapPassiveSkillType.JudgementIndividualNum];		//特殊効果値
+	private int[,] effectSpecialValue = new int[SaveManager.PLAYER_UNIT_MAX, (int)MapPassiveSkillType.JudgementIndividualNum];		//特殊効果値
 
 	private static MapSkillManager instance = null;
 	/// <summary>
@@ -161,20 +161,20 @@ public class MapSkillManager
 			effectTotalValue [i] = 0;
 		}
 		len = effectIndividualValue.GetLength (1);
-		for (int i = 0; i < 2; i++) {
+		for (int i = 0; i < SaveManager.LEADER_UNIT_MAX; i++) {
 			for (int j = 0; j < len; j++) {
 				effectIndividualValue [i, j] = 0;
 			}
 		}
 
-		for (int i = 0; i < 6; i++) {
+		for (int i = 0; i < SaveManager.PLAYER_UNIT_MAX; i++) {
 			for (int j = 0; j < len; j++) {
 				effectSpecialValue [i, j] = 0;
 			}
 		}
 
 		if (saveData != null) {
-			for (int i = 0; i < 2; i++) {
+			for (int i = 0; i < SaveManager.LEADER_UNIT_MAX; i++) {
 				MapPassiveSkillType sType = getCharaLeaderSkillType (i);
 				if (sType.Equals (MapPassiveSkillType.None)) {
 					continue;
@@ -204,7 +204,7 @@ public class MapSkillManager
 	{
 		Log.i (" ====>>>> loadUsedSkillCount Spin:"+effectTotalValue[(int)MapPassiveSkillType.SpinInvalid]+"/"+saveData.data.SpinInvalidCount);
 		int len = effectTotalValue [(int)MapPassiveSkillType.SpinInvalid] - saveData.data.SpinInvalidCount;
-		for (int i = 0; i < 6; i++) {
+		for (int i = 0; i < SaveManager.PLAYER_UNIT_MAX; i++) {
 			if (len <= 0) {
 				break;
 			}
@@ -247,7 +247,7 @@ public class MapSkillManager
 		if (effectIndividualValue == null) {
 			return 0;
 		}
-		if (index < 0 || index >= 2) {
+		if (index < 0 || index >= SaveManager.LEADER_UNIT_MAX) {
 			return 0;
 		}
 		int sIndex = (int)sType - (int)MapPassiveSkillType.JudgementIndividualStart;
@@ -263,7 +263,7 @@ public class MapSkillManager
 		if (effectSpecialValue == null) {
 			return 0;
 		}
-		if (charaIndex < 0 || charaIndex >= 6) {
+		if (charaIndex < 0 || charaIndex >= SaveManager.PLAYER_UNIT_MAX) {
 			return 0;
 		}
 		int value = 0;
@@ -283,7 +283,7 @@ public class MapSkillManager
 		if (effectIndividualValue == null) {
 			return -1;
 		}
-		if (index < 0 || index >= 2) {
+		if (index < 0 || index >= SaveManager.LEADER_UNIT_MAX) {
 			return -1;
 		}
 		int sIndex = (int)sType - (int)MapPassiveSkillType.JudgementIndividualStart;
@@ -308,7 +308,7 @@ public class MapSkillManager
 		if (effectSpecialValue == null) {
 			return -1;
 		}
-		if (charaIndex < 0 || charaIndex >= 6) {
+		if (charaIndex < 0 || charaIndex >= SaveManager.PLAYER_UNIT_MAX) {
 			return -1;
 		}
 		int sIndex = (int)sType - (int)MapPassiveSkillType.JudgementIndividualStart;
@@ -375,7 +375,7 @@ public class MapSkillManager
 			return false;
 		}
 		float value = 0f;
-		for (int i = 0; i < 6; i++) {
+		for (int i = 0; i < SaveManager.PLAYER_UNIT_MAX; i++) {
 			float value2 = getEffectIndividualValue (i, (MapPassiveSkillType)index) * 0.01f;
 			if (value2 <= 0f) {
 				continue;
@@ -412,7 +412,7 @@ public class MapSkillManager
 	public void effectSpinInvalid()
 	{
 		if (isSpinInvalid ()) {
-			for (int i = 0; i < 6; i++) {
+			for (int i = 0; i < SaveManager.PLAYER_UNIT_MAX; i++) {
 				Log.i (" +++ effectSpinInvalid()===>>> ["+i+"]"+getEffectIndividualValue (i, MapPassiveSkillType.CountDownStart));
 				if (getEffectIndividualValue (i, MapPassiveSkillType.CountDownStart) <= 0) {
 					continue;
@@ -429,7 +429,7 @@ public class MapSkillManager
 		if (effectTotalValue [(int)MapPassiveSkillType.JudgementIndividualStart] <= 0) {
 			return false;
 		}
-		for (int i = 0; i < 6; i++) {
+		for (int i = 0; i < SaveManager.PLAYER_UNIT_MAX; i++) {
 			int value = getEffectIndividualValue (i, MapPassiveSkillType.JudgementIndividualStart);
 			if (value <= 0) {
 				continue;
@@ -470,7 +470,7 @@ public class MapSkillManager
 	public int getPartyPossessionSkillNum()
 	{
 		int num = 0;
-		for (int i = 0; i < 2; i++) {
+		for (int i = 0; i < SaveManager.LEADER_UNIT_MAX; i++) {
 			MapPassiveSkillType id2 = getCharaLeaderSkillType (i);
 			if (id2.Equals (MapPassiveSkillType.None)) {
 				continue;
@@ -486,7 +486,7 @@ public class MapSkillManager
 		names = null;
 		helps = null;
 		counts = null;
-		if (idx < 0 || idx >= 2) {
+		if (idx < 0 || idx >= SaveManager.LEADER_UNIT_MAX) {
 			return false;
 		}
 		MapPassiveSkillType id2 = getCharaLeaderSkillType (idx);
@@ -508,7 +508,7 @@ public class MapSkillManager
 
 	public string getCharaLeaderSkillName(int charaIdx)
 	{
-		if (charaIdx < 0 || charaIdx >= 2) {
+		if (charaIdx < 0 || charaIdx >= SaveManager.LEADER_UNIT_MAX) {
 			return string.Empty;
 		}
 		if (saveData == null) {
@@ -525,7 +525,7 @@ public class MapSkillManager
 
 	public string getCharaLeaderSkillEffectHelp(int charaIdx)
 	{
-		if (charaIdx < 0 || charaIdx >= 2) {
+		if (charaIdx < 0 || charaIdx >= SaveManager.LEADER_UNIT_MAX) {
 			return string.Empty;
 		}
 		if (saveData == null) {
@@ -541,7 +541,7 @@ public class MapSkillManager
 	}
 	private int getCharaLeaderSkillEffectValue(int charaIdx)
 	{
-		if (charaIdx < 0 || charaIdx >= 2) {
+		if (charaIdx < 0 || charaIdx >= SaveManager.LEADER_UNIT_MAX) {
 			return 0;
 		}
 		if (saveData == null) {
@@ -558,7 +558,7 @@ public class MapSkillManager
 
 	public MapPassiveSkillType getCharaLeaderSkillType(int charaIdx)
 	{
-		if (charaIdx < 0 || charaIdx >= 2) {
+		if (charaIdx < 0 || charaIdx >= SaveManager.LEADER_UNIT_MAX) {
 			return MapPassiveSkillType.None;
 		}
 		if (saveData == null) {
@@ -625,7 +625,7 @@ public class MapSkillManager
 	/// </summary>
 	private MapActiveSkillType convertServerToAppActiveSkill(int charaIndex)
 	{
-		if (charaIndex < 0 || charaIndex >= 6) {
+		if (charaIndex < 0 || charaIndex >= SaveManager.PLAYER_UNIT_MAX) {
 			return MapActiveSkillType.None;
 		}
 		if (saveData == null) {
@@ -680,7 +680,7 @@ public class MapSkillManager
 
 	public bool isEnableActiveSkill(int charaIndex)
 	{
-		if (charaIndex < 0 || charaIndex >= 6) {
+		if (charaIndex < 0 || charaIndex >= SaveManager.PLAYER_UNIT_MAX) {
 			return false;
 		}
 
@@ -726,7 +726,7 @@ public class MapSkillManager
 	public MapActiveSkillType setUsedActiveSkill(int charaIndex)
 	{
 		usedActiveSkill = null;
-		if (charaIndex >= 0 && charaIndex < 6) {
+		if (charaIndex >= 0 && charaIndex < SaveManager.PLAYER_UNIT_MAX) {
 			if(saveData != null){
 				// In the tutorial the slot's skill is rewritten in the save to RemainWalk with
 				// value 1 before it is recorded.
