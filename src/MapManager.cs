@@ -706,7 +706,7 @@ public class MapManager {
 		}
 		int warpId = me.getParam(0, -1);
 		// Warp ids must be in 0..6, matching the range checked in the warp table lookups.
-		if (warpId < 0 || warpId >= 7) {
+		if (warpId < 0 || warpId >= MapStageInfo.WARP_MAX) {
 			return;
 		}
 		int nextMassId = -1;
@@ -732,7 +732,7 @@ public class MapManager {
 		if (warpOutMassIdTable == null) {
 			return -1;
 		}
-		if (warpId < 0 || warpId >= 7) {
+		if (warpId < 0 || warpId >= MapStageInfo.WARP_MAX) {
 			return -1;
 		}
 		return warpOutMassIdTable[warpId];
@@ -741,7 +741,7 @@ public class MapManager {
 		if (warpBothMassIdTable == null) {
 			return -1;
 		}
-		if (warpId < 0 || warpId >= 7) {
+		if (warpId < 0 || warpId >= MapStageInfo.WARP_MAX) {
 			return -1;
 		}
 		// A two-way warp pair goes to whichever end is not the square being left.
@@ -768,7 +768,7 @@ public class MapManager {
 		nowPlayMapInfo.reverseTrapInfo(trapId);
 		int wkTrapId = trapId;
 		// Each trap row holds up to 9 square ids; a negative id ends the row early.
-		trapCount = 9;
+		trapCount = MapStageInfo.TRAP_CHG_MAX;
 		trapChangeMassTable.Clear();
 		for (int i=0; i<trapCount; i++) {
 			if (trapEventTable[wkTrapId,i] < 0) {
@@ -834,7 +834,7 @@ public class MapManager {
 			if (!trapInfo[i]) {
 				continue;
 			}
-			for (int j=0, j2=9; j<j2; j++) {
+			for (int j=0, j2=MapStageInfo.TRAP_CHG_MAX; j<j2; j++) {
 				if (trapEventTable[i,j] < 0) {
 					break;
 				}
