@@ -1185,8 +1185,7 @@ public class MapEvent
 	{
 		// WarpIn runs steps 0 to 4 and WarpBoth runs steps 10 to 14; both return DefEnd at the
 		// last step.
-		int num = this.execStep;
-		switch (num)
+		switch (this.execStep)
 		{
 		case 0:
 		case 10:
