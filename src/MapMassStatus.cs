@@ -136,14 +136,14 @@ public class MapMassStatus : MonoBehaviour
 						{
 							float ofsX	= 0.0f;
 							float ofsY	= 0.0f;
-							float oggU	= 39.0f;
-							float oggV	= 19.5f;
+							float stepX	= 39.0f;
+							float stepY	= 19.5f;
 							// Chips 2 and 3 use the complementary step, 90-39 = 51 by 44-19.5 =
 							// 24.5, instead of 39 by 19.5.
 							if( ev.mapchipId==2 || ev.mapchipId==3 )
 							{
-								oggU	= 90.0f - oggU;
-								oggV	= 44.0f - oggV;
+								stepX	= 90.0f - stepX;
+								stepY	= 44.0f - stepY;
 							}
 							foreach( MapDefine.MoveDirect direct in directs )
 							{
@@ -151,10 +151,10 @@ public class MapMassStatus : MonoBehaviour
 								MapDefine.MoveDirect revDir	= getReverseDirect( direct );
 								switch( revDir )
 								{
-								case MapDefine.MoveDirect.Right	:	{	ofsX += oggU;	ofsY += oggV;	}	break;
-								case MapDefine.MoveDirect.Left	:	{	ofsX -= oggU;	ofsY -= oggV;	}	break;
-								case MapDefine.MoveDirect.Up	:	{	ofsX -= oggU;	ofsY += oggV;	}	break;
-								case MapDefine.MoveDirect.Down	:	{	ofsX += oggU;	ofsY -= oggV;	}	break;
+								case MapDefine.MoveDirect.Right	:	{	ofsX += stepX;	ofsY += stepY;	}	break;
+								case MapDefine.MoveDirect.Left	:	{	ofsX -= stepX;	ofsY -= stepY;	}	break;
+								case MapDefine.MoveDirect.Up	:	{	ofsX -= stepX;	ofsY += stepY;	}	break;
+								case MapDefine.MoveDirect.Down	:	{	ofsX += stepX;	ofsY -= stepY;	}	break;
 								}
 							}
 							// Offsets are in pixels and scaled by 0.01 to world units, as in
