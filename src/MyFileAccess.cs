@@ -646,15 +646,15 @@ public class MyFileAccess {
 		Texture2D tex2D = loadPngTexture( data );
 		if( tex2D == null ){ return null; }
 
-        float xSafeZone = tex2D.width;
-		float ySafeZone = tex2D.height;
-		if( xSafeZone <= 0 || ySafeZone <= 0 ){ 
+        float texWidth = tex2D.width;
+		float texHeight = tex2D.height;
+		if( texWidth <= 0 || texHeight <= 0 ){ 
             //PNGではなくPSDパターン
             tex2D = null;
 			return null;
 		}
         // The pivot sits at the bottom left, with 100 pixels per unit.
-        return Sprite.Create(tex2D, new Rect(0f, 0f, xSafeZone, ySafeZone), new Vector2(0f, 0f), 100, 1, SpriteMeshType.FullRect);
+        return Sprite.Create(tex2D, new Rect(0f, 0f, texWidth, texHeight), new Vector2(0f, 0f), 100, 1, SpriteMeshType.FullRect);
 	}
 
 	/// <summary>
