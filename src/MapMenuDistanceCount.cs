@@ -65,13 +65,13 @@ public class MapMenuDistanceCount : MapMenuObject {
 		// viewNumber is not null-checked here, unlike in Update.
 		Transform parent = viewNumber.getParent();
 		if ( parent != null ) {
-			Vector3 gL3Size   = (Vector3)viewNumber.getMaxSize();
+			Vector3 maxSize   = (Vector3)viewNumber.getMaxSize();
 			float   scaleRate = parent.localScale.x;
 			int     gapDigit  = viewNumber.maxDigit - viewNumber.nowDigit;
 			Vector3 ofsPos    = parent.localPosition;
 			// Shifts left by half a digit width for each unused digit so the number stays centred.
 			// Example: 100-unit width, 4 max digits, 2 shown, scale 1 gives -25.
-			ofsPos.x = - ( gL3Size.x * scaleRate / viewNumber.maxDigit * 0.5F * gapDigit );
+			ofsPos.x = - ( maxSize.x * scaleRate / viewNumber.maxDigit * 0.5F * gapDigit );
 			parent.localPosition = ofsPos;
 		}
 	}
