@@ -471,8 +471,8 @@ public class MapSkillManager
 	{
 		int num = 0;
 		for (int i = 0; i < SaveManager.LEADER_UNIT_MAX; i++) {
-			MapPassiveSkillType id2 = getCharaLeaderSkillType (i);
-			if (id2.Equals (MapPassiveSkillType.None)) {
+			MapPassiveSkillType sType = getCharaLeaderSkillType (i);
+			if (sType.Equals (MapPassiveSkillType.None)) {
 				continue;
 			}
 			num++;
@@ -489,8 +489,8 @@ public class MapSkillManager
 		if (idx < 0 || idx >= SaveManager.LEADER_UNIT_MAX) {
 			return false;
 		}
-		MapPassiveSkillType id2 = getCharaLeaderSkillType (idx);
-		if (id2.Equals (MapPassiveSkillType.None)) {
+		MapPassiveSkillType sType = getCharaLeaderSkillType (idx);
+		if (sType.Equals (MapPassiveSkillType.None)) {
 			return false;
 		}
 		names = new string[1];
@@ -498,8 +498,8 @@ public class MapSkillManager
 		counts = new int[1]; 
 		names [0] = getCharaLeaderSkillName (idx);
 		helps [0] = string.Format(getCharaLeaderSkillEffectHelp (idx), getCharaLeaderSkillEffectValue (idx));
-		if ((int)id2 >= (int)MapPassiveSkillType.CountDownStart) {
-			counts [0] = getLeaderEffectIndividualValue (idx, id2);
+		if ((int)sType >= (int)MapPassiveSkillType.CountDownStart) {
+			counts [0] = getLeaderEffectIndividualValue (idx, sType);
 		} else {
 			counts [0] = -1;
 		}
