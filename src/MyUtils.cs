@@ -44,7 +44,7 @@ public static class MyUtils
 		// adding a duplicate component.
 		Animator animation = gObj.GetComponent<Animator>();
 		if (animation == null) {
-			animation = (Animator)gObj.AddComponent<Animator>();
+			animation = gObj.AddComponent<Animator>();
 		}
 		animation.runtimeAnimatorController = animator;
 		return true;
@@ -64,7 +64,7 @@ public static class MyUtils
 		}
 		SpriteRenderer renderer = gObj.GetComponent<SpriteRenderer>();
 		if (renderer == null) {
-			renderer = (SpriteRenderer)gObj.AddComponent<SpriteRenderer>();
+			renderer = gObj.AddComponent<SpriteRenderer>();
 		}
 		return addSpriteRenderComponent(renderer, filename, spritename);
 	}

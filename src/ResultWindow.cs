@@ -44,9 +44,9 @@ public class ResultWindow : FloatingMenu{
 		scale = 0.0f;
 		child.transform.localScale = new Vector3(scale, scale, scale);
 
-		UILabel label = (UILabel)gameObject.transform.Find("WindowChild/WorldName/Name").GetComponent<UILabel>();
+		UILabel label = gameObject.transform.Find("WindowChild/WorldName/Name").GetComponent<UILabel>();
 		label.text = MainQuestMenu.WorldName;
-		UILabel label2 = (UILabel)gameObject.transform.Find("WindowChild/StageName/Name").GetComponent<UILabel>();
+		UILabel label2 = gameObject.transform.Find("WindowChild/StageName/Name").GetComponent<UILabel>();
 		label2.text = MainQuestMenu.StageInfo.Name;
 	}
 	

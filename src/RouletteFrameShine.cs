@@ -137,7 +137,7 @@ public class RouletteFrameShine : MonoBehaviour
 		float x = 0.0f;
 		float y = radius;
 		// Angle is rounded up and wrapped into 0..360, e.g. -10 becomes 350.
-		int an = (int)Mathf.CeilToInt( angle - offsetAngle );
+		int an = Mathf.CeilToInt( angle - offsetAngle );
 		if ( an < 0 ){
 			an = 360 + an;
 		}
@@ -223,7 +223,7 @@ public class RouletteFrameShine : MonoBehaviour
 		if ( fStarOn && f > ( 360.0f - ( (float)an-5.0f ) ) && objStar != null ){
 			GameObject add = (GameObject)GameObject.Instantiate( objStar, pos, Quaternion.identity );
 			if ( add != null ){
-				int addAngle = (int)Mathf.CeilToInt( f - offsetAngle );
+				int addAngle = Mathf.CeilToInt( f - offsetAngle );
 				if ( addAngle < 0 ){
 					addAngle = 360 + addAngle;
 				}

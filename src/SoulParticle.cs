@@ -24,7 +24,7 @@ public class SoulParticle : MonoBehaviour
 		// The launch angle falls between -45° and 175° (0 to 220 added to -45), converted to
 		// radians.
 		float f = Random.value * 2200f / 10f;
-		angle = (-45f + f) / 180f * (float)Mathf.PI;
+		angle = (-45f + f) / 180f * Mathf.PI;
 		Vector3 p = startPos;
 		// Ballistic points at t=0.8 and t=1 become the middle Bezier points. The fixed last point
 		// (260, 460) means every particle ends at the same spot.
