@@ -766,7 +766,7 @@ public class SaveManager : SaveManagerBase<SaveManager>
 				bw.Write(GoalID);
 				bw.Write(BackDirect);
 				// Writes exactly TRAP_PADDING_MAX (4) flags, matching load.
-				for (int index = 0; index < 4; index++)
+				for (int index = 0; index < TRAP_PADDING_MAX; index++)
 				{
 					bw.Write(TrapInfo[index]);
 				}
