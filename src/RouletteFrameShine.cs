@@ -139,7 +139,7 @@ public class RouletteFrameShine : MonoBehaviour
 		// Angle is rounded up and wrapped into 0..360, e.g. -10 becomes 350.
 		int an = Mathf.CeilToInt( angle - offsetAngle );
 		if ( an < 0 ){
-			an = 360 + an;
+			an = Define.CIRCLE_ANGLE + an;
 		}
 		else if ( an > Define.CIRCLE_ANGLE ){
 			an -= Define.CIRCLE_ANGLE;
@@ -225,7 +225,7 @@ public class RouletteFrameShine : MonoBehaviour
 			if ( add != null ){
 				int addAngle = Mathf.CeilToInt( f - offsetAngle );
 				if ( addAngle < 0 ){
-					addAngle = 360 + addAngle;
+					addAngle = Define.CIRCLE_ANGLE + addAngle;
 				}
 				else if ( addAngle > Define.CIRCLE_ANGLE ){
 					addAngle -= Define.CIRCLE_ANGLE;
