@@ -52,9 +52,9 @@ public class RibbonBase : MonoBehaviour
 			this.waitTime += Time.deltaTime;
 			// Over 0.2s, x grows from 0 to 1.2. It is not clamped, so the last frame can overshoot
 			// slightly.
-			float x = 1.2f * (this.waitTime / 0.2f);
+			float x = 1.2f * (this.waitTime / SCALE_UP_TIME);
 			base.gameObject.transform.localScale = new Vector3(x, 1f, 1f);
-			if (0.2f <= this.waitTime)
+			if (SCALE_UP_TIME <= this.waitTime)
 			{
 				this.waitTime = 0f;
 				this.phase = "scale_down";
@@ -66,13 +66,13 @@ public class RibbonBase : MonoBehaviour
 			this.waitTime += Time.deltaTime;
 			// Over the next 0.2s, x settles from 1.2 to 1.0, White fades from 1 to 0, and the
 			// ribbon drops from y 0 to -50.
-			float x2 = 1.2f - 0.2f * (this.waitTime / 0.2f);
+			float x2 = 1.2f - 0.2f * (this.waitTime / SCALE_DOWN_TIME);
 			base.gameObject.transform.localScale = new Vector3(x2, 1f, 1f);
-			float alpha = 1f - this.waitTime / 0.2f;
+			float alpha = 1f - this.waitTime / SCALE_DOWN_TIME;
 			this.cWhite.alpha = alpha;
-			float y = -50f * (this.waitTime / 0.2f);
+			float y = -50f * (this.waitTime / SCALE_DOWN_TIME);
 			base.gameObject.transform.localPosition = new Vector3(0f, y, 0f);
-			if (0.2f <= this.waitTime)
+			if (SCALE_DOWN_TIME <= this.waitTime)
 			{
 				this.waitTime = 0f;
 				this.phase = "scale_back";
@@ -84,9 +84,9 @@ public class RibbonBase : MonoBehaviour
 			this.waitTime += Time.deltaTime;
 			// Back's x grows from 0.65 to 1.0 over 0.2s. Its y and z are set to 1 from the first
 			// frame of this phase.
-			float x3 = 0.65f + 0.35f * this.waitTime / 0.2f;
+			float x3 = 0.65f + 0.35f * this.waitTime / SCALE_BACK_TIME;
 			this.goBack.transform.localScale = new Vector3(x3, 1f, 1f);
-			if (0.2f <= this.waitTime)
+			if (SCALE_BACK_TIME <= this.waitTime)
 			{
 				this.phase = "end";
 			}
