@@ -28,11 +28,11 @@ public class SkillGuide : MonoBehaviour
 	private void Update()
 	{
 		this.playTime += Time.deltaTime;
-		if (this.playTime > 1f)
+		if (this.playTime > AnimeTime)
 		{
 			// Subtracting keeps the leftover time, so the cycle stays in phase when frames are
 			// long.
-			this.playTime -= 1f;
+			this.playTime -= AnimeTime;
 		}
 		float num = 0.5f;
 		float num2 = 1f;
