@@ -86,7 +86,7 @@ public class ResultWindowEffect : MonoBehaviour
 		// five card slots. This requires the list to have six entries.
 		if (GlobalTutorial.IsTutorial && GlobalTutorial.Progress < 50) {
 			userCardListInDeck = EnterProceedManager.getPartyCardList();
-			for (int i=0, index=0;i<6;i++){
+			for (int i=0, index=0;i<Sugoroku.Card.CardApplicationContext.DECK_MEMBER_MAX;i++){
 				if (i==0) {
 					continue;
 				}
@@ -100,7 +100,7 @@ public class ResultWindowEffect : MonoBehaviour
 			userCardListInDeck = cardContext.GetUserCardListInDeckAddingFriend (deckentity);
 			// Empty deck slots have CardId 0 and are skipped, so index only counts cards actually
 			// shown. The loop reads six entries, and index must not pass 4.
-			for (int i=0, index=0;i<6 && index<cCard.Length;i++){
+			for (int i=0, index=0;i<Sugoroku.Card.CardApplicationContext.DECK_MEMBER_MAX && index<cCard.Length;i++){
 				if (userCardListInDeck [i].CardId == 0) {
 					continue;
 				}
