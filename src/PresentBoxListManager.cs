@@ -250,12 +250,12 @@ public class PresentBoxListManager : SingletonMonoBehaviour<PresentBoxListManage
 
 		if(view != null)
 		{
-			UIPanel pnesh = view.GetComponent<UIPanel>();
-			if(pnesh != null)
+			UIPanel panel = view.GetComponent<UIPanel>();
+			if(panel != null)
 			{
-				var clipRegion = pnesh.baseClipRegion;
+				var clipRegion = panel.baseClipRegion;
 				clipRegion.w = h;
-				pnesh.baseClipRegion = clipRegion;
+				panel.baseClipRegion = clipRegion;
 			}
 		}
 		
