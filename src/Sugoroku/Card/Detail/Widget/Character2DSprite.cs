@@ -12,7 +12,7 @@ namespace Sugoroku.Card.Detail.Widget {
         public void SetCharacter(Sugoroku.Api.Db.User.UserCardTableEntity userCard) {
             Texture2D   texture2D = CardUtility.LoadCharacterImage(userCard.CardId);
             Sprite      sprite = Sprite.Create(texture2D, new Rect(0, 0, texture2D.width, texture2D.height), new Vector2(0.0f, 0.0f), 100, 1, SpriteMeshType.FullRect);
-            UI2DSprite  ui2DSprite = ((GameObject)gameObject).GetComponent<UI2DSprite>();
+            UI2DSprite  ui2DSprite = gameObject.GetComponent<UI2DSprite>();
 
             ui2DSprite.sprite2D = sprite;
             ui2DSprite.width = texture2D.width;
@@ -27,7 +27,7 @@ namespace Sugoroku.Card.Detail.Widget {
         public void SetCharacter(Sugoroku.Api.Db.Master.MasterCardTableEntity masterCard) {
             Texture2D   texture2D = CardUtility.LoadCharacterImage(masterCard.CardId);
             Sprite      sprite = Sprite.Create(texture2D, new Rect(0, 0, texture2D.width, texture2D.height), new Vector2(0.0f, 0.0f), 100, 1, SpriteMeshType.FullRect);
-            UI2DSprite  ui2DSprite = ((GameObject)gameObject).GetComponent<UI2DSprite>();
+            UI2DSprite  ui2DSprite = gameObject.GetComponent<UI2DSprite>();
 
             ui2DSprite.sprite2D = sprite;
             ui2DSprite.depth = 255;

@@ -50,7 +50,7 @@ namespace Sugoroku.Card.Detail.Widget
         /// carries over.
         /// </summary>
         protected void SetCostValue(int cardId, sbyte normalValue, bool fMove) {
-            var gameObject = (GameObject)GameObject.Find("Card Application Context");
+            var gameObject = GameObject.Find("Card Application Context");
             var cardContext = gameObject.GetComponent<CardApplicationContext>();
 
             if (!cardContext.MasterCardDictionary.ContainsKey(cardId)) {
@@ -81,13 +81,13 @@ namespace Sugoroku.Card.Detail.Widget
                     }
                 }
             }
-            this.ViewLabel = ((GameObject)this.gameObject).GetComponent<UILabel>();
+            this.ViewLabel = this.gameObject.GetComponent<UILabel>();
             this.ViewLabel.text = this.GetViewText();
         }
 
         public void SetCost(UserCardTableEntity userCard) {
             if (userCard != null) {
-                GameObject              gameObject = (GameObject)GameObject.Find("Card Application Context");
+                GameObject              gameObject = GameObject.Find("Card Application Context");
                 CardApplicationContext  cardContext = gameObject.GetComponent<CardApplicationContext>();
                 CardApplicationService  cardService = new CardApplicationService(cardContext.MasterCardDictionary);
 

@@ -14,11 +14,11 @@ namespace Sugoroku.Card.Detail.Widget
 		/// </summary>
 		public void SetCurrentExp(UserCardTableEntity userCard)
 		{
-			GameObject gameObject = (GameObject)GameObject.Find("Card Application Context");
+			GameObject gameObject = GameObject.Find("Card Application Context");
 			var context = gameObject.GetComponent<CardApplicationContext>();
 
 			var service = new CardApplicationService(context.MasterCardDictionary);
-			UILabel label = ((GameObject)this.gameObject).GetComponent<UILabel>();
+			UILabel label = this.gameObject.GetComponent<UILabel>();
 			uint maxLevel = service.GetMaxLevel(userCard);
 			if (userCard.Level >= maxLevel) {
 				label.text = "MAX";
@@ -36,7 +36,7 @@ namespace Sugoroku.Card.Detail.Widget
         public void SetCurrentExp(MasterCardTableEntity masterCard)
 		{
 			var num = 0L;
-            var label = ((GameObject)this.gameObject).GetComponent<UILabel>();
+            var label = this.gameObject.GetComponent<UILabel>();
 
 			label.text = num.ToString("#,0");
 			Debug.Log("Current exp --> " + label.text);

@@ -12,7 +12,7 @@ namespace Sugoroku.Card.Detail.Widget
 		public void SetCurrentLevel(UserCardTableEntity userCard)
 		{
 			var num = userCard.Level;
-			var label = ((GameObject)this.gameObject).GetComponent<UILabel>();
+			var label = this.gameObject.GetComponent<UILabel>();
 
 			label.text = num.ToString();
 			Debug.Log("Current level --> " + label.text);
@@ -23,7 +23,7 @@ namespace Sugoroku.Card.Detail.Widget
 		public void SetCurrentLevel(MasterCardTableEntity masterCard)
 		{
 			var num = 1u;
-			var label = ((GameObject)this.gameObject).GetComponent<UILabel>();
+			var label = this.gameObject.GetComponent<UILabel>();
 
 			label.text = num.ToString();
 			Debug.Log("Current level --> " + label.text);

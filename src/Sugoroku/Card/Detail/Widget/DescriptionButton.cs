@@ -21,9 +21,9 @@ public class DescriptionButton : MonoBehaviour {
 	void OnClick() {
 		Debug.Log("Clicked --> " + gameObject.name);
 
-		var switchPanel = (SwitchPanel)GameObject.Find("Card Detail Panel/Detail Panel/Switch Panel").GetComponent<SwitchPanel>();
+		var switchPanel = GameObject.Find("Card Detail Panel/Detail Panel/Switch Panel").GetComponent<SwitchPanel>();
 		switchPanel.EnableDescriptionButton();
-        var informationPanel = (InformationPanel)GameObject.Find("Card Detail Panel/Detail Panel/Information Panel").GetComponent<InformationPanel>();
+        var informationPanel = GameObject.Find("Card Detail Panel/Detail Panel/Information Panel").GetComponent<InformationPanel>();
 		informationPanel.SwitchDescription();
     }
 }

@@ -22,18 +22,18 @@ public class DescriptionLabel : MonoBehaviour {
 	/// Only text that makes the label taller than that enables dragging and the scroll bar.
 	/// </summary>
 	public void SetDescription(UserCardTableEntity userCard) {
-		var gameObject1 = (GameObject)GameObject.Find("Card Application Context");
+		var gameObject1 = GameObject.Find("Card Application Context");
 		var context     = gameObject1.GetComponent<CardApplicationContext>();
 
 		var service     = new CardApplicationService(context.MasterCardDictionary);
 		var description = service.GetDescription(userCard);
-        var label = (UILabel)gameObject.GetComponent<UILabel>();
+        var label = gameObject.GetComponent<UILabel>();
 
         if (baseHeight < 0) baseHeight = label.height;
         var beforeHeight = baseHeight;
         label.text = description;
 
-        var boxCollider  = (BoxCollider)gameObject.GetComponent<BoxCollider>();
+        var boxCollider  = gameObject.GetComponent<BoxCollider>();
         var scrollBar    = GameObject.Find("Description Scroll Bar");
 
         if (label.height > beforeHeight) {
@@ -57,18 +57,18 @@ public class DescriptionLabel : MonoBehaviour {
 	/// master entry.
 	/// </summary>
 	public void SetDescription(MasterCardTableEntity masterCard) {
-		var gameObject1 = (GameObject)GameObject.Find("Card Application Context");
+		var gameObject1 = GameObject.Find("Card Application Context");
 		var context     = gameObject1.GetComponent<CardApplicationContext>();
 
 		var service     = new CardApplicationService(context.MasterCardDictionary);
 		var description = service.GetDescription(masterCard);
-        var label = (UILabel)gameObject.GetComponent<UILabel>();
+        var label = gameObject.GetComponent<UILabel>();
 
         if (baseHeight < 0) baseHeight = label.height;
         var beforeHeight = baseHeight;
         label.text = description;
 
-        var boxCollider  = (BoxCollider)gameObject.GetComponent<BoxCollider>();
+        var boxCollider  = gameObject.GetComponent<BoxCollider>();
         var scrollBar    = GameObject.Find("Description Scroll Bar");
 
         if (label.height > beforeHeight) {

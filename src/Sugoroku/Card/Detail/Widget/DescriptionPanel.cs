@@ -16,10 +16,10 @@ namespace Sugoroku.Card.Detail.Widget {
         /// the panel, so the scrolled text is not hidden behind its own parent.
         /// </summary>
         public void BringToFront() {
-            UIPanel     parentPanel = (UIPanel) GameObject.Find("Card Detail Panel/Detail Panel/Information Panel/Description Panel").GetComponent<UIPanel>();
+            UIPanel     parentPanel = GameObject.Find("Card Detail Panel/Detail Panel/Information Panel/Description Panel").GetComponent<UIPanel>();
             parentPanel.depth = 32768;
 
-            UIPanel     childPanel = (UIPanel) GameObject.Find("Card Detail Panel/Detail Panel/Information Panel/Description Panel/Description Scroll View").GetComponent<UIPanel>();
+            UIPanel     childPanel = GameObject.Find("Card Detail Panel/Detail Panel/Information Panel/Description Panel/Description Scroll View").GetComponent<UIPanel>();
             childPanel.depth = 32769;
         }
 
@@ -27,10 +27,10 @@ namespace Sugoroku.Card.Detail.Widget {
         /// Both panels drop to 32767, one step behind the depths used by BringToFront.
         /// </summary>
         public void PushToBack() {
-            UIPanel     parentPanel = (UIPanel) GameObject.Find("Card Detail Panel/Detail Panel/Information Panel/Description Panel").GetComponent<UIPanel>();
+            UIPanel     parentPanel = GameObject.Find("Card Detail Panel/Detail Panel/Information Panel/Description Panel").GetComponent<UIPanel>();
             parentPanel.depth = 32767;
 
-            UIPanel     childPanel = (UIPanel) GameObject.Find("Card Detail Panel/Detail Panel/Information Panel/Description Panel/Description Scroll View").GetComponent<UIPanel>();
+            UIPanel     childPanel = GameObject.Find("Card Detail Panel/Detail Panel/Information Panel/Description Panel/Description Scroll View").GetComponent<UIPanel>();
             childPanel.depth = 32767;
         }
 	}

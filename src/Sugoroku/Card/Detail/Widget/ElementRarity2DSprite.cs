@@ -17,13 +17,13 @@ namespace Sugoroku.Card.Detail.Widget
 
 		public void SetElementRarity(UserCardTableEntity userCard)
 		{
-			GameObject gameObject = (GameObject)GameObject.Find("Card Application Context");
+			GameObject gameObject = GameObject.Find("Card Application Context");
 			var context = gameObject.GetComponent<CardApplicationContext>();
 
 			var service = new CardApplicationService(context.MasterCardDictionary);
 			var rarity = service.GetRarity(userCard);
 			var element = service.GetElement(userCard);
-			UISprite label = ((GameObject)this.gameObject).GetComponent<UISprite>();
+			UISprite label = this.gameObject.GetComponent<UISprite>();
 			label.spriteName = CardUtility.GetEmblemImageName(rarity, element);
 			label.depth=255;
 		}
@@ -34,7 +34,7 @@ namespace Sugoroku.Card.Detail.Widget
 		{
 			var rarity = masterCard.Rare;
 			var element = masterCard.Attribute;
-			UISprite label = ((GameObject)this.gameObject).GetComponent<UISprite>();
+			UISprite label = this.gameObject.GetComponent<UISprite>();
 			label.spriteName = CardUtility.GetEmblemImageName(rarity, element);
 			label.depth=255;
 		}

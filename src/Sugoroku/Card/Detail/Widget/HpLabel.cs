@@ -29,7 +29,7 @@ namespace Sugoroku.Card.Detail.Widget
 		public void SetHp(UserCardTableEntity userCard)
 		{
 			if (userCard != null){
-				GameObject gameObject = (GameObject)GameObject.Find("Card Application Context");
+				GameObject gameObject = GameObject.Find("Card Application Context");
 				var context = gameObject.GetComponent<CardApplicationContext>();
 				var service = new CardApplicationService(context.MasterCardDictionary);
 
@@ -45,7 +45,7 @@ namespace Sugoroku.Card.Detail.Widget
 		{
 			if (masterCard != null)
 			{
-				var gameObject = (GameObject)GameObject.Find("Card Application Context");
+				var gameObject = GameObject.Find("Card Application Context");
 				var cardContext = gameObject.GetComponent<CardApplicationContext>();
 				var cardService = new CardApplicationService(cardContext.MasterCardDictionary);
 

@@ -95,9 +95,9 @@ namespace Sugoroku.Card.Detail.Widget
 				this.NormalValue = this.GetSkillCandy( userCard, SkillTableEntity.CATEGORY.LEADER );
 				this.SetSpecialEffectSkillReduceTurnValue( userCard.CardId, this.NormalValue);
 
-				this.ViewLabel = ((GameObject)this.gameObject).GetComponent<UILabel>();
+				this.ViewLabel = this.gameObject.GetComponent<UILabel>();
 				// The turn caption must be the first child of this object.
-				this.turnCaptionLabel = (UILabel) this.gameObject.transform.GetChild(0).GetComponent<UILabel>();
+				this.turnCaptionLabel = this.gameObject.transform.GetChild(0).GetComponent<UILabel>();
 				this.ViewLabel.text = this.GetViewText();
 
 				Debug.Log("Leader skill candy --> " + this.ViewLabel.text);
@@ -109,8 +109,8 @@ namespace Sugoroku.Card.Detail.Widget
                 this.NormalValue = this.GetSkillCandy( masterCard, SkillTableEntity.CATEGORY.LEADER );
                 this.SetSpecialEffectSkillReduceTurnValue( masterCard.CardId, this.NormalValue);
 
-                this.ViewLabel = ((GameObject)this.gameObject).GetComponent<UILabel>();
-                this.turnCaptionLabel = (UILabel) this.gameObject.transform.GetChild(0).GetComponent<UILabel>();
+                this.ViewLabel = this.gameObject.GetComponent<UILabel>();
+                this.turnCaptionLabel = this.gameObject.transform.GetChild(0).GetComponent<UILabel>();
                 this.ViewLabel.text = this.GetViewText();
 
                 Debug.Log("Leader skill candy --> " + this.ViewLabel.text);

@@ -11,7 +11,7 @@ namespace Sugoroku.Card.Detail.Widget
 		public void SetLeaderSkillDescription(UserCardTableEntity userCard)
 		{
 			var skillDescription = this.GetSkillDescription(userCard, SkillTableEntity.CATEGORY.LEADER);
-			UILabel label = ((GameObject)this.gameObject).GetComponent<UILabel>();
+			UILabel label = this.gameObject.GetComponent<UILabel>();
 			label.text = skillDescription;
 
 			Debug.Log("Leader skill description --> " + label.text);
@@ -22,7 +22,7 @@ namespace Sugoroku.Card.Detail.Widget
 		public void SetLeaderSkillDescription(MasterCardTableEntity masterCard)
 		{
 			var skillDescription = this.GetSkillDescription(masterCard, SkillTableEntity.CATEGORY.LEADER);
-			UILabel label = ((GameObject)this.gameObject).GetComponent<UILabel>();
+			UILabel label = this.gameObject.GetComponent<UILabel>();
 			label.text = skillDescription;
 
 			Debug.Log("Leader skill description --> " + label.text);

@@ -11,7 +11,7 @@ namespace Sugoroku.Card.Detail.Widget
 		public void SetLeaderSkillName(UserCardTableEntity userCard)
 		{
 			var skillName = this.GetSkillName(userCard, SkillTableEntity.CATEGORY.LEADER);
-			UILabel label = ((GameObject)this.gameObject).GetComponent<UILabel>();
+			UILabel label = this.gameObject.GetComponent<UILabel>();
 			label.text = skillName;
 
 			Debug.Log("Leader skill name --> " + label.text);
@@ -22,7 +22,7 @@ namespace Sugoroku.Card.Detail.Widget
 		public void SetLeaderSkillName(MasterCardTableEntity masterCard)
 		{
 			var skillName = this.GetSkillName(masterCard, SkillTableEntity.CATEGORY.LEADER);
-			UILabel label = ((GameObject)this.gameObject).GetComponent<UILabel>();
+			UILabel label = this.gameObject.GetComponent<UILabel>();
 			label.text = skillName;
 
 			Debug.Log("Leader skill name --> " + label.text);

@@ -17,11 +17,11 @@ namespace Sugoroku.Card.Detail.Widget
         /// The maximum level comes from the service for the owned card.
         /// </summary>
         public void SetMaxLevel(UserCardTableEntity userCard) {
-            GameObject			gameObject = (GameObject)GameObject.Find("Card Application Context");
+            GameObject			gameObject = GameObject.Find("Card Application Context");
             var 				context    = gameObject.GetComponent<CardApplicationContext>();
             var 				service    = new CardApplicationService(context.MasterCardDictionary);
             var 				maxLevel   = service.GetMaxLevel(userCard);
-            var 				label      = ((GameObject)this.gameObject).GetComponent<UILabel>();
+            var 				label      = this.gameObject.GetComponent<UILabel>();
 
             label.text = maxLevel.ToString();
             Debug.Log("Max level --> " + label.text);
@@ -31,11 +31,11 @@ namespace Sugoroku.Card.Detail.Widget
         /// Uses the service's maximum-level lookup for a master entry.
         /// </summary>
         public void SetMaxLevel(MasterCardTableEntity masterCard) {
-            GameObject			gameObject = (GameObject)GameObject.Find("Card Application Context");
+            GameObject			gameObject = GameObject.Find("Card Application Context");
             var 				context    = gameObject.GetComponent<CardApplicationContext>();
             var 				service    = new CardApplicationService(context.MasterCardDictionary);
             var 				maxLevel   = service.GetMaxLevel(masterCard);
-			var					label      = ((GameObject)this.gameObject).GetComponent<UILabel>();
+			var					label      = this.gameObject.GetComponent<UILabel>();
 
             label.text = maxLevel.ToString();
             Debug.Log("Max level --> " + label.text);

@@ -17,11 +17,11 @@ namespace Sugoroku.Card.Detail.Widget
         /// The name is resolved through the service from the owned card.
         /// </summary>
         public void SetName(UserCardTableEntity userCard) {
-            GameObject	gameObject 		= (GameObject)GameObject.Find("Card Application Context");
+            GameObject	gameObject 		= GameObject.Find("Card Application Context");
             var 		context    		= gameObject.GetComponent<CardApplicationContext>();
             var 		service    		= new CardApplicationService(context.MasterCardDictionary);
             var 		name       		= service.GetName(userCard);
-            var 		label      		= (UILabel)this.GetComponent<UILabel>();
+            var 		label      		= this.GetComponent<UILabel>();
 
             label.text = name;
             Debug.Log("Name --> " + label.text);
@@ -32,7 +32,7 @@ namespace Sugoroku.Card.Detail.Widget
         /// </summary>
         public void SetName(MasterCardTableEntity masterCard) {
             var name = masterCard.Name;
-            var label = (UILabel)this.GetComponent<UILabel>();
+            var label = this.GetComponent<UILabel>();
 
             label.text = name;
 

@@ -15,11 +15,11 @@ namespace Sugoroku.Card.Detail.Widget
 		/// </summary>
 		public void SetNecessaryExp(UserCardTableEntity userCard)
 		{
-			GameObject gameObject = (GameObject)GameObject.Find("Card Application Context");
+			GameObject gameObject = GameObject.Find("Card Application Context");
 			var context = gameObject.GetComponent<CardApplicationContext>();
 
 			var service = new CardApplicationService(context.MasterCardDictionary);
-			UILabel label = ((GameObject)this.gameObject).GetComponent<UILabel>();
+			UILabel label = this.gameObject.GetComponent<UILabel>();
 			uint maxLevel = service.GetMaxLevel(userCard);
 			if (userCard.Level >= maxLevel) {
 				label.text = "MAX";
@@ -36,13 +36,13 @@ namespace Sugoroku.Card.Detail.Widget
         /// </summary>
         public void SetNecessaryExp(MasterCardTableEntity masterCard)
 		{
-			GameObject gameObject = (GameObject)GameObject.Find("Card Application Context");
+			GameObject gameObject = GameObject.Find("Card Application Context");
 			var context = gameObject.GetComponent<CardApplicationContext>();
 
 			var service = new CardApplicationService(context.MasterCardDictionary);
 			long num = service.CalculateRelativeNecessaryExp(masterCard);
 
-            UILabel label = ((GameObject)this.gameObject).GetComponent<UILabel>();
+            UILabel label = this.gameObject.GetComponent<UILabel>();
 			label.text = num.ToString("#,0");
 			Debug.Log("Necessary exp --> " + label.text);
 		}

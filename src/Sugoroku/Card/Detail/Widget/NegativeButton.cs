@@ -23,13 +23,13 @@ namespace Sugoroku.Card.Detail.Widget {
     	void Start() {
             // The button stays visible only in the evolution service when the evolution status is
             // COMMITMENT. In every other case it hides itself.
-            var controller  = (CardApplicationController) GameObject.Find("Card Application Controller").GetComponent<CardApplicationController>();
+            var controller  = GameObject.Find("Card Application Controller").GetComponent<CardApplicationController>();
             if      (controller.CurrentCardService == CardServices.OUT) {
                 this.gameObject.SetActive(false);
             }
         	else {
                 var currentService = controller.CurrentCardService;
-	            var controller2  = (CardEvolutionController) controller.GetComponent<CardEvolutionController>();
+	            var controller2  = controller.GetComponent<CardEvolutionController>();
 			
                 if (currentService != CardServices.EVOLUTION) {
                     this.gameObject.SetActive(false);
@@ -51,26 +51,26 @@ namespace Sugoroku.Card.Detail.Widget {
     	void OnClick() {
             Debug.Log("Clicked --> " + gameObject.name);
 
-            var buttonPanel  = (GameObject)GameObject.Find("Card Detail Panel/Button Panel");
+            var buttonPanel  = GameObject.Find("Card Detail Panel/Button Panel");
             if  (buttonPanel != null) {
                 SceneTransit.SetAllCollider(buttonPanel, false);
             }
 
 		    // Clears the earlier evolution choice and material dictionaries before the growth
 		    // screen starts, so nothing from that state carries over.
-		    var context = (CardEvolutionContext)GameObject.Find("Card Application Context").GetComponent<CardEvolutionContext>();
+		    var context = GameObject.Find("Card Application Context").GetComponent<CardEvolutionContext>();
 		    context.BaseCard                   = null;
 		    context.MasterEvolutionCard        = null;
 		    context.UserEvolutionCard          = null;
 		    context.InitializeHavingMaterialCardDictionary();
 		    context.InitializeNecessaryMaterialCardDictionary();
 
-			var manager = (CardApplicationController)GameObject.Find("Card Application Controller").GetComponent<CardApplicationController>();
+			var manager = GameObject.Find("Card Application Controller").GetComponent<CardApplicationController>();
             // Growing is initialised before SelectBaseCard, so the selected base card is not reset
             // afterwards.
             manager.InitializeCardGrowing();
 
-			var growing = (CardGrowingController)manager.gameObject.GetComponent<CardGrowingController>();
+			var growing = manager.gameObject.GetComponent<CardGrowingController>();
 			growing.SelectBaseCard(EvolutionCard);
             FadeManager.Instance.LoadLevel("card_growing", ConstManager.FADE_INOUT_SPD);
 		}
