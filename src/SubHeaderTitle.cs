@@ -142,7 +142,7 @@ public class	SubHeaderTitle : MonoBehaviour {
 				int	index = (int)subHeaderType;
 				// An out-of-range type falls back to the empty title instead of throwing.
 				if( index < 0 || index >= subHeaderTitle.Length) {
-					subHeaderLabel.text = subHeaderTitle[(int)0];
+					subHeaderLabel.text = subHeaderTitle[0];
 				} else {
 					subHeaderLabel.text = subHeaderTitle[(int)subHeaderType];
 				}

@@ -367,7 +367,7 @@ namespace Sugoroku.Card
 			CardRarity cardRarity = CardRarity.getInstance ((byte)card.Rare);
 
 			Int64 necessaryExp = 0;
-			for (uint growingLevel=(uint)baseCard.Level; growingLevel<=cardRarity.MaxLevel; growingLevel++) {
+			for (uint growingLevel=baseCard.Level; growingLevel<=cardRarity.MaxLevel; growingLevel++) {
 				necessaryExp = this.CalculateAbsoluteNecessaryExp (baseCard, growingLevel);
 				if (totalExp < necessaryExp) {
 					level = growingLevel;

@@ -88,7 +88,7 @@ namespace Sugoroku.Api.Skill
             skill.SkillId           = dic.convertUInt("skill_id", 0);
             skill.Category          = dic.convertByte("category", 0);
             skill.Name              = dic.convertString("name", string.Empty);
-            skill.Type              = (byte)dic.convertByte("type", 0);
+            skill.Type              = dic.convertByte("type", 0);
             // The byte value is cast to sbyte, so for example 255 becomes -1.
             skill.Turn              = (sbyte)dic.convertByte("turn", 0);
             skill.Target            = (sbyte)dic.convertByte("target", 0);

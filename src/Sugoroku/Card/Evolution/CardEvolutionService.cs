@@ -51,8 +51,8 @@ namespace Sugoroku.Card.Evolution
 				}
 			}
 			foreach (UserCardTableEntity card in userCardDictionary.Values) {
-				if (card.UniqueCardId != baseCard.UniqueCardId && need.ContainsKey ((int)card.CardId)) {
-					need [(int)card.CardId]--;
+				if (card.UniqueCardId != baseCard.UniqueCardId && need.ContainsKey (card.CardId)) {
+					need [card.CardId]--;
 				}
 			}
 			foreach (int left in need.Values) {
