@@ -29,10 +29,8 @@ namespace Sugoroku.Card {
 		
 		public void OpenAdv(string fileName){
 		
-			string advFileName = fileName;
-			
 			// The second argument is always null here.
-			this.advManager.set(advFileName, null);
+			this.advManager.set(fileName, null);
 			this.advManager.open();
 			this.isAdvDisp = true;
 		}

@@ -142,8 +142,7 @@ namespace Sugoroku.Card
 			if (masterCard == null) {
 				return 0;
 			}
-			uint beyondMaxLevel = this.GetBeyondMaxLevel (masterCard);
-			return beyondMaxLevel;
+			return this.GetBeyondMaxLevel (masterCard);
 		}
 
 		/// <summary>
@@ -398,8 +397,7 @@ namespace Sugoroku.Card
 
 		public Int64 CalculateAbsoluteNecessaryExp (UserCardTableEntity userCard)
 		{
-			Int64 absoluteExp = CalculateAbsoluteNecessaryExp (userCard, userCard.Level);
-			return absoluteExp;
+			return CalculateAbsoluteNecessaryExp (userCard, userCard.Level);
 		}
 		/// <summary>
 		/// Cumulative exp at the given level: BaseExp*(L*G1/G2)^2; level 0 always needs 0. For
@@ -429,8 +427,7 @@ namespace Sugoroku.Card
 
 		public Int64 CalculateRelativeNecessaryExp (UserCardTableEntity userCard)
 		{
-			Int64 relativeExp = CalculateRelativeNecessaryExp (userCard, userCard.Level);
-			return relativeExp;
+			return CalculateRelativeNecessaryExp (userCard, userCard.Level);
 		}
 
 		/// <summary>
@@ -457,8 +454,7 @@ namespace Sugoroku.Card
 
 		public Int64 CalculateRelativeCurrentExp (UserCardTableEntity userCard)
 		{
-			Int64 relativeExp = CalculateRelativeCurrentExp (userCard, null);
-			return relativeExp;
+			return CalculateRelativeCurrentExp (userCard, null);
 		}
 		/// <summary>
 		/// Progress inside the reached level is span - (cumulative at level - owned exp). It uses
@@ -477,8 +473,7 @@ namespace Sugoroku.Card
 			if (materialCardList != null && materialCardList.Count > 0) {
 				addExp = this.CalculateExpFromCards (baseCard, materialCardList);
 			}
-			Int64 relativeCurrentExp = relativeNecessaryExp - (this.CalculateAbsoluteNecessaryExp (baseCard, currentLevel) - (baseCard.Exp + addExp));
-			return relativeCurrentExp;
+			return relativeNecessaryExp - (this.CalculateAbsoluteNecessaryExp (baseCard, currentLevel) - (baseCard.Exp + addExp));
 		}
 
 

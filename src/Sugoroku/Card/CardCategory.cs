@@ -64,8 +64,7 @@ namespace Sugoroku.Card
 		/// </summary>
 		public static CardCategory getInstance (uint category)
 		{
-			var card = cardCategoryDictionary [category];
-			return card;
+			return cardCategoryDictionary [category];
 		}
 
 	}

@@ -52,8 +52,7 @@ namespace Sugoroku.Card
         /// </summary>
         public static CardType getInstance(int type)
         {
-            CardType cardType = cardTypeDictionary[type];
-            return cardType;
+            return cardTypeDictionary[type];
         }
     }
 }

@@ -189,9 +189,7 @@ namespace Sugoroku.Card
 		
 		// Returns null when the resource is missing. The cast then passes null through, and
 		// callers that read width fail.
-		Texture2D texture = (Texture2D)Resources.Load("Image/Card/Background/SceneBackground_" + rarityText);
-
-		return texture;
+		return (Texture2D)Resources.Load("Image/Card/Background/SceneBackground_" + rarityText);
 	}
 }
 }

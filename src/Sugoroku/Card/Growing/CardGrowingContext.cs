@@ -52,8 +52,7 @@ namespace Sugoroku.Card.Growing
         public int GetMaterialCardCount()
         {
             Debug.Log("Get material card count !");
-            int count = MaterialCardList.Count;
-            return count;
+            return MaterialCardList.Count;
         }
 
         /// <summary>
@@ -62,8 +61,7 @@ namespace Sugoroku.Card.Growing
         /// </summary>
         public UserCardTableEntity ElementAt(int materialCardNumber)
         {
-            UserCardTableEntity materialCard = MaterialCardList[materialCardNumber - 1];
-            return materialCard;
+            return MaterialCardList[materialCardNumber - 1];
         }
 
         /// <summary>
@@ -72,8 +70,7 @@ namespace Sugoroku.Card.Growing
         /// </summary>
         public int IndexOf(UserCardTableEntity materialCard)
         {
-            int materialCardNumber = MaterialCardList.IndexOf(materialCard);
-            return materialCardNumber;
+            return MaterialCardList.IndexOf(materialCard);
         }
 
         /// <summary>

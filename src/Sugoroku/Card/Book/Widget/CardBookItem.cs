@@ -89,8 +89,7 @@ namespace Sugoroku.Card.Book.Widget
 			gameObject.transform.parent = parent.transform;
 			gameObject.transform.localScale = new Vector3(1, 1, 1);
 			
-			CardBookItem item  = gameObject.GetComponent<CardBookItem>();
-			return item;
+			return gameObject.GetComponent<CardBookItem>();
 		}
 	}
 }

@@ -11,8 +11,7 @@ public class TeamNameLabel : MonoBehaviour
     void Start()
     {
         CardFormationContext context = SingletonMonoBehaviour<CardFormationContext>.Instance;
-        sbyte mainDeckId = context.MainDeckId;
-        this.SetTeamName(mainDeckId);
+        this.SetTeamName(context.MainDeckId);
     }
 
     /* Update is called once per frame */
