@@ -151,7 +151,7 @@ public class StageReviewStrategy : MonoBehaviour, IStageReviewStrategy
 
 	public void Fail(ApiException apiException)
 	{
-		if( apiException.GetErrorCode() == 20106 ){
+		if( apiException.GetErrorCode() == ApiException.ERROR_CODE_NO_USER_ID ){
 		}
 	}
 }

@@ -280,14 +280,14 @@ namespace Sugoroku.Api {
 			}
 
 
-			if (errorCode == 99999) {
+			if (errorCode == ApiException.ERROR_CODE_MAINTENANCE) {
 
 				MaintenanceWindow.createInstance();
 
 				IsConnecting = false;
 				yield break;
 
-			} else if (errorCode == 99998) {
+			} else if (errorCode == ApiException.ERROR_CODE_MAINTENANCE_EMERGENCY) {
 
 				MaintenanceWindow.createInstance();
 

@@ -67,7 +67,7 @@ namespace Sugoroku.AppCommon.Footer
             panel.depth = 256;
             UILabel notice = GameObject.Find("Notice Label").GetComponent<UILabel>();
             //コスト超過の場合はAPI経由でのエラー処理がうまくいかないのでここで処理
-            if (apiException.GetErrorCode() == 40507L)
+            if (apiException.GetErrorCode() == ApiException.ERROR_CODE_COST_OVER)
             {
                 notice.text = "コストがオーバーしています。";
             }

@@ -113,16 +113,16 @@ namespace Sugoroku.Card.Growing
             // number in the generic failure text.
             switch (errorCode)
             {
-                case 40230:
+                case ApiException.ERROR_CODE_ALREADY_MAX_LEVEL:
                     noticeLabel.text = "レベルの上限に達しています。";
                     break;
-                case 40236:
+                case ApiException.ERROR_CODE_CARD_BOOST_OVER_HP:
                     noticeLabel.text = "HPの上限突破限界以上の素材が\n選択されているため\n強化出来ませんでした。";
                     break;
-                case 40237:
+                case ApiException.ERROR_CODE_CARD_BOOST_OVER_ATK:
                     noticeLabel.text = "攻撃力の上限突破限界以上の素材が\n選択されているため\n強化出来ませんでした。";
                     break;
-                case 40233:
+                case ApiException.ERROR_CODE_Card_BOOST_MAX:
                     noticeLabel.text = "この合成を行うと＋値の上限値を\n超えてしまうため合成できませんでした。";
                     break;
                 default:
