@@ -172,7 +172,7 @@ namespace Sugoroku.Card
 			Int64 currentHP = 0;	
 			var masterCard = this.GetCardMasterListJSONEntity (userCard.CardId);		
 			if (masterCard != null){
-				if (masterCard.CardCategory == 0 || masterCard.CardCategory == 2) {
+				if (masterCard.CardCategory == MasterCardTableEntity.CATEGORY_HUMAN || masterCard.CardCategory == MasterCardTableEntity.CATEGORY_ANIMAL) {
 					var cardRarity = CardRarity.getInstance ((byte)masterCard.Rare);
 					var cardSubRarity = CardSubRarity.getInstance(masterCard.RareSub);
 					var cardType = CardType.getInstance(masterCard.Type);
@@ -192,7 +192,7 @@ namespace Sugoroku.Card
 			Int64 currentHP = 0;
 
 			if (masterCard != null){
-				if (masterCard.CardCategory == 0 || masterCard.CardCategory == 2) {
+				if (masterCard.CardCategory == MasterCardTableEntity.CATEGORY_HUMAN || masterCard.CardCategory == MasterCardTableEntity.CATEGORY_ANIMAL) {
 					var cardRarity = CardRarity.getInstance ((byte)masterCard.Rare);
 					var cardSubRarity = CardSubRarity.getInstance(masterCard.RareSub);
 					var cardType = CardType.getInstance(masterCard.Type);
@@ -211,7 +211,7 @@ namespace Sugoroku.Card
 			Int64 currentAttack = 0;	
 			var masterCard = this.GetCardMasterListJSONEntity (userCard.CardId);	
 			if (masterCard != null) {
-				if (masterCard.CardCategory == 0 || masterCard.CardCategory == 2) {
+				if (masterCard.CardCategory == MasterCardTableEntity.CATEGORY_HUMAN || masterCard.CardCategory == MasterCardTableEntity.CATEGORY_ANIMAL) {
 					var cardRarity = CardRarity.getInstance ((byte)masterCard.Rare);
 					var cardSubRarity = CardSubRarity.getInstance(masterCard.RareSub);
 					var cardType = CardType.getInstance(masterCard.Type);
@@ -231,7 +231,7 @@ namespace Sugoroku.Card
 			Int64 currentAttack = 0;	
 		
 
-			if (masterCard.CardCategory == 0 || masterCard.CardCategory == 2) {
+			if (masterCard.CardCategory == MasterCardTableEntity.CATEGORY_HUMAN || masterCard.CardCategory == MasterCardTableEntity.CATEGORY_ANIMAL) {
 				var cardRarity = CardRarity.getInstance ((byte)masterCard.Rare);
 				var cardSubRarity = CardSubRarity.getInstance(masterCard.RareSub);
 				var cardType = CardType.getInstance(masterCard.Type);
@@ -250,7 +250,7 @@ namespace Sugoroku.Card
 			if (onSkillCollection) {
 				var cardCtx = ObjectAccess.getCardContext ();
 				SkillTableEntity entity = SpecialEffectSkillManager.Instance.getSpecialEffectSkillDataInUserCard (cardCtx, userCard, eventData);
-				if (entity != null && entity.Category == 16) { //特殊効果スキル
+				if (entity != null && entity.Category == (byte)SkillTableEntity.CATEGORY.SPECIAL_COST) { //特殊効果スキル
 					//属性スキルと属性上昇は非対応
 					return entity.EffectValue1;
 				}
@@ -514,8 +514,8 @@ namespace Sugoroku.Card
 				if (onSkillCollection) {
 					SkillTableEntity entity = SpecialEffectSkillManager.Instance.getSpecialEffectSkillDataInUserCard (cardCtx, userCard, eventData);
 					// Special effect category 15 with type 2 or 3 raises HP.
-					if (entity != null && entity.Category == 15) { //特殊効果スキル
-						if (entity.Type == 2 || entity.Type == 3) { 
+					if (entity != null && entity.Category == (byte)SkillTableEntity.CATEGORY.SPECIAL_STATUS) { //特殊効果スキル
+						if (entity.Type == (byte)SkillTableEntity.STATUS_TYPE.HP_UP || entity.Type == (byte)SkillTableEntity.STATUS_TYPE.ATKHP_UP) { 
 							totalHp += SpecialEffectSkillManager.Instance.getStatusUpCollectionValue (entity, userCardHp);
 						}
 					}
@@ -548,8 +548,8 @@ namespace Sugoroku.Card
 				totalAtk += combo [i].CalculationAddingValue (userCardAtk);
 				if (onSkillCollection) {
 					SkillTableEntity entity = SpecialEffectSkillManager.Instance.getSpecialEffectSkillDataInUserCard (cardCtx, userCard, eventData);
-					if (entity != null && entity.Category == 15) { //特殊効果スキル
-						if (entity.Type == 1 || entity.Type == 3) { 
+					if (entity != null && entity.Category == (byte)SkillTableEntity.CATEGORY.SPECIAL_STATUS) { //特殊効果スキル
+						if (entity.Type == (byte)SkillTableEntity.STATUS_TYPE.ATK_UP || entity.Type == (byte)SkillTableEntity.STATUS_TYPE.ATKHP_UP) { 
 							totalAtk += SpecialEffectSkillManager.Instance.getStatusUpCollectionValue (entity, userCardAtk);
 						}
 					}

@@ -203,7 +203,7 @@ namespace Sugoroku.Card.Growing
             MasterCardTableEntity masterCard = null;
             if (CardApplicationContext.Instance != null) masterCard = CardApplicationContext.Instance.GetMasterCard(userCard.CardId);
             if (masterCard == null) return false;
-            if (masterCard.CardCategory != 0) return false;
+            if (masterCard.CardCategory != MasterCardTableEntity.CATEGORY_HUMAN) return false;
 
             //レベルマックスでなければ、強化出来る
             if (!IsBeyondMaxLevel(userCard)) return true;
@@ -235,8 +235,8 @@ namespace Sugoroku.Card.Growing
             if (baseMasterCard == null || selectMasterCard == null) return false;
 
             // Category 3 raises boost HP and category 4 raises boost attack.
-            bool isHpMaterial = (selectMasterCard.CardCategory == 3);
-            bool isAttackMaterial = (selectMasterCard.CardCategory == 4);
+            bool isHpMaterial = (selectMasterCard.CardCategory == MasterCardTableEntity.CATEGORY_ANCIENT_DOCUMENT_HP);
+            bool isAttackMaterial = (selectMasterCard.CardCategory == MasterCardTableEntity.CATEGORY_ANCIENT_DOCUMENT_ATTACK);
             //レベルマックスでなければ、素材に出来る
             if (!IsMaxLevel(baseCard)) return true;
             //↑を抜けて、HPカードを素材に出来る

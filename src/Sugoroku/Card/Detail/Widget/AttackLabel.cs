@@ -15,11 +15,11 @@ namespace Sugoroku.Card.Detail.Widget
 
         protected override bool IsEnableSpecialSkillType(byte skillType)
         {
-			if (skillType == 1)
+			if (skillType == (byte) SkillTableEntity.STATUS_TYPE.ATK_UP)
 			{
 				return true;
             }
-			if (skillType == 3)
+			if (skillType == (byte) SkillTableEntity.STATUS_TYPE.ATKHP_UP)
 			{
 				return true;
             }

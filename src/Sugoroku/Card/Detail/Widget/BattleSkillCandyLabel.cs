@@ -80,7 +80,7 @@ namespace Sugoroku.Card.Detail.Widget
 			CardApplicationContext context = ObjectAccess.getCardContext();
 			if (context == null) return;
 			SkillTableEntity skillData = SpecialEffectSkillManager.Instance.getSpecialEffectSkillData(context, (uint)cardId, null);
-			if (SpecialEffectSkillManager.Instance.isEnableSpecialEffectSkillInActiveEvent(skillData, false) && skillData.Category == 12 && skillData.Type == 13)
+			if (SpecialEffectSkillManager.Instance.isEnableSpecialEffectSkillInActiveEvent(skillData, false) && skillData.Category == (byte)SkillTableEntity.CATEGORY.SPECIAL_LEADER && skillData.Type == (byte)SkillTableEntity.TYPE.TYPE_BATTLE_INITIAL_TURN_COUNT)
 			{
 				// Example: a cost of 5 with EffectValue1 of 2 shows 3.
 				SpecialValue = (byte)(srcValue - (byte)skillData.EffectValue1);
