@@ -245,7 +245,7 @@ public class StageQuestMenu : MonoBehaviour {
                         }
 
                         //クリアチェック
-                        if (userStage.Status == 4){
+                        if (userStage.Status == StageUserTableEntity.STATUS_CLEAR_STAGE){
                             obj.transform.FindChild("clear").gameObject.GetComponent<UI2DSprite>().enabled = true;
                         }
 
