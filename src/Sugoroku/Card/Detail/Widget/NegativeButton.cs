@@ -29,12 +29,12 @@ namespace Sugoroku.Card.Detail.Widget {
             }
         	else {
                 var currentService = controller.CurrentCardService;
-	            var controller2  = controller.GetComponent<CardEvolutionController>();
+	            var evolutionController  = controller.GetComponent<CardEvolutionController>();
 			
                 if (currentService != CardServices.EVOLUTION) {
                     this.gameObject.SetActive(false);
                 }
-            	else if (controller2.CurrentCardEvolutionStatuses != CardEvolutionStatuses.COMMITMENT) {
+            	else if (evolutionController.CurrentCardEvolutionStatuses != CardEvolutionStatuses.COMMITMENT) {
                 	this.gameObject.SetActive(false);
             	}
         	}
