@@ -131,8 +131,8 @@ namespace Sugoroku.Card.Growing
         /// </summary>
         public bool IsMaxBoostAttack(UserCardTableEntity userCard)
         {
-            ushort maxBoostHp = (ushort)GetMaxBoostAttack(userCard);
-            if (maxBoostHp == userCard.BoostAtk) return true;
+            ushort maxBoostAttack = (ushort)GetMaxBoostAttack(userCard);
+            if (maxBoostAttack == userCard.BoostAtk) return true;
 
             return false;
         }
