@@ -43,8 +43,8 @@ public class ParallelButton : ButtonFade
         {
             var obj       = GameObject.Find("Card Adv Controller");
             if(obj != null){
-              CardAdvController cardAdvetaising = obj.GetComponent<CardAdvController>();
-              cardAdvetaising.OpenCardFormationAdv3();
+              CardAdvController cardAdvController = obj.GetComponent<CardAdvController>();
+              cardAdvController.OpenCardFormationAdv3();
 
               CardApplicationController.isPlayedCardFormationAdv3 = true;
               AppSave appsave = SingletonMonoBehaviour<AppSave>.Instance;
@@ -118,10 +118,10 @@ public class ParallelButton : ButtonFade
     {
 
         // The same window serves both skill types; SetSkillType picks which child section shows.
-        SkillInfoWindow gameobj = GameObject.Find("SkillInfoWindow").GetComponent<SkillInfoWindow>();
-        gameobj.SetSkillType(SkillInfoWindow.SKILL_TYPE.PARALLEL);
-        gameobj.SetSkillDetail(effecttext);
-        gameobj.Open();
+        SkillInfoWindow window = GameObject.Find("SkillInfoWindow").GetComponent<SkillInfoWindow>();
+        window.SetSkillType(SkillInfoWindow.SKILL_TYPE.PARALLEL);
+        window.SetSkillDetail(effecttext);
+        window.Open();
     }
 }
 }
