@@ -36,8 +36,8 @@ public class ModeSwitch : MonoBehaviour
             && CardApplicationController.isPlayedCardFormationAdv2 == false
             )
         {
-            CardAdvController cardAdvetaising = GameObject.Find("Card Adv Controller").GetComponent<CardAdvController>();
-            cardAdvetaising.OpenCardFormationAdv2();
+            CardAdvController cardAdvController = GameObject.Find("Card Adv Controller").GetComponent<CardAdvController>();
+            cardAdvController.OpenCardFormationAdv2();
 
             CardApplicationController.isPlayedCardFormationAdv2 = true;
             AppSave appsave = SingletonMonoBehaviour<AppSave>.Instance;
