@@ -117,8 +117,8 @@ public class RouletteContainer : MonoBehaviour
             && cardFormationController.CurrentMode == CardFormationMode.FORMATION
             )
         {
-            CardAdvController cardAdvetaising = GameObject.Find("Card Adv Controller").GetComponent<CardAdvController>();
-            cardAdvetaising.OpenCardFormationAdv1();
+            CardAdvController cardAdvController = GameObject.Find("Card Adv Controller").GetComponent<CardAdvController>();
+            cardAdvController.OpenCardFormationAdv1();
 
             CardApplicationController.isPlayedCardFormationAdv1 = true;
             AppSave appsave = SingletonMonoBehaviour<AppSave>.Instance;
