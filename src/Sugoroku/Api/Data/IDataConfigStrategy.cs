@@ -5,10 +5,10 @@ using Sugoroku.Api.Db.Master;
 namespace Sugoroku.Api.Data
 {
 	/// <summary>
-	/// Config entries are keyed by string name, though the parameter is named bannerDictionary.
+	/// Config entries are keyed by string name.
 	/// </summary>
 	public interface IDataConfigStrategy
 	{
-		void Execute(IDictionary<string, ConfigTableEntity> bannerDictionary);
+		void Execute(IDictionary<string, ConfigTableEntity> configDictionary);
 	}
 }
