@@ -8,7 +8,7 @@ using UnityEngine;
 /// 拡大(右から左に移動)->収縮(縦方向)->拡大
 /// </summary>
 public class StageClearChild : MonoBehaviour {
-	// 徐々にエラー吐き出すようになってきたので、定数にしユーザーがなんか変更されないようにしておく #SUGO-909
+	// 徐々にエラー吐き出すようになってきたので、定数にしユーザーがなんか変更されないようにしておく
 	private const float STR_IN_TIME				= 0.3f;
 	private const float STR_DOWN_TIME			= 0.2f;
 	private const float STR_UP_TIME				= 0.2f;

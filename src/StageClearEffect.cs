@@ -6,7 +6,7 @@ using UnityEngine;
 /// <br />
 /// </summary>
 public class StageClearEffect : MonoBehaviour {
-	// 徐々にエラー吐き出すようになってきたので、定数にしユーザーがなんか変更されないようにしておく #SUGO-909
+	// 徐々にエラー吐き出すようになってきたので、定数にしユーザーがなんか変更されないようにしておく
 
 	/// <summary>
 	/// フェーズ名称：初期化
