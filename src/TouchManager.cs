@@ -440,8 +440,7 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager>
 		// The move vector is given to ScreenToWorldPoint as a screen position at depth vecZ, so
 		// the result is a world position.
 		Vector3 nvec = new Vector3( tpInfo[0].moveDirect.x, tpInfo[0].moveDirect.y, vecZ );
-		Vector3 basePos = camera.ScreenToWorldPoint( nvec );
-		return basePos;
+		return camera.ScreenToWorldPoint( nvec );
 	}
 	
 	/// <summary>

@@ -24,8 +24,7 @@ namespace Sugoroku.Serial
 			obj.transform.localScale = new Vector3(1, 1,1);
 			obj.transform.localPosition = new Vector3(0, 0, 0);
 
-			SerialInput component = obj.GetComponent<SerialInput>(); 
-			return component;
+			return obj.GetComponent<SerialInput>();
 		}
 		
 		public void OnOkButtonClicked()

@@ -288,8 +288,7 @@ namespace System.IO
 			int offset = cellinfobytesize + buff[5] + CHUNKSIZE;
 			byte[] bData = new byte[buff.Length - offset];
 			Buffer.BlockCopy(buff, offset, bData, 0, buff.Length - offset);
-			Texture2D t2 = MyFileAccess.loadCompressTexture(bData);
-			return t2;
+			return MyFileAccess.loadCompressTexture(bData);
 		}
 		
 		private Rect GetQuad(int index)

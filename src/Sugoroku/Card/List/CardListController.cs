@@ -307,9 +307,7 @@ namespace Sugoroku.Card.List
         {
             Debug.Log("Get selection card count !");
 
-            var count = this.selectionCardList.Count;
-
-            return (count);
+            return (this.selectionCardList.Count);
         }
 
 
@@ -350,9 +348,7 @@ namespace Sugoroku.Card.List
 
             // Positions are 1-based, as taken from button names, so position 1 maps to
             // SortCardList[0]. Position 0 or one past the count throws.
-            var userCard = this.SortCardList[index - 1];
-
-            return (userCard);
+            return (this.SortCardList[index - 1]);
         }
 
 
@@ -360,9 +356,7 @@ namespace Sugoroku.Card.List
         {
             Debug.Log("Get sort card count !");
 
-            var count = this.SortCardList.Count;
-
-            return (count);
+            return (this.SortCardList.Count);
         }
 
         /// <summary>

@@ -845,8 +845,7 @@ namespace Sugoroku.Card.List.Comparison
         protected override int Compare(SortCardEntity ascCard, SortCardEntity descCard)
         {
             // This key always sorts ascending, because sortSequence is never read here.
-            int order = ascCard.Member - descCard.Member;
-            return order;
+            return ascCard.Member - descCard.Member;
         }
     }
 

@@ -71,8 +71,7 @@ namespace Sugoroku.Card.Rarity
         public static CardRarity getInstance( byte rare )
         {
             // A rarity that is not in the table throws KeyNotFoundException.
-            CardRarity _cardRarity = cardRarityDictionary[rare];
-            return _cardRarity;
+            return cardRarityDictionary[rare];
         }
     }
 }

@@ -46,8 +46,7 @@ namespace Sugoroku.Card.Rarity
         public static CardSubRarity getInstance( int subRare )
         {
             // A missing sub-rarity throws KeyNotFoundException.
-            CardSubRarity _cardSubRarity = cardSubRarityDictionary[subRare];
-            return _cardSubRarity;
+            return cardSubRarityDictionary[subRare];
         }
     }
 }

@@ -36,8 +36,7 @@ namespace Sugoroku.Serial.Widget
 			obj.transform.localScale = new Vector3(1, 1,1);
 			obj.transform.localPosition = new Vector3(0, 0, 0);
 			
-			SerialAdItem component = obj.GetComponent<SerialAdItem>(); 
-			return component;
+			return obj.GetComponent<SerialAdItem>();
 		}
 		
 		
