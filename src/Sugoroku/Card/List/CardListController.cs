@@ -132,7 +132,7 @@ namespace Sugoroku.Card.List
                     }
                     SubFooter.Instance.setOffset(116f);
 
-                    this.MaxSelection = 10;
+                    this.MaxSelection = CardSaleService.MAX_SALE_SELECTION;
                     this.cardSumStrategy = new CardSaleSumStrategy();
                     break;
             }
@@ -173,7 +173,7 @@ namespace Sugoroku.Card.List
             SortCardEntity card = this.GetUserCardByPosition(btnNum);
 
             // パーティーメンバー選択でない前提でパーティーメンバーは非選択
-            if ((fNotPartyMember && card.Member != 3) || (card.Lock == 1))
+            if ((fNotPartyMember && card.Member != SortCardEntity.MEMBER_RESERVE) || (card.Lock == 1))
                     return;
 
             // The card is added before count is read again, so the new button gets number count,

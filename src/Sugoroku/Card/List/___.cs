@@ -80,7 +80,7 @@ public class CardListManager : MonoBehaviour
 			// Only the first card at this rarity value gets the pointer, because the loop breaks
 			// on the first match. If no card matches, no pointer is created and the footer stays
 			// as it was.
-			if(rarity == 2){
+			if(rarity == Sugoroku.Card.Rarity.CardRarity.RARITY_R){
 				GameObject Thiscard = GameObject.Find("Card Button"+position);
 				CardObject = Thiscard;
 				CardMenuManager.ButtonOff(Thiscard);
