@@ -37,17 +37,17 @@ public class WinEffect : MonoBehaviour
 			{
 				// Over each 1s period, one sparkle fades in while the other fades out, then the
 				// roles swap.
-				float value = this.kiraTime / 1f;
+				float value = this.kiraTime / KIRA_EFFECT_TIME;
 				this.cKira[0].alpha = value;
 				this.cKira[1].alpha = 1f - value;
 			}
 			else
 			{
-				float value2 = this.kiraTime / 1f;
+				float value2 = this.kiraTime / KIRA_EFFECT_TIME;
 				this.cKira[0].alpha = 1f - value2;
 				this.cKira[1].alpha = value2;
 			}
-			if (1f <= this.kiraTime)
+			if (KIRA_EFFECT_TIME <= this.kiraTime)
 			{
 				this.kiraTime = 0f;
 				this.kiraTurn = (!this.kiraTurn);
@@ -104,7 +104,7 @@ public class WinEffect : MonoBehaviour
 			this.waitTime += Time.deltaTime;
 			// The threshold is 0, so this always passes on the first frame and only adds a
 			// one-frame gap.
-			if (0f <= this.waitTime)
+			if (WAIT_TIME <= this.waitTime)
 			{
 				this.phase = "ribbon_base_init";
 			}
@@ -120,7 +120,7 @@ public class WinEffect : MonoBehaviour
 			this.waitTime += Time.deltaTime;
 			// The emblem starts 0.1s after the ribbon begins its 0.6s animation, so the two
 			// overlap.
-			if (0.1f <= this.waitTime)
+			if (RIBBON_BASE_WAIT_TIME <= this.waitTime)
 			{
 				this.phase = "win_emblem_init";
 			}
@@ -134,7 +134,7 @@ public class WinEffect : MonoBehaviour
 		else if (this.phase == "win_emblem")
 		{
 			this.waitTime += Time.deltaTime;
-			if (0f <= this.waitTime)
+			if (WIN_EMBLEM_WAIT_TIME <= this.waitTime)
 			{
 				this.phase = "win_string_init";
 			}
@@ -149,7 +149,7 @@ public class WinEffect : MonoBehaviour
 		{
 			this.waitTime += Time.deltaTime;
 			// The ring starts 0.25s after the text.
-			if (0.25f <= this.waitTime)
+			if (WIN_STRING_WAIT_TIME <= this.waitTime)
 			{
 				this.phase = "win_ring_init";
 			}
@@ -165,7 +165,7 @@ public class WinEffect : MonoBehaviour
 			this.waitTime += Time.deltaTime;
 			// The sparkles start 0.5s after the ring. The phase then reaches "end" 2s later, about
 			// 2.85s after Play plus a few frames.
-			if (0.5f <= this.waitTime)
+			if (WIN_RING_WAIT_TIME <= this.waitTime)
 			{
 				this.goKira.SetActive(true);
 				this.isKira = true;
@@ -178,7 +178,7 @@ public class WinEffect : MonoBehaviour
 		else if (this.phase == "end_wait")
 		{
 			this.waitTime += Time.deltaTime;
-			if (2f <= this.waitTime)
+			if (END_WAIT_TIME <= this.waitTime)
 			{
 				this.phase = "end";
 			}
