@@ -35,7 +35,7 @@ public class SupportCategoryStrategy : MonoBehaviour, ISupportCategoryStrategy
 
 	public void Fail(ApiException apiException)
 	{
-		if (apiException.GetErrorCode() == 20106L)
+		if (apiException.GetErrorCode() == ApiException.ERROR_CODE_NO_USER_ID)
 		{
 		}
 	}

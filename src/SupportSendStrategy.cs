@@ -42,7 +42,7 @@ public class SupportSendStrategy : MonoBehaviour, ISupportSendStrategy
 	
 	public void Fail(ApiException apiException)
 	{
-		if (apiException.GetErrorCode() == 20106L)
+		if (apiException.GetErrorCode() == ApiException.ERROR_CODE_NO_USER_ID)
 		{
 		}
 	}

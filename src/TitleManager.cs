@@ -267,7 +267,7 @@ public class TitleManager : MonoBehaviour
         IAuthGetUidStrategy authGetUidStrategy = gameObject.AddComponent<SampleGetUidStrategy>();
 
         authApiBroker.RequestAuthGetUid(authGetUidStrategy, new long[] {
-            20106L
+            Sugoroku.Api.ApiException.ERROR_CODE_NO_USER_ID
         });
 
 
@@ -314,7 +314,7 @@ public class TitleManager : MonoBehaviour
 
 			//復旧データのインスタンスコードチェック
 			ResumeApiBroker.Instance.RequestCheckInstance(SingletonMonoBehaviour<SaveManager>.Instance.sugorokudata.data.InstanceCode, new long[] { 
-				20106L
+				Sugoroku.Api.ApiException.ERROR_CODE_NO_USER_ID
 			});
 
 			// Set after the request is sent, so later frames skip straight to polling.
