@@ -89,7 +89,7 @@ namespace Sugoroku.Card.List
             var cardApplicationController = GameObject.Find("Card Application Controller").GetComponent<CardApplicationController>();
 
 
-            var controller = GameObject.Find("Card Application Context").GetComponent<CardGrowingContext>();
+            var growingContext = GameObject.Find("Card Application Context").GetComponent<CardGrowingContext>();
             // The strategy is reset first so that a service without its own case leaves it null
             // and not the previous one. For evolution MaxSelection keeps whatever value it had
             // before.
@@ -444,8 +444,7 @@ namespace Sugoroku.Card.List
         public static int CompareLevel(SortCardEntity ascCard, SortCardEntity descCard, bool sortSequence)
         {
             // Every sort puts the member comparison first, so its grouping beats the chosen key.
-            // The chosen key comes second and the rest break ties in the listed order. The
-            // variable names here do not match the types they hold; the types decide the order.
+            // The chosen key comes second and the rest break ties in the listed order.
             var topComparison   = new CardMemberComparison(sortSequence) as CardComparison;
             var levelComparison = new CardLevelComparison(sortSequence);
             var idComparison    = new CardIdComparison(sortSequence);
@@ -493,17 +492,17 @@ namespace Sugoroku.Card.List
         public static int CompareHp(SortCardEntity ascCard, SortCardEntity descCard, bool sortSequence)
         {
             var topComparison   = new CardMemberComparison(sortSequence) as CardComparison;
-            var levelComparison = new CardHpComparison(sortSequence);
+            var hpComparison    = new CardHpComparison(sortSequence);
             var idComparison    = new CardIdComparison(sortSequence);
-            var hpComparison    = new CardLevelComparison(sortSequence);
+            var levelComparison = new CardLevelComparison(sortSequence);
             var atkComparison   = new CardAttackComparison(sortSequence);
             var rarComparison   = new CardRarityComparison(sortSequence);
             var acqComparison   = new CardAcquisitionComparison(sortSequence);
             var costComparison  = new CardCostComparison(sortSequence);
 
-            topComparison.SetNextComparison(levelComparison).
+            topComparison.SetNextComparison(hpComparison).
             SetNextComparison(idComparison).      
-            SetNextComparison(hpComparison).      
+            SetNextComparison(levelComparison).      
             SetNextComparison(atkComparison).     
             SetNextComparison(rarComparison).     
             SetNextComparison(acqComparison).     
@@ -535,18 +534,18 @@ namespace Sugoroku.Card.List
         public static int CompareAttack(SortCardEntity ascCard, SortCardEntity descCard, bool sortSequence)
         {
             var topComparison   = new CardMemberComparison(sortSequence) as CardComparison;
-            var levelComparison = new CardAttackComparison(sortSequence);
+            var atkComparison   = new CardAttackComparison(sortSequence);
             var idComparison    = new CardIdComparison(sortSequence);
-            var hpComparison    = new CardLevelComparison(sortSequence);
-            var atkComparison   = new CardHpComparison(sortSequence);
+            var levelComparison = new CardLevelComparison(sortSequence);
+            var hpComparison    = new CardHpComparison(sortSequence);
             var rarComparison   = new CardRarityComparison(sortSequence);
             var acqComparison   = new CardAcquisitionComparison(sortSequence);
             var costComparison  = new CardCostComparison(sortSequence);
 
-            topComparison.SetNextComparison(levelComparison).
+            topComparison.SetNextComparison(atkComparison).
             SetNextComparison(idComparison).      
-            SetNextComparison(hpComparison).      
-            SetNextComparison(atkComparison).     
+            SetNextComparison(levelComparison).      
+            SetNextComparison(hpComparison).     
             SetNextComparison(rarComparison).     
             SetNextComparison(acqComparison).     
             SetNextComparison(costComparison);
@@ -577,19 +576,19 @@ namespace Sugoroku.Card.List
         public static int CompareRarity(SortCardEntity ascCard, SortCardEntity descCard, bool sortSequence)
         {
             var topComparison   = new CardMemberComparison(sortSequence) as CardComparison;
-            var levelComparison = new CardRarityComparison(sortSequence);
+            var rarComparison   = new CardRarityComparison(sortSequence);
             var idComparison    = new CardIdComparison(sortSequence);
-            var hpComparison    = new CardLevelComparison(sortSequence);
-            var atkComparison   = new CardHpComparison(sortSequence);
-            var rarComparison   = new CardAttackComparison(sortSequence);
+            var levelComparison = new CardLevelComparison(sortSequence);
+            var hpComparison    = new CardHpComparison(sortSequence);
+            var atkComparison   = new CardAttackComparison(sortSequence);
             var acqComparison   = new CardAcquisitionComparison(sortSequence);
             var costComparison  = new CardCostComparison(sortSequence);
 
-            topComparison.SetNextComparison(levelComparison).
+            topComparison.SetNextComparison(rarComparison).
             SetNextComparison(idComparison).      
-            SetNextComparison(hpComparison).      
+            SetNextComparison(levelComparison).      
+            SetNextComparison(hpComparison).     
             SetNextComparison(atkComparison).     
-            SetNextComparison(rarComparison).     
             SetNextComparison(acqComparison).     
             SetNextComparison(costComparison);
 
@@ -665,20 +664,20 @@ namespace Sugoroku.Card.List
         public static int CompareAcquisition(SortCardEntity ascCard, SortCardEntity descCard, bool sortSequence)
         {
             var topComparison   = new CardMemberComparison(sortSequence) as CardComparison;
-            var levelComparison = new CardAcquisitionComparison(sortSequence);
+            var acqComparison   = new CardAcquisitionComparison(sortSequence);
             var idComparison    = new CardIdComparison(sortSequence);
-            var hpComparison    = new CardLevelComparison(sortSequence);
-            var atkComparison   = new CardHpComparison(sortSequence);
-            var rarComparison   = new CardAttackComparison(sortSequence);
-            var acqComparison   = new CardRarityComparison(sortSequence);
+            var levelComparison = new CardLevelComparison(sortSequence);
+            var hpComparison    = new CardHpComparison(sortSequence);
+            var atkComparison   = new CardAttackComparison(sortSequence);
+            var rarComparison   = new CardRarityComparison(sortSequence);
             var costComparison  = new CardCostComparison(sortSequence);
 
-            topComparison.SetNextComparison(levelComparison).
+            topComparison.SetNextComparison(acqComparison).
             SetNextComparison(idComparison).      
-            SetNextComparison(hpComparison).      
+            SetNextComparison(levelComparison).      
+            SetNextComparison(hpComparison).     
             SetNextComparison(atkComparison).     
             SetNextComparison(rarComparison).     
-            SetNextComparison(acqComparison).     
             SetNextComparison(costComparison);
 
             return topComparison.Order(ascCard, descCard);
@@ -707,21 +706,21 @@ namespace Sugoroku.Card.List
         public static int CompareCost(SortCardEntity ascCard, SortCardEntity descCard, bool sortSequence)
         {
             var topComparison   = new CardMemberComparison(sortSequence) as CardComparison;
-            var levelComparison = new CardCostComparison(sortSequence);
+            var costComparison  = new CardCostComparison(sortSequence);
             var idComparison    = new CardIdComparison(sortSequence);
-            var hpComparison    = new CardLevelComparison(sortSequence);
-            var atkComparison   = new CardHpComparison(sortSequence);
-            var rarComparison   = new CardAttackComparison(sortSequence);
-            var acqComparison   = new CardRarityComparison(sortSequence);
-            var costComparison  = new CardAcquisitionComparison(sortSequence);
+            var levelComparison = new CardLevelComparison(sortSequence);
+            var hpComparison    = new CardHpComparison(sortSequence);
+            var atkComparison   = new CardAttackComparison(sortSequence);
+            var rarComparison   = new CardRarityComparison(sortSequence);
+            var acqComparison   = new CardAcquisitionComparison(sortSequence);
 
-            topComparison.SetNextComparison(levelComparison).
+            topComparison.SetNextComparison(costComparison).
             SetNextComparison(idComparison).      
-            SetNextComparison(hpComparison).      
+            SetNextComparison(levelComparison).      
+            SetNextComparison(hpComparison).     
             SetNextComparison(atkComparison).     
             SetNextComparison(rarComparison).     
-            SetNextComparison(acqComparison).     
-            SetNextComparison(costComparison);
+            SetNextComparison(acqComparison);
 
             return topComparison.Order(ascCard, descCard);
         }
@@ -840,19 +839,18 @@ namespace Sugoroku.Card.List
             var topComparison       = new CardMemberComparison(sortSequence) as CardComparison;
             var skillLevelComparison= new CardSkillLevelComparison(sortSequence);
 
-            var levelComparison = new CardIdComparison(sortSequence);
-            var idComparison    = new CardLevelComparison(sortSequence);
+            var idComparison    = new CardIdComparison(sortSequence);
+            var levelComparison = new CardLevelComparison(sortSequence);
             var hpComparison    = new CardHpComparison(sortSequence);
             var atkComparison   = new CardAttackComparison(sortSequence);
             var rarComparison   = new CardRarityComparison(sortSequence);
             var acqComparison   = new CardAcquisitionComparison(sortSequence);
             var costComparison  = new CardCostComparison(sortSequence);
 
-            // For skill level, the id comparison comes second and level third, because the
-            // variable names are swapped compared with the types.
+            // For skill level, the id comparison comes second and level third.
             topComparison.SetNextComparison(skillLevelComparison).
-            SetNextComparison(levelComparison).
-            SetNextComparison(idComparison).      
+            SetNextComparison(idComparison).
+            SetNextComparison(levelComparison).      
             SetNextComparison(hpComparison).      
             SetNextComparison(atkComparison).     
             SetNextComparison(rarComparison).     
