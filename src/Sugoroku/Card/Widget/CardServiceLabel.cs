@@ -11,7 +11,7 @@ namespace Sugoroku.Card.Widget
     {
         void Start()
         {
-            string tmpName = string.Empty;
+            string serviceName = string.Empty;
 
             CardApplicationController cardController = GameObject.Find("Card Application Controller").GetComponent<CardApplicationController>();
 
@@ -19,24 +19,24 @@ namespace Sugoroku.Card.Widget
             switch (cardController.CurrentCardService)
             {
                 case CardServices.GROWING:
-                    tmpName = "強化合成";
+                    serviceName = "強化合成";
                     break;
                 case CardServices.EVOLUTION:
-                    tmpName = "進化合成";
+                    serviceName = "進化合成";
                     break;
                 case CardServices.FORMATION:
-                    tmpName = "パーティー編成";
+                    serviceName = "パーティー編成";
                     break;
                 case CardServices.CHARA:
-                    tmpName = "キャラ一覧/売却";
+                    serviceName = "キャラ一覧/売却";
                     break;
                 case CardServices.MATERIAL:
-                    tmpName = "進化素材一覧/売却";
+                    serviceName = "進化素材一覧/売却";
                     break;
             }
 
             UILabel uilabel = this.gameObject.GetComponent<UILabel>();
-            uilabel.text = tmpName;
+            uilabel.text = serviceName;
         }
 
         void Update()
