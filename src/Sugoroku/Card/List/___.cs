@@ -29,8 +29,8 @@ public class CardListManager : MonoBehaviour
 		// Disabling the card button stops further taps from creating another pointer on "Execute
 		// Button".
 		CardObject.GetComponent<UIButton>().isEnabled = false;
-		GameObject a = GameObject.Find("Execute Button"); 
-		GameObject obj = CommonYubi.Create(a.transform, new Vector3(50.0f,114.0f,0.0f), true, 100); // 生成
+		GameObject executeButton = GameObject.Find("Execute Button"); 
+		GameObject obj = CommonYubi.Create(executeButton.transform, new Vector3(50.0f,114.0f,0.0f), true, 100); // 生成
 		obj.name = "CommonYubi2";
 	}
 
@@ -153,7 +153,7 @@ public class CardListManager : MonoBehaviour
 			yield break;
 		}
 
-		GameObject CommonYuib = new GameObject("TutoApiBroker",new[] { typeof(TutoApiBroker) });
+		GameObject tutoApiBrokerObject = new GameObject("TutoApiBroker",new[] { typeof(TutoApiBroker) });
 
 		if(GlobalTutorial.Progress == 30){
 			// Waits one frame so the card list buttons exist before CreateYubi looks them up by
