@@ -522,8 +522,8 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager>
 		if ( li < 0 ) return;
 		// Clears only this layer's bit. The mask is then no longer -1, so screen touches cannot
 		// start until clearLayerMask.
-		int z = ~( 1 << li );
-		layerMask = layerMask & z;
+		int otherLayers = ~( 1 << li );
+		layerMask = layerMask & otherLayers;
 	}
 	
 	/// <summary>
