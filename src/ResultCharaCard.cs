@@ -64,7 +64,7 @@ public class ResultCharaCard : MonoBehaviour {
 	public const string PHASE_END					= "end";
 
 	// 時間
-	// 徐々にエラー吐き出すようになってきたので、定数にしユーザーがなんか変更されないようにしておく #SUGO-909
+	// 徐々にエラー吐き出すようになってきたので、定数にしユーザーがなんか変更されないようにしておく
 	private const float FADE_IN_TIME				= 0.5f;	// フェードイン時間(秒)
 	private const float COUNT_TIME					= 0.2f;	// カウント時間(秒)
 
@@ -169,7 +169,7 @@ public class ResultCharaCard : MonoBehaviour {
 		}
 		result.transform.parent = parent.transform;
 		// The 0.9 scale is applied after parenting so it is local to parent.
-		result.transform.localScale = new Vector3(0.9f, 0.9f, 0.9f);	// #SUGO-3314
+		result.transform.localScale = new Vector3(0.9f, 0.9f, 0.9f);
 		return result.GetComponent<ResultCharaCard>();
 	}
 
