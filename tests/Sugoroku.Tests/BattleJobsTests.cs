@@ -53,18 +53,23 @@ namespace Sugoroku.Tests
 
 		// ---- battle ----
 
+		// the start-up data the battle reads: the skill master in the card context, the enemy master
+		static void BattleMasters(EngineWorld world)
+		{
+			world.Server.State.User(1001)["device"] = Sugoroku.Api.ApiBroker.GetDeviceIdentifier();
+			GlobalTutorial.IsTutorial = false;
+			new GameObject("Card Application Context").AddComponent<CardApplicationContext>();
+			Named<SkillApiBroker>("Skill Api Broker").GetComponent<SkillApiBroker>().RequestSkillList(new SkillListStrategy());
+			EnemyApiBroker enemies = Named<EnemyApiBroker>("EnemyApiBroker").GetComponent<EnemyApiBroker>();
+			Assert.True(world.Pump(() => enemies.IsFinishEnemyList && CardApplicationContext.Instance.SkillDictionary != null));
+		}
+
 		[Fact]
 		public void TheBattleSetsUpItsEnemiesFromTheServersMaster()
 		{
 			using (var world = new EngineWorld(true))
 			{
-				world.Server.State.User(1001)["device"] = Sugoroku.Api.ApiBroker.GetDeviceIdentifier();
-				GlobalTutorial.IsTutorial = false;
-				// the start-up data the battle reads: the skill master in the card context, the enemy master
-				new GameObject("Card Application Context").AddComponent<CardApplicationContext>();
-				Named<SkillApiBroker>("Skill Api Broker").GetComponent<SkillApiBroker>().RequestSkillList(new SkillListStrategy());
-				EnemyApiBroker enemies = Named<EnemyApiBroker>("EnemyApiBroker").GetComponent<EnemyApiBroker>();
-				Assert.True(world.Pump(() => enemies.IsFinishEnemyList && CardApplicationContext.Instance.SkillDictionary != null));
+				BattleMasters(world);
 
 				// the board hands on a slime and the boss; the battle's first frame sets them up
 				BtlInit.SetEnemyID(new[] { 1, 3 });
@@ -86,12 +91,7 @@ namespace Sugoroku.Tests
 		{
 			using (var world = new EngineWorld(true))
 			{
-				world.Server.State.User(1001)["device"] = Sugoroku.Api.ApiBroker.GetDeviceIdentifier();
-				GlobalTutorial.IsTutorial = false;
-				new GameObject("Card Application Context").AddComponent<CardApplicationContext>();
-				Named<SkillApiBroker>("Skill Api Broker").GetComponent<SkillApiBroker>().RequestSkillList(new SkillListStrategy());
-				EnemyApiBroker enemies = Named<EnemyApiBroker>("EnemyApiBroker").GetComponent<EnemyApiBroker>();
-				Assert.True(world.Pump(() => enemies.IsFinishEnemyList && CardApplicationContext.Instance.SkillDictionary != null));
+				BattleMasters(world);
 
 				// the last battle was won in its second round; the next one meets a slime and the boss
 				BtlInit.SetEnemyID(new[] { 1, 3 });
