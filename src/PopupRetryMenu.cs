@@ -184,15 +184,7 @@ public class PopupRetryMenu : MonoBehaviour
         if (retryQue.ContainsKey(Code.NoConnect) && (retryQue[Code.NoConnect].Count > 0))
         {
             // 通信不可ダイアログ
-            var obj = PopupOkMenu.createInstance();
-            if (obj != null)
-            {
-                obj.setBodyText(ERROR_MESSAGE_NO_CONNECT);
-                obj.callBackClose.set(gameObject, "OnRetry");
-                obj.setFrameSize(PopupMenuFrame.SizeType.Small);
-            }
-
-            setPopupMenu(obj);
+            popupRetry(ERROR_MESSAGE_NO_CONNECT);
             return;
         }
         else if (retryQue.ContainsKey(Code.RetryConfirm) && (retryQue[Code.RetryConfirm].Count > 0))
@@ -252,12 +244,20 @@ public class PopupRetryMenu : MonoBehaviour
             return;
         }
 
+        popupRetry(message);
+    }
+
+    /// <summary>
+    /// リトライダイアログをポップ
+    /// </summary>
+    /// <param name="message"></param>
+    private void popupRetry(string message)
+    {
         var obj = PopupOkMenu.createInstance();
         if (obj != null)
         {
             obj.setBodyText(message);
-            // Closing this dialog calls OnRetry by name, which resends every queued request, not
-            // only rData.
+            // Closing this dialog calls OnRetry by name, which resends every queued request.
             obj.callBackClose.set(gameObject, "OnRetry");
             obj.setFrameSize(PopupMenuFrame.SizeType.Small);
         }
