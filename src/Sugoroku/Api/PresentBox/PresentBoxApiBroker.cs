@@ -97,52 +97,24 @@ namespace Sugoroku.Api.PresentBox
                 queryDictionary.Add(queryKey, queryValue);
             }
             var fCount = path == PATH_GET_COUNT;
-            StartCoroutine(GetJSON(path, json => ResponsePresentFor(json, fCount), queryDictionary));
-        }
-
-        // Only the strategy of the request's own kind is handed this response.
-        private void ResponsePresentFor(string json, bool fCount)
-        {
-            var heldCount = presentStrategy;
-            var heldList = presentListStrategy;
-            if (fCount)
-            {
-                presentListStrategy = null;
-            }
-            else
-            {
-                presentStrategy = null;
-            }
-
-            ResponsePresent(json);
-
-            if (fCount)
-            {
-                presentListStrategy = presentListStrategy ?? heldList;
-            }
-            else
-            {
-                presentStrategy = presentStrategy ?? heldCount;
-            }
+            StartCoroutine(GetJSON(path, json => ResponsePresent(json, fCount), queryDictionary));
         }
 
         /// <summary>
         /// Count and list requests share this handler; each response is given only to the strategy
         /// of its own kind.
         /// </summary>
-        private void ResponsePresent(string json)
+        private void ResponsePresent(string json, bool fCount)
         {
             Log.i("ResponsePresentList JSON = " + json);
 
             if (apiException != default(ApiException))
             {
-                if (presentStrategy != null)
+                if (fCount && presentStrategy != null)
                 {
-                    // When both strategies are set, the list strategy's Fail result wins because
-                    // it is assigned last.
                     json = presentStrategy.Fail(apiException);
                 }
-                if (presentListStrategy != null)
+                if (!fCount && presentListStrategy != null)
                 {
                     json = presentListStrategy.Fail(apiException);
                 }
@@ -160,14 +132,14 @@ namespace Sugoroku.Api.PresentBox
             // substitute JSON.
             IDictionary jsonIDictionary = (IDictionary)Json.Deserialize(json);
 
-            if (presentStrategy != null)
+            if (fCount && presentStrategy != null)
             {
                 presentStrategy.Execute(jsonIDictionary);
                 // Strategies are cleared after use, so a late or duplicate response does nothing.
                 presentStrategy = null;
             }
 
-            if (presentListStrategy != null)
+            if (!fCount && presentListStrategy != null)
             {
                 presentListStrategy.Execute(jsonIDictionary, DATE_FORMAT);
                 presentListStrategy = null;
