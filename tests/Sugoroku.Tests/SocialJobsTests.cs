@@ -270,7 +270,7 @@ namespace Sugoroku.Tests
 				Assert.Equal(3, reward.PointRewardList.Count);
 			}
 		}
-			// ---- rules and error paths ----
+		// ---- rules and error paths ----
 
 		[Fact]
 		public void ADrawTheServerRefusesStaysOnTheMenuAndAddsNoCard()
