@@ -226,9 +226,6 @@ public class BtlInit : MonoBehaviour
 
         SaveManager.Instance.btldata.data.SklUseRecord = 0;
 
-        // EnemyIndex is already 0 here; it is set again so the battle starts from the first enemy.
-        SaveManager.Instance.btldata.data.EnemyIndex = 0;
-
         // Static counters shared outside this class, zeroed here so counts from the last battle
         // are not kept.
         BtlDropObject.BoxNum = 0;
