@@ -49,7 +49,6 @@ namespace Sugoroku.Card.Magic.Widget
 			foreach( int _key in _necessaryMaterialDictionary.Keys ) {
 				for( int i = 1; i <= _necessaryMaterialDictionary[_key]; i++ ) {
 					_i++;
-					_materialCount = _i;
 					GameObject _cardPrefab = ( GameObject )Instantiate( Resources.Load( "Prefab/Card/Absorption Card 2D Sprite" ) );
 					_cardPrefab.name = "Card 2D Sprite" + _i;
 					_cardPrefab.transform.parent = gameObject.transform;
@@ -99,6 +98,7 @@ namespace Sugoroku.Card.Magic.Widget
 					}
 				}
 			}
+			_materialCount = _i;
 		}
 		
 		/// <summary>
