@@ -91,17 +91,8 @@ namespace Sugoroku.Card.Book.Widget {
 					}
 					else
 					{
-						// Unowned cards get a far-future or epoch date so they land at the end of
-						// the "入手順" sort; the date is set again from the current order before each
-						// later sort.
-						if (this.sortOrder == SORT_ORDER_UP)
-						{
-							albumSortInfo.GetDate = System.DateTime.Parse("2100/01/01 00:00:00");
-						}
-						else
-						{
-							albumSortInfo.GetDate = System.DateTime.Parse("1970/01/01 00:00:00");
-						}
+						// The date is set again from the current order before each later sort.
+						albumSortInfo.GetDate = GetUnownedDate(this.sortOrder);
 					}
 					// sortInfo is filled only once; later calls reuse it with the albumList seen
 					// on the first call.
@@ -123,7 +114,7 @@ namespace Sugoroku.Card.Book.Widget {
 					if (albumList.ContainsKey(itemList[i].Key) == false)
 					{
 						AlbumSortInfo unownedInfo = itemList[i].Value;
-						unownedInfo.GetDate = System.DateTime.Parse((s_order == SORT_ORDER_UP) ? "2100/01/01 00:00:00" : "1970/01/01 00:00:00");
+						unownedInfo.GetDate = GetUnownedDate(s_order);
 						itemList[i] = new KeyValuePair<int, AlbumSortInfo>(itemList[i].Key, unownedInfo);
 					}
 				}
@@ -246,6 +237,14 @@ namespace Sugoroku.Card.Book.Widget {
 		private int SortAttributeDown(KeyValuePair<int, AlbumSortInfo> v1, KeyValuePair<int, AlbumSortInfo> v2)
 		{ return v2.Value.Attribute - v1.Value.Attribute; }
 		
+		/// <summary>
+		/// Unowned cards get a far-future or epoch date so they land at the end of the "入手順" sort.
+		/// </summary>
+		private static System.DateTime GetUnownedDate(string order)
+		{
+			return System.DateTime.Parse((order == SORT_ORDER_UP) ? "2100/01/01 00:00:00" : "1970/01/01 00:00:00");
+		}
+
 		/// <summary>
 		/// Returns 0 for equal dates such as unowned cards.
 		/// </summary>
