@@ -79,7 +79,7 @@ public class MapRouletteSwipeIcon : MonoBehaviour
 	{
 		if ( !fSwipeAnime ){	return;	}
 
-		SwipeIcon tmpSwipeIcon = ( swipeIcon != null ) ? swipeIcon : activeSwipeIcon;
+		SwipeIcon tmpSwipeIcon = activeSwipeIcon;
 		if ( tmpSwipeIcon == null ){
 			// If the reference was already dropped, the icon is found among the children instead.
 			tmpSwipeIcon = gObjTrans.GetComponentInChildren<SwipeIcon>();
