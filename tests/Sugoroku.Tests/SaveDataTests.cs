@@ -6,6 +6,15 @@ namespace Sugoroku.Tests
 	/// <summary>The save data (AppSave on SaveManagerBase), written encrypted with its checksum.</summary>
 	public class SaveDataTests
 	{
+		// a save manager whose data is AppSave's header alone
+		public class HeaderOnlySave : SaveManagerBase<HeaderOnlySave>
+		{
+			protected override void WriteBuffer(ref BinaryWriter bw)
+			{
+				bw.Write(new AppSave.SaveHeader().data);
+			}
+		}
+
 		static AppSave Attach()
 		{
 			SaveManagerBase<AppSave>.Attach<AppSave>("AppSave");
@@ -62,11 +71,8 @@ namespace Sugoroku.Tests
 			{
 				AppSave save = Attach();
 				string file = UnityEngine.Application.persistentDataPath + AppSave.SAVE_FILE_NAME;
-				// a save cut short after its header: encrypted and checksummed as Write does, the data missing
-				byte[] plain = new AppSave.SaveHeader().data;
-				File.WriteAllBytes(file, Cryptos.Crypto.EncryptBinary(plain, "SAVE_DATA_PASSWORD"));
-				using (var bw = new BinaryWriter(File.Create(file + "2")))
-					bw.Write(System.BitConverter.ToString(System.Security.Cryptography.MD5.HashData(plain)).ToLower().Replace("-", ""));
+				// a save cut short after its header, encrypted and checksummed by the game's own Write
+				new UnityEngine.GameObject("HeaderOnlySave").AddComponent<HeaderOnlySave>().Write(file);
 				byte[] stored = File.ReadAllBytes(file);
 
 				Assert.False(save.Read(file));
