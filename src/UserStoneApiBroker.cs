@@ -27,13 +27,16 @@ public class UserStoneApiBroker : Sugoroku.Api.ApiBroker
 	}
 
     /// <summary>
-    /// Unlike the user status reply, a null parse result is passed straight through here, and
-    /// GetUserStone throws on it.
+    /// As with the user status reply, a null parse result keeps the last balance, and
+    /// IsStoneFinish is set either way.
     /// </summary>
     private void RespondGet(String json)
     {
 		IDictionary jsonRoot = ( IDictionary )MiniJSON.Json.Deserialize(json);
-		SetUserStone(jsonRoot);
+		if((jsonRoot != null))
+        {
+			SetUserStone(jsonRoot);
+		}
 
 		this.IsStoneFinish = true;
 	}

@@ -171,6 +171,19 @@ namespace Sugoroku.Tests
 		}
 
 		[Fact]
+		public void AStoneBalanceTheServerRefusesStillEndsTheHeadersWait()
+		{
+			// a device the server doesn't know: stone/status answers an error code
+			using (var world = new EngineWorld(true))
+			{
+				var stone = new GameObject("User Api Stone").AddComponent<UserStoneApiBroker>();
+				stone.RequestGet();
+				Assert.True(world.Pump(() => stone.IsStoneFinish));
+				Assert.Null(stone.userStoneTableEntity);
+			}
+		}
+
+		[Fact]
 		public void TheLoginBonusWindowStampsEveryDayUpToTodays()
 		{
 			using (var world = Player())
