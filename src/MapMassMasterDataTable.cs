@@ -48,13 +48,6 @@ public class MapMassMasterDataTable {
 					short id = MyFileAccess.readShort(readDatas,nowReadPos);
 					nowReadPos = nowReadPos + 2;
 					
-					// An out-of-range id skips only its own id field, so the following fields are
-					// read as the next record.
-					if( id < 0 || id >= DATA_MAX ) {
-						continue;
-					}
-					
-					
 					MapEventDefine.MapEventType eventType = (MapEventDefine.MapEventType)MyFileAccess.readShort(readDatas,nowReadPos);
 					nowReadPos = nowReadPos + 2;
 					short nextEventId = MyFileAccess.readShort(readDatas,nowReadPos);
@@ -72,8 +65,11 @@ public class MapMassMasterDataTable {
 						}
 					}
 					
-					// Ids never written stay null here, and getMasterData returns that null rather
-					// than the default event.
+					// A record with an out-of-range id is read through and dropped. Ids never written
+					// stay null here, and getMasterData returns that null rather than the default event.
+					if( id < 0 || id >= DATA_MAX ) {
+						continue;
+					}
 					massMasterDataTable[id] = new MapEvent(eventType,nextEventId,eventParam);
 				}
 			}

@@ -252,6 +252,29 @@ namespace Sugoroku.Tests
 		}
 
 		[Fact]
+		public void ASquareRecordWithAnIdOutsideTheTableIsReadThroughAndTheNextOneLoads()
+		{
+			using (var world = new EngineWorld())
+			{
+				// two records: the first names id 5 of a two-square table and has two parameters
+				string dir = Path.Combine(Application.persistentDataPath, "bin", "Map");
+				Directory.CreateDirectory(dir);
+				using (var w = new BinaryWriter(File.Create(Path.Combine(dir, "MapMassEventMaster.bytes"))))
+				{
+					w.Write("EVNT".ToCharArray());
+					w.Write(2);
+					w.Write((short)5); w.Write((short)MapEventDefine.MapEventType.Heal); w.Write((short)-1); w.Write((short)2); w.Write(30); w.Write(40);
+					w.Write((short)1); w.Write((short)MapEventDefine.MapEventType.GetMedal); w.Write((short)-1); w.Write((short)1); w.Write(100);
+				}
+				MapMassMasterDataTable.initialize();
+				MapEvent square = MapMassMasterDataTable.getMasterData(1);
+				Assert.Equal(MapEventDefine.MapEventType.GetMedal, square.eventType);
+				Assert.Equal(new[] { 100 }, square.getParamTable());
+				MapMassMasterDataTable.release();
+			}
+		}
+
+		[Fact]
 		public void TheSlotLoadsItsTablesAndTicketsAndGivesTheSlatesChanceToTheRedChestOnceAllAreFound()
 		{
 			using (var world = new EngineWorld(true))
