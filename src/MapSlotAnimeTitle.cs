@@ -165,8 +165,8 @@ public class MapSlotAnimeTitle : MapSlotAnimeBase
 				}
 				trans = trans.parent;
 			}
-			vecFallTexts = new Vector3[spriteTexts.Length];
 		}
+		vecFallTexts = new Vector3[spriteTexts.Length];
 		
 		//表示位置調整
 		for(int ii = 0, max = spriteTexts.Length ; ii < max ; ii++)

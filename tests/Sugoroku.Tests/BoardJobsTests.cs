@@ -275,6 +275,27 @@ namespace Sugoroku.Tests
 		}
 
 		[Fact]
+		public void TheSlotTitleRaisesItsLettersAboveTheScreenWhenItsFirstLetterSlotIsEmpty()
+		{
+			using (var world = new EngineWorld())
+			{
+				// the title as its prefab holds it: a frame and two letter slots, the first empty
+				var title = new GameObject("SlotTitle");
+				title.SetActive(false);
+				MapSlotAnimeTitle anime = title.AddComponent<MapSlotAnimeTitle>();
+				UISprite letter = Child(title, "Letter1").AddComponent<UISprite>();
+				letter.height = 40;
+				var fields = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+				typeof(MapSlotAnimeTitle).GetField("spriteTexts", fields).SetValue(anime, new UISprite[] { null, letter });
+				typeof(MapSlotAnimeTitle).GetField("spriteFrame", fields).SetValue(anime, Child(title, "Frame").AddComponent<UISprite>());
+				title.SetActive(true);
+				Engine.RunFrame();
+				// half the screen up, then half the letter
+				Assert.Equal(Screen.height / 2f + 20f, letter.transform.localPosition.y);
+			}
+		}
+
+		[Fact]
 		public void TheSlotLoadsItsTablesAndTicketsAndGivesTheSlatesChanceToTheRedChestOnceAllAreFound()
 		{
 			using (var world = new EngineWorld(true))
