@@ -630,9 +630,10 @@ public class EnterProceedManager : MonoBehaviour
                     //ヘルパーはフレンドは反映しない
                     if (!fHelperCard || FriendMenu.FriendData.isFriend)
                     {
-                        // Stores the master skill object itself and then sets Cost and Name on it,
-                        // so the shared entry in SkillDictionary is changed as well.
-                        SingletonMonoBehaviour<SaveManager>.Instance.sugorokudata.data.SugorokuSkill[j]      = skill;
+                        // Stores a copy of the master skill and then sets this card's Cost and Name
+                        // on it, so the shared entry in SkillDictionary stays as it is.
+                        SingletonMonoBehaviour<SaveManager>.Instance.sugorokudata.data.SugorokuSkill[j]      = new SkillTableEntity();
+                        SingletonMonoBehaviour<SaveManager>.Instance.sugorokudata.data.SugorokuSkill[j].copy(skill);
                         SingletonMonoBehaviour<SaveManager>.Instance.sugorokudata.data.SugorokuSkill[j].Cost = cardSkill.SkillTurn;
                         SingletonMonoBehaviour<SaveManager>.Instance.sugorokudata.data.SugorokuSkill[j].Name = cardSkill.SkillName;
                         sugoroku_idx++;

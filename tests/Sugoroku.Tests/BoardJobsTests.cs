@@ -369,7 +369,9 @@ namespace Sugoroku.Tests
 				server.User(1001)["decks"]["1"] = new System.Text.Json.Nodes.JsonArray(0, 5002, 5003, 5004, 5007, 5001);
 				server.Root["skills"]["4"] = GameServer.J.O("skill_id", 4, "category", 4, "name", "近道", "type", 1);
 				server.Root["card_skills"].AsArray().Add(GameServer.J.O("card_id", 104, "skill_id", 3, "skill_name", "騎士の誓い"));
-				server.Root["card_skills"].AsArray().Add(GameServer.J.O("card_id", 103, "skill_id", 4, "skill_name", "近道"));
+				server.Root["card_skills"].AsArray().Add(GameServer.J.O("card_id", 103, "skill_id", 4, "skill_name", "近道", "skill_turn", 5));
+				// the same sugoroku skill on 102 (position 4), under its own name and turns
+				server.Root["card_skills"].AsArray().Add(GameServer.J.O("card_id", 102, "skill_id", 4, "skill_name", "抜け道", "skill_turn", 2));
 				var helpers = KeptForTheQuest(world);
 
 				// the quest: world 1001 stage 1, deck 1, the first helper (a friend)
@@ -389,6 +391,9 @@ namespace Sugoroku.Tests
 				// leader slot 0 from party position 5 (the last card), slot 1 from the friend helper's 105
 				Assert.Equal("騎士の誓い", run.data.LeaderSkill[0].Name);
 				Assert.Equal("ヒール", run.data.LeaderSkill[1].Name);
+				// each card keeps its own name and turns for the shared skill; the master is left as it was
+				Assert.Equal(new object[] { "近道", 5, "抜け道", 2 }, new object[] { run.data.SugorokuSkill[2].Name, (int)run.data.SugorokuSkill[2].Cost, run.data.SugorokuSkill[4].Name, (int)run.data.SugorokuSkill[4].Cost });
+				Assert.Equal("近道", Object.FindObjectOfType<Sugoroku.Card.CardApplicationContext>().SkillDictionary[4].Name);
 
 				// a helper who is not a friend: its card's sugoroku skill is not taken, the deck's is
 				SaveManager.DeleteData();
