@@ -505,9 +505,9 @@ public class MapTutorialManager
         if (tips == TipsType.None) return true;
         // 進捗度ﾌﾗｸﾞ
         int ind = (int)tips;
-        // All listed values are below 256, so spindex is always 0 for them.
-        int spindex = ind >> 8;
-        long bit = 1 << (ind & 0x0000FFFF);
+        // Tip ind is bit ind % 32 of word ind / 32, the layout AppSave converts older saves to.
+        int spindex = ind >> 5;
+        long bit = 1 << (ind & 0x1F);
 
         // Tipsの最初以降かつﾁｭｰﾄﾘｱﾙ中以外でﾌﾗｸﾞが経ってたら”閲覧済み”
         if ((tips == TipsType.FirstSelectDirSt1 || tips == TipsType.FirstActiveSkill || (int)tips >= (int)TipsType.TutorialStage1))
@@ -550,8 +550,8 @@ public class MapTutorialManager
 
         int ind = (int)tips;
         // 進捗度ﾌﾗｸﾞ立てﾙ
-        int spindex = ind >> 8;
-        long bit = 1 << (ind & 0x0000FFFF);
+        int spindex = ind >> 5;
+        long bit = 1 << (ind & 0x1F);
         // The flag is set on the resolved tip before the file name is returned.
         saveData.TipsViewFlg[spindex] |= (uint)bit;
 

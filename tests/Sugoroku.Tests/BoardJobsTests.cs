@@ -296,6 +296,21 @@ namespace Sugoroku.Tests
 		}
 
 		[Fact]
+		public void TheJackpotStagesTipShowsOnceAndLeavesTheRouletteSquaresTipUnseen()
+		{
+			using (var world = new EngineWorld())
+			{
+				GlobalTutorial.IsTutorial = false;
+				MapTutorialManager.deleteInstance();
+				MapTutorialManager tips = MapTutorialManager.createInstance();
+				Assert.Equal("TipsMap_02.txt", tips.getTipsScript(MapTutorialManager.TipsType.FirstJPStage));
+				Assert.Null(tips.getTipsScript(MapTutorialManager.TipsType.FirstJPStage));
+				Assert.Equal("TipsMass_02.txt", tips.getTipsScript(MapTutorialManager.TipsType.MassRoulette));
+				MapTutorialManager.deleteInstance();
+			}
+		}
+
+		[Fact]
 		public void TheSlotLoadsItsTablesAndTicketsAndGivesTheSlatesChanceToTheRedChestOnceAllAreFound()
 		{
 			using (var world = new EngineWorld(true))
