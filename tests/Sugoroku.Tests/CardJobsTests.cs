@@ -296,6 +296,25 @@ namespace Sugoroku.Tests
 			}
 		}
 		[Fact]
+		public void ClosingTheSaleConfirmationLetsExcludeAllClearThePicks()
+		{
+			using (var world = new EngineWorld(true))
+			{
+				Cards(world);
+				Header(world);
+				CardApplicationController.Instance.InitializeCardChara();
+				Confirmation();
+				Child(GameObject.Find("Confirmation Panel"), "Close Button").AddComponent<Sugoroku.Card.Widget.Confirmation.CloseButton>();
+				ListScene(world);
+				Tap(CardButtonOf(5004));
+				GameObject.Find("Execute Button").SendMessage("OnClick");
+				GameObject.Find("Confirmation Panel/Close Button").SendMessage("OnClick");
+				GameObject.Find("Exclude All Button").SendMessage("OnClick");
+				Assert.Equal(0, CardListController.Instance.GetSelectionCardCount());
+			}
+		}
+
+		[Fact]
 		public void TheBackButtonLockedBySaleConfirmationKeepsTheListUntilTheSaleIsDone()
 		{
 			using (var world = new EngineWorld(true))

@@ -5,7 +5,8 @@ using Sugoroku.Card.List;
 namespace Sugoroku.Card.Widget.Confirmation
 {
     /// <summary>
-    /// Close button for the confirmation popup; it hides the panel through the view helper.
+    /// Close button for the confirmation popup; it hides the panel through the view helper and,
+    /// as the cancel button does, clears the execute lock on the card list controller.
     /// </summary>
     public class CloseButton : MonoBehaviour
     {
@@ -29,6 +30,9 @@ namespace Sugoroku.Card.Widget.Confirmation
             GameObject confirmationPanel = GameObject.Find("Confirmation Panel");
             CardConfirmationViewHelper cardConfirmationViewHelper = GameObject.Find("Card Confirmation View Helper").GetComponent<CardConfirmationViewHelper>();
             cardConfirmationViewHelper.DisappearConfirmationPanel(confirmationPanel);
+
+            var cardListController = SingletonMonoBehaviour<CardListController>.Instance;
+            cardListController.IsClickedExecute = false;    // ロック解除
         }
     }
 }
