@@ -337,16 +337,8 @@ public class RouletteSwipe3D : RouletteSwipe
 	/// </summary>
 	public override void Update()
 	{
+		// RouletteSwipe.Update already times the swipe.
 		base.Update();
-
-		if(action == null)	return;
-
-
-		if(fHit == true)
-		{
-			// スクロール時間測定用
-			touchMovedTime += Time.deltaTime;
-		}
 	}
 
 	/// <summary>

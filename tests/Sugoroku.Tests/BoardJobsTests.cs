@@ -310,6 +310,37 @@ namespace Sugoroku.Tests
 			}
 		}
 
+		/// <summary>A swipe on a roulette's touch area: press, hold for a second, drag 100 px and
+		/// release; the starting speed of the spin it gives the roulette.</summary>
+		static float SwipeSpeed<T>() where T : RouletteSwipe
+		{
+			new GameObject("FPSManager").AddComponent<FPSManager>();
+			var roulette = new GameObject("Roulette").AddComponent<RouletteAction>();
+			var area = new GameObject("Swipe");
+			area.AddComponent<BoxCollider>();
+			T swipe = area.AddComponent<T>();
+			swipe.setAction(roulette);
+			var touch = new TouchPointInfo { camera = new GameObject("Camera").AddComponent<Camera>() };
+			touch.update(new Touch { position = Vector2.zero, phase = TouchPhase.Began });
+			swipe.OnEvPress(touch);
+			for (int i = 0; i < 30; i++) Engine.RunFrame();
+			touch.update(new Touch { position = new Vector2(100, 0), deltaPosition = new Vector2(100, 0), phase = TouchPhase.Moved });
+			swipe.OnEvMove(touch);
+			swipe.OnEvRelease(touch);
+			return (float)typeof(RouletteAction).GetField("initialVel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(roulette);
+		}
+
+		[Fact]
+		public void ASwipeSpinsTheRouletteAsFastOnThe3DTouchAreaAsOnTheFlatOne()
+		{
+			using (var world = new EngineWorld())
+			{
+				float flat = SwipeSpeed<RouletteSwipe>();
+				Assert.NotEqual(0f, flat);
+				Assert.Equal(flat, SwipeSpeed<RouletteSwipe3D>());
+			}
+		}
+
 		[Fact]
 		public void TheSlotLoadsItsTablesAndTicketsAndGivesTheSlatesChanceToTheRedChestOnceAllAreFound()
 		{
