@@ -310,8 +310,8 @@ public class MapUIFadeManager : MonoBehaviour {
 	}
 
 	public bool isFadeIn() {
-		// This returns the same thing as isFadeOut: true once a fade-out has finished.
-		return (status == FadeStatus.Stop);
+		// True once a fade-in has finished (and before any fade), when no fade is under way.
+		return (status == FadeStatus.None);
 	}
 
 	public void setColor(Color color) {

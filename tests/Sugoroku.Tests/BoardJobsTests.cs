@@ -310,6 +310,21 @@ namespace Sugoroku.Tests
 			}
 		}
 
+		[Fact]
+		public void TheBoardsFadeTellsAFadeInIsDoneOnlyOnceItHasRun()
+		{
+			using (var world = new EngineWorld())
+			{
+				MapUIFadeManager fade = new GameObject("MapUIFade").AddComponent<MapUIFadeManager>();
+				fade.fadeOut(0);
+				fade.fadeIn(0.5f);
+				Assert.False(fade.isFadeIn());
+				for (int i = 0; i < 16; i++) Engine.RunFrame();
+				Assert.True(fade.isFadeIn());
+				Assert.False(fade.isFadeOut());
+			}
+		}
+
 		/// <summary>A swipe on a roulette's touch area: press, hold for a second, drag 100 px and
 		/// release; the starting speed of the spin it gives the roulette.</summary>
 		static float SwipeSpeed<T>() where T : RouletteSwipe
