@@ -134,10 +134,11 @@ public class BinaryData
 			return;
 		}
 		
-		// This inserts the whole array at the position and shifts later bytes, so it never
-		// overwrites; the position advances by length, not by the array size.
-		dataArray.InsertRange(dataIndex, array);
-		dataIndex += length;
+		// This inserts up to length bytes of the array from index at the position and shifts later
+		// bytes, so it never overwrites; the position advances by the bytes inserted.
+		byte[] part = array.Skip(index).Take(length).ToArray();
+		dataArray.InsertRange(dataIndex, part);
+		dataIndex += part.Length;
 	}
 	
 	public void writeString(string text)
