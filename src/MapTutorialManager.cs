@@ -504,10 +504,8 @@ public class MapTutorialManager
         if (saveData == null) return true;
         if (tips == TipsType.None) return true;
         // 進捗度ﾌﾗｸﾞ
+        // Tip ind is bit ind of the flags, the layout AppSave converts older saves to.
         int ind = (int)tips;
-        // Tip ind is bit ind % 32 of word ind / 32, the layout AppSave converts older saves to.
-        int spindex = ind >> 5;
-        long bit = 1 << (ind & 0x1F);
 
         // Tipsの最初以降かつﾁｭｰﾄﾘｱﾙ中以外でﾌﾗｸﾞが経ってたら”閲覧済み”
         if ((tips == TipsType.FirstSelectDirSt1 || tips == TipsType.FirstActiveSkill || (int)tips >= (int)TipsType.TutorialStage1))
@@ -519,7 +517,7 @@ public class MapTutorialManager
         }
         else
         {
-            if ((saveData.TipsViewFlg[spindex] & bit) != 0)
+            if (BitFlag.Get(saveData.TipsViewFlg, ind))
                 return true;
         }
 
@@ -550,10 +548,8 @@ public class MapTutorialManager
 
         int ind = (int)tips;
         // 進捗度ﾌﾗｸﾞ立てﾙ
-        int spindex = ind >> 5;
-        long bit = 1 << (ind & 0x1F);
         // The flag is set on the resolved tip before the file name is returned.
-        saveData.TipsViewFlg[spindex] |= (uint)bit;
+        BitFlag.Set(ref saveData.TipsViewFlg, ind);
 
         // 実際にマス用/マップ用に合わせて調整
         if (ind < (int)TipsType.TipsMassMax)
