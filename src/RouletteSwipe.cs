@@ -333,15 +333,6 @@ public class RouletteSwipe3D : RouletteSwipe
 	}
 
 	/// <summary>
-	/// 更新
-	/// </summary>
-	public override void Update()
-	{
-		// RouletteSwipe.Update already times the swipe.
-		base.Update();
-	}
-
-	/// <summary>
 	/// タップ判定用Collider取得
 	/// </summary>
 	/// <returns>The collider.</returns>
